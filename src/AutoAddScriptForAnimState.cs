@@ -1,0 +1,7 @@
+using UnityEngine;
+
+// Official name: AutoAddScriptForAnimState
+public class AutoAddScriptForAnimState : MonoBehaviour
+{
+    private Animator anim;
+}

@@ -1,0 +1,17 @@
+using CUberUI.UI;
+using UnityEngine;
+
+public class DailyMissionButtonPanel : MonoBehaviour
+{
+    // Use this for initialization
+    void Start() 
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update() 
+    {
+    
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Always succeeds, handing out a new EmptyProjectile on every call.
+/// </summary>
+internal sealed class EmptyFactoryProjectile : IGetObject<IProjectile>, IInstanceGetObject<IProjectile>, ITryGetObject<IProjectile>
+{
+	public EmptyFactoryProjectile()
+	{
+	}
+
+	public bool Get(out IProjectile elem)
+	{
+		elem = new EmptyProjectile();
+		return true;
+	}
+}

@@ -1,0 +1,10 @@
+public class PostSceneMission_D_RNPC1_1 : AbstractCutscene
+{
+    /// <summary>
+    /// Ending this cutscene performs no action of its own.
+    /// </summary>
+    public void EndCutScene()
+    {
+        
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PreSceneMission_D_RNPC0_2 : AbstractCutscene {
+
+	/// <summary>
+	/// Empty hook, kept as a callable end point for the cutscene.
+	/// </summary>
+	public void EndCutScene()
+	{
+	}
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class PrefabLoadManager : MonoBehaviour
+{
+	void Start()
+	{
+        
+	}
+
+	void Update()
+	{
+	}
+}

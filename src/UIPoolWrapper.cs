@@ -1,0 +1,76 @@
+using System.Collections.Generic;
+using PrilaVan;
+using MissionUI;
+using UnityEngine;
+
+public class UIPoolWrapper : MonoBehaviour
+{
+    /// <summary>
+    /// Static map shared by all instances; a later wrapper with the same ID replaces the earlier
+    /// entry.
+    /// </summary>
+    private static Dictionary<int, Node> m_AssociativeMassive = new Dictionary<int, Node>(100);
+
+    [SerializeField] private List<Node> m_PrefabsInfo;
+
+    [System.Serializable]
+    private class Node
+    {
+        public int ID = -1;
+        public GameObject Prefab;
+        public Transform Parent;
+    }
+
+    private void Awake()
+    {
+        for (int i = 0; i < m_PrefabsInfo.Count; ++i)
+        {
+            // On a duplicate ID the last entry in the list wins instead of Add throwing.
+            if (m_AssociativeMassive.ContainsKey(m_PrefabsInfo[i].ID))
+            {
+                m_AssociativeMassive[m_PrefabsInfo[i].ID] = m_PrefabsInfo[i];
+            }
+            else
+            {
+                m_AssociativeMassive.Add(m_PrefabsInfo[i].ID, m_PrefabsInfo[i]);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Destroying any wrapper clears the whole map, including entries other wrappers registered.
+    /// </summary>
+    private void OnDestroy()
+    {
+        m_AssociativeMassive.Clear();
+    }
+
+    /// <summary>
+    /// Creates a fresh instance under the node's parent every call; there is no reuse. Returns null
+    /// for an unknown ID.
+    /// </summary>
+    public static T GetObject<T>(int type) where T : Component
+    {
+        Node node;
+        if (!m_AssociativeMassive.TryGetValue(type, out node))
+        {
+            Debug.LogError(typeof(UIPoolWrapper) + " error: prefab no exist " + type);
+            return null;
+        }
+
+        GameObject go = Instantiate(node.Prefab, node.Parent, false);
+        return go.GetComponent<T>();
+    }
+
+    /// <summary>
+    /// Destroys the object rather than pooling it.
+    /// </summary>
+    public static void ReturnObject<T>(T ui) where T : Component
+    {
+        if (ui == null || ui.gameObject == null)
+        {
+            return;
+        }
+        Destroy(ui.gameObject);
+    }
+}
