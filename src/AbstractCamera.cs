@@ -28,6 +28,24 @@ public abstract class AbstractCamera : MonoBehaviour, ICameraManageable {
         }
     }
 
+    /// <summary>
+    /// Values of Args.Registry.
+    /// </summary>
+    public enum ArgsRegistry {
+        Unchanged = 0,
+        Registered = 1,
+        Unregistered = 2
+    }
+
+    /// <summary>
+    /// Values of Args.State.
+    /// </summary>
+    public enum ArgsState {
+        Unchanged = 0,
+        Active = 1,
+        Deactive = 2
+    }
+
     ///<param name="ICameraManageable">camera</param>
     ///<param name="Args">0: not check, 1: on, 2:off</param>      
     public static event Action<ICameraManageable, Args> Change;

@@ -118,10 +118,10 @@ public class CDMMission1 : PrilaVan.IMission
         m_CreeperHash = "Creeper".GetHashCode();
         m_UI.SetWavesAndActiveBar(m_WaveCount, false);
         // Позиция для задания
-        int points = MonoSingleton<DailyMission.DailyMissionPositions>.I.GetCountPositions(DailyMission.MissionType.Creeper);
+        int points = MonoSingleton<DailyMission.DailyMissionPositions>.I.GetCountPositions(DailyMission.MissionType.Bomber);
         // Случайно выбранная позиция - индекс
         points = MasterScript.rand.Next(0, points);
-        DailyMission.CreeperPositionsAtPacket _pos = MonoSingleton<DailyMission.DailyMissionPositions>.I.GetPosition<DailyMission.CreeperPositionsAtPacket>(DailyMission.MissionType.Creeper, points);
+        DailyMission.CreeperPositionsAtPacket _pos = MonoSingleton<DailyMission.DailyMissionPositions>.I.GetPosition<DailyMission.CreeperPositionsAtPacket>(DailyMission.MissionType.Bomber, points);
 
         // Точки телепортов
         m_CarPoint = _pos.GetCarPoint();

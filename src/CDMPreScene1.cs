@@ -38,7 +38,7 @@ public class CDMPreScene1 : AbstractCutscene
         m_CreeperMCInfo = m_Creeper.GetComponent<McLifeInfo>();
 
         MovingCreeper();
-        MusicController.Play(m_AudioClip, false);
+        MusicController.Play(m_AudioClip, false, true);
 
         PlayerHelper.TeleportForCutscene(m_PlayerPos, true, 20f);
     }

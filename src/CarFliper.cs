@@ -1,6 +1,4 @@
 using UnityEngine;
-using Events.LifeEvents;
-using CUberUI.UI;
 using UnityEngine.Events;
 
 public class CarFliper : MonoBehaviour

@@ -84,9 +84,9 @@ public class CarStaticData : TemplateStaticData<CarStatsInfo, CarStatsData> {
         itemsList.AddRange(tmpKindPhysics.Items);
 
         // Prefab path prefixes per type: models use M_ and wrecks use W_.
-        InitPrefabs(PrefabTypeVehicle.MODEL, itemsList, "Vehicles/Cars/Models/M_", false, true);
-        InitPrefabs(PrefabTypeVehicle.GAME, itemsList, "Vehicles/Cars/Game/", false, true);
-        InitPrefabs(PrefabTypeVehicle.WRECKED, itemsList, "Vehicles/Cars/Wrecked/W_", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.MODEL, itemsList, "Vehicles/Cars/Models/M_", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.GAME, itemsList, "Vehicles/Cars/Game/", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.WRECKED, itemsList, "Vehicles/Cars/Wrecked/W_", false, true);
     }
 
     public Stats[] ViewStats(int ID) {

@@ -329,7 +329,7 @@ public class CharacterCombat : MonoBehaviour
 
             // -1 means no weapon; with no weapon, fists or melee, the upper-body layer is turned
             // off.
-            b = a == -1 || temp == WeaponsSubTypes.FISTS || temp == WeaponsSubTypes.MELEE;
+            b = a == -1 || temp == WeaponsSubTypes.FISTS || temp == WeaponsSubTypes.Knife || temp == WeaponsSubTypes.Bat;
         }
         if (b)
         {

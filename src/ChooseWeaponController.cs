@@ -70,25 +70,25 @@ public class ChooseWeaponController : MonoSingleton<ChooseWeaponController>
     /// </summary>
     void InitPriority()
     {
-        priorityToSubtype[0] = WeaponsSubTypes.Fists.Int();
+        priorityToSubtype[0] = WeaponsSubTypes.FISTS.Int();
         priorityToSubtype[1] = WeaponsSubTypes.Knife.Int();
         priorityToSubtype[2] = WeaponsSubTypes.Bat.Int();
         priorityToSubtype[3] = WeaponsSubTypes.AssaultRifles.Int();
         priorityToSubtype[4] = WeaponsSubTypes.Shotgun.Int();
         priorityToSubtype[5] = WeaponsSubTypes.Rifle.Int();
-        priorityToSubtype[6] = WeaponsSubTypes.SubMachineGuns.Int();
+        priorityToSubtype[6] = WeaponsSubTypes.SUBMACHINE.Int();
         priorityToSubtype[7] = WeaponsSubTypes.MachineGun.Int();
         priorityToSubtype[8] = WeaponsSubTypes.Handguns.Int();
         priorityToSubtype[9] = WeaponsSubTypes.Minigun.Int();
         priorityToSubtype[10] = WeaponsSubTypes.RocketLaunchers.Int();
 
-        subtypeToPriority[WeaponsSubTypes.Fists.Int()] = 0;
+        subtypeToPriority[WeaponsSubTypes.FISTS.Int()] = 0;
         subtypeToPriority[WeaponsSubTypes.Knife.Int()] = 1;
         subtypeToPriority[WeaponsSubTypes.Bat.Int()] = 2;
         subtypeToPriority[WeaponsSubTypes.AssaultRifles.Int()] = 3;
         subtypeToPriority[WeaponsSubTypes.Shotgun.Int()] = 4;
         subtypeToPriority[WeaponsSubTypes.Rifle.Int()] = 5;
-        subtypeToPriority[WeaponsSubTypes.SubMachineGuns.Int()] = 6;
+        subtypeToPriority[WeaponsSubTypes.SUBMACHINE.Int()] = 6;
         subtypeToPriority[WeaponsSubTypes.MachineGun.Int()] = 7;
         subtypeToPriority[WeaponsSubTypes.Handguns.Int()] = 8;
         subtypeToPriority[WeaponsSubTypes.Minigun.Int()] = 9;

@@ -109,7 +109,7 @@ public class CutsceneControl : MonoSingleton<CutsceneControl>
     }
     private void SetVoice(string text, float time, InnerBubblePos options)
     {
-        if (options.VoiceType != SimsTalkController.SIM_TYPES.NONE)
+        if (options.VoiceType != SimsTalkType.None)
         {   
             // Counts non-empty words, so double spaces add nothing: "Now  you go" gives 3.
             string[] massStrins = text.Split(' ');

@@ -1,4 +1,3 @@
-using CUberUI.UI;
 using UnityEngine;
 
 public class DailyMissionButtonPanel : MonoBehaviour

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 
 using System.Collections;
 
-using Atom;
 using DailyMission;
 using PrilaVan;
 using MissionParameters;
@@ -236,7 +235,7 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
     /// </summary>
     void OnCompleteMission(int index, WholeResult res)
     {
-        if (res == WholeResult.Complete)
+        if (res == WholeResult.Success)
            SetReward(index, () => MissionComplete(index));
         else if (res == WholeResult.Fail)
             MissionFailed(index);

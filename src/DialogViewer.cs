@@ -76,7 +76,7 @@ public class DialogViewer : MonoBehaviour
         }
         else
         {
-            EditorDebugError.AnyError(GetType(), "dialog is empty");
+            EditorDebugError.AnyError(GetType(), "dialog is empty", false);
             if (macro)
             {
                 if (OnBeginDialogShow != null)

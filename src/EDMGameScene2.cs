@@ -64,8 +64,8 @@ public class EDMGameScene2 : IMission
 		// LoadPreset must run before Init, because Init spawns the boss and applies
 		// m_ParametersList to the spawn controller.
 		Init();
-		MusicController.Stop();
-		MusicController.Play(m_AudioClip);
+		MusicController.Stop(true);
+		MusicController.Play(m_AudioClip, true, true);
 
 		StartMission();
 	}
@@ -152,7 +152,7 @@ public class EDMGameScene2 : IMission
 		// StartCoroutine cannot run on an inactive object, so the red screen is skipped when the
 		// mission object is disabled.
 		if (!gameObject.activeSelf || !gameObject.activeInHierarchy) return;
-		m_UI.ShowAttention();
+		m_UI.ShowAttention(0.1f, 0.0f);
 
 		m_RedCoroutine = StartCoroutine(RedScreen());
 	}
@@ -164,7 +164,7 @@ public class EDMGameScene2 : IMission
 		// changes nothing on screen.
 		if (m_TriggerZones > 1) return;
 
-		m_UI.HideAttention();
+		m_UI.HideAttention(false, 0.1f);
 
 		if (m_RedCoroutine != null)
 		{

@@ -9,7 +9,12 @@ internal sealed class EmptyFactoryProjectile : IGetObject<IProjectile>, IInstanc
 	{
 	}
 
-	public bool Get(out IProjectile elem)
+	public IProjectile Get()
+	{
+		return new EmptyProjectile();
+	}
+
+	public bool TryGet(out IProjectile elem)
 	{
 		elem = new EmptyProjectile();
 		return true;

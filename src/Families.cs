@@ -7,9 +7,9 @@ using UnityEngine;
 public abstract class Families<T1, T2> : ImprovedObjectsFamily<T1> where T1 : ImprovedObjectsFamily <T2>
 {
 	public Families(int type,
-		IPoolByIntIDSimpleReturn<T1> ObjectModule,
-		ISwitcherIDs Switcher,
-		int capacity) : base(type, ObjectModule, capacity)
+		IPoolByIntIDSimpleReturn<T1> ObjectModule = null,
+		ISwitcherIDs Switcher = null,
+		int capacity = 5) : base(type, ObjectModule, capacity)
 	{
 		switcher = Switcher;
 	}

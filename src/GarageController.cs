@@ -532,7 +532,7 @@ public class GarageController : MonoBehaviour
             return null;
         }
         // создаем корректную и настроенную модель
-        GameObject ret = VehiclesMiscStaticData.CreateInstanceCarByID((int)info.Category, info.ID, PrefabTypeVehicle.Model);
+        GameObject ret = VehiclesMiscStaticData.CreateInstanceCarByID((int)info.Category, info.ID, PrefabTypeVehicle.MODEL);
         // настраиваем цвет
         if (ret != null)
         {

@@ -139,7 +139,7 @@ public class PlayerController : MonoSingleton<PlayerController>
 
     private void StopMusic()
     {
-        MusicController.Stop();
+        MusicController.Stop(true);
     }
 
     private void StartPack()

@@ -1,4 +1,3 @@
-using CodeStage.AdvancedFPSCounter.CountersData;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -7,7 +7,7 @@ public abstract class ImprovedObjectsFamily<T> : ObjectsFamily<T>, IType
 {
 	public readonly int ID;
 
-	public ImprovedObjectsFamily(int type, IPoolByIntIDSimpleReturn<T> ObjectModule, int capacity = 5) :
+	public ImprovedObjectsFamily(int type, IPoolByIntIDSimpleReturn<T> ObjectModule = null, int capacity = 5) :
 		base(ObjectModule, capacity)
 	{
 		ID = type;

@@ -31,7 +31,7 @@ public sealed class InfoBar : ActivityTemplate
 
     void OnChangeExp(ExperienceArgs args)
     {
-        SetExp(args.СurExp, args.ExpToLevel);
+        SetExp(args.CurExp, args.ExpToLevel);
     }
 
     void SetExp(float curExp, float expToLevel)
@@ -105,7 +105,7 @@ public sealed class InfoBar : ActivityTemplate
                 {
                     m_RegisterActivityInEvents = true;
                     this.BlockBarsConditions += this.InnerBlockActiveBars;
-                    GlobalRegisteredEvents.Register(HealthAndArmorBarsActivityKey, this.SetActiveBars);
+                    GlobalRegisteredEvents.Register(HealthAndArmorBarsActivityKey, this.SetActiveBars, 1);
                 }
                 playerController.ControlHealth.ChangeHealth += HealthSlider.Set;
                 playerController.ControlHealth.ChangeArmor += ArmorSlider.Set;

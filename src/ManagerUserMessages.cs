@@ -52,7 +52,7 @@ public class ManagerUserMessages: MonoBehaviour
         // instance.
         if (I != null)
         {
-            EditorDebugError.DublicateScript(GetType(), I.gameObject, gameObject);
+            EditorDebugError.DublicateScript(GetType(), I.gameObject, gameObject, false);
             Destroy(this);
             return;
         }

@@ -45,9 +45,9 @@ public class MotoStaticData : TemplateStaticData<MotoStatsInfo, MotoStatsData>
         itemsList.AddRange(Bikes.Items);
         // The three prefab kinds share one item list and differ only by folder and file prefix, so
         // every bike needs a model, a game and a wrecked prefab.
-        InitPrefabs((int)PrefabTypeVehicle.ModelView, itemsList, "Vehicles/Bikes/Models/M_", false, true);
-        InitPrefabs((int)PrefabTypeVehicle.InGame, itemsList, "Vehicles/Bikes/Game/", false, true);
-        InitPrefabs((int)PrefabTypeVehicle.InGameWrecked, itemsList, "Vehicles/Bikes/Wrecked/W_", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.MODEL, itemsList, "Vehicles/Bikes/Models/M_", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.GAME, itemsList, "Vehicles/Bikes/Game/", false, true);
+        InitPrefabs((int)PrefabTypeVehicle.WRECKED, itemsList, "Vehicles/Bikes/Wrecked/W_", false, true);
     }
 
     public Stats[] ViewStats(int ID)
@@ -62,7 +62,7 @@ public class MotoStaticData : TemplateStaticData<MotoStatsInfo, MotoStatsData>
     {
         // Unity's Instantiate throws on a null original, so the null check below only catches a
         // destroyed result.
-        GameObject obj = Object.Instantiate(GetPrefab(ID, (int)PrefabTypeVehicle.InGame), pos, qua);
+        GameObject obj = Object.Instantiate(GetPrefab(ID, (int)PrefabTypeVehicle.GAME), pos, qua);
         if (obj == null)
         {
             return null;

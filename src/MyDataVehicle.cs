@@ -18,9 +18,9 @@ public class VehicleStatsData<T> : TemplateData<T> where T : VehicleStatsInfo
         string[] Stat = StatsName;
         return new Stats[]
         {
-            new Stats(){ Name=Stat[0], Value=PrilaVan.MaxHealth>0?typeWI.MaxHealth/PrilaVan.MaxHealth:0 },
-            new Stats(){ Name=Stat[1], Value=PrilaVan.MaxSpeed>0?typeWI.MaxSpeed/PrilaVan.MaxSpeed:0 },
-            new Stats(){ Name=Stat[2], Value=PrilaVan.MaxControl>0?typeWI.MaxControl/PrilaVan.MaxControl:0 },
+            new Stats(){ Name=Stat[0], Value=MaxStats.MaxHealth>0?typeWI.MaxHealth/MaxStats.MaxHealth:0 },
+            new Stats(){ Name=Stat[1], Value=MaxStats.MaxSpeed>0?typeWI.MaxSpeed/MaxStats.MaxSpeed:0 },
+            new Stats(){ Name=Stat[2], Value=MaxStats.MaxControl>0?typeWI.MaxControl/MaxStats.MaxControl:0 },
         };
     }
 }

@@ -366,7 +366,7 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base {
     private void NPC_EventTakeDamage(object sender,DamageArgs args)
     {        
         var owner = args.Dmg.Source as GameObject;
-        int dmg = (int)args.Dmg.ReceiverDmg;
+        int dmg = (int)args.Dmg.ReceivedDmg;
 
         // Damage counts only when it comes from a "Player"-tagged object, either the direct source
         // or else the owner; with both null it still counts.

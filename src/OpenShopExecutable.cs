@@ -18,11 +18,11 @@ public class OpenShopExecutable : Executable
         {
             // The message variant and the immediate variant both pass the zone ID as the scenario
             // command.
-            MonoSingleton<ControllerEnterToBuilding>.I.EnterToInteractive(m_ShopType, scenarioCommand:m_IDZone);
+            MonoSingleton<ControllerEnterToBuilding>.I.EnterToInteractive(m_ShopType, 0, m_IDZone);
         }
         else
         {
-            MonoSingleton<ControllerEnterToBuilding>.I.EnterToInteractiveImmediate(m_ShopType, scenarioCommand: m_IDZone);
+            MonoSingleton<ControllerEnterToBuilding>.I.EnterToInteractiveImmediate(m_ShopType, 0, m_IDZone);
         }
 
     }

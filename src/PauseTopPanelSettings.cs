@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class PauseTopPanelSettings : MonoBehaviour
 {
     [SerializeField]
-    private UIMoneyTextBoxIncrementEffect m_Money = default;
+    private UILabelWithIncrementEffect m_Money = default;
 
     public UIPointerDownUpElements m_ExitButton;
     [SerializeField]

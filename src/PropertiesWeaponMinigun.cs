@@ -24,7 +24,7 @@ public class PropertiesWeaponMinigun : PropertiesWeapon {
 			return false;
 		}
 
-		int multiplier = 0;
+		int multiplier = 1;
 
 		if(weaponInfo.FireTime > TimeManager.TimeDeltaTime) {
 			curAction = StartCoroutine(TimeToBetweenShot());

@@ -1,5 +1,4 @@
 using UnityEngine;
-using YoYo.Model;
 using System.Collections.Generic;
 
 public interface IEffectTest<T>

@@ -84,6 +84,8 @@ public class PrefabsData
                 return "Prefab/WeaponCash";
             case MoneyCash:
                 return "Prefab/MoneyCash";
+            case GemsCash:
+                return "Prefab/GemsCash";
             case "Icon":
                 return "Map/Icon";
             case "QuestGiverNPC_0":

@@ -10,20 +10,19 @@ public class ThirdPersonCharacter : MonoBehaviour
     private const float k_Half = 0.5f;
 
     public readonly InputData Input;
-    public readonly Parameters Parameters;
+    public Parameters Parameters { get { return parameters; } }
     private InnerInputData innerInput;
     [SerializeField]
     private Parameters parameters;
 
     /// <summary>
-    /// Readonly fields can only be assigned here. At this point Parameters is the same instance as
-    /// the serialized parameters field.
+    /// Readonly fields can only be assigned here. Parameters reads the serialized parameters field,
+    /// so it stays the same instance when loading replaces that field.
     /// </summary>
     public ThirdPersonCharacter()
     {
         innerInput = new InnerInputData();
         parameters = new Parameters();
-        Parameters = parameters;
         Input = new InputData(innerInput);
     }
 

@@ -1349,7 +1349,7 @@ public class UIShopAndHouse : IPanelElementUI
             // is set to 1 to disable multisampling.
             if (_rt == null)
             {
-                CameraViewModel.I.SetRenderTexture(SizeRT, SizeRT);
+                CameraViewModel.I.SetRenderTexture(SizeRT, SizeRT, 24, RenderTextureFormat.ARGB32, RenderTextureReadWrite.Default);
                 _rt = CameraViewModel.I.RenderTexture;
                 _rt.antiAliasing = 1;
             }

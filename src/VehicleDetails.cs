@@ -159,7 +159,7 @@ public abstract class VehicleDetails : MonoBehaviour, IPassengers
 	private void ListRemovePass(int index)
 	{
 		Passengers.RemoveAt(index);
-		OnAddPass();
+		OnRemovePass();
 	}
 	#endregion
 

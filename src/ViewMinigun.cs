@@ -49,7 +49,7 @@ public class ViewMinigun : ViewGun, IviewFireArmMinigun {
 
 	[ContextMenu("ADD AMMO")]
 	void addAmmo() {
-		PlayerController.I.ControlWeapon.AddAmmo(WeaponsKinds.M134, 2000, false);
+		PlayerController.I.ControlWeapon.AddWeaponAmmo(WeaponsKinds.M134, 2000, false);
 	}
 	
 	private void ChangeVisualAndSound() {

@@ -435,7 +435,7 @@ public sealed class WalkerMetaController : MonoBehaviour
 		}
 		else
 		{
-			EditorDebugError.DublicateScript(GetType(), I.gameObject, gameObject);
+			EditorDebugError.DublicateScript(GetType(), I.gameObject, gameObject, false);
 			Destroy(this);
 			return;
 		}

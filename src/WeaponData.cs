@@ -9,7 +9,7 @@ public class WeaponData : TemplateData<FullWeaponInfo> {
 	public override Stats[] ViewStats(FullWeaponInfo _info) {
 
 		WeaponInfo info = _info.Info;
-		WeaponInfo maxStats = PrilaVan.Info;
+		WeaponInfo maxStats = MaxStats.Info;
 		return new Stats[] {
 			new Stats { Name = StatsName[0], Value = maxStats.Damage > 0 ? (info.Damage / maxStats.Damage) : 0 },
 			new Stats { Name = StatsName[1], Value = maxStats.MaxDispersion > 0 ? (1 - (info.MaxDispersion / maxStats.MaxDispersion)) : 1 },

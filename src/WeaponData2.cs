@@ -13,9 +13,9 @@ public class WeaponData2 : TemplateData<WeaponInfo> {
     /// </summary>
     public override Stats[] ViewStats(WeaponInfo info) {
 		return new Stats[] {
-			new Stats { Name = StatsName[0], Value = PrilaVan.Damage > 0 ? (info.Damage / PrilaVan.Damage) : 0 },
-			new Stats { Name = StatsName[1], Value = PrilaVan.MaxDispersion > 0 ? (1 - (info.MaxDispersion / PrilaVan.MaxDispersion)) : 1 },
-			new Stats { Name = StatsName[2], Value = PrilaVan.MaxCountAmmoInCage > 0 ? ((float)info.MaxCountAmmoInCage / PrilaVan.MaxCountAmmoInCage) : 0 }
+			new Stats { Name = StatsName[0], Value = MaxStats.Damage > 0 ? (info.Damage / MaxStats.Damage) : 0 },
+			new Stats { Name = StatsName[1], Value = MaxStats.MaxDispersion > 0 ? (1 - (info.MaxDispersion / MaxStats.MaxDispersion)) : 1 },
+			new Stats { Name = StatsName[2], Value = MaxStats.MaxCountAmmoInCage > 0 ? ((float)info.MaxCountAmmoInCage / MaxStats.MaxCountAmmoInCage) : 0 }
 		};
 	}
 }

@@ -154,7 +154,7 @@ namespace GameAnalytic {
 
 		#region MissionEvents
 		static void OnMissionEvent(GlobalMissionEvents.MissionArgs args) {
-			if(args.Event == GlobalMissionEvents.TypeMissionEvent.Undefined) {
+			if(args.Event == GlobalMissionEvents.TypeMissionEvent.None) {
 				return;
 			}
 

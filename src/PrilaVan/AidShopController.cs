@@ -1,4 +1,3 @@
-using MagneticScrollUFPS;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

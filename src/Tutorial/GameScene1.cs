@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using PrilaVan;
-using PrilaVan.SpawnEnemy.Data;
 
 namespace Tutorial
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PrilaVan;
-using PrilaVan.SpawnEnemy;
 using Doors;
 
 namespace Tutorial

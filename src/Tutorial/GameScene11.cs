@@ -94,7 +94,7 @@ namespace Tutorial
 		{
 			// Only aid packages count; after the first one the handler unsubscribes, so later
 			// purchases are ignored.
-			if (type == TypePackage.AidPackage)
+			if (type == TypePackage.AidKit)
 			{
 				m_AidCondition = true;
 				AidShopController.OnBuyPackage -= OnBuyAid;

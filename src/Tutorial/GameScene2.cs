@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using PrilaVan;
-using PrilaVan.SpawnEnemy;
 using ZombieSpawner;
 
 namespace Tutorial

@@ -1,0 +1,8 @@
+/// <summary>
+/// Whether the application has just gained or lost focus.
+/// </summary>
+public enum FocusState
+{
+    Focus,
+    UnFocus,
+}

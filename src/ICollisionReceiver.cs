@@ -1,0 +1,6 @@
+/// <summary>
+/// Receiver of collision hits.
+/// </summary>
+public interface ICollisionReceiver
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that hits (a projectile): the effects it passes on to what it hits.
+/// </summary>
+public interface IEffectDealer
+{
+    MyEffect[] Effects { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Anything that can be alive or dead.
+/// </summary>
+public interface ILife
+{
+    bool Lived { get; }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Receiver of melee hits.
+/// </summary>
+public interface IMeleeHitReceiver
+{
+}

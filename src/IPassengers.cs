@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a vehicle part that seats passengers (VehicleDetails).
+/// </summary>
+public interface IPassengers
+{
+}

@@ -1,0 +1,4 @@
+public interface IReturnObjectByKey<TKey, TValue>
+{
+    bool Return(TKey key, TValue elem);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that is told the current target.
+/// </summary>
+public interface ITargetDependency<T>
+{
+    void SetTarget(T target);
+}

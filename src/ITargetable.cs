@@ -1,0 +1,7 @@
+/// <summary>
+/// Something the aim can pick as a target.
+/// </summary>
+public interface ITargetable
+{
+    TargetableOptions TargetOptions { get; }
+}

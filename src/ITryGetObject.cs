@@ -1,0 +1,4 @@
+public interface ITryGetObject<T>
+{
+    bool TryGet(out T elem);
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What the shop-and-house window is showing.
+/// </summary>
+public enum MyObjectType
+{
+    SHOP,
+    HOUSE,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of an IOwner.
+/// </summary>
+public enum TypeOwner
+{
+    Character
+}

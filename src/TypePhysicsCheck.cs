@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of a physics query in PhysicsCastData.
+/// </summary>
+public enum TypePhysicsCheck
+{
+    Overlap
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The loop step in which a solver runs.
+/// </summary>
+public enum TypeUpdate
+{
+    LateUpdate,
+}

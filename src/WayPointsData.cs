@@ -1,0 +1,9 @@
+using System;
+
+/// <summary>
+/// One point of a WayPointsPathData path.
+/// </summary>
+[Serializable]
+public class WayPointsData
+{
+}

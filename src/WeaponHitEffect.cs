@@ -1,0 +1,6 @@
+/// <summary>
+/// Hit effect a weapon's damage effect carries.
+/// </summary>
+public enum WeaponHitEffect
+{
+}

@@ -1,0 +1,47 @@
+// Stand-in for the Unity engine: UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>). Not Unity's code.
+using System;
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        // Runtime listeners are kept outside the object, so Instantiate's field copy leaves the
+        // clone without them, as in Unity (which copies only persistent calls).
+        static readonly ConditionalWeakTable<UnityEventBase, List<Delegate>> s_Calls = new ConditionalWeakTable<UnityEventBase, List<Delegate>>();
+
+        protected List<Delegate> listeners => s_Calls.GetOrCreateValue(this);
+
+        public void RemoveAllListeners() => listeners.Clear();
+
+        // Invoking walks a snapshot, so listeners added or removed during a call act from the next call.
+        protected Delegate[] Snapshot() => listeners.ToArray();
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) => listeners.Add(call);
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in Snapshot()) call();
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) => listeners.Add(call);
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in Snapshot()) call(arg0);
+        }
+    }
+}
