@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 public class StartAndSaveTests : GameTest
@@ -34,26 +35,60 @@ public class StartAndSaveTests : GameTest
     }
 
     [Fact]
-    public void RestartReloadsTheGameSceneAndPauseStopsTime()
+    public void RestartSavesAndReloadsTheGameSceneUnderTheLoadingPanel()
     {
         int builds = 0;
         SceneManager.Register(2, "Game", () =>
         {
             builds++;
             new GameObject("GameController").AddComponent<GameController>();
+            var canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
+            var menu = canvas.gameObject.AddComponent<GameMenu>();
+            menu.enabled = false;
+            menu.Canvas = canvas;
+            menu.CanvasRoot = canvas.GetComponent<RectTransform>();
+        });
+        EngineLoop.Build(() =>
+        {
+            var panel = new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>();
+            panel.LoadPercent = Child<Text>(panel, "Percent");
+            panel.LoadText = Child<Text>(panel, "Text");
+            panel.LoadSlider = Child<Slider>(panel, "Slider");
+            Resources.Register("UI/LoadingPanel", panel.gameObject);
         });
         SceneManager.LoadScene(2);
         EngineLoop.Step();
+        StaticData.PD.Money = 77;
 
+        GameController.RESTART();
+        Assert.True(PlayerPrefs.HasKey(StaticData.PlayerDataKey));
+        var loading = Object.FindObjectOfType<UIPanelLoading>();
+        Assert.Equal("0%", loading.LoadPercent.text);
+
+        EngineLoop.Run(2);
+        Assert.Equal(2, builds);
+        Assert.True(loading == null);
+        Assert.Single(Object.FindObjectsOfType<GameController>());
+        StaticData.LoadPlayerData();
+        Assert.Equal(77, StaticData.PD.Money);
+    }
+
+    [Fact]
+    public void APauseStopsTimeAndResumesAtTheScaleSetBeforeIt()
+    {
         TimeManager.SetScaleTime(0.5f);
         GameController.Pause(true);
         Assert.Equal(0f, Time.timeScale);
+        TimeManager.SetScaleTime(1f);
+        Assert.Equal(0f, Time.timeScale);
         GameController.Pause(false);
-        Assert.Equal(0.5f, Time.timeScale);
+        Assert.Equal(1f, Time.timeScale);
+    }
 
-        SceneManager.LoadSceneAsync(2);
-        EngineLoop.Run(2);
-        Assert.Equal(2, builds);
-        Assert.Single(Object.FindObjectsOfType<GameController>());
+    private static T Child<T>(Component parent, string name) where T : Component
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent.transform, false);
+        return go.AddComponent<T>();
     }
 }
