@@ -16,6 +16,9 @@ public abstract class GameTest : IDisposable
         EngineLoop.Reset();
         Input.ResetInputAxes();
         Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
+        // The first frame of the process runs the RuntimeInitializeOnLoadMethod loads; after it,
+        // each test loads its own player data.
+        EngineLoop.Step();
         StaticData.LoadPlayerData();
     }
 
