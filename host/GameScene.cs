@@ -1,9 +1,8 @@
 // The start: builds in code the objects that the game's main scene holds, with the game's own
 // start classes, and sets their serialized references as loading the scene would.
-using System;
 using UnityEngine;
 
-public static class GameScene
+public static partial class GameScene
 {
     public const int BuildIndex = 2;
     public const string Name = "Game";
@@ -11,43 +10,60 @@ public static class GameScene
     public static void Build()
     {
         var game = new GameObject("GameController");
-        Add(game, "GameController");
-        Add(game, "SaveDataController");
+        game.AddComponent<GameController>();
+        game.AddComponent<SaveDataController>();
+        game.AddComponent<PackagesControl>();
 
-        var camera = new GameObject("Main Camera");
-        camera.tag = "MainCamera";
-        var cam = camera.AddComponent<Camera>();
-        camera.AddComponent<AudioListener>();
-
-        var canvasGo = new GameObject("Canvas", typeof(RectTransform));
-        var canvas = canvasGo.AddComponent<Canvas>();
-        canvas.worldCamera = cam;
-        var menu = Add(canvasGo, "GameMenu");
-        Set(menu, "CanvasRoot", canvasGo.GetComponent<RectTransform>());
-        Set(menu, "Canvas", canvas);
-        Set(menu, "GamePanel", Add(Child(canvasGo, "GamePanel"), "UIGamePanel"));
-        Set(menu, "PausePanel", Add(Child(canvasGo, "PausePanel"), "UIPausePanel"));
+        var cameraRig = BuildCameras();
+        BuildPlayer();
+        var canvas = BuildCanvas(out var hud, out var pause);
+        BuildManagers(cameraRig, hud.UITargetInfo);
+        BuildMissions(canvas, hud, pause);
+        BuildWeapons(cameraRig, hud, pause);
+        BuildMaps(hud, pause);
+        BuildGround();
+        BuildLanes();
+        BuildWalkers();
+        BuildPolice(hud.InfoBars);
+        BuildTraffic();
+        BuildZombies();
     }
 
+    // The FreeLookCam rig (rig, pivot, main camera) that follows the player.
+    private static FreeLookCam BuildCameras()
+    {
+        var rig = new GameObject("FreeLookCameraRig");
+        var pivot = Child(rig, "Pivot");
+        var camera = Child(pivot, "Main Camera");
+        camera.tag = "MainCamera";
+        camera.AddComponent<Camera>();
+        camera.AddComponent<AudioListener>();
+        return rig.AddComponent<FreeLookCam>();
+    }
+
+    // ---- helpers ----
+
     private static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    private static GameObject UiChild(GameObject parent, string name)
     {
         var go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent.transform, false);
         return go;
     }
 
-    // A start class comes into the scene once its file is in the game's build.
-    private static Component Add(GameObject go, string typeName)
+    private static T UiChild<T>(GameObject parent, string name) where T : Component
     {
-        Type type = typeof(MonoSingleton<>).Assembly.GetType(typeName);
-        return type == null ? null : go.AddComponent(type);
+        return UiChild(parent, name).AddComponent<T>();
     }
 
-    private static void Set(Component target, string field, object value)
+    private static void Set(object target, string field, object value)
     {
-        if (target != null && value != null)
-        {
-            SerializedFields.Set(target, field, value);
-        }
+        SerializedFields.Set(target, field, value);
     }
 }

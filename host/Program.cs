@@ -9,6 +9,7 @@ public static class Program
     public static int Main(string[] args)
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+        EngineLoop.Build(GameScene.RegisterPrefabs);
         SceneManager.Register(GameScene.BuildIndex, GameScene.Name, GameScene.Build);
         SceneManager.LoadScene(GameScene.BuildIndex);
         EngineLoop.Run(frames);

@@ -143,6 +143,14 @@ namespace UnityEngine
             {
                 c = (Component)Activator.CreateInstance(t, true);
             }
+            catch (MissingMethodException)
+            {
+                // As Unity does, a script whose only constructor has optional parameters is made too.
+                var ctor = Array.Find(t.GetConstructors(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic),
+                    k => Array.TrueForAll(k.GetParameters(), p => p.IsOptional));
+                if (ctor == null) throw;
+                c = (Component)ctor.Invoke(Array.ConvertAll(ctor.GetParameters(), p => p.DefaultValue));
+            }
             catch (TargetInvocationException e) when (e.InnerException != null)
             {
                 System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();

@@ -1,0 +1,88 @@
+// The start: the mission side of the scene: story and daily mission controllers, the mission start,
+// result and reward windows, cutscenes, tutorial and dialogs, with their panels in the canvas.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class GameScene
+{
+    private static void BuildMissions(Canvas canvas, UIGamePanel hud, UIPausePanel pause)
+    {
+        var missions = new GameObject("Missions");
+        var ui = canvas.gameObject;
+        var menu = pause.gameObject;
+
+        var results = Child(missions, "MissionUI").AddComponent<ControllerMissionUI>();
+        results.Completed = Wire(UiChild<UIMissionCompletedInfo>(menu, "MissionCompleted"));
+        results.Failed = Wire(UiChild<UIMissionFailedInfo>(menu, "MissionFailed"));
+        results.Canceled = Wire(UiChild<UIMissionCanceledInfo>(menu, "MissionCanceled"));
+        Set(Child(missions, "StoryMissions").AddComponent<MiniKostilMissionController>(), "m_MissionUI", results);
+
+        Set(Child(missions, "StartMission").AddComponent<ControllerStartMission>(), "m_UI", Wire(UiChild<UIStartMissionWindow>(menu, "StartMissionWindow")));
+
+        var daily = Child(missions, "DailyMissions").AddComponent<DailyMissionController>();
+        Set(daily, "MissionTriggersContainerForManualDisable", Child(missions, "DailyMissionTriggers"));
+        var list = UiChild<UIDailyMissions>(menu, "DailyMissions");
+        Set(list, "m_TemplateCell", Wire(UiChild<SelectableMissionCell>(list.gameObject, "Cell")));
+        Set(daily, "missionListUI", Wire(list));
+        Set(daily, "m_ButtonPanel", Wire(UiChild<UIDailyMissionButtonPanel>(hud.gameObject, "DailyMissionButton")));
+        Child(missions, "DailyMissionPositions").AddComponent<DailyMission.DailyMissionPositions>();
+
+        Set(Child(missions, "RewardWindow").AddComponent<RewardWindowController>(), "m_UI", Wire(UiChild<RewardWindowUI>(menu, "RewardWindow")));
+        Child(missions, "GoldMonsters").AddComponent<PrilaVan.GoldMonstersController>().GoldMonsterMaterial = new Material();
+
+        var cutscene = Child(missions, "Cutscene").AddComponent<CutsceneControl>();
+        var cutsceneUi = UiChild<UICutscenePanel>(ui, "CutscenePanel");
+        var widgets = UiChild<BlackWidgets>(cutsceneUi.gameObject, "BlackWidgets");
+        Set(widgets, "widgets", new[] { UiChild<Image>(widgets.gameObject, "Top").gameObject, UiChild<Image>(widgets.gameObject, "Bottom").gameObject });
+        Set(cutsceneUi, "m_BlackWidgets", widgets);
+        var bubble = UiChild(cutsceneUi.gameObject, "Bubble");
+        UiChild<Text>(bubble, "Text");
+        UiChild<Image>(bubble, "Triangle");
+        Set(cutsceneUi, "m_Bubble", bubble.AddComponent<Bubble.Bubble>());
+        Set(cutsceneUi, "m_AlfaPanel", UiChild<Image>(cutsceneUi.gameObject, "AlphaScreen").gameObject.AddComponent<Tutorial.AlphaScreen>());
+        Set(cutscene, "m_UICutscene", Wire(cutsceneUi));
+        Set(cutscene, "m_UI", hud.gameObject);
+        Set(cutscene, "m_TutorialPanel", Wire(UiChild<Tutorial.TutorialPanel>(ui, "TutorialPanel")));
+
+        BuildMessages(missions, ui, menu);
+
+        var dialogs = Child(missions, "Dialogs").AddComponent<DialogViewer>();
+        Set(dialogs, "MacroDialog", Wire(UiChild<UIPanelMacroDialog>(menu, "MacroDialog")));
+        Set(dialogs, "MiniDialog", Wire(UiChild<UIPanelMiniDialog>(ui, "MiniDialog")));
+    }
+
+    // The user messages (death dialog, hints, offers), and the player's death and respawn with the
+    // black screen and damage panel they show.
+    private static void BuildMessages(GameObject missions, GameObject ui, GameObject menu)
+    {
+        var messages = Child(missions, "UserMessages").AddComponent<ManagerUserMessages>();
+        Set(messages, "m_UIUserDialogMessagePanel", Message(menu, "DialogMessage", UserMessages.TypeUserMessage.Dialog));
+        Set(messages, "m_UIUserTopDialogMessagePanel", Message(menu, "TopDialogMessage", UserMessages.TypeUserMessage.TopDialog));
+        Set(messages, "m_UIUserHintMessagePanel", Message(menu, "HintMessage", UserMessages.TypeUserMessage.Hint));
+        var offer = UiChild<UserMessages.UIUserOfferMessage>(menu, "OfferMessage");
+        Set(offer, "m_TypeMessage", UserMessages.TypeUserMessage.Offer);
+        Set(messages, "m_UIUserOfferMessagePanel", offer);
+        Child(missions, "UserDialogMessages").AddComponent<UserMessages.ControllerUserDialogMessage>();
+
+        Child(missions, "Timers").AddComponent<TimerController>();
+        var black = UiChild<Image>(ui, "BlackScreen");
+        Set(black.gameObject.AddComponent<BlackScreen>(), "Image", black);
+        var damage = UiChild<Image>(ui, "VisualDamagePanel").gameObject;
+        damage.SetActive(false);
+        Set(Child(missions, "PlayerDeath").AddComponent<PlayerDeathController>(), "m_VisualDamagePanel", damage);
+        var respawn = Child(missions, "Respawn").AddComponent<DefaultRespawnPlayer>();
+        var texts = SerializedFields.Get<TempLocalization>(respawn, "m_Texts");
+        texts.Add("Main", SystemLanguage.English, "You died.\n Continue?");
+        texts.Add("Restart", SystemLanguage.English, "Restart");
+        texts.Add("Accept", SystemLanguage.English, "Free");
+        Set(respawn, "m_PlayerRespawnPlace", Child(missions, "PlayerRespawnPlace"));
+        Set(respawn, "m_VisualDamagePanel", damage);
+    }
+
+    private static UserMessages.UIUserDialogMessage Message(GameObject menu, string name, UserMessages.TypeUserMessage type)
+    {
+        var panel = UiChild<UserMessages.UIUserDialogMessage>(menu, name);
+        Set(panel, "m_TypeMessage", type);
+        return Wire(panel);
+    }
+}

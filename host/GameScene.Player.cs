@@ -1,0 +1,73 @@
+// The start: the player's character and the PlayerController that drives it, as the game scene holds them.
+using UnityEngine;
+using UnityEngine.AI;
+
+public static partial class GameScene
+{
+    private static void BuildPlayer()
+    {
+        var player = new GameObject("Player");
+        player.tag = "Player";
+        player.AddComponent<Rigidbody>();
+        player.AddComponent<Animator>();
+        player.AddComponent<CapsuleCollider>();
+        player.AddComponent<NavMeshAgent>();
+        var info = player.AddComponent<CharacterInfo>();
+        player.AddComponent<ThirdPersonCharacter>();
+        player.AddComponent<ImprovedAICharacterControl>();
+        player.AddComponent<LifeControl>();
+        player.AddComponent<VisualGetInCar>();
+        player.AddComponent<Player>();
+        Humanoid(player);
+
+        var controller = new GameObject("PlayerController").AddComponent<PlayerController>();
+        Set(controller, "PlayerTarget", info);
+    }
+
+    // What a character model holds besides its root recipe: a humanoid rig (bones named as the
+    // Animator looks them up) with hit limbs, the skinned mesh, the inventory (weapon and cloth
+    // anchors), combat, IK, animator events, level and experience holders.
+    private static void Humanoid(GameObject character)
+    {
+        Limbs(character);
+        var spine = character.transform.Find("Hips/Spine").gameObject;
+        var chest = character.transform.Find("Hips/Spine/Chest").gameObject;
+        var left = chest.transform.Find("LeftHand").gameObject;
+        var right = chest.transform.Find("RightHand").gameObject;
+        character.AddComponent<CharacterInventory>();
+        var combat = character.AddComponent<CharacterCombat>();
+        Set(combat, "Chest", chest);
+        Set(combat, "LeftHand", left);
+        Set(combat, "RightHand", right);
+        var ik = character.AddComponent<IKController>();
+        Set(ik.AimIK, "Spine", spine);
+        Set(ik.AimIK, "Chest", chest);
+        character.AddComponent<AnimatorWrapper>();
+        character.AddComponent<Character>();
+        character.AddComponent<CharacterEffectReceiver>();
+        Child(character, "Level").AddComponent<Level>();
+        Child(character, "Experience").AddComponent<ExpThing>();
+    }
+
+    // The rig: bones named as the Animator looks them up, those that take hits with a limb.
+    private static void Limbs(GameObject character)
+    {
+        var hips = Limb(character, "Hips", TypeCharacterLimb.Lap);
+        var spine = Child(hips, "Spine");
+        var chest = Limb(spine, "Chest", TypeCharacterLimb.Chest);
+        Limb(Child(chest, "Neck"), "Head", TypeCharacterLimb.Head);
+        Limb(chest, "LeftHand", TypeCharacterLimb.Hand);
+        Limb(chest, "RightHand", TypeCharacterLimb.Hand);
+        Limb(hips, "LeftFoot", TypeCharacterLimb.Foot);
+        Limb(hips, "RightFoot", TypeCharacterLimb.Foot);
+        Child(character, "Mesh").AddComponent<SkinnedMeshRenderer>();
+    }
+
+    private static GameObject Limb(GameObject parent, string bone, TypeCharacterLimb type)
+    {
+        var go = Child(parent, bone);
+        go.AddComponent<SphereCollider>();
+        go.AddComponent<CharacterLimb>().Limb = type;
+        return go;
+    }
+}
