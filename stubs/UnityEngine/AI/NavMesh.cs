@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine: NavMesh queries on a world that is walkable everywhere, with straight paths. Not Unity's code.
 namespace UnityEngine.AI
 {
-    public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
+    public enum NavMeshPathStatus { PathComplete = 0, PathInvalid = 2 }
 
     public struct NavMeshHit
     {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
+    public enum AnimatorCullingMode { AlwaysAnimate = 0 }
     public enum AvatarTarget { Root = 0, Body = 1, LeftFoot = 2, RightFoot = 3, LeftHand = 4, RightHand = 5 }
     public enum HumanBodyBones { Hips = 0, LeftUpperLeg = 1, LeftFoot = 5, Chest = 8, Neck = 9, Head = 10, LeftHand = 17, RightHand = 18 }
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
@@ -28,7 +28,6 @@ namespace UnityEngine
             this.hash = hash; normalized = normalizedTime; len = length; spd = speed;
         }
         public int shortNameHash => hash;
-        public int fullPathHash => hash;
         public float normalizedTime => normalized;
         public float length => len;
         public float speed => spd;

@@ -243,13 +243,6 @@ namespace UnityEngine
                 if (ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method)) e.Cancelled = true;
         }
 
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            foreach (var e in s_Invokes)
-                if (!e.Cancelled && ReferenceEquals(e.Owner, owner) && (method == null || e.Method == method)) return true;
-            return false;
-        }
-
         internal static void RunInvokes()
         {
             foreach (var e in s_Invokes.ToArray())

@@ -84,8 +84,6 @@ namespace UnityEngine
         }
 
         public static void Quit() => Lifecycle.SendToAll("OnApplicationQuit", null);
-        public static void ApplicationPause(bool paused) => Lifecycle.SendToAll("OnApplicationPause", paused);
-        public static void ApplicationFocus(bool focused) => Lifecycle.SendToAll("OnApplicationFocus", focused);
 
         // Destroys every object (OnDisable and OnDestroy are sent) and clears loop, time, scene and
         // Resources state. RuntimeInitializeOnLoadMethod methods do not run again.

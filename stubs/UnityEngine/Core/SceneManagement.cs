@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: SceneManager, Scene, AsyncOperation. Scenes are builders the host
+// Stand-in for the Unity engine: SceneManager, AsyncOperation. Scenes are builders the host
 // registers (stand-in only). Not Unity's code.
 using System;
 using System.Collections.Generic;
@@ -50,25 +50,10 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        internal Scene(int buildIndex, string name)
-        {
-            this.buildIndex = buildIndex;
-            this.name = name;
-        }
-
-        public string name { get; }
-        public int buildIndex { get; }
-        public bool isLoaded => name != null;
-        public bool IsValid() => name != null;
-    }
-
     public static class SceneManager
     {
         sealed class Entry
         {
-            internal int Index;
             internal string Name;
             internal Action Build;
         }
@@ -76,15 +61,12 @@ namespace UnityEngine.SceneManagement
         static readonly Dictionary<int, Entry> s_Scenes = new Dictionary<int, Entry>();
         static readonly List<AsyncOperation> s_Async = new List<AsyncOperation>();
         static Entry s_Deferred;
-        static Scene s_Active;
 
         // Stand-in only: the host says what a scene holds by giving code that builds it.
         public static void Register(int buildIndex, string name, Action build)
         {
-            s_Scenes[buildIndex] = new Entry { Index = buildIndex, Name = name, Build = build };
+            s_Scenes[buildIndex] = new Entry { Name = name, Build = build };
         }
-
-        public static Scene GetActiveScene() => s_Active;
 
         static Entry Find(int index)
         {
@@ -129,7 +111,6 @@ namespace UnityEngine.SceneManagement
         {
             RuntimeInit.RunBeforeSceneLoad();
             Lifecycle.DestroySceneObjects();
-            s_Active = new Scene(e.Index, e.Name);
             EngineLoop.Build(e.Build);
             RuntimeInit.RunAfterSceneLoad();
         }
@@ -153,7 +134,6 @@ namespace UnityEngine.SceneManagement
             s_Scenes.Clear();
             s_Async.Clear();
             s_Deferred = null;
-            s_Active = default;
         }
     }
 }

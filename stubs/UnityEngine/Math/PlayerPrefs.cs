@@ -71,14 +71,6 @@ namespace UnityEngine
         {
             lock (s_Lock) { Store s = Current(); return s.Ints.ContainsKey(key) || s.Floats.ContainsKey(key) || s.Strings.ContainsKey(key); }
         }
-        public static void DeleteKey(string key)
-        {
-            lock (s_Lock) { Store s = Current(); s.Ints.Remove(key); s.Floats.Remove(key); s.Strings.Remove(key); Write(); }
-        }
-        public static void DeleteAll()
-        {
-            lock (s_Lock) { Store s = Current(); s.Ints.Clear(); s.Floats.Clear(); s.Strings.Clear(); Write(); }
-        }
         public static void Save() { lock (s_Lock) { Current(); Write(); } }
     }
 }

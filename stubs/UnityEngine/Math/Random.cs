@@ -5,9 +5,7 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static System.Random s_Rng = new System.Random();
-
-        public static void InitState(int seed) { s_Rng = new System.Random(seed); }
+        static readonly System.Random s_Rng = new System.Random();
 
         public static float value => (float)s_Rng.NextDouble();
 

@@ -70,12 +70,4 @@ namespace UnityEngine
             return LocalBox(center, new Vector3(direction == 0 ? h : radius, direction == 1 ? h : radius, direction == 2 ? h : radius));
         }
     }
-
-    public class MeshCollider : Collider
-    {
-        public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
-        // Stand-in: meshes carry no vertices here, so a mesh collider is a unit box.
-        internal override Aabb WorldBox() => LocalBox(Vector3.zero, new Vector3(0.5f, 0.5f, 0.5f));
-    }
 }
