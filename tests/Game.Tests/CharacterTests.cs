@@ -1,75 +1,24 @@
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.UI;
 using Xunit;
 
 public class CharacterTests : GameTest
 {
     private CharacterInfo info;
 
-    // The player's character, the on-screen stick, the look pad and the camera rig, as the game
-    // scene holds them. The stick's ring is 200×200 at (200,200); the pad covers (750..1250, 10..710).
-    private void BuildPlayer()
+    // The player with GameTest's input rig: the stick's ring is 200×200 at (200,200); the pad
+    // covers (750..1250, 10..710).
+    private void BuildScene()
     {
         EngineLoop.Build(() =>
         {
-            var pad = new GameObject("TouchPad").AddComponent<TouchPad>();
-            var area = new GameObject("Area", typeof(RectTransform)).GetComponent<RectTransform>();
-            area.sizeDelta = new Vector2(500, 700);
-            area.position = new Vector3(1000, 360, 0);
-            SerializedFields.Set(pad, "TouchAreas", new[] { area });
-
-            var stickGo = new GameObject("Joystick");
-            var scaler = stickGo.AddComponent<CanvasScaler>();
-            // The ring and the knob rest at the centre of their holder, where EndTouch puts them back.
-            var holder = new GameObject("Stick", typeof(RectTransform)).transform;
-            holder.position = new Vector3(200, 200, 0);
-            var outer = UiRect(holder, "Outer", 200);
-            var inner = UiRect(holder, "Inner", 50);
-            var stick = stickGo.AddComponent<MobileJoystick>();
-            SerializedFields.Set(stick, "CurrentCanvas", scaler);
-            SerializedFields.Set(stick, "RectOuterStick", outer);
-            SerializedFields.Set(stick, "rectInnerStick", inner);
-            SerializedFields.Set(stick, "TouchArea", outer);
-            SerializedFields.Set(stick, "TJ", MobileJoystick.TypeJoystick.Static);
-
-            var rig = new GameObject("CameraRig");
-            var pivot = new GameObject("Pivot");
-            pivot.transform.SetParent(rig.transform, false);
-            var cam = new GameObject("Camera");
-            cam.transform.SetParent(pivot.transform, false);
-            cam.AddComponent<Camera>();
-            var look = rig.AddComponent<FreeLookCam>();
-            SerializedFields.Set(look, "Smooth", false);
-
-            var player = new GameObject("Player");
-            player.AddComponent<Rigidbody>();
-            player.AddComponent<Animator>();
-            player.AddComponent<NavMeshAgent>();
-            player.AddComponent<CapsuleCollider>();
-            info = player.AddComponent<CharacterInfo>();
-            var tpc = player.AddComponent<ThirdPersonCharacter>();
-            player.AddComponent<ImprovedAICharacterControl>();
-            player.AddComponent<LifeControl>();
-            player.AddComponent<VisualGetInCar>();
-            player.AddComponent<Player>();
+            BuildInputRig();
+            SerializedFields.Set(BuildCameraRig(), "Smooth", false);
+            info = BuildPlayer();
+            var tpc = info.GetComponent<ThirdPersonCharacter>();
             tpc.Parameters.UseMoveSpeed = true;
             tpc.Parameters.MoveSpeed = 3f;
-
-            var pc = new GameObject("PlayerController").AddComponent<PlayerController>();
-            SerializedFields.Set(pc, "PlayerTarget", info);
         });
         EngineLoop.Step();
-    }
-
-    private static RectTransform UiRect(Transform parent, string name, float size)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.AddComponent<Image>();
-        var rect = go.GetComponent<RectTransform>();
-        rect.SetParent(parent, false);
-        rect.sizeDelta = new Vector2(size, size);
-        return rect;
     }
 
     private static void Touch(float x, float y, TouchPhase phase)
@@ -80,7 +29,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void TheJoystickMovesThePlayerAlongTheCameraYaw()
     {
-        BuildPlayer();
+        BuildScene();
         Touch(200, 200, TouchPhase.Began);
         EngineLoop.Step();
         Touch(200, 300, TouchPhase.Moved);
@@ -100,7 +49,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void TheStickStartsOnlyInsideItsRingAndIsClampedToIt()
     {
-        BuildPlayer();
+        BuildScene();
         // Goes down beside the ring (100..300): the stick stays dead while the finger drags.
         Touch(320, 200, TouchPhase.Began);
         EngineLoop.Step();
@@ -123,7 +72,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void ALookPadDragTurnsTheCameraAndTheWalkFollowsItsYaw()
     {
-        BuildPlayer();
+        BuildScene();
         Touch(1000, 360, TouchPhase.Began);
         EngineLoop.Step();
         // A fifth of the screen width at turn speed 45 is 9 degrees of yaw.
@@ -150,7 +99,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void APauseReleasesTheStickUntilANewTouch()
     {
-        BuildPlayer();
+        BuildScene();
         Touch(200, 200, TouchPhase.Began);
         EngineLoop.Step();
         Touch(200, 300, TouchPhase.Moved);

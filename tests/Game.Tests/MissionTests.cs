@@ -62,13 +62,7 @@ public class MissionTests : GameTest
         EngineLoop.Build(() =>
         {
             BuildCutsceneControl();
-            var rig = new GameObject("CameraRig");
-            var pivot = new GameObject("Pivot");
-            pivot.transform.SetParent(rig.transform, false);
-            var cam = new GameObject("Camera");
-            cam.transform.SetParent(pivot.transform, false);
-            cam.AddComponent<Camera>();
-            rig.AddComponent<FreeLookCam>();
+            BuildCameraRig();
 
             player = new GameObject("Player") { tag = "Player" };
             player.AddComponent<BoxCollider>();

@@ -79,40 +79,16 @@ public class ShopTests : GameTest
     {
         EngineLoop.Build(() =>
         {
-            var body = new GameObject("Player");
-            body.tag = "Player";
-            body.AddComponent<Animator>();
-            body.AddComponent<Rigidbody>();
-            body.AddComponent<CapsuleCollider>();
-            new GameObject("Mesh").AddComponent<SkinnedMeshRenderer>().transform.SetParent(body.transform);
-            body.AddComponent<LifeControl>();
-            body.AddComponent<CharacterInventory>();
-            var info = body.AddComponent<CharacterInfo>();
-            // The fists' combat needs the weapon prefabs, which the shop does not use.
-            SerializedFields.Set(info, "BindInvVSCombat", false);
-            body.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            body.AddComponent<ThirdPersonCharacter>();
-            body.AddComponent<VisualGetInCar>();
-            body.AddComponent<ImprovedAICharacterControl>();
-            body.AddComponent<Player>();
-
-            new GameObject("TouchPad").AddComponent<TouchPad>();
-            var joystick = new GameObject("Joystick").AddComponent<MobileJoystick>();
-            SerializedFields.Set(joystick, "CurrentCanvas", joystick.gameObject.AddComponent<CanvasScaler>());
-            SerializedFields.Set(joystick, "rectInnerStick", new GameObject("Inner", typeof(RectTransform), typeof(Image)));
-            SerializedFields.Set(joystick, "RectOuterStick", new GameObject("Outer", typeof(RectTransform), typeof(Image)));
-            var rig = new GameObject("CameraRig");
-            new GameObject("Camera").AddComponent<Camera>().transform.SetParent(rig.transform);
-            rig.AddComponent<FreeLookCam>();
-
-            m_Player = new GameObject("PlayerController").AddComponent<PlayerController>();
-            m_Player.PlayerTarget = info;
+            BuildInputRig();
+            BuildCameraRig();
+            BuildPlayer(inventory: true);
 
             m_Shop = new GameObject("ShopAndHouse").AddComponent<UIShopAndHouse>();
             m_BuyButton = Button("BuyButton");
             SerializedFields.Set(SerializedFields.Get(m_Shop, "ItemWindowNew"), "BuyButton", m_BuyButton);
             SerializedFields.Set(SerializedFields.Get(m_Shop, "ShopOther"), "CloseButton", Button("CloseButton"));
         });
+        m_Player = PlayerController.I;
         SerializedFields.Set(m_Shop, "shopModel", weapon);
         int subtype;
         StaticDataObjects.Weapons.SubtypeByType((int)weapon.Kind, out subtype);

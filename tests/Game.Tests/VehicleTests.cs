@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.AI;
-using UnityEngine.UI;
 using Xunit;
 
 public class VehicleTests : GameTest
@@ -15,42 +13,12 @@ public class VehicleTests : GameTest
     {
         EngineLoop.Build(() =>
         {
-            new GameObject("TouchPad").AddComponent<TouchPad>();
-            var stick = new GameObject("Joystick").AddComponent<MobileJoystick>();
-            SerializedFields.Set(stick, "CurrentCanvas", stick.gameObject.AddComponent<CanvasScaler>());
-            SerializedFields.Set(stick, "RectOuterStick", new GameObject("Outer", typeof(RectTransform)).GetComponent<RectTransform>());
-            SerializedFields.Set(stick, "rectInnerStick", new GameObject("Inner", typeof(RectTransform)).GetComponent<RectTransform>());
-            SerializedFields.Set(stick, "TJ", MobileJoystick.TypeJoystick.Static);
-
-            var rig = new GameObject("CameraRig");
-            var pivot = new GameObject("Pivot");
-            pivot.transform.SetParent(rig.transform, false);
-            var cam = new GameObject("Camera");
-            cam.transform.SetParent(pivot.transform, false);
-            cam.AddComponent<Camera>();
-            rig.AddComponent<FreeLookCam>();
-
-            var go = new GameObject("Player");
-            go.AddComponent<Rigidbody>();
-            go.AddComponent<Animator>();
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<NavMeshAgent>();
-            player = go.AddComponent<CharacterInfo>();
-            go.AddComponent<ThirdPersonCharacter>();
-            go.AddComponent<ImprovedAICharacterControl>();
-            // Seating resets the weapon and the combat transition, so the player has both (no weapon
-            // prefabs: the fists are not bound).
-            new GameObject("Body").AddComponent<SkinnedMeshRenderer>().transform.SetParent(go.transform, false);
-            go.AddComponent<CharacterInventory>();
-            var combat = go.AddComponent<CharacterCombat>();
-            SerializedFields.Set(combat, "Chest", go.transform);
-            SerializedFields.Set(player, "BindInvVSCombat", false);
-            go.AddComponent<IKController>();
-            go.AddComponent<LifeControl>();
-            go.AddComponent<VisualGetInCar>();
-            go.AddComponent<Player>();
-            var pc = new GameObject("PlayerController").AddComponent<PlayerController>();
-            SerializedFields.Set(pc, "PlayerTarget", player);
+            BuildInputRig();
+            BuildCameraRig();
+            player = BuildPlayer(inventory: true);
+            // Seating resets the weapon and the combat transition, so the player has both.
+            SerializedFields.Set(player.gameObject.AddComponent<CharacterCombat>(), "Chest", player.transform);
+            player.gameObject.AddComponent<IKController>();
 
             // The HUD's own Start wires the whole on-foot HUD; only its car part is used here.
             var hud = new GameObject("GamePanel").AddComponent<UIGamePanel>();
