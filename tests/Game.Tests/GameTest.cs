@@ -28,6 +28,7 @@ public abstract class GameTest : IDisposable
     {
         EngineLoop.Reset();
         UnitStaticEvents.ResetGlobalEvents();
+        Directory.Delete(Application.persistentDataPath, true);
     }
 
     /// <summary>
