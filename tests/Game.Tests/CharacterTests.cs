@@ -21,11 +21,6 @@ public class CharacterTests : GameTest
         EngineLoop.Step();
     }
 
-    private static void Touch(float x, float y, TouchPhase phase)
-    {
-        Input.SetTouches(new Touch { fingerId = 1, position = new Vector2(x, y), phase = phase });
-    }
-
     [Fact]
     public void TheJoystickMovesThePlayerAlongTheCameraYaw()
     {

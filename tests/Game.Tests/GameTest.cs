@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.AI;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -29,6 +31,38 @@ public abstract class GameTest : IDisposable
         EngineLoop.Reset();
         UnitStaticEvents.ResetGlobalEvents();
         Directory.Delete(Application.persistentDataPath, true);
+    }
+
+    /// <summary>
+    /// Loads the game scene that host/ builds, as `dotnet run --project host` does, and runs its
+    /// first frame.
+    /// </summary>
+    protected static void LoadGameScene()
+    {
+        EngineLoop.Build(GameScene.RegisterPrefabs);
+        SceneManager.Register(GameScene.BuildIndex, GameScene.Name, GameScene.Build);
+        SceneManager.LoadScene(GameScene.BuildIndex);
+        EngineLoop.Step();
+    }
+
+    /// <summary>
+    /// A finger on the screen (pixels), as the HUD's touch areas read it.
+    /// </summary>
+    protected static void Touch(float x, float y, TouchPhase phase, int finger = 1)
+    {
+        Input.SetTouches(new Touch { fingerId = finger, position = new Vector2(x, y), phase = phase });
+    }
+
+    /// <summary>
+    /// A tap on a UI object: pointer down, up and click to its handlers at its centre, as the
+    /// event system sends them.
+    /// </summary>
+    protected static void Press(GameObject target)
+    {
+        var data = new PointerEventData(EventSystem.current) { position = target.transform.position };
+        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
+        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
     }
 
     /// <summary>
