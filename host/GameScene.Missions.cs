@@ -12,9 +12,9 @@ public static partial class GameScene
         var menu = pause.gameObject;
 
         var results = Child(missions, "MissionUI").AddComponent<ControllerMissionUI>();
-        results.Completed = Wire(UiChild<UIMissionCompletedInfo>(menu, "MissionCompleted"));
-        results.Failed = Wire(UiChild<UIMissionFailedInfo>(menu, "MissionFailed"));
-        results.Canceled = Wire(UiChild<UIMissionCanceledInfo>(menu, "MissionCanceled"));
+        results.Completed = Wire(UiChild<UIMissionCompletedInfo>(ui, "MissionCompleted"));
+        results.Failed = Wire(UiChild<UIMissionFailedInfo>(ui, "MissionFailed"));
+        results.Canceled = Wire(UiChild<UIMissionCanceledInfo>(ui, "MissionCanceled"));
         Set(Child(missions, "StoryMissions").AddComponent<MiniKostilMissionController>(), "m_MissionUI", results);
 
         Set(Child(missions, "StartMission").AddComponent<ControllerStartMission>(), "m_UI", Wire(UiChild<UIStartMissionWindow>(menu, "StartMissionWindow")));
@@ -27,7 +27,7 @@ public static partial class GameScene
         Set(daily, "m_ButtonPanel", Wire(UiChild<UIDailyMissionButtonPanel>(hud.gameObject, "DailyMissionButton")));
         Child(missions, "DailyMissionPositions").AddComponent<DailyMission.DailyMissionPositions>();
 
-        Set(Child(missions, "RewardWindow").AddComponent<RewardWindowController>(), "m_UI", Wire(UiChild<RewardWindowUI>(menu, "RewardWindow")));
+        Set(Child(missions, "RewardWindow").AddComponent<RewardWindowController>(), "m_UI", RewardWindow(menu));
         Child(missions, "GoldMonsters").AddComponent<PrilaVan.GoldMonstersController>().GoldMonsterMaterial = new Material();
 
         var cutscene = Child(missions, "Cutscene").AddComponent<CutsceneControl>();
@@ -57,11 +57,10 @@ public static partial class GameScene
     {
         var messages = Child(missions, "UserMessages").AddComponent<ManagerUserMessages>();
         Set(messages, "m_UIUserDialogMessagePanel", Message(menu, "DialogMessage", UserMessages.TypeUserMessage.Dialog));
-        Set(messages, "m_UIUserTopDialogMessagePanel", Message(menu, "TopDialogMessage", UserMessages.TypeUserMessage.TopDialog));
-        Set(messages, "m_UIUserHintMessagePanel", Message(menu, "HintMessage", UserMessages.TypeUserMessage.Hint));
-        var offer = UiChild<UserMessages.UIUserOfferMessage>(menu, "OfferMessage");
-        Set(offer, "m_TypeMessage", UserMessages.TypeUserMessage.Offer);
-        Set(messages, "m_UIUserOfferMessagePanel", offer);
+        Set(messages, "m_UIUserTopDialogMessagePanel", Hidden(Message(ui, "TopDialogMessage", UserMessages.TypeUserMessage.TopDialog)));
+        var hint = Hidden(Message(ui, "HintMessage", UserMessages.TypeUserMessage.Hint));
+        Set(messages, "m_UIUserHintMessagePanel", hint);
+        Set(messages, "m_UIUserOfferMessagePanel", OfferMessage(missions, menu, hint));
         Child(missions, "UserDialogMessages").AddComponent<UserMessages.ControllerUserDialogMessage>();
 
         Child(missions, "Timers").AddComponent<TimerController>();
@@ -83,6 +82,7 @@ public static partial class GameScene
     {
         var panel = UiChild<UserMessages.UIUserDialogMessage>(menu, name);
         Set(panel, "m_TypeMessage", type);
-        return Wire(panel);
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(Wire(panel), "Buttons"));
+        return panel;
     }
 }

@@ -41,6 +41,7 @@ public static partial class GameScene
 
         // UI/LoadingPanel: the progress panel GameController.RESTART shows while the scene reloads.
         Resources.Register("UI/LoadingPanel", Wire(new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>()).gameObject);
+        RegisterMessagePrefabs();
     }
 
     // A police car: a car with the flashing light and siren, shown on the maps while it flashes.

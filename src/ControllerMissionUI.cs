@@ -13,7 +13,7 @@ public class ControllerMissionUI : MonoBehaviour
 
 	private IPanelElementUI[] elements;
 
-	private int num;
+	private int num = -1;
 
 	public void Deactive()
 	{
@@ -104,6 +104,6 @@ public class ControllerMissionUI : MonoBehaviour
 			}
 		}
 		// Restarts the 5-second hide timer every time a panel opens.
-		num = TimerController.StaticUpdateTimer(num, 5f, Deactive);
+		num = TimerController.StaticUpdateTimer(num, 5f, Deactive, true, true);
 	}
 }

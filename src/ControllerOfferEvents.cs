@@ -613,6 +613,7 @@ public class ControllerOfferEvents : MonoBehaviour
 
 	private void OnActivationHealth()
 	{
+		Player.Info.LifeControl.SetMaxHealth();
 	}
 
 	private void InitChangeHealth()
@@ -689,9 +690,12 @@ public class ControllerOfferEvents : MonoBehaviour
 		{
 			OfferCallback(true, delegate
 			{
-				AdForReward(delegate
+				AdForReward(delegate(AdStateResult arg)
 				{
-					UnityEngine.Debug.LogError("Добавь брони");
+					if (CheckAdResult(arg))
+					{
+						Player.Info.LifeControl.SetMaxArmor();
+					}
 				});
 			});
 		};

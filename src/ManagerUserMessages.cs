@@ -222,7 +222,7 @@ public class ManagerUserMessages: MonoBehaviour
     {
         if (go != null && go.activeSelf)
         {
-            go.SetActive(false);
+            go.GetComponent<IPanelElementUI>().Active(false);
             OnButtonsStatus(type, TypeButton.Abandoned);
         }
     }

@@ -37,7 +37,8 @@ namespace UserMessages
         public event Action<TypeUserMessage, TypeButton> ButtonStatus;
 
         /// <summary>
-        /// Forces this panel's type to Dialog whatever the inspector holds.
+        /// Forces this panel's type to Dialog whatever the inspector holds. Not called: the hint and
+        /// top-dialog panels are this class too and keep their own type.
         /// </summary>
         private void Validate()
         {
@@ -50,8 +51,6 @@ namespace UserMessages
             {
                 Buttons.Callback += OnClickButtonsExtraHelp;
             }
-
-            Validate();
 
             if (SlideEvent)
             {

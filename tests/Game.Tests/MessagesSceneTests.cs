@@ -1,0 +1,210 @@
+using PrilaVan;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using UserMessages;
+using Xunit;
+
+public class MessagesSceneTests : GameTest
+{
+    // A corner of the city, where the zombies take minutes to come.
+    private static readonly Vector3 AwayFromZombies = new Vector3(-480f, 0f, -480f);
+
+    private static LifeControl PlayerLife => Player.Info.LifeControl;
+
+    [Fact]
+    public void AtTheAtmAFinishedAdPaysShowsTheCooldownAndTheAtmOpensAgain()
+    {
+        AdGenerator.SetNextResultForTest(AdStateResult.Finish);
+        LoadGameScene();
+        var ui = SerializedFields.Get<ATMsUI>(Object.FindObjectOfType<ATMsController>(), "m_UI");
+        var zone = SerializedFields.Get<TriggerZone>(Object.FindObjectOfType<ATMsReceiver>(), "m_TriggerZone").gameObject;
+        EngineLoop.Run(35);
+        int money = PlayerController.I.ControlCurrency.Money;
+
+        WalkTo(new Vector3(0f, 0f, -12f));
+        Assert.True(ui.IsActive);
+        Tap(SerializedFields.Get<UIPointerDownUpElements>(ui, "m_Buttons"), 0);
+
+        Assert.Equal(money + 5000, PlayerController.I.ControlCurrency.Money);
+        Assert.False(ui.IsActive);
+        Assert.False(zone.activeSelf);
+        EngineLoop.Run(31);
+        Assert.Equal("2:59", Object.FindObjectOfType<UIUniversalContainer>().Elements[0].GetComponent<Text>().text);
+
+        // Away from the ATM the 3 minutes of cooldown run out (frames of a second here).
+        WalkTo(AwayFromZombies);
+        EngineLoop.FrameTime = 1f;
+        EngineLoop.Run(185);
+        Assert.True(zone.activeSelf);
+        Assert.Equal(money + 5000, PlayerController.I.ControlCurrency.Money);
+    }
+
+    [Fact]
+    public void WithoutAnAdTheAtmStaysClosedAndPaysNothing()
+    {
+        LoadGameScene();
+        var ui = SerializedFields.Get<ATMsUI>(Object.FindObjectOfType<ATMsController>(), "m_UI");
+        EngineLoop.Run(35);
+        int money = PlayerController.I.ControlCurrency.Money;
+
+        WalkTo(new Vector3(0f, 0f, -12f));
+        Assert.False(SerializedFields.Get<TriggerZone>(Object.FindObjectOfType<ATMsReceiver>(), "m_TriggerZone").gameObject.activeSelf);
+        Assert.False(ui.IsActive);
+        Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
+    }
+
+    [Fact]
+    public void ASkippedAdAtTheAtmPaysNothingAndKeepsItOpen()
+    {
+        AdGenerator.SetNextResultForTest(AdStateResult.Skip);
+        LoadGameScene();
+        var ui = SerializedFields.Get<ATMsUI>(Object.FindObjectOfType<ATMsController>(), "m_UI");
+        EngineLoop.Run(35);
+        int money = PlayerController.I.ControlCurrency.Money;
+
+        WalkTo(new Vector3(0f, 0f, -12f));
+        Tap(SerializedFields.Get<UIPointerDownUpElements>(ui, "m_Buttons"), 0);
+        Assert.True(ui.IsActive);
+        Assert.True(SerializedFields.Get<TriggerZone>(Object.FindObjectOfType<ATMsReceiver>(), "m_TriggerZone").gameObject.activeSelf);
+        Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
+    }
+
+    [Fact]
+    public void LowHealthIsOfferedAFillAndTheGameGoesOnWhicheverButtonIsPressed()
+    {
+        AdGenerator.SetNextResultForTest(AdStateResult.Finish);
+        LoadGameScene();
+        WalkTo(AwayFromZombies);
+        var dialog = (UIUserDialogMessage)SerializedFields.Get(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
+        var buttons = SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons");
+
+        foreach (int button in new[] { 0, 1 })
+        {
+            PlayerLife.SetDamage(PlayerLife.CurrentHealth * 0.8f);
+            float health = PlayerLife.CurrentHealth;
+            EngineLoop.Step();
+            Assert.True(dialog.IsActive);
+            Assert.Equal(0f, Time.timeScale);
+
+            Tap(buttons, button);
+            EngineLoop.Step();
+            Assert.False(dialog.IsActive);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.Equal(button == 1 ? PlayerLife.MaxHealth : health, PlayerLife.CurrentHealth);
+            // The health offer waits 30 s before it is made again (frames of a second here).
+            EngineLoop.FrameTime = 1f;
+            EngineLoop.Run(31);
+            EngineLoop.FrameTime = 1f / 30f;
+        }
+    }
+
+    [Fact]
+    public void LowArmourIsOfferedByAHintThatFillsItWithoutPausing()
+    {
+        AdGenerator.SetNextResultForTest(AdStateResult.Finish);
+        LoadGameScene();
+        EngineLoop.Run(5);
+        var hint = (UIUserDialogMessage)SerializedFields.Get(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserHintMessagePanel");
+        PlayerLife.SetArmor(100f, 0f, 100f);
+
+        PlayerLife.SetDamage(80f);
+        EngineLoop.Step();
+        Assert.True(hint.IsActive);
+        Assert.Equal(1f, Time.timeScale);
+        Tap(SerializedFields.Get<UIPointerDownUpElements>(hint, "Buttons"), 1);
+        Assert.False(hint.IsActive);
+        Assert.Equal(100f, PlayerLife.ArmorPoints.Value);
+    }
+
+    [Fact]
+    public void ThePlayersKillFloatsOverTheTownsmanWhoCriesAndTheSirenSoundsAtOneStar()
+    {
+        LoadGameScene();
+        EngineLoop.Run(60);
+        var townsman = Object.FindObjectOfType<NPC_HumanAI_Townspeople>();
+        var life = townsman.GetComponent<LifeControl>();
+        var voice = townsman.GetComponent<AudioSource>();
+        var siren = SerializedFields.Get<AudioSource>(Object.FindObjectOfType<SoundPolice>(), "source");
+        Assert.False(siren.isPlaying);
+
+        float health = life.CurrentHealth;
+        life.SetDamage(new IncomeDamageInfo { InDmg = health, ReceivedDmg = health, Owner = Player.Info });
+        EngineLoop.Step();
+        Assert.Equal("-" + (int)health, Object.FindObjectOfType<UITakenFlyView>().GetComponentInChildren<Text>().text);
+        EngineLoop.Run(3);
+        Assert.True(voice.isPlaying);
+        Assert.NotNull(voice.clip);
+        Assert.Equal(1, ControllerMiscPolice.I.Stars);
+        Assert.True(siren.isPlaying);
+        Assert.NotNull(siren.clip);
+    }
+
+    [Fact]
+    public void APhoneCallIsRejectedThenAnswered()
+    {
+        LoadGameScene();
+        WalkTo(AwayFromZombies);
+        var phone = Object.FindObjectOfType<MobilePhoneUI>();
+        int rejected = 0, answered = 0;
+        MobilePhoneControl.I.AddCallerToList(new Caller("Grandma") { RejectTalkingEvent = () => rejected++, StartTalkingEvent = () => answered++ });
+
+        EngineLoop.Run(6 * 30);
+        Assert.True(phone.MobilePhonePanel.activeSelf);
+        Assert.Equal("Grandma", phone.CallerNameText.text);
+        Assert.True(phone.GetComponent<AudioSource>().isPlaying);
+        Tap(phone.Buttons, 1);
+        Assert.False(phone.MobilePhonePanel.activeSelf);
+        Assert.Equal(1, rejected);
+
+        // The caller rings again after 30 s.
+        EngineLoop.Run(31 * 30);
+        Assert.True(phone.MobilePhonePanel.activeSelf);
+        Tap(phone.Buttons, 0);
+        Assert.False(phone.MobilePhonePanel.activeSelf);
+        Assert.Equal(1, answered);
+    }
+
+    [Fact]
+    public void TheAmbienceChangesFromTheCityToTheForest()
+    {
+        LoadGameScene();
+        EngineLoop.Run(30);
+        var ambience = (AudioSource)SerializedFields.Get(Object.FindObjectOfType<EnvironmentSoundComponent>(), "m_AS");
+        Assert.True(ambience.isPlaying);
+        Assert.Equal("City", ambience.clip.name);
+
+        WalkTo(new Vector3(-60f, 0f, 0f));
+        EngineLoop.Run(45);
+        Assert.True(ambience.isPlaying);
+        Assert.Equal("Forest", ambience.clip.name);
+    }
+
+    [Fact]
+    public void AMissionResultShowsOnTheGameCanvasAndHidesByItself()
+    {
+        LoadGameScene();
+        var completed = Object.FindObjectOfType<ControllerMissionUI>().Completed;
+
+        completed.Set(100);
+        EngineLoop.Run(30);
+        Assert.True(completed.IsActive);
+        Assert.Equal(1f, Time.timeScale);
+        EngineLoop.Run(5 * 30);
+        Assert.False(completed.IsActive);
+    }
+
+    private static void WalkTo(Vector3 position)
+    {
+        Player.Info.transform.position = position;
+        EngineLoop.Run(2);
+    }
+
+    // A tap on press area id of a group, at its trigger's centre.
+    private static void Tap(UIPointerDownUpElements buttons, int id)
+    {
+        var at = new PointerEventData(EventSystem.current) { position = buttons.transform.GetChild(id).position };
+        ExecuteEvents.Execute(buttons.gameObject, at, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(buttons.gameObject, at, ExecuteEvents.pointerUpHandler);
+    }
+}
