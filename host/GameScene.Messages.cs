@@ -60,9 +60,9 @@ public static partial class GameScene
         phone.CallerNameText = UiChild<Text>(phone.MobilePhonePanel, "CallerName");
         phone.Buttons = Spread(Buttons(phone.MobilePhonePanel, "Buttons", 2));
 
-        // Ambient sound, heard at the camera: the clip of each zone (City, Forest), and the zones
-        // round the player.
-        Set(Child(cameraRig.gameObject, "EnvironmentSound").AddComponent<EnvironmentSoundComponent>(), "m_AmbientSoundsClip",
+        // Ambient sound, kept with the player's controller that it follows in and out of cars: the
+        // clip of each zone (City, Forest), and the zones round the player.
+        Set(Child(Object.FindObjectOfType<PlayerController>().gameObject, "EnvironmentSound").AddComponent<EnvironmentSoundComponent>(), "m_AmbientSoundsClip",
             new[] { Resources.Load<AudioClip>("Sounds/Ambient/City"), Resources.Load<AudioClip>("Sounds/Ambient/Forest") });
         Set(Child(root, "EnvironmentSoundZones").AddComponent<EnvironmentSoundZonesController>(), "m_Zones", new[]
         {
