@@ -29,6 +29,8 @@ public static partial class GameScene
     // anchors), combat, IK, animator events, level and experience holders.
     private static void Humanoid(GameObject character)
     {
+        Body(character);
+        character.GetComponent<Animator>().runtimeAnimatorController = CharacterAnimations();
         Limbs(character);
         var spine = character.transform.Find("Hips/Spine").gameObject;
         var chest = character.transform.Find("Hips/Spine/Chest").gameObject;
@@ -47,6 +49,26 @@ public static partial class GameScene
         character.AddComponent<CharacterEffectReceiver>();
         Child(character, "Level").AddComponent<Level>();
         Child(character, "Experience").AddComponent<ExpThing>();
+    }
+
+    // The character's capsule stands on its root, at the feet.
+    private static void Body(GameObject character)
+    {
+        var capsule = character.GetComponent<CapsuleCollider>();
+        capsule.center = new Vector3(0f, 0.9f, 0f);
+        capsule.height = 1.8f;
+        capsule.radius = 0.3f;
+    }
+
+    // The character's animator controller. Its clips are missing art; the placeholder gives what
+    // the game reads from them: the locomotion's root motion (Z forward, X sideways, 5 m/s at 1)
+    // and the punch (on a layer of its own), entered when Action becomes 3, whose hit is a FistFight of the right hand
+    // (power 0) at 0.4 of the clip.
+    private static RuntimeAnimatorController CharacterAnimations()
+    {
+        var controller = new RuntimeAnimatorController { forwardParameter = "Z", sidewaysParameter = "X", metresPerSecond = 5f };
+        controller.AddState("Punch", 2, "Action", 3, new AnimationEvent { functionName = "FistFight", intParameter = 0, time = 0.4f });
+        return controller;
     }
 
     // The rig: bones named as the Animator looks them up, those that take hits with a limb.

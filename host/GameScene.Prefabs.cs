@@ -72,7 +72,9 @@ public static partial class GameScene
     {
         var car = new GameObject("Car_" + kind);
         car.AddComponent<Rigidbody>();
-        car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4.5f);
+        var body = car.AddComponent<BoxCollider>();
+        body.center = new Vector3(0f, 0.75f, 0f);
+        body.size = new Vector3(2f, 1.5f, 4.5f);
         car.AddComponent<CarInfo>().Kind = kind;
         var model = Child(car, "Model");
         model.AddComponent<MeshFilter>();
@@ -89,8 +91,11 @@ public static partial class GameScene
         var life = car.AddComponent<VehicleLifeControl>();
         Set(life, "VisualEngineEffect", Child(car, "EngineEffect").transform);
         var ai = car.AddComponent<TSTrafficAI>();
+        // The player sensor covers the road just ahead of the car.
         var sensor = Child(car, "PlayerSensor").AddComponent<BoxCollider>();
         sensor.isTrigger = true;
+        sensor.center = new Vector3(0f, 0.75f, 3.5f);
+        sensor.size = new Vector3(2f, 1.5f, 2.5f);
         ai.playerSensor = sensor;
         car.AddComponent<TSNavigation>();
         car.AddComponent<GtaStyleCarController>();

@@ -169,6 +169,7 @@ public static partial class GameScene
         zombie.AddComponent<Animator>();
         zombie.AddComponent<CapsuleCollider>();
         zombie.AddComponent<NavMeshAgent>();
+        Body(zombie);
         zombie.AddComponent<CharacterInfo>();
         zombie.AddComponent<LifeControl>();
         Limbs(zombie);

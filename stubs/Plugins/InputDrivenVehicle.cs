@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// Moves the vehicle by the input it is given: gas drives it along transform.forward towards
 /// gasInput times maxSpeed, brake slows it, steer turns it while it moves. The gear changes to
-/// reverse only at a standstill with the gas held back. There are no forces: the transform is
-/// moved, and the Rigidbody's velocity is set to match while the input drives the vehicle.
+/// reverse only at a standstill with the gas held back. There are no forces: while the input drives
+/// the vehicle its Rigidbody's velocity is set, which the physics step applies (a vehicle with no
+/// moving body has its transform moved).
 /// </summary>
 public abstract class InputDrivenVehicle : MonoBehaviour, ILinkToController<CarInputOutputData>
 {
@@ -24,6 +25,8 @@ public abstract class InputDrivenVehicle : MonoBehaviour, ILinkToController<CarI
     /// <summary>m/s along transform.forward, negative in reverse.</summary>
     protected float velocity;
     protected bool passIn;
+    /// <summary>Still rolling after the input let go: the body's velocity follows it down to rest.</summary>
+    private bool rolling;
     protected bool aiController = true;
 
     protected virtual bool Drivable { get { return true; } }
@@ -53,14 +56,15 @@ public abstract class InputDrivenVehicle : MonoBehaviour, ILinkToController<CarI
         {
             float grip = Mathf.Clamp01(Mathf.Abs(velocity) / 5f) * Mathf.Sign(velocity);
             transform.Rotate(0f, steer * turnSpeed * grip * dt, 0f);
-            transform.position += transform.forward * (velocity * dt);
         }
 
-        if (io.canControl)
+        Rigidbody rb = GetComponent<Rigidbody>();
+        if (rb == null || rb.isKinematic)
+            transform.position += transform.forward * (velocity * dt);
+        else if (io.canControl || rolling)
         {
-            Rigidbody rb = GetComponent<Rigidbody>();
-            if (rb != null)
-                rb.velocity = transform.forward * velocity;
+            rb.velocity = transform.forward * velocity + new Vector3(0f, rb.velocity.y, 0f);
+            rolling = velocity != 0f;
         }
     }
 

@@ -73,7 +73,9 @@ public class TSNavigation : MonoBehaviour
 
     /// <summary>
     /// The point the car drives to next: the current waypoint, or, once within half a metre of it,
-    /// the one after it (reserved, and the oldest held point freed). False at the lane's end.
+    /// the one after it, which it reserves, keeping the points its length and a 3 m gap cover behind
+    /// it (the oldest held point freed). False, and the car holds, at the lane's end or while the
+    /// point is reserved by a traffic light or another car.
     /// </summary>
     internal bool NextPoint(Vector3 from, out Vector3 point)
     {
@@ -82,25 +84,38 @@ public class TSNavigation : MonoBehaviour
             return false;
 
         TSPoints p = waypoints[currentWaypoint];
-        if ((p.point - from).sqrMagnitude < 0.25f)
+        Vector3 to = p.point - from;
+        if (to.x * to.x + to.z * to.z < 0.25f)
         {
             if (currentWaypoint + 1 >= waypoints.Length)
                 return false;
 
-            if (reservedPoints.Count > 0)
-                Free(reservedPoints.Dequeue().point);
+            TSPoints next = waypoints[currentWaypoint + 1];
+            if (HeldByOther(next))
+                return false;
             currentWaypoint++;
             currentWaypointOnCar++;
-            p = waypoints[currentWaypoint];
-            if (p.reservationID == 0)
+            if (next.reservationID == 0)
             {
-                p.reservationID = myID;
-                p.carwhoReserved = this;
-                reservedPoints.Enqueue(new TSReservedPoints { point = p });
+                next.reservationID = myID;
+                next.carwhoReserved = this;
+                reservedPoints.Enqueue(new TSReservedPoints { point = next });
             }
+            TSTrafficAI ai = GetComponent<TSTrafficAI>();
+            int held = 1 + (int)Math.Ceiling(((ai != null ? ai.carDepth : 0f) + 3f) / Mathf.Max(p.distanceToNextPoint, 0.5f));
+            while (reservedPoints.Count > held)
+                Free(reservedPoints.Dequeue().point);
+            p = next;
         }
+        else if (HeldByOther(p))
+            return false;
         point = p.point;
         return true;
+    }
+
+    private bool HeldByOther(TSPoints p)
+    {
+        return p.reservationID != 0 && p.reservationID != myID;
     }
 
     /// <summary>

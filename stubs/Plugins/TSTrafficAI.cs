@@ -1,13 +1,15 @@
-// Stand-in for the traffic system asset's car AI TSTrafficAI (third-party); not its code: the car moves straight to its next target point at its speed limit.
+// Stand-in for the traffic system asset's car AI TSTrafficAI (third-party); not its code: the car moves straight to its next target point at its speed limit, and stops while its player sensor touches the player.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Drives a car by moving its transform straight at its next target point, facing it: in Traffic
-/// mode the next point of its lane (see TSNavigation; at the lane's end it waits), in GoTarget the
+/// Drives a car straight at its next target point, facing it (by its body's velocity, or by its
+/// transform without a moving body): in Traffic mode the next point of its lane (see TSNavigation;
+/// it waits at the lane's end and at points others hold), in GoTarget the
 /// target (or NextTarget), in Chaser and PoliceBlock the chase target, stopping chaseDistance
-/// short of it. None and FollowPath stand still. Speeds are in km/h.
+/// short of it. None and FollowPath stand still, and so does a car whose player sensor touches the
+/// player. Speeds are in km/h.
 /// </summary>
 public class TSTrafficAI : MonoBehaviour
 {
@@ -77,7 +79,7 @@ public class TSTrafficAI : MonoBehaviour
     {
         Vector3 goal;
         float limit = maxSpeed;
-        if (!NextGoal(out goal, ref limit) || limit <= 0f)
+        if (PlayerAhead() || !NextGoal(out goal, ref limit) || limit <= 0f)
         {
             Halt();
             return;
@@ -88,10 +90,28 @@ public class TSTrafficAI : MonoBehaviour
         Vector3 flat = new Vector3(dir.x, 0f, dir.z);
         if (flat.sqrMagnitude > 0.0001f)
             transform.rotation = Quaternion.LookRotation(flat);
-        transform.position = Vector3.MoveTowards(pos, goal, limit / 3.6f * Time.deltaTime);
         moving = true;
-        if (Rigid != null)
-            Rigid.velocity = dir.normalized * (limit / 3.6f);
+        float speed = limit / 3.6f;
+        // The body moves by its velocity in the fixed step, never past the point.
+        if (Rigid != null && !Rigid.isKinematic)
+            Rigid.velocity = flat.normalized * Mathf.Min(speed, flat.magnitude / Time.deltaTime) + new Vector3(0f, Rigid.velocity.y, 0f);
+        else
+            transform.position = Vector3.MoveTowards(pos, goal, speed * Time.deltaTime);
+    }
+
+    /// <summary>
+    /// The player, or what the player is tagged on, inside the sensor.
+    /// </summary>
+    private bool PlayerAhead()
+    {
+        if (playerSensor == null || !playerSensor.enabled || !playerSensor.gameObject.activeInHierarchy)
+            return false;
+        Bounds b = playerSensor.bounds;
+        foreach (Collider c in Physics.OverlapBox(b.center, b.extents))
+            for (Transform t = c.transform; t != null; t = t.parent)
+                if (t.CompareTag("Player"))
+                    return true;
+        return false;
     }
 
     private bool NextGoal(out Vector3 goal, ref float limit)

@@ -17,6 +17,8 @@ public class CharacterTests : GameTest
             var tpc = info.GetComponent<ThirdPersonCharacter>();
             tpc.Parameters.UseMoveSpeed = true;
             tpc.Parameters.MoveSpeed = 3f;
+            // No ground here: the player does not fall.
+            info.GetComponent<Rigidbody>().useGravity = false;
         });
         EngineLoop.Step();
     }

@@ -43,7 +43,8 @@ public class VehicleTests : GameTest
         var go = new GameObject("Car");
         go.layer = 29;
         go.transform.position = pos;
-        go.AddComponent<Rigidbody>();
+        // No ground here: the car does not fall.
+        go.AddComponent<Rigidbody>().useGravity = false;
         go.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4.5f);
         go.AddComponent<VehicleLifeControl>();
         go.AddComponent<VehicleEffectReceiver>();

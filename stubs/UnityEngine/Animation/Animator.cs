@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator and its state, clip, parameter and controller types. Keeps parameters and the state last played; nothing is animated. Not Unity's code.
+// Stand-in for the Unity engine: Animator and its state, clip, parameter and controller types. Keeps parameters and the state last played; nothing is animated, but the host's placeholders for the missing clips give root motion and clip events. Not Unity's code.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -55,10 +55,35 @@ namespace UnityEngine
         public float length => m_Length;
     }
 
+    public class AnimationEvent
+    {
+        public string functionName;
+        public int intParameter;
+        public float time;
+    }
+
     public class RuntimeAnimatorController : Object, IArtAsset
     {
         AnimationClip[] m_Clips = new AnimationClip[0];
         public AnimationClip[] animationClips => m_Clips;
+
+        // Stand-in only: the host's placeholders for what the controller's missing clips give.
+        // Root motion: the float parameters that move the body forward and sideways, in metres a
+        // second per unit of the parameter.
+        public string forwardParameter, sidewaysParameter;
+        public float metresPerSecond;
+        internal readonly Dictionary<int, AnimationEvent[]> stateEvents = new Dictionary<int, AnimationEvent[]>();
+        internal readonly List<(int parameter, int value, int state, int layer)> entries = new List<(int, int, int, int)>();
+
+        // Stand-in only: a state that the controller's transitions enter on a layer when an int
+        // parameter takes a value, and its clip's events (time normalized: a placeholder clip lasts
+        // 1 s), sent to the animator's scripts as the state passes them.
+        public void AddState(string state, int layer, string intParameter, int value, params AnimationEvent[] events)
+        {
+            int hash = Animator.StringToHash(state);
+            entries.Add((Animator.StringToHash(intParameter), value, hash, layer));
+            stateEvents[hash] = events;
+        }
     }
 
     public abstract class StateMachineBehaviour : Object
@@ -89,7 +114,7 @@ namespace UnityEngine
         }
 
         class Param { public AnimatorControllerParameterType type; public float f; public int i; public bool b; }
-        struct State { public int hash; public float startTime, startNormalized; }
+        struct State { public int hash; public float startTime, startNormalized, sent; }
 
         readonly Dictionary<int, Param> prms = new Dictionary<int, Param>();
         readonly Dictionary<int, State> states = new Dictionary<int, State>();
@@ -104,7 +129,17 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public AnimatorCullingMode cullingMode { get; set; }
         public bool applyRootMotion { get; set; } = true;
-        public Vector3 deltaPosition => Vector3.zero;
+        // Root motion of the frame from the placeholder's parameters (zero without one).
+        public Vector3 deltaPosition
+        {
+            get
+            {
+                var c = runtimeAnimatorController;
+                if (c == null || c.metresPerSecond == 0f) return Vector3.zero;
+                float k = c.metresPerSecond * m_Speed * Time.deltaTime;
+                return transform.rotation * new Vector3(GetFloat(c.sidewaysParameter ?? "") * k, 0f, GetFloat(c.forwardParameter ?? "") * k);
+            }
+        }
         public Quaternion deltaRotation => Quaternion.identity;
 
         public float speed
@@ -114,7 +149,7 @@ namespace UnityEngine
             {
                 // Rebase every layer so time already played keeps its normalized value.
                 foreach (int layer in new List<int>(states.Keys))
-                    states[layer] = new State { hash = states[layer].hash, startTime = Now, startNormalized = Normalized(states[layer]) };
+                    states[layer] = new State { hash = states[layer].hash, startTime = Now, startNormalized = Normalized(states[layer]), sent = states[layer].sent };
                 m_Speed = value;
             }
         }
@@ -141,7 +176,14 @@ namespace UnityEngine
         public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => P(id, AnimatorControllerParameterType.Trigger).b = false;
         public void SetInteger(string name, int value) => SetInteger(StringToHash(name), value);
-        public void SetInteger(int id, int value) => P(id, AnimatorControllerParameterType.Int).i = value;
+        public void SetInteger(int id, int value)
+        {
+            var p = P(id, AnimatorControllerParameterType.Int);
+            if (p.i != value && runtimeAnimatorController != null)
+                foreach (var e in runtimeAnimatorController.entries)
+                    if (e.parameter == id && e.value == value) Enter(e.state, e.layer, 0f);
+            p.i = value;
+        }
         public int GetInteger(string name) => GetInteger(StringToHash(name));
         public int GetInteger(int id) => prms.TryGetValue(id, out var p) ? p.i : 0;
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
@@ -179,7 +221,31 @@ namespace UnityEngine
                 if (same) return;
                 normalizedTime = 0f;
             }
-            states[layer] = new State { hash = hash, startTime = Now, startNormalized = normalizedTime };
+            states[layer] = new State { hash = hash, startTime = Now, startNormalized = normalizedTime, sent = normalizedTime };
+        }
+
+        // After the Update calls of each frame, as Unity evaluates animators: each placeholder
+        // clip event that a playing state has passed since the last frame goes to the scripts.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void Init() { EngineLoop.AfterUpdate += SendEvents; }
+
+        static void SendEvents()
+        {
+            foreach (var a in Object.LiveObjects<Animator>())
+            {
+                var c = a.runtimeAnimatorController;
+                if (c == null || c.stateEvents.Count == 0 || !a.isActiveAndEnabled) continue;
+                foreach (int layer in new List<int>(a.states.Keys))
+                {
+                    var s = a.states[layer];
+                    if (!c.stateEvents.TryGetValue(s.hash, out var events)) continue;
+                    float from = s.sent, now = a.Normalized(s);
+                    s.sent = now;
+                    a.states[layer] = s;
+                    foreach (var e in events)
+                        if (e.time > from && e.time <= now) a.gameObject.SendMessageToComponents(e.functionName, e.intParameter);
+                }
+            }
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity) => Enter(StringToHash(stateName), layer, normalizedTime);

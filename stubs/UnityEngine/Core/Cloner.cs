@@ -179,8 +179,9 @@ namespace UnityEngine
         {
             if (v == null) return null;
             if (v is Object o) return ctx.Map.TryGetValue(o, out var m) ? m : o;
+            if (v is Delegate d) return Repoint(d, ctx);
             var t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || v is Delegate || v is Type) return v;
+            if (t.IsPrimitive || t.IsEnum || v is string || v is Type) return v;
             if (t.IsValueType)
             {
                 if (!HasRefs(t)) return v;
@@ -236,6 +237,16 @@ namespace UnityEngine
             ctx.Memo[v] = copy;
             CopyFields(v, copy, ctx);
             return copy;
+        }
+
+        // A call on an object of the copied hierarchy goes to its copy.
+        static Delegate Repoint(Delegate d, Context ctx)
+        {
+            Delegate result = null;
+            foreach (var call in d.GetInvocationList())
+                result = Delegate.Combine(result, call.Target is Object o && ctx.Map.TryGetValue(o, out var m)
+                    ? Delegate.CreateDelegate(call.GetType(), m, call.Method) : call);
+            return result;
         }
 
         // As Unity's serializer does for a new component: a serialized field of a game script is

@@ -16,10 +16,13 @@ namespace UnityEngine
         // Raised after the FixedUpdate calls of each fixed step (physics detects triggers here).
         internal static event Action AfterFixedUpdate;
 
+        // Raised after the Update calls of each frame (animators send their clip events here).
+        internal static event Action AfterUpdate;
+
         internal static bool InFrame { get; private set; }
 
         // One frame: Start, FixedUpdate (one fixed step per frame, none while timeScale is 0),
-        // AfterFixedUpdate, WaitForFixedUpdate, Start, Update, coroutines, Invoke, LateUpdate,
+        // AfterFixedUpdate, WaitForFixedUpdate, Start, Update, AfterUpdate, coroutines, Invoke, LateUpdate,
         // WaitForEndOfFrame, then the deferred Destroy calls.
         public static void Step()
         {
@@ -49,6 +52,8 @@ namespace UnityEngine
                     Lifecycle.RunStarts();
                 }
                 Lifecycle.RunFrameCalls(Lifecycle.FrameCall.Update);
+                try { AfterUpdate?.Invoke(); }
+                catch (Exception e) { Debug.LogException(e); }
                 Scheduler.Resume(Scheduler.Pass.Update);
                 Scheduler.RunInvokes();
                 Lifecycle.RunFrameCalls(Lifecycle.FrameCall.LateUpdate);

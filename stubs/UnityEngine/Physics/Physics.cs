@@ -231,8 +231,64 @@ namespace UnityEngine
 
         static readonly Dictionary<(int, int), Contact> s_Contacts = new Dictionary<(int, int), Contact>();
 
+        // ---- Bodies: each fixed step, before the contacts are found, as Unity simulates ----
+
+        // Moves each non-kinematic body by its velocity (less its drag) and turns it by its angular
+        // velocity. With gravity it falls until its colliders rest on a collider below: the highest
+        // solid one under it whose top is below the body's middle (the ground; higher ones are walls,
+        // which nothing stops).
+        static void MoveBodies()
+        {
+            float dt = Time.fixedDeltaTime;
+            var solid = new List<(Collider c, Aabb box, Rigidbody rb)>();
+            foreach (var c in Object.LiveObjects<Collider>())
+                if (!c.isTrigger && Active(c)) solid.Add((c, c.WorldBox(), c.attachedRigidbody));
+            foreach (var rb in Object.LiveObjects<Rigidbody>())
+            {
+                if (rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
+                var t = rb.transform;
+                Vector3 v = rb.velocity * Mathf.Clamp01(1f - rb.drag * dt);
+                if (rb.useGravity) v += gravity * dt;
+                t.position += v * dt;
+                Vector3 w = rb.angularVelocity;
+                int frozen = (int)rb.constraints;
+                w = new Vector3((frozen & 16) != 0 ? 0f : w.x, (frozen & 32) != 0 ? 0f : w.y, (frozen & 64) != 0 ? 0f : w.z);
+                if (w.sqrMagnitude > 1e-12f) t.rotation = Quaternion.AngleAxis(w.magnitude * Mathf.Rad2Deg * dt, w.normalized) * t.rotation;
+                if (rb.useGravity && Support(rb, solid, out float lift) && lift >= 0f)
+                {
+                    t.position += new Vector3(0f, lift, 0f);
+                    if (v.y < 0f) v.y = 0f;
+                }
+                rb.velocity = v;
+            }
+        }
+
+        // How far the body must rise to rest on the ground below it (negative: it is above it).
+        static bool Support(Rigidbody rb, List<(Collider c, Aabb box, Rigidbody rb)> solid, out float lift)
+        {
+            lift = 0f;
+            var own = new List<Collider>();
+            foreach (var c in rb.GetComponents<Collider>()) if (Active(c) && !c.isTrigger) own.Add(c);
+            if (own.Count == 0)
+                foreach (var c in rb.GetComponentsInChildren<Collider>()) if (Active(c) && !c.isTrigger && ReferenceEquals(c.attachedRigidbody, rb)) own.Add(c);
+            if (own.Count == 0) return false;
+            var body = own[0].WorldBox();
+            foreach (var c in own) { var b = c.WorldBox(); body = new Aabb(Vector3.Min(body.min, b.min), Vector3.Max(body.max, b.max)); }
+            float middle = body.center.y, top = float.NegativeInfinity;
+            foreach (var (c, b, cb) in solid)
+            {
+                if (ReferenceEquals(cb, rb)) continue;
+                if (b.max.y <= middle && b.max.y > top && b.min.x <= body.max.x && b.max.x >= body.min.x && b.min.z <= body.max.z && b.max.z >= body.min.z)
+                    top = b.max.y;
+            }
+            if (float.IsNegativeInfinity(top)) return false;
+            lift = top - body.min.y;
+            return true;
+        }
+
         static void Step()
         {
+            MoveBodies();
             var live = new List<(Collider c, Aabb box, Rigidbody rb)>();
             foreach (var c in Object.LiveObjects<Collider>())
                 if (Active(c)) live.Add((c, c.WorldBox(), c.attachedRigidbody));

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Rigidbody state, Collision and contact data. No forces are integrated. Not Unity's code.
+// Stand-in for the Unity engine: Rigidbody state, Collision and contact data. Physics moves the bodies each fixed step. Not Unity's code.
 namespace UnityEngine
 {
     public enum RigidbodyConstraints { None = 0, FreezeRotationZ = 64, FreezeRotation = 112 }
@@ -19,7 +19,7 @@ namespace UnityEngine
         public Vector3 position { get => transform.position; set => transform.position = value; }
         public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
 
-        // Stand-in: a force only changes the recorded velocity; nothing moves the body.
+        // A force changes the velocity, which the fixed step applies.
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity += Change(force, mode); }
 
         public void AddTorque(float x, float y, float z, ForceMode mode = ForceMode.Force)
@@ -35,7 +35,7 @@ namespace UnityEngine
             _ => f / mass * Time.fixedDeltaTime,
         };
 
-        // At rest (nothing integrates, so only a body with no recorded motion) counts as asleep.
+        // At rest (no motion) counts as asleep.
         public bool IsSleeping() => velocity.sqrMagnitude < 1e-6f && angularVelocity.sqrMagnitude < 1e-6f;
     }
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>). Not Unity's code.
+// Stand-in for the Unity engine: UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>), and the
+// editor's UnityEventTools with which the host sets persistent calls, as a scene or prefab holds them. Not Unity's code.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -17,10 +18,19 @@ namespace UnityEngine.Events
 
         protected List<Delegate> listeners => s_Calls.GetOrCreateValue(this);
 
+        // Persistent calls, as the editor sets them: a field, so Instantiate copies them and points a
+        // call on an object of the copied hierarchy at its copy. They run before the runtime ones.
+        internal List<Delegate> m_PersistentCalls = new List<Delegate>();
+
         public void RemoveAllListeners() => listeners.Clear();
 
         // Invoking walks a snapshot, so listeners added or removed during a call act from the next call.
-        protected Delegate[] Snapshot() => listeners.ToArray();
+        protected Delegate[] Snapshot()
+        {
+            var calls = new List<Delegate>(m_PersistentCalls);
+            calls.AddRange(listeners);
+            return calls.ToArray();
+        }
     }
 
     [Serializable]
@@ -43,5 +53,16 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction<T0> call in Snapshot()) call(arg0);
         }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    using UnityEngine.Events;
+
+    public static class UnityEventTools
+    {
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => unityEvent.m_PersistentCalls.Add(call);
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => unityEvent.m_PersistentCalls.Add(call);
     }
 }
