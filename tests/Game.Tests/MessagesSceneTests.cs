@@ -122,7 +122,8 @@ public class MessagesSceneTests : GameTest
     {
         LoadGameScene();
         EngineLoop.Run(60);
-        var townsman = Object.FindObjectOfType<NPC_HumanAI_Townspeople>();
+        // A townsman (not a cop) who is not speaking now.
+        var townsman = System.Array.Find(Object.FindObjectsOfType<NPC_HumanAI_Townspeople>(), t => t.name.StartsWith("Townsman") && !t.GetComponent<AudioSource>().isPlaying);
         var life = townsman.GetComponent<LifeControl>();
         var voice = townsman.GetComponent<AudioSource>();
         var siren = SerializedFields.Get<AudioSource>(Object.FindObjectOfType<SoundPolice>(), "source");
@@ -134,7 +135,7 @@ public class MessagesSceneTests : GameTest
         Assert.Equal("-" + (int)health, Object.FindObjectOfType<UITakenFlyView>().GetComponentInChildren<Text>().text);
         EngineLoop.Run(3);
         Assert.True(voice.isPlaying);
-        Assert.NotNull(voice.clip);
+        Assert.StartsWith("death", voice.clip.name);
         Assert.Equal(1, ControllerMiscPolice.I.Stars);
         Assert.True(siren.isPlaying);
         Assert.NotNull(siren.clip);
