@@ -11,17 +11,19 @@ using Xunit;
 public class EngineSceneTests : GameTest
 {
     [Fact]
-    public void TownsmenWalkTheirLanesStandingOnTheGround()
+    public void TownsmenWalkTheirLanesOnTheGround()
     {
         LoadGameScene();
-        var walkers = Object.FindObjectsOfType<WalkerController>();
+        // Cops stop to watch the player; the townsmen keep walking.
+        var walkers = Object.FindObjectsOfType<WalkerController>().Where(w => w.name.StartsWith("Townsman")).ToArray();
         Assert.NotEmpty(walkers);
         var start = walkers.Select(w => w.transform.position).ToArray();
         EngineLoop.Run(60);
         for (int i = 0; i < walkers.Length; i++)
         {
             Assert.True((walkers[i].transform.position - start[i]).magnitude > 1f, walkers[i].name + " did not walk");
-            Assert.Equal(0f, walkers[i].transform.position.y, 1);
+            // None falls through the ground (a car may throw one up).
+            Assert.True(walkers[i].transform.position.y > -0.05f, walkers[i].name + " fell through");
         }
     }
 
@@ -32,15 +34,16 @@ public class EngineSceneTests : GameTest
         var player = GameObject.Find("Player");
         var hand = SerializedFields.Get<Transform>(player.GetComponent<CharacterCombat>(), "RightHand").position;
         var townsman = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(t => t.name.StartsWith("Townsman")).GetComponent<LifeControl>();
-        townsman.transform.position = new Vector3(hand.x, 0f, hand.z + 0.3f);
         float health = townsman.CurrentHealth;
 
-        // What the fists' Fire sets.
+        // What the fists' Fire sets; the townsman stands at the fist until the hit, at 0.4 s.
         player.GetComponent<Animator>().SetInteger("Action", 3);
-        EngineLoop.Run(6);
-        Assert.Equal(health, townsman.CurrentHealth);
-        EngineLoop.Run(10);
-        Assert.Equal(health - 5f, townsman.CurrentHealth);
+        for (int frame = 1; frame <= 16; frame++)
+        {
+            townsman.transform.position = new Vector3(hand.x, 0f, hand.z + 0.3f);
+            EngineLoop.Step();
+            Assert.Equal(frame < 12 ? health : health - 5f, townsman.CurrentHealth);
+        }
     }
 
     [Fact]

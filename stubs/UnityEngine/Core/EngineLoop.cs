@@ -90,8 +90,8 @@ namespace UnityEngine
 
         public static void Quit() => Lifecycle.SendToAll("OnApplicationQuit", null);
 
-        // Destroys every object (OnDisable and OnDestroy are sent) and clears loop, time, scene and
-        // Resources state. RuntimeInitializeOnLoadMethod methods do not run again.
+        // Destroys every object (OnDisable and OnDestroy are sent) and clears loop, time, scene,
+        // Resources and random state. RuntimeInitializeOnLoadMethod methods do not run again.
         public static void Reset()
         {
             Lifecycle.DestroyEverything();
@@ -100,6 +100,7 @@ namespace UnityEngine
             Resources.ResetState();
             Time.Reset();
             Debug.ResetLogger();
+            Random.Reset();
             FrameCount = 0;
             FrameTime = DefaultFrameTime;
             InFrame = false;

@@ -5,7 +5,10 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random s_Rng = new System.Random();
+        static System.Random s_Rng = new System.Random();
+
+        // EngineLoop.Reset starts the sequence again, so each test sees the same draws.
+        internal static void Reset() => s_Rng = new System.Random(0);
 
         public static float value => (float)s_Rng.NextDouble();
 
