@@ -17,7 +17,9 @@ public static partial class GameScene
         Child(managers, "DeferredRelease").AddComponent<DeferredReleaseObjects>();
 
         var projectiles = Child(managers, "Projectiles").AddComponent<ManagerProjectile>();
-        Set(projectiles, "m_Prefabs", new[] { Prefab("Bullet", typeof(Projectile)), Prefab("Grenade", typeof(Rigidbody), typeof(SphereCollider), typeof(Grenade)) });
+        var bullet = Prefab("Bullet", typeof(Projectile));
+        Set(bullet.GetComponent<Projectile>(), "m_HitMask", (LayerMask)(Physics.DefaultRaycastLayers & ~(1 << BodyLayer)));
+        Set(projectiles, "m_Prefabs", new[] { bullet, Prefab("Grenade", typeof(Rigidbody), typeof(SphereCollider), typeof(Grenade)) });
 
         var audio = Child(managers, "Audio");
         audio.AddComponent<AudioController>();
@@ -76,7 +78,7 @@ public static partial class GameScene
         Set(Child(weapons, "ChooseWeapon").AddComponent<ChooseWeaponController>(), "UIPanelInPause", panel);
 
         var sniper = Child(weapons, "SniperRifle").AddComponent<SniperRifleControl>();
-        sniper.MainCamera = cameraRig.Get;
+        sniper.MainCamera = cameraRig.GetComponentInChildren<Camera>();
         sniper.FirstCamera = Child(cameraRig.gameObject, "SniperCamera").AddComponent<Camera>();
         sniper.FirstCamera.enabled = false;
         sniper.LookCam = cameraRig;

@@ -13,6 +13,7 @@ public static partial class GameScene
         player.AddComponent<CapsuleCollider>();
         player.AddComponent<NavMeshAgent>();
         var info = player.AddComponent<CharacterInfo>();
+        info.TargetOptions = TargetableOptions.NonTargetable;
         player.AddComponent<ThirdPersonCharacter>();
         player.AddComponent<ImprovedAICharacterControl>();
         player.AddComponent<LifeControl>();
@@ -49,24 +50,36 @@ public static partial class GameScene
         Child(character, "Experience").AddComponent<ExpThing>();
     }
 
-    // The rig: bones named as the Animator looks them up, those that take hits with a limb.
+    // The body's own collider sits on this layer, which bullets pass, so they strike the limbs.
+    private const int BodyLayer = 9;
+
+    // The rig: bones named as the Animator looks them up, at body height (metres above the feet),
+    // those that take hits with a limb; and the trigger an aim takes a living target through.
     private static void Limbs(GameObject character)
     {
-        var hips = Limb(character, "Hips", TypeCharacterLimb.Lap);
+        character.layer = BodyLayer;
+        var hips = Limb(character, "Hips", TypeCharacterLimb.Lap, 0f, 1f);
         var spine = Child(hips, "Spine");
-        var chest = Limb(spine, "Chest", TypeCharacterLimb.Chest);
-        Limb(Child(chest, "Neck"), "Head", TypeCharacterLimb.Head);
-        Limb(chest, "LeftHand", TypeCharacterLimb.Hand);
-        Limb(chest, "RightHand", TypeCharacterLimb.Hand);
-        Limb(hips, "LeftFoot", TypeCharacterLimb.Foot);
-        Limb(hips, "RightFoot", TypeCharacterLimb.Foot);
+        spine.transform.localPosition = new Vector3(0f, 0.2f, 0f);
+        var chest = Limb(spine, "Chest", TypeCharacterLimb.Chest, 0f, 0.25f);
+        var neck = Child(chest, "Neck");
+        neck.transform.localPosition = new Vector3(0f, 0.15f, 0f);
+        Limb(neck, "Head", TypeCharacterLimb.Head, 0f, 0.15f);
+        Limb(chest, "LeftHand", TypeCharacterLimb.Hand, -0.35f, -0.3f);
+        Limb(chest, "RightHand", TypeCharacterLimb.Hand, 0.35f, -0.3f);
+        Limb(hips, "LeftFoot", TypeCharacterLimb.Foot, -0.15f, -0.9f);
+        Limb(hips, "RightFoot", TypeCharacterLimb.Foot, 0.15f, -0.9f);
         Child(character, "Mesh").AddComponent<SkinnedMeshRenderer>();
+        var aim = Child(character, "AimTarget").AddComponent<CapsuleCollider>();
+        aim.center = new Vector3(0f, 1f, 0f);
+        aim.isTrigger = true;
     }
 
-    private static GameObject Limb(GameObject parent, string bone, TypeCharacterLimb type)
+    private static GameObject Limb(GameObject parent, string bone, TypeCharacterLimb type, float x, float y)
     {
         var go = Child(parent, bone);
-        go.AddComponent<SphereCollider>();
+        go.transform.localPosition = new Vector3(x, y, 0f);
+        go.AddComponent<SphereCollider>().radius = 0.15f;
         go.AddComponent<CharacterLimb>().Limb = type;
         return go;
     }

@@ -14,6 +14,7 @@ public static partial class GameScene
         Gun<PropertiesWeapon, ViewGun>(WeaponsKinds.M_2004);
         Gun<PropertiesWeapon, ViewGun>(WeaponsKinds.Stack_1798);
         Gun<PropertiesWeaponMinigun, ViewMinigun>(WeaponsKinds.M134);
+        Gun<PropertiesGrenade, ViewGun>(WeaponsKinds.Grenade);
 
         // Vehicles/Cars/Game/<kind>: the drivable cars (traffic takes those its TrafficInfo marks).
         foreach (CarsKinds kind in System.Enum.GetValues(typeof(CarsKinds)))
@@ -104,6 +105,7 @@ public static partial class GameScene
         var gun = new GameObject(kind.ToString());
         var view = gun.AddComponent<TView>();
         Set(view, "m_Muzzle", Child(gun, "Muzzle"));
+        if (view is ViewMinigun) Set(view, "m_Barrels", Child(gun, "Barrels").transform);
         gun.AddComponent<TWeapon>();
         Resources.Register("Weapons/Game/" + (int)kind, gun);
     }

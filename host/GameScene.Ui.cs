@@ -138,6 +138,8 @@ public static partial class GameScene
         return type.Assembly == typeof(UILabel).Assembly ? Wire(widget) : widget;
     }
 
+    private const float ButtonSize = 100f;
+
     // A group of press areas, each with a trigger and a visual image.
     private static UIPointerDownUpElements Buttons(GameObject parent, string name, int count)
     {
@@ -146,9 +148,13 @@ public static partial class GameScene
         for (int i = 0; i < count; i++)
         {
             var trigger = UiChild<Image>(buttons.gameObject, "Button" + i);
+            // Side by side, each in its own place.
+            trigger.rectTransform.anchoredPosition = new Vector2(ButtonSize * (i - (count - 1) / 2f), 0f);
+            trigger.rectTransform.sizeDelta = new Vector2(ButtonSize * 0.9f, ButtonSize * 0.9f);
             elements[i] = new UIPointerDownUpElements.Element { Trigger = trigger, Visual = UiChild<Image>(trigger.gameObject, "Icon") };
         }
         Set(buttons, "m_Elements", elements);
+        buttons.GetComponent<RectTransform>().sizeDelta = new Vector2(ButtonSize * count, ButtonSize);
         return buttons;
     }
 

@@ -172,6 +172,7 @@ public static partial class GameScene
         zombie.AddComponent<CharacterInfo>();
         zombie.AddComponent<LifeControl>();
         Limbs(zombie);
+        zombie.AddComponent<CharacterEffectReceiver>();
         Detacher(zombie);
         zombie.AddComponent<McLifeInfo>().lifeform = McLife.Zombie;
         Set(zombie.AddComponent<McLifeMover>(), "speed", 3f);

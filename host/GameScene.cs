@@ -20,6 +20,7 @@ public static partial class GameScene
         BuildManagers(cameraRig, hud.UITargetInfo);
         BuildMissions(canvas, hud, pause);
         BuildWeapons(cameraRig, hud, pause);
+        BuildControls(hud, pause, cameraRig);
         BuildMaps(hud, pause);
         BuildGround();
         BuildLanes();
@@ -34,7 +35,11 @@ public static partial class GameScene
     {
         var rig = new GameObject("FreeLookCameraRig");
         var pivot = Child(rig, "Pivot");
+        pivot.transform.localPosition = new Vector3(0f, 1.5f, 0f);
         var camera = Child(pivot, "Main Camera");
+        // Behind and above the player, looking nearly level past its head (the pivot tilts 15° down).
+        camera.transform.localPosition = new Vector3(0f, 0f, -3f);
+        camera.transform.localRotation = Quaternion.Euler(-12f, 0f, 0f);
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<AudioListener>();

@@ -9,7 +9,8 @@ using UnityEngine;
 /// saved weapons into the character and from then on writes every change back. Adding ammo or
 /// cages of a kind the player lacks gives the weapon first. Calls made before Init (from other
 /// Start methods) bind to PlayerController's character first. FakeAimPoint is the point the player
-/// aims at: what the main camera looks at, found again by ManualUpdate each frame.
+/// aims at: what the main camera looks at, found again by ManualUpdate each frame. The HUD's attack
+/// button (held) and reload button (a click) reach the character's combat input in ManualUpdate.
 /// </summary>
 public class PlayerWeaponControl : IChooseWeapon
 {
@@ -19,6 +20,8 @@ public class PlayerWeaponControl : IChooseWeapon
     private WeaponInventory weapons;
     private Vector3 fakeAimPoint;
     private GlobalWeapon[] buffer;
+    private bool attack;
+    private bool reload;
 
     public event Action<GlobalWeapon> ChangeWeaponData;
     public event Action ChangeCurrentWeapon;
@@ -76,6 +79,10 @@ public class PlayerWeaponControl : IChooseWeapon
         }
 
         character = chara;
+        UserInterfaceCallback.ClickAttack -= OnClickAttack;
+        UserInterfaceCallback.ClickAttack += OnClickAttack;
+        UserInterfaceCallback.ClickReload -= OnClickReload;
+        UserInterfaceCallback.ClickReload += OnClickReload;
         weapons = chara != null && chara.Inventory != null ? chara.Inventory.Weapons : null;
         if (weapons == null)
             return;
@@ -98,6 +105,14 @@ public class PlayerWeaponControl : IChooseWeapon
     {
         if (character == null)
             return;
+
+        if (character.CombatControl != null)
+        {
+            // The combat clears its input each frame after reading it.
+            character.CombatControl.InputData.Attack |= attack ? 1 : 0;
+            character.CombatControl.InputData.Reload |= reload ? 1 : 0;
+        }
+        reload = false;
 
         Camera cam = Camera.main;
         Transform from = cam != null ? cam.transform : character.TF;
@@ -273,6 +288,16 @@ public class PlayerWeaponControl : IChooseWeapon
         {
             StaticData.PD.Weapons[buffer[i].TYPE] = buffer[i].Ammo.FullAmmo;
         }
+    }
+
+    private void OnClickAttack(bool state)
+    {
+        attack = state;
+    }
+
+    private void OnClickReload()
+    {
+        reload = true;
     }
 
     private void OnChangeInventory(WeaponInventory inventory)

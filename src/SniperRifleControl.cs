@@ -60,7 +60,7 @@ public sealed class SniperRifleControl : MonoBehaviour
             if (OnChangeState != null) OnChangeState(state);
         }
     }
-    private SniperControlState state;
+    private SniperControlState state = SniperControlState.On;
     /// <summary>
     /// Degrees turned per inch of drag at Zoom 1; the turn is divided by Zoom.
     /// </summary>

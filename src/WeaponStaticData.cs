@@ -48,7 +48,11 @@ public class WeaponStaticData : TemplateStaticData<FullWeaponInfo, WeaponData>
             // The minigun spins up before its first shot and down after its last.
             new FullWeaponInfo(new WeaponInfo { ID = (int)WeaponsKinds.M134, Type = (int)WeaponsSubTypes.Minigun, Name = "M134",
                 Damage = 12f, MinDispersion = 2f, MaxDispersion = 6f, DispersionStep = 0.2f, Speed = 250f,
-                PreAttackDelay = 1f, PostAttackDelay = 0.5f, ReloadTime = 3f, MaxCountAmmoInCage = 200, MaxCountAmmo = 2000 }) { CombatControlCreator = RangeCombat },
+                PreAttackDelay = 1f, PostAttackDelay = 0.5f, ReloadTime = 3f, MaxCountAmmoInCage = 200, MaxCountAmmo = 2000 }) { CombatControlCreator = MinigunCombat },
+            // A grenade flies as the grenade projectile, one in the hand at a time.
+            new FullWeaponInfo(new WeaponInfo { ID = (int)WeaponsKinds.Grenade, Type = (int)WeaponsSubTypes.RocketLaunchers, Name = "Grenade",
+                Damage = 80f, Speed = 15f, TypeProjectile = (int)ProjectileType.Grenade,
+                PostAttackDelay = 1.5f, ReloadTime = 0.5f, MaxCountAmmoInCage = 1, MaxCountAmmo = 10 }) { CombatControlCreator = RangeCombat },
         };
 
         // Indexed by WeaponsSubTypes.
@@ -81,6 +85,11 @@ public class WeaponStaticData : TemplateStaticData<FullWeaponInfo, WeaponData>
     private static IState RangeCombat()
     {
         return new CharacterRangeCombat();
+    }
+
+    private static IState MinigunCombat()
+    {
+        return new CharacterMinigunRangeCombat();
     }
 
     public Stats[] ViewStats(WeaponsKinds kind)

@@ -9,6 +9,7 @@ public enum WeaponsKinds
     M_2004 = 3,
     Stack_1798 = 4,
     M134 = 5,
+    Grenade = 6,
 }
 
 /// <summary>

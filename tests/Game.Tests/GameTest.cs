@@ -54,15 +54,20 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// A tap on a UI object: pointer down, up and click to its handlers at its centre, as the
-    /// event system sends them.
+    /// A tap on a UI object: pointer down, up and click at its centre, each to the nearest handler
+    /// of the object and its parents, as the event system sends them.
     /// </summary>
     protected static void Press(GameObject target)
     {
         var data = new PointerEventData(EventSystem.current) { position = target.transform.position };
-        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerDownHandler);
-        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerUpHandler);
-        ExecuteEvents.Execute(target, data, ExecuteEvents.pointerClickHandler);
+        Send(target, data, ExecuteEvents.pointerDownHandler);
+        Send(target, data, ExecuteEvents.pointerUpHandler);
+        Send(target, data, ExecuteEvents.pointerClickHandler);
+    }
+
+    private static void Send<T>(GameObject target, PointerEventData data, ExecuteEvents.EventFunction<T> handler) where T : IEventSystemHandler
+    {
+        for (var t = target.transform; t != null && !ExecuteEvents.Execute(t.gameObject, data, handler); t = t.parent) { }
     }
 
     /// <summary>

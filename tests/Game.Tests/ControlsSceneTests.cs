@@ -1,0 +1,205 @@
+using UnityEngine;
+using Xunit;
+
+// The player's controls and weapons in the game scene that host/ builds, worked from its HUD.
+public class ControlsSceneTests : GameTest
+{
+    static GameObject Hud(string path) => UIGamePanel.I.transform.Find(path).gameObject;
+
+    static PlayerWeaponControl Weapons => PlayerController.I.ControlWeapon;
+
+    // A finger on the right attack area (inside the look pad), held until Release.
+    static void HoldAttack()
+    {
+        var area = Hud("Char/AttackButton/Areas/Button0").transform.position;
+        Touch(area.x, area.y, TouchPhase.Began);
+    }
+
+    static void Release() => Input.SetTouches();
+
+    // The weapon of this kind with its ammo, taken into the hand.
+    static GlobalWeapon Take(WeaponsKinds kind, int ammo)
+    {
+        Weapons.AddWeaponAmmo(kind, ammo, true);
+        Weapons.SetCurrentWeapon(kind);
+        EngineLoop.Run(20);
+        return Weapons.CurrentWeapon;
+    }
+
+    [Fact]
+    public void TheStickWalksThePlayer()
+    {
+        LoadGameScene();
+        Touch(200, 200, TouchPhase.Began);
+        EngineLoop.Step();
+        Touch(200, 300, TouchPhase.Moved);
+        EngineLoop.Run(3);
+
+        // 100 px of a 170 px ring (106 canvas units × 1280/800).
+        Assert.Equal(0.59f, MobileJoystick.I.MotionPoint.y, 2);
+        Assert.Equal(0.59f, Player.Info.Anim.GetFloat("Z"), 2);
+    }
+
+    [Fact]
+    public void TheLookPadTurnsTheCameraWithTheLookSensitivities()
+    {
+        LoadGameScene();
+        Touch(900, 400, TouchPhase.Began);
+        EngineLoop.Step();
+        Assert.Equal(1f, TouchPad.I.SensitivityX);
+        Touch(1156, 400, TouchPhase.Moved);
+        EngineLoop.Run(5);
+        Assert.InRange(FreeLookCam.I.transform.eulerAngles.y, 0.01f, 9f);
+        Assert.Equal(Vector2.zero, MobileJoystick.I.MotionPoint);
+
+        // A look touch that starts on the attack area aims slower, and the stick's area is not the pad's.
+        Release();
+        EngineLoop.Step();
+        HoldAttack();
+        EngineLoop.Step();
+        Assert.Equal(0.5f, TouchPad.I.SensitivityX);
+        Release();
+        EngineLoop.Step();
+        Touch(200, 200, TouchPhase.Began);
+        EngineLoop.Step();
+        Assert.False(TouchPad.I.Dragging);
+    }
+
+    [Fact]
+    public void TheCrouchButtonCrouchesAndStandsThePlayer()
+    {
+        LoadGameScene();
+        Press(Hud("ButtonsCharControl/Button1"));
+        EngineLoop.Step();
+        Assert.True(Player.Info.MoveControl.IsCrouch);
+        Press(Hud("ButtonsCharControl/Button1"));
+        EngineLoop.Step();
+        Assert.False(Player.Info.MoveControl.IsCrouch);
+    }
+
+    [Fact]
+    public void WeaponsSwitchFromTheHudAndFromThePauseMenu()
+    {
+        LoadGameScene();
+        Weapons.AddWeaponAmmo(WeaponsKinds.G_17, 17, true);
+        Weapons.AddWeaponAmmo(WeaponsKinds.M134, 200, true);
+        Assert.Equal(WeaponsKinds.Fists, Weapons.CurrentTypeWeapon);
+        // The arrows step through the families in their order: fists, ..., handguns, minigun.
+        Press(Hud("Char/ChooseWeapon/ButtonsChooseWeapon/Button1"));
+        Assert.Equal(WeaponsKinds.G_17, Weapons.CurrentTypeWeapon);
+        Press(Hud("Char/ChooseWeapon/ButtonsChooseWeapon/Button0"));
+        Assert.Equal(WeaponsKinds.Fists, Weapons.CurrentTypeWeapon);
+
+        // The middle opens the pause menu's weapon panel; a family's button takes its weapon.
+        Press(Hud("Char/ChooseWeapon/ButtonsChooseWeapon/Button2"));
+        var panel = UIPausePanel.I.GetComponentInChildren<UIPanelChooseWeaponInPause>();
+        Assert.Equal(0f, Time.timeScale);
+        Press(panel.transform.Find("WeaponMinigun/Button").gameObject);
+        Press(panel.transform.Find("Close").gameObject);
+        Assert.False(panel.gameObject.activeInHierarchy);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(WeaponsKinds.M134, Weapons.CurrentTypeWeapon);
+    }
+
+    [Fact]
+    public void ShotsTakeAmmoAndTearAZombieLimbByLimbUntilItDies()
+    {
+        LoadGameScene();
+        var gun = Take(WeaponsKinds.G_17, 34);
+        // The spawner's first zombie, 20 m ahead in the aim: it walks up into the shots, which
+        // climb from its legs to its head.
+        LifeControl zombie = null;
+        while (zombie == null) { EngineLoop.Step(); zombie = Object.FindObjectOfType<McLifeInfo>()?.GetComponent<LifeControl>(); }
+        zombie.transform.position = new Vector3(0f, 0f, 20f);
+        var limbs = zombie.GetComponentsInChildren<CharacterLimb>();
+
+        HoldAttack();
+        for (int i = 0; i < 200 && zombie.Lived; i++) EngineLoop.Step();
+        Release();
+
+        Assert.False(zombie.Lived);
+        Assert.InRange(gun.Ammo.CurCountAmmoInCage, 1, 16);
+        Assert.Contains(limbs, limb => !limb.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheReloadButtonFillsTheCageFromTheStock()
+    {
+        LoadGameScene();
+        var gun = Take(WeaponsKinds.G_17, 20);
+        HoldAttack();
+        EngineLoop.Run(15);
+        Release();
+        EngineLoop.Run(15);
+        Assert.Equal(16, gun.Ammo.CurCountAmmoInCage);
+
+        Press(Hud("ButtonsCharControl/Button3"));
+        EngineLoop.Run(60);
+        Assert.Equal(17, gun.Ammo.CurCountAmmoInCage);
+        Assert.Equal(2, gun.Ammo.CountAmmo);
+    }
+
+    [Fact]
+    public void TheMinigunFiresOnlyOnceItHasSpunUp()
+    {
+        LoadGameScene();
+        var minigun = Take(WeaponsKinds.M134, 400);
+        HoldAttack();
+        EngineLoop.Run(30);
+        Assert.Equal(200, minigun.Ammo.CurCountAmmoInCage);
+        EngineLoop.Run(30);
+        Release();
+        Assert.InRange(minigun.Ammo.CurCountAmmoInCage, 150, 199);
+    }
+
+    [Fact]
+    public void AGrenadeIsThrown()
+    {
+        LoadGameScene();
+        var grenade = Take(WeaponsKinds.Grenade, 2);
+        HoldAttack();
+        EngineLoop.Run(50);
+        Release();
+        Assert.Equal(0, grenade.Ammo.CurCountAmmoInCage);
+        Assert.True(Object.FindObjectOfType<Grenade>().gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheAimButtonLooksThroughTheScopeAndBack()
+    {
+        LoadGameScene();
+        var scope = Object.FindObjectOfType<SniperRifleControl>();
+        // Off at the start: a drag mid-screen turns nothing.
+        Touch(300, 600, TouchPhase.Began);
+        EngineLoop.Step();
+        Touch(500, 600, TouchPhase.Moved);
+        EngineLoop.Run(3);
+        Assert.Equal(0f, Player.Info.TF.eulerAngles.y);
+        Assert.False(UIGamePanel.I.UISniperRiflePanel.gameObject.activeSelf);
+        Release();
+
+        // The first tap readies the scope, the second looks through it, the third back.
+        Press(Hud("ButtonsCharControl/Button0"));
+        Press(Hud("ButtonsCharControl/Button0"));
+        Assert.True(scope.FirstCamera.enabled);
+        Assert.False(scope.MainCamera.enabled);
+        Assert.True(UIGamePanel.I.UISniperRiflePanel.gameObject.activeSelf);
+        Press(Hud("ButtonsCharControl/Button0"));
+        Assert.False(scope.FirstCamera.enabled);
+        Assert.True(scope.MainCamera.enabled);
+        Assert.False(UIGamePanel.I.UISniperRiflePanel.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheTargetInfoShowsTheLivingTargetTheAimIsOn()
+    {
+        LoadGameScene();
+        var bar = UIGamePanel.I.UITargetInfo.InfoBar.gameObject;
+        EngineLoop.Run(20);
+        Assert.False(bar.activeInHierarchy);
+        // A townsman steps into the aim.
+        GameObject.Find("Townsman(Clone)").transform.position = new Vector3(0f, 0f, 8f);
+        EngineLoop.Run(20);
+        Assert.True(bar.activeInHierarchy);
+    }
+}
