@@ -43,7 +43,10 @@ public static partial class GameScene
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();
         camera.AddComponent<AudioListener>();
-        return rig.AddComponent<FreeLookCam>();
+        var look = rig.AddComponent<FreeLookCam>();
+        // The rig catches up with a look drag within a fraction of a second.
+        Set(look, "m_TurnSmoothing", 10f);
+        return look;
     }
 
     // ---- helpers ----

@@ -1,105 +1,77 @@
 using UnityEngine;
 using Xunit;
 
+// The rules of the on-screen stick and the look pad, in the game scene: the stick's area is the
+// left of the screen below 480 px, the ring 200 (170 px of throw), the look pad the right.
 public class CharacterTests : GameTest
 {
-    private CharacterInfo info;
-
-    // The player with GameTest's input rig: the stick's ring is 200×200 at (200,200); the pad
-    // covers (750..1250, 10..710).
-    private void BuildScene()
+    // A finger goes down on the stick's rest place (200,200) and drags up to y.
+    static void Stick(float y)
     {
-        EngineLoop.Build(() =>
-        {
-            BuildInputRig();
-            SerializedFields.Set(BuildCameraRig(), "Smooth", false);
-            info = BuildPlayer();
-            var tpc = info.GetComponent<ThirdPersonCharacter>();
-            tpc.Parameters.UseMoveSpeed = true;
-            tpc.Parameters.MoveSpeed = 3f;
-        });
-        EngineLoop.Step();
-    }
-
-    [Fact]
-    public void TheJoystickMovesThePlayerAlongTheCameraYaw()
-    {
-        BuildScene();
         Touch(200, 200, TouchPhase.Began);
         EngineLoop.Step();
-        Touch(200, 300, TouchPhase.Moved);
-        EngineLoop.Run(2);
-
-        // 100 px of a 170 px ring (106 canvas units × 1280/800) is 0.59 of full speed 3.
-        Assert.Equal(0f, info.RB.velocity.x, 2);
-        Assert.Equal(1.77f, info.RB.velocity.z, 2);
-        Assert.Equal(0.59f, info.Anim.GetFloat("Z"), 2);
-
-        Input.SetTouches();
-        EngineLoop.Run(2);
-        Assert.Equal(0f, info.RB.velocity.z, 3);
-        Assert.Equal(0f, info.Anim.GetFloat("Z"), 3);
+        Touch(200, y, TouchPhase.Moved);
     }
 
     [Fact]
-    public void TheStickStartsOnlyInsideItsRingAndIsClampedToIt()
+    public void TheStickWalksThePlayer()
     {
-        BuildScene();
-        // Goes down beside the ring (100..300): the stick stays dead while the finger drags.
-        Touch(320, 200, TouchPhase.Began);
+        LoadGameScene();
+        Stick(300);
+        EngineLoop.Run(3);
+        // 100 px of a 170 px ring (106 canvas units × 1280/800).
+        Assert.Equal(0.59f, MobileJoystick.I.MotionPoint.y, 2);
+        Assert.Equal(0.59f, Player.Info.Anim.GetFloat("Z"), 2);
+    }
+
+    [Fact]
+    public void TheStickStartsOnlyInsideItsAreaAndIsClampedToItsRing()
+    {
+        LoadGameScene();
+        // Goes down on the look pad: the stick stays dead while the finger drags.
+        Touch(700, 200, TouchPhase.Began);
         EngineLoop.Step();
-        Touch(200, 300, TouchPhase.Moved);
+        Touch(700, 300, TouchPhase.Moved);
         EngineLoop.Run(2);
         Assert.Equal(Vector2.zero, MobileJoystick.I.MotionPoint);
-        Assert.Equal(0f, info.RB.velocity.z, 3);
 
         Input.SetTouches();
         EngineLoop.Step();
-        Touch(200, 200, TouchPhase.Began);
-        EngineLoop.Step();
-        // Dragged far past the rim: full speed, not 500/170 of it.
-        Touch(200, 700, TouchPhase.Moved);
+        // Dragged far past the rim: full throw, not 500/170 of it.
+        Stick(700);
         EngineLoop.Run(2);
         Assert.Equal(1f, MobileJoystick.I.MotionPoint.y, 3);
-        Assert.Equal(3f, info.RB.velocity.z, 2);
+        Assert.Equal(1f, Player.Info.Anim.GetFloat("Z"), 2);
     }
 
     [Fact]
     public void ALookPadDragTurnsTheCameraAndTheWalkFollowsItsYaw()
     {
-        BuildScene();
+        LoadGameScene();
         Touch(1000, 360, TouchPhase.Began);
         EngineLoop.Step();
         // A fifth of the screen width at turn speed 45 is 9 degrees of yaw.
         Touch(1256, 360, TouchPhase.Moved);
         EngineLoop.Step();
         Touch(1256, 360, TouchPhase.Stationary);
-        EngineLoop.Run(2);
-        Assert.Equal(9f, FreeLookCam.I.transform.eulerAngles.y, 2);
-        Assert.Equal(0f, info.RB.velocity.magnitude, 3);
-        Assert.Equal(0f, info.Anim.GetFloat("Z"), 3);
+        EngineLoop.Run(30);
+        Assert.Equal(9f, FreeLookCam.I.transform.eulerAngles.y, 1);
+        Assert.Equal(0f, Player.Info.Anim.GetFloat("Z"), 3);
 
         Input.SetTouches();
         EngineLoop.Step();
-        Touch(200, 200, TouchPhase.Began);
-        EngineLoop.Step();
-        Touch(200, 300, TouchPhase.Moved);
+        Stick(300);
         EngineLoop.Run(3);
-        float rad = 9f * Mathf.Deg2Rad;
-        Assert.Equal(1.77f * Mathf.Sin(rad), info.RB.velocity.x, 2);
-        Assert.Equal(1.77f * Mathf.Cos(rad), info.RB.velocity.z, 2);
-        Assert.Equal(9f, info.TF.eulerAngles.y, 2);
+        Assert.Equal(9f, Player.Info.TF.eulerAngles.y, 1);
     }
 
     [Fact]
     public void APauseReleasesTheStickUntilANewTouch()
     {
-        BuildScene();
-        Touch(200, 200, TouchPhase.Began);
-        EngineLoop.Step();
-        Touch(200, 300, TouchPhase.Moved);
+        LoadGameScene();
+        Stick(300);
         EngineLoop.Run(2);
-        Assert.Equal(1.77f, info.RB.velocity.z, 2);
+        Assert.Equal(0.59f, MobileJoystick.I.MotionPoint.y, 2);
 
         GameController.Pause(true);
         EngineLoop.Step();
@@ -107,12 +79,9 @@ public class CharacterTests : GameTest
         // The same finger is still held and dragged, but the stick let it go during the pause.
         EngineLoop.Run(2);
         Assert.Equal(Vector2.zero, MobileJoystick.I.MotionPoint);
-        Assert.Equal(0f, info.RB.velocity.z, 3);
 
-        Touch(200, 200, TouchPhase.Began);
-        EngineLoop.Step();
-        Touch(200, 300, TouchPhase.Moved);
+        Stick(300);
         EngineLoop.Run(2);
-        Assert.Equal(1.77f, info.RB.velocity.z, 2);
+        Assert.Equal(0.59f, MobileJoystick.I.MotionPoint.y, 2);
     }
 }

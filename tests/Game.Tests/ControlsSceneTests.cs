@@ -27,20 +27,6 @@ public class ControlsSceneTests : GameTest
     }
 
     [Fact]
-    public void TheStickWalksThePlayer()
-    {
-        LoadGameScene();
-        Touch(200, 200, TouchPhase.Began);
-        EngineLoop.Step();
-        Touch(200, 300, TouchPhase.Moved);
-        EngineLoop.Run(3);
-
-        // 100 px of a 170 px ring (106 canvas units × 1280/800).
-        Assert.Equal(0.59f, MobileJoystick.I.MotionPoint.y, 2);
-        Assert.Equal(0.59f, Player.Info.Anim.GetFloat("Z"), 2);
-    }
-
-    [Fact]
     public void TheLookPadTurnsTheCameraWithTheLookSensitivities()
     {
         LoadGameScene();
