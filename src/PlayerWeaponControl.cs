@@ -10,7 +10,8 @@ using UnityEngine;
 /// cages of a kind the player lacks gives the weapon first. Calls made before Init (from other
 /// Start methods) bind to PlayerController's character first. FakeAimPoint is the point the player
 /// aims at: what the main camera looks at, found again by ManualUpdate each frame. The HUD's attack
-/// button (held) and reload button (a click) reach the character's combat input in ManualUpdate.
+/// button (held) and reload button (a click) reach the character's combat input in ManualUpdate;
+/// with the fists the attack button punches.
 /// </summary>
 public class PlayerWeaponControl : IChooseWeapon
 {
@@ -293,6 +294,14 @@ public class PlayerWeaponControl : IChooseWeapon
     private void OnClickAttack(bool state)
     {
         attack = state;
+        // The fists' fight combat takes no attack input: a press punches, the release stops.
+        var fists = character != null && character.CombatControl != null ? character.CombatControl.Weapon as PropertiesWeaponFists : null;
+        if (fists == null)
+            return;
+        if (state)
+            fists.Fire();
+        else
+            fists.StopFire();
     }
 
     private void OnClickReload()

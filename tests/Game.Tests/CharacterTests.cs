@@ -18,10 +18,12 @@ public class CharacterTests : GameTest
     {
         LoadGameScene();
         Stick(300);
-        EngineLoop.Run(3);
-        // 100 px of a 170 px ring (106 canvas units × 1280/800).
+        EngineLoop.Run(30);
+        // 100 px of a 170 px ring (106 canvas units × 1280/800): 0.59 of the walk's 5 m/s.
         Assert.Equal(0.59f, MobileJoystick.I.MotionPoint.y, 2);
         Assert.Equal(0.59f, Player.Info.Anim.GetFloat("Z"), 2);
+        Assert.InRange(Player.Info.TF.position.z, 2.5f, 3f);
+        Assert.Equal(0f, Player.Info.TF.position.x, 2);
     }
 
     [Fact]

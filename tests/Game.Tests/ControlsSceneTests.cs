@@ -139,7 +139,7 @@ public class ControlsSceneTests : GameTest
     }
 
     [Fact]
-    public void AGrenadeIsThrown()
+    public void AGrenadeFliesAheadAndExplodes()
     {
         LoadGameScene();
         var grenade = Take(WeaponsKinds.Grenade, 2);
@@ -147,7 +147,26 @@ public class ControlsSceneTests : GameTest
         EngineLoop.Run(50);
         Release();
         Assert.Equal(0, grenade.Ammo.CurCountAmmoInCage);
-        Assert.True(Object.FindObjectOfType<Grenade>().gameObject.activeSelf);
+        var thrown = Object.FindObjectOfType<Grenade>();
+        EngineLoop.Run(30);
+        Assert.InRange(thrown.transform.position.z, 10f, 40f);
+        // It explodes when its 4 s are over.
+        EngineLoop.Run(120);
+        Assert.False(thrown.gameObject.activeSelf);
+        Assert.NotNull(GameObject.Find("Explosion" + (int)McEffectCtrl.ExplosionType.Grenade + "(Clone)"));
+    }
+
+    [Fact]
+    public void TheFistsPunchWhatIsAtTheRightHand()
+    {
+        LoadGameScene();
+        var hand = Player.Info.transform.Find("Hips/Spine/Chest/RightHand").position;
+        var townsman = GameObject.Find("Townsman(Clone)").GetComponent<LifeControl>();
+        townsman.transform.position = new Vector3(hand.x + 0.4f, 0f, hand.z);
+        HoldAttack();
+        EngineLoop.Run(16);
+        Release();
+        Assert.Equal(95f, townsman.CurrentHealth);
     }
 
     [Fact]
