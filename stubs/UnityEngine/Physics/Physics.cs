@@ -235,8 +235,8 @@ namespace UnityEngine
 
         // Moves each non-kinematic body by its velocity (less its drag) and turns it by its angular
         // velocity. With gravity it falls until its colliders rest on a collider below: the highest
-        // solid one under it whose top is below the body's middle (the ground; higher ones are walls,
-        // which nothing stops).
+        // solid one under it, of no moving body, whose top is below the body's middle (the ground;
+        // higher ones are walls, which nothing stops).
         static void MoveBodies()
         {
             float dt = Time.fixedDeltaTime;
@@ -277,7 +277,7 @@ namespace UnityEngine
             float middle = body.center.y, top = float.NegativeInfinity;
             foreach (var (c, b, cb) in solid)
             {
-                if (ReferenceEquals(cb, rb)) continue;
+                if (cb != null && !cb.isKinematic) continue;
                 if (b.max.y <= middle && b.max.y > top && b.min.x <= body.max.x && b.max.x >= body.min.x && b.min.z <= body.max.z && b.max.z >= body.min.z)
                     top = b.max.y;
             }
