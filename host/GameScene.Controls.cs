@@ -36,6 +36,8 @@ public static partial class GameScene
         Set(settings, "lookAttackSensitivityY", new FloatValue { Value = 0.5f, Min = 0.2f, Max = 3f });
 
         new GameObject("ManagerEffects").AddComponent<ManagerEffects>();
+        // Holds the HUD's click events for the scene: they are cleared when it goes.
+        new GameObject("UserInterfaceCallback").AddComponent<UserInterfaceCallback>();
 
         // What the main camera looks at, checked twice a second.
         var aim = cameraRig.GetComponentInChildren<Camera>().gameObject.AddComponent<UserGetAimTarget>();
