@@ -8,10 +8,10 @@ using UnityEngine.UI;
 
 public static partial class GameScene
 {
-    // An ATM, south of the start; the forest's ambient zone, west of the start (the city's covers
-    // the rest).
-    private static readonly Vector3 AtmPosition = new Vector3(0f, 0f, -12f);
-    private static readonly Vector3 ForestCenter = new Vector3(-110f, 0f, 0f);
+    // An ATM ahead of the start; the forest's ambient zone, north of z = 20 (the city's covers the
+    // rest).
+    private static readonly Vector3 AtmPosition = new Vector3(0f, 0f, 12f);
+    private static readonly Vector3 ForestCenter = new Vector3(0f, 0f, 110f);
 
     // Clips that the townsmen's voices (NPC_HumanSoundsData) load untyped, registered under their
     // paths: language, gender, sound, variant and voice.
@@ -67,7 +67,7 @@ public static partial class GameScene
         Set(Child(root, "EnvironmentSoundZones").AddComponent<EnvironmentSoundZonesController>(), "m_Zones", new[]
         {
             new EnvironmentSoundZonesController.EnvironmentSoundZonesContainer { Zone = EnvironmentSoundComponent.AmbientSoundZone.City, Center = Vector3.zero, Size = new Vector3(400f, 100f, 400f) },
-            new EnvironmentSoundZonesController.EnvironmentSoundZonesContainer { Zone = EnvironmentSoundComponent.AmbientSoundZone.Forest, Center = ForestCenter, Size = new Vector3(180f, 100f, 400f) },
+            new EnvironmentSoundZonesController.EnvironmentSoundZonesContainer { Zone = EnvironmentSoundComponent.AmbientSoundZone.Forest, Center = ForestCenter, Size = new Vector3(400f, 100f, 180f) },
         });
 
         var siren = Object.FindObjectOfType<SoundPolice>();
@@ -151,11 +151,12 @@ public static partial class GameScene
         return panel;
     }
 
-    // The reward window (in the pause menu): the ads button and coin sprites (with ads, without),
-    // and the screen with the bubble it shows over the reward.
+    // The reward window (in the pause menu): its buttons (reward, reward with an ad, skip), the ads
+    // button and coin sprites (with ads, without), and the screen with the bubble it shows.
     private static RewardWindowUI RewardWindow(GameObject menu)
     {
         var window = Wire(UiChild<RewardWindowUI>(menu, "RewardWindow"));
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(window, "m_Buttons"));
         Set(window, "m_AdsButtonSprites", new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() });
         var bubbles = SerializedFields.Get(window, "m_Screens");
         var bubble = bubbles.GetType();

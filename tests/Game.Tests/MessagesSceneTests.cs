@@ -7,9 +7,6 @@ using Xunit;
 
 public class MessagesSceneTests : GameTest
 {
-    // A corner of the city, where the zombies take minutes to come.
-    private static readonly Vector3 AwayFromZombies = new Vector3(-480f, 0f, -480f);
-
     private static LifeControl PlayerLife => Player.Info.LifeControl;
 
     [Fact]
@@ -22,7 +19,7 @@ public class MessagesSceneTests : GameTest
         EngineLoop.Run(35);
         int money = PlayerController.I.ControlCurrency.Money;
 
-        WalkTo(new Vector3(0f, 0f, -12f));
+        WalkAheadTo(12f);
         Assert.True(ui.IsActive);
         Tap(SerializedFields.Get<UIPointerDownUpElements>(ui, "m_Buttons"), 0);
 
@@ -33,7 +30,7 @@ public class MessagesSceneTests : GameTest
         Assert.Equal("2:59", Object.FindObjectOfType<UIUniversalContainer>().Elements[0].GetComponent<Text>().text);
 
         // Away from the ATM the 3 minutes of cooldown run out (frames of a second here).
-        WalkTo(AwayFromZombies);
+        AwayFromZombies();
         EngineLoop.FrameTime = 1f;
         EngineLoop.Run(185);
         Assert.True(zone.activeSelf);
@@ -48,7 +45,7 @@ public class MessagesSceneTests : GameTest
         EngineLoop.Run(35);
         int money = PlayerController.I.ControlCurrency.Money;
 
-        WalkTo(new Vector3(0f, 0f, -12f));
+        WalkAheadTo(12f);
         Assert.False(SerializedFields.Get<TriggerZone>(Object.FindObjectOfType<ATMsReceiver>(), "m_TriggerZone").gameObject.activeSelf);
         Assert.False(ui.IsActive);
         Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
@@ -63,7 +60,7 @@ public class MessagesSceneTests : GameTest
         EngineLoop.Run(35);
         int money = PlayerController.I.ControlCurrency.Money;
 
-        WalkTo(new Vector3(0f, 0f, -12f));
+        WalkAheadTo(12f);
         Tap(SerializedFields.Get<UIPointerDownUpElements>(ui, "m_Buttons"), 0);
         Assert.True(ui.IsActive);
         Assert.True(SerializedFields.Get<TriggerZone>(Object.FindObjectOfType<ATMsReceiver>(), "m_TriggerZone").gameObject.activeSelf);
@@ -75,7 +72,7 @@ public class MessagesSceneTests : GameTest
     {
         AdGenerator.SetNextResultForTest(AdStateResult.Finish);
         LoadGameScene();
-        WalkTo(AwayFromZombies);
+        AwayFromZombies();
         var dialog = (UIUserDialogMessage)SerializedFields.Get(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
         var buttons = SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons");
 
@@ -145,7 +142,7 @@ public class MessagesSceneTests : GameTest
     public void APhoneCallIsRejectedThenAnswered()
     {
         LoadGameScene();
-        WalkTo(AwayFromZombies);
+        AwayFromZombies();
         var phone = Object.FindObjectOfType<MobilePhoneUI>();
         int rejected = 0, answered = 0;
         MobilePhoneControl.I.AddCallerToList(new Caller("Grandma") { RejectTalkingEvent = () => rejected++, StartTalkingEvent = () => answered++ });
@@ -175,10 +172,27 @@ public class MessagesSceneTests : GameTest
         Assert.True(ambience.isPlaying);
         Assert.Equal("City", ambience.clip.name);
 
-        WalkTo(new Vector3(-60f, 0f, 0f));
+        WalkAheadTo(22f);
         EngineLoop.Run(45);
         Assert.True(ambience.isPlaying);
         Assert.Equal("Forest", ambience.clip.name);
+    }
+
+    [Fact]
+    public void TheRewardWindowShowsItsBubbleAndPaysTheReward()
+    {
+        LoadGameScene();
+        var ui = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        int money = PlayerController.I.ControlCurrency.Money;
+
+        RewardWindowController.I.Show(100, 500);
+        Assert.True(ui.IsActive);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.NotEmpty(SerializedFields.Get<Text>(ui, "m_BubbleText").text);
+        Tap(SerializedFields.Get<UIPointerDownUpElements>(ui, "m_Buttons"), 0);
+        Assert.False(ui.IsActive);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(money + 100, PlayerController.I.ControlCurrency.Money);
     }
 
     [Fact]
@@ -195,10 +209,24 @@ public class MessagesSceneTests : GameTest
         Assert.False(completed.IsActive);
     }
 
-    private static void WalkTo(Vector3 position)
+    // The player taken for a long wait to a corner of the city, where the zombies take minutes to come.
+    private static void AwayFromZombies()
     {
-        Player.Info.transform.position = position;
+        Player.Info.transform.position = new Vector3(-480f, 0f, -480f);
         EngineLoop.Run(2);
+    }
+
+    // The stick pushed full ahead (the camera looks north) until the player is past z or the game
+    // pauses, then let go.
+    private static void WalkAheadTo(float z)
+    {
+        Touch(200, 200, TouchPhase.Began);
+        EngineLoop.Step();
+        Touch(200, 700, TouchPhase.Moved);
+        for (int i = 0; i < 300 && Player.Info.TF.position.z < z && Time.timeScale > 0f; i++)
+            EngineLoop.Step();
+        Input.SetTouches();
+        EngineLoop.Step();
     }
 
     // A tap on press area id of a group, at its trigger's centre.
