@@ -162,9 +162,13 @@ public class ControlsSceneTests : GameTest
         LoadGameScene();
         var hand = Player.Info.transform.Find("Hips/Spine/Chest/RightHand").position;
         var townsman = GameObject.Find("Townsman(Clone)").GetComponent<LifeControl>();
-        townsman.transform.position = new Vector3(hand.x + 0.4f, 0f, hand.z);
+        // The townsman stands at the fist until the punch's hit, 0.4 s in.
         HoldAttack();
-        EngineLoop.Run(16);
+        for (int frame = 1; frame <= 16; frame++)
+        {
+            townsman.transform.position = new Vector3(hand.x + 0.4f, 0f, hand.z);
+            EngineLoop.Step();
+        }
         Release();
         Assert.Equal(95f, townsman.CurrentHealth);
     }

@@ -5,8 +5,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The engine stand-in's part in the game scene: bodies move, the animator's placeholders give
-/// root motion and clip events, prefab copies keep their events, traffic holds at taken points.
+/// The engine stand-in's part in the game scene: bodies move, prefab copies keep their events,
+/// traffic holds at taken points (the punch's clip event: ControlsSceneTests).
 /// </summary>
 public class EngineSceneTests : GameTest
 {
@@ -24,25 +24,6 @@ public class EngineSceneTests : GameTest
             Assert.True((walkers[i].transform.position - start[i]).magnitude > 1f, walkers[i].name + " did not walk");
             // None falls through the ground (a car may throw one up).
             Assert.True(walkers[i].transform.position.y > -0.05f, walkers[i].name + " fell through");
-        }
-    }
-
-    [Fact]
-    public void ThePunchsEventHurtsWhatIsAtTheRightHand()
-    {
-        LoadGameScene();
-        var player = GameObject.Find("Player");
-        var hand = SerializedFields.Get<Transform>(player.GetComponent<CharacterCombat>(), "RightHand").position;
-        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(t => t.name.StartsWith("Townsman")).GetComponent<LifeControl>();
-        float health = townsman.CurrentHealth;
-
-        // What the fists' Fire sets; the townsman stands at the fist until the hit, at 0.4 s.
-        player.GetComponent<Animator>().SetInteger("Action", 3);
-        for (int frame = 1; frame <= 16; frame++)
-        {
-            townsman.transform.position = new Vector3(hand.x, 0f, hand.z + 0.3f);
-            EngineLoop.Step();
-            Assert.Equal(frame < 12 ? health : health - 5f, townsman.CurrentHealth);
         }
     }
 
