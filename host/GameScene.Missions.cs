@@ -24,7 +24,9 @@ public static partial class GameScene
         var list = UiChild<UIDailyMissions>(menu, "DailyMissions");
         Set(list, "m_TemplateCell", Wire(UiChild<SelectableMissionCell>(list.gameObject, "Cell")));
         Set(daily, "missionListUI", Wire(list));
-        Set(daily, "m_ButtonPanel", Wire(UiChild<UIDailyMissionButtonPanel>(hud.gameObject, "DailyMissionButton")));
+        var dailyButton = UiChild<UIDailyMissionButtonPanel>(hud.gameObject, "DailyMissionButton");
+        Set(dailyButton, "m_btn", ClickButton(dailyButton.gameObject, "m_btn", dailyButton.ShowList));
+        Set(daily, "m_ButtonPanel", Wire(dailyButton));
         Child(missions, "DailyMissionPositions").AddComponent<DailyMission.DailyMissionPositions>();
 
         Set(Child(missions, "RewardWindow").AddComponent<RewardWindowController>(), "m_UI", Wire(UiChild<RewardWindowUI>(menu, "RewardWindow")));

@@ -15,7 +15,8 @@ public static partial class GameScene
         var info = player.AddComponent<CharacterInfo>();
         player.AddComponent<ThirdPersonCharacter>();
         player.AddComponent<ImprovedAICharacterControl>();
-        player.AddComponent<LifeControl>();
+        // The player's armour goes up to StaticData.MaxPlayerArmor; the saved value replaces the full one at start.
+        Set(player.AddComponent<LifeControl>(), "_armor", new FloatValue { Max = StaticData.MaxPlayerArmor, Value = StaticData.MaxPlayerArmor });
         player.AddComponent<VisualGetInCar>();
         player.AddComponent<Player>();
         Humanoid(player);

@@ -12,13 +12,15 @@ public static partial class GameScene
         var game = new GameObject("GameController");
         game.AddComponent<GameController>();
         game.AddComponent<SaveDataController>();
-        game.AddComponent<PackagesControl>();
 
         var cameraRig = BuildCameras();
         BuildPlayer();
+        // Started after the PlayerController, whose Start hands on the player's LifeControl that a kit restores.
+        game.AddComponent<PackagesControl>();
         var canvas = BuildCanvas(out var hud, out var pause);
         BuildManagers(cameraRig, hud.UITargetInfo);
         BuildMissions(canvas, hud, pause);
+        BuildSettings(pause);
         BuildWeapons(cameraRig, hud, pause);
         BuildMaps(hud, pause);
         BuildGround();

@@ -191,16 +191,19 @@ public class LifeControl : MonoBehaviour, ILifeControl
     }
 
     /// <summary>
-    /// Fills health up to its maximum (resurrecting a dead unit).
+    /// Fills health up to its maximum (resurrecting a dead unit); a full one stays as it is, with
+    /// no change raised.
     /// </summary>
     public void SetMaxHealth()
     {
-        SetHealth(_health.Max);
+        if (_health.Value != _health.Max)
+            SetHealth(_health.Max);
     }
 
     public void SetMaxArmor()
     {
-        SetArmor(_armor.Max);
+        if (_armor.Value != _armor.Max)
+            SetArmor(_armor.Max);
     }
 
     private static FloatValue Snapshot(FloatValue value)

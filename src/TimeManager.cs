@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The game's one way to read and scale time. A pause stops time and keeps the scale set last,
@@ -8,6 +9,12 @@ public static class TimeManager
 {
     private static float scale = 1f;
     private static bool paused;
+
+    // A pause belongs to its scene: a scene loaded after it (a restart) runs at the scale set last.
+    static TimeManager()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => Pause(false);
+    }
 
     public static float TimeDeltaTime { get { return Time.deltaTime; } }
     public static float TimeFixedDeltaTime { get { return Time.fixedDeltaTime; } }

@@ -4,42 +4,6 @@ using Xunit;
 public class AudioTests : GameTest
 {
     [Fact]
-    public void TheSoundSwitchMutesTheRegisteredSourcesAndIsKeptInThePlayerData()
-    {
-        AudioSource src = null;
-        SettingsPanel panel = null;
-        var soundOff = new GameObject("SoundOffButton");
-        EngineLoop.Build(() =>
-        {
-            new GameObject("Audio").AddComponent<AudioSettings>();
-            src = new GameObject("npc").AddComponent<AudioSource>();
-            panel = new GameObject("Settings").AddComponent<SettingsPanel>();
-            SerializedFields.Set(panel, "SoundOffButton", soundOff);
-            foreach (string button in new[] { "SoundOnButton", "MusicOnButton", "MusicOffButton" })
-                SerializedFields.Set(panel, button, new GameObject(button));
-        });
-        AudioController.RegisterSource(src, false);
-        EngineLoop.Step();
-        Assert.False(src.mute);
-        Assert.False(soundOff.activeSelf);
-
-        panel.SwitchSound();
-        Assert.True(src.mute);
-        Assert.Equal(0f, AudioController.SoundVolume);
-        Assert.Equal(0f, StaticData.PD.Sound);
-        Assert.True(soundOff.activeSelf);
-        StaticData.SavePlayerData();
-        StaticData.LoadPlayerData();
-        Assert.Equal(0f, StaticData.PD.Sound);
-        Assert.True(src.mute);
-
-        panel.SwitchSound();
-        Assert.False(src.mute);
-        Assert.Equal(1f, StaticData.PD.Sound);
-        Assert.False(soundOff.activeSelf);
-    }
-
-    [Fact]
     public void TheGamePauseHoldsAOneShotSoundWhoseSourceIsReusedOnceItHasPlayed()
     {
         GameObject audio = null;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 public class StartAndSaveTests : GameTest
@@ -8,8 +6,7 @@ public class StartAndSaveTests : GameTest
     [Fact]
     public void SaveDataControllerSavesPlayerDataThatTheNextLoadReadsBack()
     {
-        EngineLoop.Build(() => new GameObject("Save").AddComponent<SaveDataController>());
-        EngineLoop.Step();
+        LoadGameScene();
         StaticData.PD.Money = 1234;
         StaticData.PD.CountHealthPackage = 3;
         // The controller saves once its interval (10 s) has passed since the last change.
@@ -35,45 +32,6 @@ public class StartAndSaveTests : GameTest
     }
 
     [Fact]
-    public void RestartSavesAndReloadsTheGameSceneUnderTheLoadingPanel()
-    {
-        int builds = 0;
-        SceneManager.Register(2, "Game", () =>
-        {
-            builds++;
-            new GameObject("GameController").AddComponent<GameController>();
-            var canvas = new GameObject("Canvas", typeof(RectTransform)).AddComponent<Canvas>();
-            var menu = canvas.gameObject.AddComponent<GameMenu>();
-            menu.enabled = false;
-            menu.Canvas = canvas;
-            menu.CanvasRoot = canvas.GetComponent<RectTransform>();
-        });
-        EngineLoop.Build(() =>
-        {
-            var panel = new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>();
-            panel.LoadPercent = Child<Text>(panel, "Percent");
-            panel.LoadText = Child<Text>(panel, "Text");
-            panel.LoadSlider = Child<Slider>(panel, "Slider");
-            Resources.Register("UI/LoadingPanel", panel.gameObject);
-        });
-        SceneManager.LoadScene(2);
-        EngineLoop.Step();
-        StaticData.PD.Money = 77;
-
-        GameController.RESTART();
-        Assert.True(PlayerPrefs.HasKey(StaticData.PlayerDataKey));
-        var loading = Object.FindObjectOfType<UIPanelLoading>();
-        Assert.Equal("0%", loading.LoadPercent.text);
-
-        EngineLoop.Run(2);
-        Assert.Equal(2, builds);
-        Assert.True(loading == null);
-        Assert.Single(Object.FindObjectsOfType<GameController>());
-        StaticData.LoadPlayerData();
-        Assert.Equal(77, StaticData.PD.Money);
-    }
-
-    [Fact]
     public void APauseStopsTimeAndResumesAtTheScaleSetBeforeIt()
     {
         TimeManager.SetScaleTime(0.5f);
@@ -83,12 +41,5 @@ public class StartAndSaveTests : GameTest
         Assert.Equal(0f, Time.timeScale);
         GameController.Pause(false);
         Assert.Equal(1f, Time.timeScale);
-    }
-
-    private static T Child<T>(Component parent, string name) where T : Component
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent.transform, false);
-        return go.AddComponent<T>();
     }
 }

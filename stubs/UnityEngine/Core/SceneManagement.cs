@@ -50,8 +50,15 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
+    public struct Scene { }
+
+    public enum LoadSceneMode { Single, Additive }
+
     public static class SceneManager
     {
+        // Raised when a scene has loaded: after its objects' Awake and OnEnable, before Start.
+        public static event UnityEngine.Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
+
         sealed class Entry
         {
             internal string Name;
@@ -112,6 +119,7 @@ namespace UnityEngine.SceneManagement
             RuntimeInit.RunBeforeSceneLoad();
             Lifecycle.DestroySceneObjects();
             EngineLoop.Build(e.Build);
+            sceneLoaded?.Invoke(new Scene(), LoadSceneMode.Single);
             RuntimeInit.RunAfterSceneLoad();
         }
 
