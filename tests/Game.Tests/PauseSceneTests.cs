@@ -70,6 +70,7 @@ public class PauseSceneTests : GameTest
 
         EngineLoop.Quit();
         EngineLoop.Reset();
+        SceneSettings();
         StaticData.LoadPlayerData();
         LoadGameScene();
         AssertSettingsShown();
@@ -133,6 +134,21 @@ public class PauseSceneTests : GameTest
         Press(panel.transform.Find("m_btn").gameObject);
         Assert.True(Object.FindObjectOfType<UIDailyMissions>().IsActive);
         Assert.False(panel.gameObject.activeSelf);
+    }
+
+    public override void Dispose()
+    {
+        SceneSettings();
+        base.Dispose();
+    }
+
+    // The volumes and look sensitivity (statics, set up by the scene's Sensitivity) that a new
+    // process starts from before it reads the data folder; the next test starts from them too.
+    private static void SceneSettings()
+    {
+        AudioController.SetVolume(1f, 1f);
+        LookSensitivity.SetLookInfo(1f, 1f);
+        LookSensitivity.SetLookAttackInfo(0.5f, 0.5f);
     }
 
     private static void OpenMenu()
