@@ -48,7 +48,7 @@ public static partial class GameScene
         var weapons = pause.GetComponentInChildren<UIPanelChooseWeaponInPause>(true);
         foreach (var button in weapons.GetComponentsInChildren<UIButtonChooseWeapon>(true))
             UiChild<Button>(button.gameObject, "Button");
-        UiChild<Button>(weapons.gameObject, "Close").onClick.AddListener(() => weapons.Active(false));
+        ClickButton(weapons.gameObject, "Close", () => weapons.Active(false));
     }
 
     private static void Place(Transform ui, float x, float y, float width, float height)

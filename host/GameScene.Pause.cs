@@ -1,5 +1,5 @@
 // The start: the pause menu's own controls (close, reload, and the settings tab with sound, music
-// and the look sliders), the look sensitivity those sliders set, and the analytics that report
+// and the look sliders of the Sensitivity in GameScene.Controls), and the analytics that report
 // the play-time periods and the game's events.
 using System.Linq;
 using UnityEngine;
@@ -25,24 +25,12 @@ public static partial class GameScene
         Set(settings, "m_LookSlider", UiChild<Slider>(tab.Panel, "LookSlider"));
         Set(settings, "m_LookAttackSlider", UiChild<Slider>(tab.Panel, "LookAttackSlider"));
 
-        // The look pad's speed while looking and while aiming (an attack started on the pad).
-        var sensitivity = new GameObject("Sensitivity").AddComponent<Sensitivity>();
-        Set(sensitivity, "lookSensitivityX", Look(1f));
-        Set(sensitivity, "lookSensitivityY", Look(1f));
-        Set(sensitivity, "lookAttackSensitivityX", Look(0.5f));
-        Set(sensitivity, "lookAttackSensitivityY", Look(0.5f));
-
         new GameObject("GameAnalytic").AddComponent<GameAnalytic.MainAnalytic>();
         // Play time is reported as it passes each of these marks (seconds).
         var time = new GameObject("AnalyticGameTime");
         var periods = time.AddComponent<ComponentPeriods>();
         Set(periods, "m_Timers", new[] { 10f, 30f, 60f, 300f, 600f, 1800f, 3600f });
         Set(time.AddComponent<AnalyticGameTime>(), "m_PeriodsControl", periods);
-    }
-
-    private static FloatValue Look(float value)
-    {
-        return new FloatValue { Min = 0.1f, Max = 3f, Value = value };
     }
 
     // A Button (on an image) whose onClick calls the given method.

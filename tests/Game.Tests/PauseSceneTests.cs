@@ -153,7 +153,7 @@ public class PauseSceneTests : GameTest
 
     private static void OpenMenu()
     {
-        Press(GameObject.Find("ButtonMiniMap"));
+        Press(GameObject.Find("ButtonMiniMap").transform.Find("Button0").gameObject);
         Assert.True(Object.FindObjectOfType<TabButtonsControl>().IsActive);
     }
 
