@@ -116,13 +116,19 @@ public static partial class GameScene
     // made so are wired the same way.
     private static T Wire<T>(T target) where T : Component
     {
+        return Wire(target, target.gameObject);
+    }
+
+    // The same for a [Serializable] part of a component, its widgets made under parent.
+    private static T Wire<T>(T target, GameObject parent)
+    {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (var t = target.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+        for (var t = target.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             foreach (var f in t.GetFields(flags))
             {
                 if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
                 if (!Array.Exists(Widgets, w => w.IsAssignableFrom(f.FieldType)) || f.GetValue(target) as UnityEngine.Object != null) continue;
-                SerializedFields.Set(target, f.Name, Widget(target.gameObject, f.Name, f.FieldType));
+                SerializedFields.Set(target, f.Name, Widget(parent, f.Name, f.FieldType));
             }
         return target;
     }
@@ -146,6 +152,7 @@ public static partial class GameScene
         for (int i = 0; i < count; i++)
         {
             var trigger = UiChild<Image>(buttons.gameObject, "Button" + i);
+            trigger.rectTransform.anchoredPosition = new Vector2(110f * i, 0f);
             elements[i] = new UIPointerDownUpElements.Element { Trigger = trigger, Visual = UiChild<Image>(trigger.gameObject, "Icon") };
         }
         Set(buttons, "m_Elements", elements);

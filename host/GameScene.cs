@@ -12,13 +12,15 @@ public static partial class GameScene
         var game = new GameObject("GameController");
         game.AddComponent<GameController>();
         game.AddComponent<SaveDataController>();
-        game.AddComponent<PackagesControl>();
 
         var cameraRig = BuildCameras();
         BuildPlayer();
+        // The kits reach the player's health from their Start: added after the player.
+        game.AddComponent<PackagesControl>();
         var canvas = BuildCanvas(out var hud, out var pause);
         BuildManagers(cameraRig, hud.UITargetInfo);
         BuildMissions(canvas, hud, pause);
+        BuildShops(pause);
         BuildWeapons(cameraRig, hud, pause);
         BuildMaps(hud, pause);
         BuildGround();

@@ -556,6 +556,7 @@ public class GarageController : MonoBehaviour
         {
             return;
         }
+        OpenGarage(vi);
     }
 
     private void GetOutOfVehicle()

@@ -159,7 +159,8 @@ public class UIShopAndHouse : IPanelElementUI
 
     void OnClickBuyButton(int currencyType)
     {
-        if (shopModel.Buy((CurrencyType)currencyType))
+        // Type 0 buys the item in its own currency (money or gems); 2 buys ammo.
+        if (shopModel.Buy(currencyType == 0 ? shopModel.GetCurrency() : (CurrencyType)currencyType))
         {
             // Redraws after a successful purchase so ownership, button state and the chosen mark
             // reflect it.
@@ -227,12 +228,18 @@ public class UIShopAndHouse : IPanelElementUI
         ItemWindowNew.ViewModl.Set(i);
         ItemWindowNew.SetPrice(shopModel.GetPrice(shopModel.GetCurrency()));
         ItemWindowNew.SetName(i.Name);
-        // The ammo button shows one cage's worth of ammo and its ALTERMONEY price.
-        ItemWindowNew.SetAmmoInfo(MonoSingleton<PlayerController>.I.ControlWeapon.GetAmmoInfo((WeaponsKinds)curCat.Types[indexItem].ID).MaxCountAmmoInCage, shopModel.GetPrice(CurrencyType.ALTERMONEY));
-        bool _weapon = MonoSingleton<PlayerController>.I.PlayerTarget.Inventory.Weapons.Check((WeaponsKinds)curCat.Types[indexItem].ID);
-        bool canBuyWeapon = shopModel.GetStatus(CurrencyType.MONEY) == StatusModelShop.CanBuy;
-        bool isFullAmmo = MonoSingleton<PlayerController>.I.ControlWeapon.GetAmmoInfo((WeaponsKinds)curCat.Types[indexItem].ID).IsFullAmmo;
-        bool unlimited = MonoSingleton<PlayerController>.I.ControlWeapon.GetAmmoInfo((WeaponsKinds)curCat.Types[indexItem].ID).UnlimitAmmo;
+        // The ammo button shows one cage's worth of ammo and its ALTERMONEY price. Clothes and
+        // cars have no ammo (the button is hidden) and are owned once the shop says Bought.
+        ShopWeapon weapon = shopModel as ShopWeapon;
+        AmmoInfo ammoInfo = weapon != null ? MonoSingleton<PlayerController>.I.ControlWeapon.GetAmmoInfo(weapon.Kind) : new AmmoInfo { UnlimitAmmo = true };
+        ItemWindowNew.SetAmmoInfo(ammoInfo.MaxCountAmmoInCage, shopModel.GetPrice(CurrencyType.ALTERMONEY));
+        bool _weapon = weapon != null ? MonoSingleton<PlayerController>.I.PlayerTarget.Inventory.Weapons.Check(weapon.Kind) : shopModel.GetStatus(shopModel.GetCurrency()) == StatusModelShop.Bought;
+        // A GEMS item that cannot be afforded stays clickable so the purchase attempt can open the
+        // gem panel.
+        StatusModelShop status = shopModel.GetStatus(shopModel.GetCurrency());
+        bool canBuyWeapon = status == StatusModelShop.CanBuy || shopModel.GetCurrency() == CurrencyType.GEMS && status == StatusModelShop.NoCanBuyForCurrency;
+        bool isFullAmmo = ammoInfo.IsFullAmmo;
+        bool unlimited = ammoInfo.UnlimitAmmo;
         bool ammo = shopModel.GetStatus(CurrencyType.ALTERMONEY) == StatusModelShop.CanBuy;
         // Ammo can be bought only for an owned weapon that is not full and whose ALTERMONEY status
         // is CanBuy.
@@ -297,6 +304,9 @@ public class UIShopAndHouse : IPanelElementUI
         WeaponsList.SetCallback(OnClickAtShopWeapon);
         ItemWindowNew.Init(OnClickBuyButton);
         ShopOther.CloseButton.Callback += CloseWindow;
+        Items.Init(OnClickNextPrevButton);
+        Categories.Init(OnClickCategoryButtons);
+        ButtonsHouse.Init(OnClickHouseButton);
     }
 
     void OnEnable()
@@ -337,7 +347,9 @@ public class UIShopAndHouse : IPanelElementUI
 
         SetNewCategoriesData(ref CategoriesData.Categories);
 
-        WeaponTypeList.SetCategories(CategoriesData);
+        // The house lists its categories in its own tabs; the shop list is the shop's alone.
+        if (SetItem == SetShopItemNew) WeaponTypeList.SetCategories(CategoriesData);
+        else Categories.Set(CategoriesData);
 
         ItemWindowNew.ViewModl.Img.enabled = countCategories > 0;
         bool _init = false;

@@ -73,6 +73,9 @@ public class ControllerHouse : MonoBehaviour, IBuildingInteractive
             new HouseInterfaces(Vehicles,Vehicles)
         };
         MonoSingleton<ControllerEnterToBuilding>.I.RegistryController(ObjectType.HOUSE,this);
+        UI.HouseHead.Init(OnClickSection, new[] { Weapons.Name, Clothes.Name, Vehicles.Name });
+        GarageController.I.VehicleActionWithGarage += OnVehicleActionInGarage;
+        GarageController.I.OutFromGarageOnVehicle += OnOutFromGarage;
     }
 
     private void OnOutFromGarage()
@@ -123,6 +126,9 @@ public class ControllerHouse : MonoBehaviour, IBuildingInteractive
         int count = elems.Count;
         if(ID < 0 || ID >= count)
             return;
+        // What was bought since the last visit is listed anew.
+        Weapons.CheckSlots();
+        Clothes.CheckSlots();
 
 
         if (elems[ID].HouseElem.IsAvailable)

@@ -93,7 +93,7 @@ namespace House {
 			CheckSlots();
 		}
 
-		void CheckSlots() {
+		public void CheckSlots() {
 			categories = new List<HouseClothCategory>(ClothStaticData.CountSubtypes);
 			foreach (var kind in StaticData.PD.Clothes.Keys) {
 				// Only kinds with a stored value above -1 are listed.

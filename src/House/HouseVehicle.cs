@@ -32,13 +32,15 @@ namespace House {
 		}
 		
 		/// <summary>
-		/// Vehicles can only be selected, never deselected, and Select has no further effect.
+		/// Vehicles can only be selected, never deselected; selecting takes the vehicle out of the
+		/// garage with the player in it.
 		/// </summary>
 		public bool CanSelect(bool state) {
 			return GetStatus() == StatusModelHouse.CanUse && state;
 		}
 		public bool Select(bool state) {
 			if (CanSelect(state)) {
+				GarageController.I.UnpackVehicle(SlotID);
 				return true;
 			}
 			return false;

@@ -97,7 +97,7 @@ namespace House {
 			CheckSlots();
 		}
 
-		void CheckSlots() {
+		public void CheckSlots() {
 			categories = new List<HouseWeaponCategory>(WeaponStaticData.CountSubtypes);
 
 			// Check All skins

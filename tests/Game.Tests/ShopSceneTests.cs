@@ -1,0 +1,69 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class ShopSceneTests : GameTest
+{
+    [Fact]
+    public void AtTheWeaponShopTheUserBuysWithMoneyAndGemsAndIsRefusedWhenShort()
+    {
+        LoadGameScene();
+        StaticData.PD.Money = 1500;
+        StaticData.PD.Gems = 25;
+        var shop = Enter("WeaponShopDoor");
+        var weapons = PlayerController.I.ControlWeapon;
+        var buy = Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton");
+
+        // The handguns open first, the G-17 (1000) on show; then a cage of its ammo (100).
+        Press(buy, 0);
+        Assert.Equal(500, StaticData.PD.Money);
+        Assert.True(PlayerController.I.PlayerTarget.Inventory.Weapons.Check(WeaponsKinds.G_17));
+        int ammo = weapons.GetAmmoInfo(WeaponsKinds.G_17).FullAmmo;
+        Press(buy, 1);
+        Assert.Equal(400, StaticData.PD.Money);
+        Assert.Equal(ammo + 17, weapons.GetAmmoInfo(WeaponsKinds.G_17).FullAmmo);
+
+        // The M-2004 costs 20 gems; the minigun's 20000 is more than the player has.
+        Press(Category(shop, 3));
+        Press(buy, 0);
+        Assert.Equal(5, StaticData.PD.Gems);
+        Assert.Equal(400, StaticData.PD.Money);
+        Assert.True(PlayerController.I.PlayerTarget.Inventory.Weapons.Check(WeaponsKinds.M_2004));
+        Press(Category(shop, 4));
+        Press(buy, 0);
+        Assert.Equal(400, StaticData.PD.Money);
+        Assert.False(PlayerController.I.PlayerTarget.Inventory.Weapons.Check(WeaponsKinds.M134));
+
+        Press(Find<UIPointerDownUpElements>(shop, "ShopOther/CloseButton"), 0);
+        Assert.False(shop.IsActive);
+    }
+
+    // Walks into the door and answers yes; the window that opens.
+    private static UIShopAndHouse Enter(string door)
+    {
+        PlayerController.I.PlayerTarget.TF.position = GameObject.Find(door).transform.position;
+        EngineLoop.Run(3);
+        Press(Find<UIPointerDownUpElements>(GameObject.Find("DialogMessage").GetComponent<UserMessages.UIUserDialogMessage>(), "Buttons"), 1);
+        var window = UIPausePanel.I.ShopAndHouse;
+        Assert.True(window.IsActive);
+        return window;
+    }
+
+    private static GameObject Category(UIShopAndHouse shop, int index)
+    {
+        return shop.transform.Find("WeaponTypeList/Scroll/Content").GetChild(index).gameObject;
+    }
+
+    private static T Find<T>(Component root, string path) where T : Component
+    {
+        return root.transform.Find(path).GetComponent<T>();
+    }
+
+    // A tap on one button of a group, at its place.
+    private static void Press(UIPointerDownUpElements buttons, int id)
+    {
+        var data = new PointerEventData(EventSystem.current) { position = buttons.transform.GetChild(id).position };
+        ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerUpHandler);
+    }
+}
