@@ -33,6 +33,8 @@ public class UIPausePanel : MonoSingleton<UIPausePanel>
         {
             if (Activity != null) Activity(id, IsEnable);
         });
+        // A gems-priced item the player can't afford opens the gems panel.
+        if (ShopAndHouse) ShopAndHouse.ActiveGemsPanel += ActiveGemsPanel;
     }
 
     void Start()

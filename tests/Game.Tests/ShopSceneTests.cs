@@ -38,6 +38,36 @@ public class ShopSceneTests : GameTest
         Assert.False(shop.IsActive);
     }
 
+    [Fact]
+    public void AtTheClothesAndCarShopsTheUserBuysACostumeAndACarAndIsSentForGems()
+    {
+        LoadGameScene();
+        StaticData.PD.Money = 7000;
+        StaticData.PD.Gems = 5;
+        var shop = Enter("ClothesShopDoor");
+        var buy = Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton");
+
+        // The costumes open first: Country Boy for 1500 money, Mister Classic for 10 gems.
+        Press(buy, 0);
+        Assert.Equal(5500, StaticData.PD.Money);
+        Assert.True(PlayerController.I.ControlCloth.GetClothDressStatus(ClothKinds.CountryBoy));
+        Press(Item(shop, 2));
+        Press(buy, 0);
+        Assert.Equal(5, StaticData.PD.Gems);
+        Assert.False(PlayerController.I.ControlCloth.GetClothStatus(ClothKinds.MisterClassic));
+        Assert.True(UIPausePanel.I.GemsPanel.IsActive);
+        UIPausePanel.I.GemsPanel.Active(false);
+        Press(Find<UIPointerDownUpElements>(shop, "ShopOther/CloseButton"), 0);
+
+        // The Alfa Town (5000) stands at the shop with the player in it.
+        shop = Enter("CarShopDoor");
+        Press(buy, 0);
+        Assert.Equal(500, StaticData.PD.Money);
+        Assert.False(shop.IsActive);
+        var car = PlayerController.I.VehicleControl.GetVehicle();
+        Assert.Equal((int)CarsKinds.AlfaTown, car.ID.ID);
+    }
+
     // Walks into the door and answers yes; the window that opens.
     private static UIShopAndHouse Enter(string door)
     {
@@ -47,6 +77,11 @@ public class ShopSceneTests : GameTest
         var window = UIPausePanel.I.ShopAndHouse;
         Assert.True(window.IsActive);
         return window;
+    }
+
+    private static GameObject Item(UIShopAndHouse shop, int index)
+    {
+        return shop.transform.Find("WeaponsList/Scroll/Content").GetChild(index).gameObject;
     }
 
     private static GameObject Category(UIShopAndHouse shop, int index)
