@@ -261,9 +261,9 @@ public class UIShopAndHouse : IPanelElementUI
 	private void OnClickHouseButton()
 	{
         // Select receives whether the item is currently usable. The view is refreshed only when
-        // the selection succeeded.
+        // the selection succeeded and left the window open (a car taken out closes it).
         bool select = houseModel.Select(houseModel.GetStatus() == StatusModelHouse.CanUse);
-        if (select)
+        if (select && IsActive)
             SetHouseItem();
 	}
 

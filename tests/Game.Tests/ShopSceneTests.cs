@@ -68,6 +68,52 @@ public class ShopSceneTests : GameTest
         Assert.Equal((int)CarsKinds.AlfaTown, car.ID.ID);
     }
 
+    [Fact]
+    public void InTheHouseTheUserPutsOnAnOwnedCostumeAndAWeaponSkinBoughtThisGame()
+    {
+        StaticData.PD.Clothes[(int)ClothKinds.CountryBoy] = 1;
+        LoadGameScene();
+        StaticData.PD.Money = 3000;
+        var shop = Enter("WeaponShopDoor");
+        Press(Item(shop, 1));
+        Press(Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton"), 0);
+        Press(Find<UIPointerDownUpElements>(shop, "ShopOther/CloseButton"), 0);
+        var weapons = PlayerController.I.ControlWeapon;
+        Assert.Equal(0, weapons.GetCurrentChooseWeaponInFamily(WeaponsKinds.G_17).SkinID);
+
+        // The house opens on its weapons: the G-17's new skin is the one to use.
+        var house = Enter("HouseDoor");
+        var use = Find<UIPointerDownUpElements>(house, "ButtonsHouse/Use");
+        Press(use, 0);
+        Assert.Equal(1, weapons.GetCurrentChooseWeaponInFamily(WeaponsKinds.G_17).SkinID);
+        Press(Find<UIPointerDownUpElements>(house, "HouseHead/Buttons"), (int)House.HouseElementType.Clothes);
+        Assert.False(PlayerController.I.ControlCloth.GetClothDressStatus(ClothKinds.CountryBoy));
+        Press(use, 0);
+        Assert.True(PlayerController.I.ControlCloth.GetClothDressStatus(ClothKinds.CountryBoy));
+    }
+
+    [Fact]
+    public void ACarDrivenIntoTheGarageIsTakenOutFromTheHouse()
+    {
+        LoadGameScene();
+        StaticData.PD.Money = 5000;
+        Press(Find<UIPointerDownUpElements>(Enter("CarShopDoor"), "ItemWindowNew/BuyButton"), 0);
+        var car = PlayerController.I.VehicleControl.GetVehicle();
+
+        car.transform.position = GameObject.Find("InnerGarageTZ").transform.position;
+        EngineLoop.Run(3);
+        Assert.True(car == null);
+        Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
+
+        var house = Enter("HouseDoor");
+        Press(Find<UIPointerDownUpElements>(house, "HouseHead/Buttons"), (int)House.HouseElementType.Vehicles);
+        Press(Find<UIPointerDownUpElements>(house, "ButtonsHouse/Use"), 0);
+        Assert.False(house.IsActive);
+        car = PlayerController.I.VehicleControl.GetVehicle();
+        Assert.Equal((int)CarsKinds.AlfaTown, car.ID.ID);
+        Assert.Equal(GameObject.Find("InnerGarageTZ").transform.position, car.transform.position);
+    }
+
     // Walks into the door and answers yes; the window that opens.
     private static UIShopAndHouse Enter(string door)
     {
