@@ -15,7 +15,8 @@ public static partial class GameScene
         var info = player.AddComponent<CharacterInfo>();
         player.AddComponent<ThirdPersonCharacter>();
         player.AddComponent<ImprovedAICharacterControl>();
-        player.AddComponent<LifeControl>();
+        // Armour up to 100, none at the start (an armour kit fills it).
+        Set(player.AddComponent<LifeControl>(), "_armor", new FloatValue { Min = 0f, Max = 100f, Value = 0f });
         player.AddComponent<VisualGetInCar>();
         player.AddComponent<Player>();
         Humanoid(player);

@@ -114,12 +114,48 @@ public class ShopSceneTests : GameTest
         Assert.Equal(GameObject.Find("InnerGarageTZ").transform.position, car.transform.position);
     }
 
-    // Walks into the door and answers yes; the window that opens.
-    private static UIShopAndHouse Enter(string door)
+    [Fact]
+    public void KitsBoughtAtTheAidShopAreUsedFromTheHud()
+    {
+        LoadGameScene();
+        StaticData.PD.Money = 1000;
+        Walk("AidShopDoor");
+        var shop = Object.FindObjectOfType<PrilaVan.UIAidShop>();
+        Assert.True(shop.IsActive);
+        var rows = shop.transform.Find("LayoutGroup");
+
+        // A first-aid kit for 300 and an armour kit for 500; a second armour kit is more than is left.
+        Press(Find<UIPointerDownUpElements>(rows.GetChild(0), "Button"), 0);
+        Press(Find<UIPointerDownUpElements>(rows.GetChild(1), "Button"), 0);
+        Press(Find<UIPointerDownUpElements>(rows.GetChild(1), "Button"), 0);
+        Assert.Equal(200, StaticData.PD.Money);
+        Press(Find<UIPointerDownUpElements>(shop, "CloseButton"), 0);
+        Assert.False(shop.IsActive);
+
+        var life = PlayerController.I.ControlHealth.lifeControl;
+        life.SetHealth(10f);
+        life.SetArmor(0f);
+        var kits = Object.FindObjectOfType<UIPanelPackage>().Buttons;
+        Press(kits, 0);
+        Press(kits, 1);
+        Assert.True(life.HealthPoints.IsMax);
+        Assert.True(life.ArmorPoints.IsMax);
+        Assert.Equal(0, PackagesControl.I.PackageHealth);
+        Assert.Equal(0, PackagesControl.I.PackageArmor);
+    }
+
+    // Walks into the door and answers yes.
+    private static void Walk(string door)
     {
         PlayerController.I.PlayerTarget.TF.position = GameObject.Find(door).transform.position;
         EngineLoop.Run(3);
         Press(Find<UIPointerDownUpElements>(GameObject.Find("DialogMessage").GetComponent<UserMessages.UIUserDialogMessage>(), "Buttons"), 1);
+    }
+
+    // Walks into the door and answers yes; the window that opens.
+    private static UIShopAndHouse Enter(string door)
+    {
+        Walk(door);
         var window = UIPausePanel.I.ShopAndHouse;
         Assert.True(window.IsActive);
         return window;
