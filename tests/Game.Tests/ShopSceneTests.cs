@@ -75,8 +75,11 @@ public class ShopSceneTests : GameTest
         LoadGameScene();
         StaticData.PD.Money = 3000;
         var shop = Enter("WeaponShopDoor");
+        // The G-17 with skin 1 for 2000, sold once.
         Press(Item(shop, 1));
         Press(Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton"), 0);
+        Press(Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton"), 0);
+        Assert.Equal(1000, StaticData.PD.Money);
         Press(Find<UIPointerDownUpElements>(shop, "ShopOther/CloseButton"), 0);
         var weapons = PlayerController.I.ControlWeapon;
         Assert.Equal(0, weapons.GetCurrentChooseWeaponInFamily(WeaponsKinds.G_17).SkinID);
