@@ -43,7 +43,7 @@ public static partial class GameScene
                 AddCountAmmo = 30, CurrentCurrency = CurrencyType.GEMS, Available = 1, Visible = 1 }),
             WeaponCategory(WeaponsSubTypes.Minigun, Weapon(WeaponsKinds.M134, 0, 20000)),
         });
-        Door(shops, "WeaponShopDoor", ObjectType.WEAPON_SHOP, WeaponShopDoor);
+        Door(shops, "WeaponShopDoor", ObjectType.WEAPON_SHOP, WeaponShopDoor, "W_GRANDPA");
 
         var clothes = Child(shops, "ClothesShop").AddComponent<ControllerShopClothes>();
         Set(clothes, "categories", new List<ShopClothCategory>
@@ -120,17 +120,23 @@ public static partial class GameScene
             new AidElementInfoInspector { Name = "ARMOR1", Cost = 500, Active = true, Icon = new Sprite(),
                 EnHeader = "Armour kit", RuHeader = "Броня", EnDescription = "Restores armour", RuDescription = "Восстанавливает броню" },
         });
-        Door(shops, "AidShopDoor", ObjectType.AID_SHOP, AidShopDoor);
+        Door(shops, "AidShopDoor", ObjectType.AID_SHOP, AidShopDoor, "A_GRANDPA");
     }
 
-    // A door: the player walking in is asked whether to enter, and the building opens on yes.
-    private static void Door(GameObject parent, string name, ObjectType type, Vector3 position)
+    // A door: the player walking in is asked whether to enter, and the building opens on yes. The
+    // grandpa's shops are registered under the names the tutorial finds them by; the part after
+    // '_' is the zone id their purchases report.
+    private static void Door(GameObject parent, string name, ObjectType type, Vector3 position, string register = null)
     {
         var zone = Zone(parent, name, position, new Vector3(3f, 3f, 3f));
         var open = zone.gameObject.AddComponent<OpenShopExecutable>();
         Set(open, "m_ShopType", type);
         Set(open, "m_WithMessage", true);
         Set(zone.gameObject.AddComponent<TriggerZoneExecutor>(), "m_ExecutionQueue", new[] { new ExecutionQueueElement { Name = "Open", Task = open } });
+        if (register == null) return;
+        var registration = zone.gameObject.AddComponent<SpecialObjectRegister>();
+        Set(registration, "m_RegisterName", register);
+        Set(registration, "m_ExternalRegistration", open);
     }
 
     private static TriggerZone Zone(GameObject parent, string name, Vector3 localPosition, Vector3 size)
