@@ -229,11 +229,11 @@ public class UIShopAndHouse : IPanelElementUI
         ItemWindowNew.SetPrice(shopModel.GetPrice(shopModel.GetCurrency()));
         ItemWindowNew.SetName(i.Name);
         // The ammo button shows one cage's worth of ammo and its ALTERMONEY price. Clothes and
-        // cars have no ammo (the button is hidden) and are owned once the shop says Bought.
+        // cars have no ammo (the button is hidden); they and skins are owned once the shop says Bought.
         ShopWeapon weapon = shopModel as ShopWeapon;
         AmmoInfo ammoInfo = weapon != null ? MonoSingleton<PlayerController>.I.ControlWeapon.GetAmmoInfo(weapon.Kind) : new AmmoInfo { UnlimitAmmo = true };
         ItemWindowNew.SetAmmoInfo(ammoInfo.MaxCountAmmoInCage, shopModel.GetPrice(CurrencyType.ALTERMONEY));
-        bool _weapon = weapon != null ? MonoSingleton<PlayerController>.I.PlayerTarget.Inventory.Weapons.Check(weapon.Kind) : shopModel.GetStatus(shopModel.GetCurrency()) == StatusModelShop.Bought;
+        bool _weapon = weapon != null && weapon.ADD_ID == 0 ? MonoSingleton<PlayerController>.I.PlayerTarget.Inventory.Weapons.Check(weapon.Kind) : shopModel.GetStatus(shopModel.GetCurrency()) == StatusModelShop.Bought;
         // A GEMS item that cannot be afforded stays clickable so the purchase attempt can open the
         // gem panel.
         StatusModelShop status = shopModel.GetStatus(shopModel.GetCurrency());
@@ -1131,8 +1131,8 @@ public class UIShopAndHouse : IPanelElementUI
             // Weapons with unlimited ammo hide the ammo purchase button entirely.
             AmmoButtonGO.SetActive(!unlimited);
             BuyWeaponText.text = weaponAvailable ? (StaticData.RUL ? "КУПЛЕНО" : "BUYED") : (StaticData.RUL ? "КУПИТЬ ОРУЖИЕ" : "BUY WEAPON");
-            // The weapon button is clickable only if the weapon is not owned and the MONEY status
-            // is CanBuy. The sprite choice below mirrors the same condition.
+            // The weapon button is clickable only if the item is not owned and its status lets it be
+            // bought. The sprite choice below mirrors the same condition.
             BuyButton.ActiveClickable(0, !weaponAvailable && canBuyWeapon);
             BuyButton.ActiveClickable(1, ammo);
 

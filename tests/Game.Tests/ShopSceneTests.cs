@@ -73,20 +73,23 @@ public class ShopSceneTests : GameTest
     {
         StaticData.PD.Clothes[(int)ClothKinds.CountryBoy] = 1;
         LoadGameScene();
-        StaticData.PD.Money = 3000;
+        StaticData.PD.Money = 4000;
         var shop = Enter("WeaponShopDoor");
-        // The G-17 with skin 1 for 2000, sold once.
+        var buy = Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton");
+        // The G-17 (1000), then its skin 1 for 2000, sold once.
+        Press(buy, 0);
         Press(Item(shop, 1));
-        Press(Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton"), 0);
-        Press(Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton"), 0);
+        Press(buy, 0);
+        Press(buy, 0);
         Assert.Equal(1000, StaticData.PD.Money);
         Press(Find<UIPointerDownUpElements>(shop, "ShopOther/CloseButton"), 0);
         var weapons = PlayerController.I.ControlWeapon;
         Assert.Equal(0, weapons.GetCurrentChooseWeaponInFamily(WeaponsKinds.G_17).SkinID);
 
-        // The house opens on its weapons: the G-17's new skin is the one to use.
+        // The house opens on its weapons: the G-17 in use, its new skin next.
         var house = Enter("HouseDoor");
         var use = Find<UIPointerDownUpElements>(house, "ButtonsHouse/Use");
+        Press(Find<UIPointerDownUpElements>(house, "Items/PrevNext"), 1);
         Press(use, 0);
         Assert.Equal(1, weapons.GetCurrentChooseWeaponInFamily(WeaponsKinds.G_17).SkinID);
         Press(Find<UIPointerDownUpElements>(house, "HouseHead/Buttons"), (int)House.HouseElementType.Clothes);
