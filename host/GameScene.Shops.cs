@@ -27,8 +27,6 @@ public static partial class GameScene
         for (int i = 0; i < sprites.Shops.Length; i++) sprites.Shops[i] = new Sprite();
         sprites.House = new Sprite();
         sprites.Health = new Sprite();
-        sprites.Money = new Sprite();
-        sprites.Gems = new Sprite();
 
         pause.ShopAndHouse = ShopWindow(pause.gameObject);
         ModelViewer();
