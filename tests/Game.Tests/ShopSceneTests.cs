@@ -74,9 +74,19 @@ public class ShopSceneTests : GameTest
         StaticData.PD.Clothes[(int)ClothKinds.CountryBoy] = 1;
         LoadGameScene();
         StaticData.PD.Money = 4000;
+
+        // Before any shop: the house's clothes hold the costume the player has.
+        var house = Enter("HouseDoor");
+        var use = Find<UIPointerDownUpElements>(house, "ButtonsHouse/Use");
+        Press(Find<UIPointerDownUpElements>(house, "HouseHead/Buttons"), (int)House.HouseElementType.Clothes);
+        Assert.False(PlayerController.I.ControlCloth.GetClothDressStatus(ClothKinds.CountryBoy));
+        Press(use, 0);
+        Assert.True(PlayerController.I.ControlCloth.GetClothDressStatus(ClothKinds.CountryBoy));
+        Press(Find<UIPointerDownUpElements>(house, "ShopOther/CloseButton"), 0);
+
+        // The G-17 (1000), then its skin 1 for 2000, sold once.
         var shop = Enter("WeaponShopDoor");
         var buy = Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton");
-        // The G-17 (1000), then its skin 1 for 2000, sold once.
         Press(buy, 0);
         Press(Item(shop, 1));
         Press(buy, 0);
@@ -86,16 +96,12 @@ public class ShopSceneTests : GameTest
         var weapons = PlayerController.I.ControlWeapon;
         Assert.Equal(0, weapons.GetCurrentChooseWeaponInFamily(WeaponsKinds.G_17).SkinID);
 
-        // The house opens on its weapons: the G-17 in use, its new skin next.
-        var house = Enter("HouseDoor");
-        var use = Find<UIPointerDownUpElements>(house, "ButtonsHouse/Use");
+        // Back home the weapons list the G-17 in use and its new skin next.
+        house = Enter("HouseDoor");
+        Press(Find<UIPointerDownUpElements>(house, "HouseHead/Buttons"), (int)House.HouseElementType.Weapons);
         Press(Find<UIPointerDownUpElements>(house, "Items/PrevNext"), 1);
         Press(use, 0);
         Assert.Equal(1, weapons.GetCurrentChooseWeaponInFamily(WeaponsKinds.G_17).SkinID);
-        Press(Find<UIPointerDownUpElements>(house, "HouseHead/Buttons"), (int)House.HouseElementType.Clothes);
-        Assert.False(PlayerController.I.ControlCloth.GetClothDressStatus(ClothKinds.CountryBoy));
-        Press(use, 0);
-        Assert.True(PlayerController.I.ControlCloth.GetClothDressStatus(ClothKinds.CountryBoy));
     }
 
     [Fact]
