@@ -144,7 +144,7 @@ public static partial class GameScene
         return type.Assembly == typeof(UILabel).Assembly ? Wire(widget) : widget;
     }
 
-    // A group of press areas, each with a trigger and a visual image.
+    // A group of press areas side by side, each with a trigger and a visual image.
     private static UIPointerDownUpElements Buttons(GameObject parent, string name, int count)
     {
         var buttons = UiChild<UIPointerDownUpElements>(parent, name);
