@@ -180,12 +180,14 @@ public static partial class GameScene
         var window = UiChild<UIShopAndHouse>(menu, "ShopAndHouse");
         var go = window.gameObject;
 
-        var types = Part(window, "WeaponTypeList", out var part);
-        Set(types, "Template", ListCell(part, "Template"));
-        Set(types, "Content", UiChild(UiChild<ScrollRect>(part, "Scroll").gameObject, "Content").transform);
-        var items = Part(window, "WeaponsList", out part);
-        Set(items, "Template", ListCell(part, "Template"));
-        Set(items, "Content", UiChild(UiChild<ScrollRect>(part, "Scroll").gameObject, "Content").transform);
+        GameObject part;
+        // The category list and the item list: cells copied from a template into a scroll view.
+        foreach (var field in new[] { "WeaponTypeList", "WeaponsList" })
+        {
+            var list = Part(window, field, out part);
+            Set(list, "Template", ListCell(part, "Template"));
+            Set(list, "Content", UiChild(UiChild<ScrollRect>(part, "Scroll").gameObject, "Content").transform);
+        }
 
         var item = Part(window, "ItemWindowNew", out part);
         Set(item, "BuyButton", Buttons(part, "BuyButton", 2));
