@@ -34,7 +34,7 @@ public static partial class GameScene
         Resources.Register("Prefab/TakenFlyView", fly.AddComponent<UITakenFlyView>().gameObject);
     }
 
-    private static void BuildMessagesAndSound(FreeLookCam cameraRig, Canvas canvas, UIPausePanel pause)
+    private static void BuildMessagesAndSound(Canvas canvas, UIPausePanel pause)
     {
         var root = new GameObject("MessagesAndSound");
         var ui = canvas.gameObject;
@@ -70,13 +70,15 @@ public static partial class GameScene
             new EnvironmentSoundZonesController.EnvironmentSoundZonesContainer { Zone = EnvironmentSoundComponent.AmbientSoundZone.Forest, Center = ForestCenter, Size = new Vector3(400f, 100f, 180f) },
         });
 
+        // The police siren, which the first star starts.
         var siren = Object.FindObjectOfType<SoundPolice>();
         var source = SerializedFields.Get<AudioSource>(siren, "source");
         source.clip = Resources.Load<AudioClip>("Sounds/Police/Siren");
         source.loop = true;
         source.playOnAwake = false;
 
-        var cutscene = Child(cameraRig.gameObject, "CutSceneCamera").AddComponent<Camera>();
+        // The camera cutscenes are shot with (their bubbles are placed on its screen), off until used.
+        var cutscene = Child(root, "CutSceneCamera").AddComponent<Camera>();
         cutscene.enabled = false;
         Set(cutscene.gameObject.AddComponent<CutSceneCamera>(), "m_Camera", cutscene);
     }

@@ -31,7 +31,7 @@ public static partial class GameScene
         BuildPolice(hud.InfoBars);
         BuildTraffic();
         BuildZombies();
-        BuildMessagesAndSound(cameraRig, canvas, pause);
+        BuildMessagesAndSound(canvas, pause);
     }
 
     // The FreeLookCam rig (rig, pivot, main camera) that follows the player.

@@ -196,6 +196,21 @@ public class MessagesSceneTests : GameTest
     }
 
     [Fact]
+    public void ACutscenesBubbleIsPlacedOnTheCutsceneCamerasScreen()
+    {
+        LoadGameScene();
+        // As a cutscene starts: its panel shows.
+        SerializedFields.Get<UICutscenePanel>(CutsceneControl.I, "m_UICutscene").SetActive(true);
+        var saver = new Bubble.BubbleSaver { MainPosition = new Vector3(960f, 540f, 0f), MainScale = Vector3.one, TriScale = Vector3.one, SWidth = 1920f, SHeight = 1080f };
+
+        CutsceneControl.I.ShowBubble("Hello", 2f, new InnerBubblePos(JsonUtility.ToJson(saver), SimsTalkType.Grandma));
+        var bubble = Object.FindObjectOfType<Bubble.Bubble>();
+        Assert.Equal((int)CameraType.CutScene, CameraUtillity.GetManageCutSceneCamera().ID);
+        Assert.Equal(Screen.width / 2f, bubble.Main.position.x, 1);
+        Assert.Equal("hello", bubble.GetComponentInChildren<Text>().text);
+    }
+
+    [Fact]
     public void AMissionResultShowsOnTheGameCanvasAndHidesByItself()
     {
         LoadGameScene();
