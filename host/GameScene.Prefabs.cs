@@ -39,6 +39,8 @@ public static partial class GameScene
         miniIcon.AnimControl = miniIcon.gameObject.AddComponent<AnimationsInCanvas>();
         Resources.Register("Map/IconMiniMap", miniIcon.gameObject);
 
+        RegisterPickups();
+
         // UI/LoadingPanel: the progress panel GameController.RESTART shows while the scene reloads.
         Resources.Register("UI/LoadingPanel", Wire(new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>()).gameObject);
     }

@@ -135,32 +135,6 @@ public static partial class GameScene
         Set(markers, "m_Marker", Prefab("WheelMarker"));
     }
 
-    // The zombies: a main spawner that picks one of its box spawners, whose factory makes the
-    // monster of a key.
-    private static void BuildZombies()
-    {
-        var zombie = Zombie("Zombie");
-        var zombies = new GameObject("ZombieSpawner");
-        zombies.transform.position = new Vector3(0f, 0f, 45f);
-        var factory = zombies.AddComponent(typeof(ZombieSpawner.ZombieMainSpawner).Assembly.GetType("ZombieSpawner.SpawnerFactory"));
-        Set(factory, "m_Prefabs", new[] { new ZombieSpawner.PrefabGroup { Key = "Zombie", Object = zombie } });
-        var box = Child(zombies, "Box").AddComponent<ZombieSpawner.ZombieBoxSpawner>();
-        Set(box, "m_Size", new Vector2(10f, 10f));
-        var main = zombies.AddComponent<ZombieSpawner.ZombieMainSpawner>();
-        Set(main, "m_Spawners", new[] { box });
-        Set(main, "m_TimerBetweenSpawn", 3f);
-        Set(main, "FixedCount", 3);
-        Set(main, "m_useIterCount", true);
-        var hp = Nested(typeof(ZombieSpawner.ZombieMainSpawner), "HpInfo", "curHP", 40f, "maxHp", 40f);
-        Set(main, "m_spawnInfo", new[] { Nested(typeof(ZombieSpawner.ZombieMainSpawner), "SpawnInfo", "key", "Zombie", "hp", hp, "iterCount", 3) });
-
-        // The city spawner puts monsters on the ground round the camera once a mission starts it.
-        var city = new GameObject("GlobalCitySpawner").AddComponent<GlobalCitySpawner>();
-        Set(city, "references", new[] { Nested(typeof(GlobalCitySpawner), "NameAndRef", "name", "Zombie", "reference", zombie) });
-        Set(city, "spawnSettings", new[] { Nested(typeof(GlobalCitySpawner), "SpawnSettings", "settingsName", "ForWalking") });
-        Set(city, "groundLayer", (LayerMask)(1 << GroundLayer));
-    }
-
     // A zombie: the character root, its hit limbs, and the mob's brain, mover and animator shell.
     private static GameObject Zombie(string name)
     {

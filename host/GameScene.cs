@@ -26,7 +26,7 @@ public static partial class GameScene
         BuildWalkers();
         BuildPolice(hud.InfoBars);
         BuildTraffic();
-        BuildZombies();
+        BuildMonsters();
     }
 
     // The FreeLookCam rig (rig, pivot, main camera) that follows the player.

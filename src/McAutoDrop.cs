@@ -45,6 +45,10 @@ public class McAutoDrop : MonoBehaviour
 
     void DropIt()
     {
+        // With dontMoveDropPos every drop falls round the place of the first one.
+        if (!dontMoveDropPos || dropPos == Vector3.zero) dropPos = TF.position;
+        Vector3 pos = dropPos;
+        new DropObjectInfo(CharacterDropType.Money, 5, 10).Set(ref pos);
     }
 
     IEnumerator Dist()

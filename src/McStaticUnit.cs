@@ -26,5 +26,8 @@ public class McStaticUnit : MonoBehaviour
 
 	private void DropIt()
 	{
+		// Money, gems or ammo for a gun, scattered round the place of death.
+		Vector3 pos = base.transform.position;
+		new DropObjectInfo(Random.Range(0, DropObjectInfo.CountCharacterDropType), 5, 10, Random.Range((int)WeaponsKinds.G_17, (int)WeaponsKinds.M134 + 1)).Set(ref pos);
 	}
 }

@@ -43,7 +43,7 @@ public class WeaponCash : DropObject
         // way.
         if (Count > 0 && MonoSingleton<PlayerController>.Can)
         {
-            MonoSingleton<PlayerController>.I.ControlWeapon.AddWeaponAmmo(TypeWeapon, Count);
+            MonoSingleton<PlayerController>.I.PlayerTarget.Inventory.Weapons.AddWeaponAmmo(TypeWeapon, Count);
             AddFly();
         }
         InstantBurn();
