@@ -41,9 +41,9 @@ public static partial class GameScene
         var zombie = Monster("Zombie", McLife.Zombie);
         var creeper = Monster("Creeper", McLife.Creeper);
         var gold = Monster("ZombieGold", McLife.Zombie);
-        // The street keeps up to 8 monsters alive, a creeper and a gold zombie after each 3 zombies.
+        // The street keeps up to 8 monsters alive: a creeper, 3 zombies and a gold zombie, in turn.
         var street = MonsterSpawner("ZombieSpawner", new Vector3(0f, 0f, 45f), false,
-            new[] { "Zombie", "Creeper", "ZombieGold" }, new[] { zombie, creeper, gold }, new[] { 3, 1, 1 }, new[] { 40f, 30f, 80f });
+            new[] { "Creeper", "Zombie", "ZombieGold" }, new[] { creeper, zombie, gold }, new[] { 1, 3, 1 }, new[] { 30f, 40f, 80f });
         Set(street.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "MaxZombieCount", 8);
         BuildCitySpawner(zombie);
         BuildBonuses();
@@ -51,7 +51,7 @@ public static partial class GameScene
 
     // A mob prefab of a kind: the zombie's body, the drop it leaves when it dies and the renderers
     // gold monsters recolour.
-    private static GameObject Monster(string name, McLife kind)
+    public static GameObject Monster(string name, McLife kind)
     {
         var monster = Zombie(name);
         monster.GetComponent<McLifeInfo>().lifeform = kind;
@@ -64,7 +64,7 @@ public static partial class GameScene
     // monster of a key, the keys spawned in turn each its count of times with its health. With gold,
     // GoldMonstersSpawner turns what it spawns gold while gold is on when the spawner wakes (a
     // mission's spawner: off otherwise).
-    internal static GameObject MonsterSpawner(string name, Vector3 position, bool gold, string[] keys, GameObject[] prefabs, int[] counts, float[] health)
+    public static GameObject MonsterSpawner(string name, Vector3 position, bool gold, string[] keys, GameObject[] prefabs, int[] counts, float[] health)
     {
         var spawner = new GameObject(name);
         spawner.transform.position = position;
@@ -134,7 +134,8 @@ public static partial class GameScene
         return Resources.AsPrefab(placeholder.gameObject);
     }
 
-    // The bonuses: points along the sidewalks where health, armour and anti-police pickups lie.
+    // The bonuses: points along the sidewalks where health, armour and anti-police pickups lie, each
+    // point taken from the start.
     private static void BuildBonuses()
     {
         var bonuses = new GameObject("BonusSpawner");
@@ -143,6 +144,7 @@ public static partial class GameScene
         for (int i = 0; i < points.Length; i++)
             points[i] = new Vector3(i % 2 == 0 ? -35f : 35f, 0f, -60f + 20f * (i / 2));
         Set(spawner, "spawnpoints", points);
+        Set(spawner, "basePickups", points.Length);
         Set(spawner, "prefabPickups", new[] { Bonus("BonusHealth", PickupType.Health), Bonus("BonusArmor", PickupType.Armor), Bonus("BonusAntipolice", PickupType.Antipolice) });
     }
 
@@ -158,7 +160,7 @@ public static partial class GameScene
     // eyes it looks from and the point it throws from, the punch (an ExplosionDamage child it
     // switches on), the clod it takes in its hands and throws, and the spikes it raises from the
     // ground in rage.
-    internal static GameObject EntBoss(string name)
+    public static GameObject EntBoss(string name)
     {
         var ent = new GameObject(name);
         ent.AddComponent<Rigidbody>();

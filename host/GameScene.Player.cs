@@ -15,7 +15,7 @@ public static partial class GameScene
         var info = player.AddComponent<CharacterInfo>();
         player.AddComponent<ThirdPersonCharacter>();
         player.AddComponent<ImprovedAICharacterControl>();
-        player.AddComponent<LifeControl>();
+        Set(player.AddComponent<LifeControl>(), "_armor", new FloatValue { Max = StaticData.MaxPlayerArmor });
         player.AddComponent<VisualGetInCar>();
         player.AddComponent<Player>();
         Humanoid(player);

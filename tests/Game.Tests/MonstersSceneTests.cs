@@ -1,0 +1,174 @@
+using System.Linq;
+using BonusPickup;
+using PrilaVan;
+using UnityEngine;
+using Xunit;
+using ZombieSpawner;
+
+public class MonstersSceneTests : GameTest
+{
+    [Fact]
+    public void ZombiesAndCreepersKeepComingWhileThePlayerLives()
+    {
+        LoadGameScene();
+        var spawner = GameObject.Find("ZombieSpawner").GetComponent<ZombieMainSpawner>();
+
+        // The first comes after 5 s, then one every 3 s: more than the 3 that once capped the game.
+        EngineLoop.Run(30 * 21);
+        Assert.True(Player.Info.LifeControl.Lived);
+        Assert.Equal(6, spawner.GetEnemies.Count);
+        Assert.Equal(new[] { "Creeper", "Zombie", "Zombie", "Zombie", "ZombieGold", "Creeper" },
+            spawner.GetEnemies.Select(e => e.name.Replace("(Clone)", "")));
+    }
+
+    [Fact]
+    public void ACreeperReachesThePlayerAndBlowsUp()
+    {
+        LoadGameScene();
+        var life = Player.Info.LifeControl;
+
+        int frames = 0;
+        LifeControl creeper = null;
+        while ((creeper == null || creeper.Lived) && frames++ < 30 * 25)
+        {
+            EngineLoop.Step();
+            creeper = creeper ?? Object.FindObjectsOfType<McLifeInfo>().FirstOrDefault(m => m.lifeform == McLife.Creeper)?.GetComponent<LifeControl>();
+        }
+        Assert.False(creeper.Lived);
+        Assert.InRange(Vector3.Distance(creeper.transform.position, life.transform.position), 1.5f, 3f);
+        // The blast (40) takes the armour first.
+        Assert.Equal(60f, life.ArmorPoints.Value);
+        Assert.Equal(100f, life.CurrentHealth);
+    }
+
+    [Fact]
+    public void AnEntBossPunchesThePlayerAndDies()
+    {
+        LoadGameScene();
+        var life = Player.Info.LifeControl;
+        GameObject ent = null;
+        EngineLoop.Build(() => ent = Object.Instantiate(GameScene.EntBoss("Ent_Usual"), new Vector3(0f, 0f, 4f), Quaternion.Euler(0f, 180f, 0f)));
+
+        // A punch of 20, taken by the armour first.
+        EngineLoop.Run(30 * 3);
+        Assert.Equal(80f, life.ArmorPoints.Value);
+        Assert.Equal(McLife.Ent, ent.GetComponent<McLifeInfo>().lifeform);
+
+        // A hit from the player takes it into rage and it punches on; the next one kills it, and a
+        // dead Ent swings no more.
+        var entLife = ent.GetComponent<LifeControl>();
+        var hit = new IncomeDamageInfo { InDmg = 60f, ReceivedDmg = 60f, Owner = Player.Info };
+        entLife.SetDamage(hit);
+        EngineLoop.Run(30 * 2);
+        Assert.InRange(life.ArmorPoints.Value, 40f, 60f);
+        entLife.SetDamage(hit);
+        Assert.False(entLife.Lived);
+        // A blow already swung still lands.
+        EngineLoop.Run(45);
+        float armor = life.ArmorPoints.Value;
+        EngineLoop.Run(30 * 3);
+        Assert.Equal(armor, life.ArmorPoints.Value);
+    }
+
+    [Fact]
+    public void GoldMonstersTurnGoldAndPayOnlyAfterAFinishedAd()
+    {
+        LoadGameScene();
+        // The start window's gold bonus (button 1) shows an ad; only a finished one turns gold on.
+        var window = SerializedFields.Get<UIStartMissionWindow>(ControllerStartMission.I, "m_UI");
+        var bonus = SerializedFields.Get<UIPointerDownUpElements>(window, "m_Buttons");
+        bonus.Click(1, true);
+        bonus.Click(1, false);
+        Assert.False(GoldMonstersController.GetUsingGold());
+        AdGenerator.SetNextResultForTest(AdStateResult.Finish);
+        bonus.Click(1, true);
+        bonus.Click(1, false);
+        Assert.True(GoldMonstersController.GetUsingGold());
+
+        // A mission's monster spawner, woken now, makes what it spawns gold, and a gold monster pays
+        // when it dies.
+        GameObject spawner = null;
+        EngineLoop.Build(() => spawner = Object.Instantiate(GameScene.MonsterSpawner("GoldMonsters", new Vector3(0f, 0f, 30f), true,
+            new[] { "ZombieGold" }, new[] { GameScene.Monster("ZombieGold", McLife.Zombie) }, new[] { 1 }, new[] { 40f })));
+        EngineLoop.Run(30 * 6);
+        var monster = spawner.GetComponent<ZombieMainSpawner>().GetEnemies.Single();
+        var colors = GoldMonstersController.I.GetColors(McLife.Zombie);
+        Assert.Equal(colors.AddColor, monster.GetComponent<RenderersContainer>().Renderers[0].material.GetColor("_AddColor"));
+        int money = PlayerController.I.ControlCurrency.Money;
+        monster.GetComponent<LifeControl>().Kill(Player.Info, true);
+        Assert.Equal(money + 50, PlayerController.I.ControlCurrency.Money);
+    }
+
+    [Fact]
+    public void AKilledMonsterDropsAPickupThePlayerTakes()
+    {
+        LoadGameScene();
+        EngineLoop.Run(30 * 6);
+        var monster = GameObject.Find("ZombieSpawner").GetComponent<ZombieMainSpawner>().GetEnemies.Single();
+        Assert.Null(Object.FindObjectOfType<DropObject>());
+
+        monster.GetComponent<LifeControl>().Kill(Player.Info, true);
+        var drop = Object.FindObjectOfType<DropObject>();
+        Assert.InRange(Vector3.Distance(drop.transform.position, monster.transform.position), 0f, 2f);
+        StepOnto(drop.transform.position);
+        Assert.Null(Object.FindObjectOfType<DropObject>());
+    }
+
+    [Fact]
+    public void ThePlayerTakesMoneyGemsAndAmmoOfAGunItOwnsAndAnEmptyOnePaysNothing()
+    {
+        LoadGameScene();
+        var currency = PlayerController.I.ControlCurrency;
+        var weapons = PlayerController.I.ControlWeapon;
+        // The player owns a pistol (as bought in the shop), not a minigun.
+        weapons.AddWeapon(WeaponsKinds.G_17);
+        int money = currency.Money, gems = currency.Gems, ammo = weapons.GetAmmoInfo(WeaponsKinds.G_17).FullAmmo;
+
+        var at = new Vector3(0f, 0f, -6f);
+        DropObjectInfo.DropMoney(25, ref at);
+        StepOnto(at);
+        Assert.Equal(money + 25, currency.Money);
+        DropObjectInfo.DropMoney(0, ref at);
+        StepOnto(at);
+        Assert.Equal(money + 25, currency.Money);
+        Assert.Null(Object.FindObjectOfType<DropObject>());
+        DropObjectInfo.DropGems(3, ref at);
+        StepOnto(at);
+        Assert.Equal(gems + 3, currency.Gems);
+        DropObjectInfo.DropWeapon(WeaponsKinds.G_17, 12, ref at);
+        StepOnto(at);
+        Assert.Equal(ammo + 12, weapons.GetAmmoInfo(WeaponsKinds.G_17).FullAmmo);
+        DropObjectInfo.DropWeapon(WeaponsKinds.M134, 12, ref at);
+        StepOnto(at);
+        Assert.False(weapons.CheckAvailable(WeaponsKinds.M134, -1));
+    }
+
+    [Fact]
+    public void ThePlayerTakesTheBonusesInTheStreets()
+    {
+        LoadGameScene();
+        var life = Player.Info.LifeControl;
+        var bonuses = Object.FindObjectsOfType<BonusPickup.BonusPickup>();
+        Assert.Equal(8, bonuses.Length);
+        foreach (var bonus in bonuses)
+        {
+            var type = SerializedFields.Get<PickupType>(bonus, "type");
+            life.SetMaxHealth();
+            life.SetDamage(new IncomeDamageInfo { InDmg = 60f, ReceivedDmg = 60f, IgnoreArmor = true });
+            life.SetArmor(0f);
+            ControllerMiscPolice.I.Stars = 3;
+            StepOnto(bonus.transform.position);
+            Assert.False(bonus.gameObject.activeSelf);
+            Assert.Equal(type == PickupType.Health ? 100f : 40f, life.CurrentHealth);
+            Assert.Equal(type == PickupType.Armor ? 100f : 0f, life.ArmorPoints.Value);
+            Assert.Equal(type == PickupType.Antipolice ? 1 : 3, ControllerMiscPolice.I.Stars);
+        }
+    }
+
+    // The player stands where a pickup lies, and a physics step sees it walk in.
+    private static void StepOnto(Vector3 position)
+    {
+        Player.Info.transform.position = position;
+        EngineLoop.Run(2);
+    }
+}
