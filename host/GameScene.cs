@@ -34,6 +34,7 @@ public static partial class GameScene
     {
         var rig = new GameObject("FreeLookCameraRig");
         var pivot = Child(rig, "Pivot");
+        pivot.transform.localPosition = new Vector3(0f, 1.6f, 0f);
         var camera = Child(pivot, "Main Camera");
         camera.tag = "MainCamera";
         camera.AddComponent<Camera>();

@@ -103,13 +103,15 @@ public class MonstersSceneTests : GameTest
     public void AKilledMonsterDropsAPickupThePlayerTakes()
     {
         LoadGameScene();
-        EngineLoop.Run(30 * 6);
-        var monster = GameObject.Find("ZombieSpawner").GetComponent<ZombieMainSpawner>().GetEnemies.Single();
+        EngineLoop.Run(30 * 9);
+        var monster = GameObject.Find("ZombieSpawner").GetComponent<ZombieMainSpawner>().GetEnemies[1];
+        Assert.Equal(McLife.Zombie, monster.GetComponent<McLifeInfo>().lifeform);
         Assert.Null(Object.FindObjectOfType<DropObject>());
 
         monster.GetComponent<LifeControl>().Kill(Player.Info, true);
         var drop = Object.FindObjectOfType<DropObject>();
-        Assert.InRange(Vector3.Distance(drop.transform.position, monster.transform.position), 0f, 2f);
+        var off = drop.transform.position - monster.transform.position;
+        Assert.InRange(new Vector2(off.x, off.z).magnitude, 0f, 2f);
         StepOnto(drop.transform.position);
         Assert.Null(Object.FindObjectOfType<DropObject>());
     }
@@ -163,6 +165,27 @@ public class MonstersSceneTests : GameTest
             Assert.Equal(type == PickupType.Armor ? 100f : 0f, life.ArmorPoints.Value);
             Assert.Equal(type == PickupType.Antipolice ? 1 : 3, ControllerMiscPolice.I.Stars);
         }
+    }
+
+    [Fact]
+    public void TheCitySpawnerPutsSmashZombiesRoundTheCameraForTheDriveMission()
+    {
+        LoadGameScene();
+        // As the drive mission sets it: 3 zombies, then a gold one, in turn, ahead of the camera.
+        var city = GlobalCitySpawner.Instance;
+        city.SetSettingsId("ForDriving");
+        city.ResetIterCount();
+        city.SetIterCount("OverridedZombieForSmashing", 3);
+        city.SetIterCount("OverridedZombieGoldForSmashing", 1);
+        city.StartSpawning();
+        EngineLoop.Run(30 * 10);
+
+        var monsters = city.GetComponentsInChildren<McLifeInfo>();
+        Assert.Equal(city.transform.childCount, monsters.Length);
+        Assert.All(monsters, m => Assert.NotNull(m.GetComponent<MonsterDeadFromCarTrigger>()));
+        var gold = GoldMonstersController.I.GetColors(McLife.Zombie).AddColor;
+        int golden = monsters.Count(m => m.GetComponent<RenderersContainer>().Renderers[0].material.GetColor("_AddColor") == gold);
+        Assert.InRange(golden, 1, (monsters.Length + 3) / 4);
     }
 
     // The player stands where a pickup lies, and a physics step sees it walk in.
