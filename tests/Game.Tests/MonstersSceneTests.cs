@@ -35,7 +35,7 @@ public class MonstersSceneTests : GameTest
             creeper = creeper ?? Object.FindObjectsOfType<McLifeInfo>().FirstOrDefault(m => m.lifeform == McLife.Creeper)?.GetComponent<LifeControl>();
         }
         Assert.False(creeper.Lived);
-        Assert.InRange(Vector3.Distance(creeper.transform.position, life.transform.position), 1.5f, 3f);
+        Assert.InRange(GroundDistance(creeper.transform, life.transform), 1.5f, 3f);
         // The blast (40) takes the armour first.
         Assert.Equal(60f, life.ArmorPoints.Value);
         Assert.Equal(100f, life.CurrentHealth);
@@ -110,8 +110,7 @@ public class MonstersSceneTests : GameTest
 
         monster.GetComponent<LifeControl>().Kill(Player.Info, true);
         var drop = Object.FindObjectOfType<DropObject>();
-        var off = drop.transform.position - monster.transform.position;
-        Assert.InRange(new Vector2(off.x, off.z).magnitude, 0f, 2f);
+        Assert.InRange(GroundDistance(drop.transform, monster.transform), 0f, 2f);
         StepOnto(drop.transform.position);
         Assert.Null(Object.FindObjectOfType<DropObject>());
     }
@@ -186,6 +185,11 @@ public class MonstersSceneTests : GameTest
         var gold = GoldMonstersController.I.GetColors(McLife.Zombie).AddColor;
         int golden = monsters.Count(m => m.GetComponent<RenderersContainer>().Renderers[0].material.GetColor("_AddColor") == gold);
         Assert.InRange(golden, 1, (monsters.Length + 3) / 4);
+    }
+
+    private static float GroundDistance(Transform a, Transform b)
+    {
+        return new Vector2(a.position.x - b.position.x, a.position.z - b.position.z).magnitude;
     }
 
     // The player stands where a pickup lies, and a physics step sees it walk in.
