@@ -46,8 +46,7 @@ public class MonstersSceneTests : GameTest
     {
         LoadGameScene();
         var life = Player.Info.LifeControl;
-        GameObject ent = null;
-        EngineLoop.Build(() => ent = Object.Instantiate(GameScene.EntBoss("Ent_Usual"), new Vector3(0f, 0f, 4f), Quaternion.Euler(0f, 180f, 0f)));
+        var ent = EntAhead(4f);
 
         // A punch of 20, taken by the armour first.
         EngineLoop.Run(30 * 3);
@@ -57,11 +56,10 @@ public class MonstersSceneTests : GameTest
         // A hit from the player takes it into rage and it punches on; the next one kills it, and a
         // dead Ent swings no more.
         var entLife = ent.GetComponent<LifeControl>();
-        var hit = new IncomeDamageInfo { InDmg = 60f, ReceivedDmg = 60f, Owner = Player.Info };
-        entLife.SetDamage(hit);
+        entLife.SetDamage(PlayersHit);
         EngineLoop.Run(30 * 2);
         Assert.InRange(life.ArmorPoints.Value, 40f, 60f);
-        entLife.SetDamage(hit);
+        entLife.SetDamage(PlayersHit);
         Assert.False(entLife.Lived);
         // A blow already swung still lands.
         EngineLoop.Run(45);
@@ -186,6 +184,33 @@ public class MonstersSceneTests : GameTest
         int golden = monsters.Count(m => m.GetComponent<RenderersContainer>().Renderers[0].material.GetColor("_AddColor") == gold);
         Assert.InRange(golden, 1, (monsters.Length + 3) / 4);
     }
+
+    [Fact]
+    public void ARagingEntRaisesSpikesUnderAPlayerOutOfReach()
+    {
+        LoadGameScene();
+        var life = Player.Info.LifeControl;
+        var ent = EntAhead(12f);
+        ent.GetComponent<LifeControl>().SetDamage(PlayersHit);
+
+        // In rage it stays and raises its spikes: the first right under the player, rising within
+        // 1 + 3 + 5 s and hurting 30.
+        EngineLoop.Run(30 * 5);
+        Assert.Equal(100f, life.ArmorPoints.Value);
+        EngineLoop.Run(30 * 5);
+        Assert.InRange(life.ArmorPoints.Value, 0f, 70f);
+        Assert.Equal(12f, ent.transform.position.z, 2);
+    }
+
+    // An Ent as the Ents missions spawn it, z metres north of the player and facing it.
+    private static GameObject EntAhead(float z)
+    {
+        GameObject ent = null;
+        EngineLoop.Build(() => ent = Object.Instantiate(GameScene.EntBoss("Ent_Usual"), new Vector3(0f, 0f, z), Quaternion.Euler(0f, 180f, 0f)));
+        return ent;
+    }
+
+    private static IncomeDamageInfo PlayersHit => new IncomeDamageInfo { InDmg = 60f, ReceivedDmg = 60f, Owner = Player.Info };
 
     private static float GroundDistance(Transform a, Transform b)
     {
