@@ -41,6 +41,7 @@ public static partial class GameScene
         Resources.Register("Map/IconMiniMap", miniIcon.gameObject);
 
         RegisterShopModels();
+        RegisterPickups();
 
         // UI/LoadingPanel: the progress panel GameController.RESTART shows while the scene reloads.
         Resources.Register("UI/LoadingPanel", Wire(new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>()).gameObject);
