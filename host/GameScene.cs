@@ -19,6 +19,7 @@ public static partial class GameScene
         var canvas = BuildCanvas(out var hud, out var pause);
         BuildManagers(cameraRig, hud.UITargetInfo);
         BuildMissions(canvas, hud, pause);
+        BuildStory();
         BuildWeapons(cameraRig, hud, pause);
         BuildMaps(hud, pause);
         BuildGround();

@@ -148,6 +148,7 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
 
         DailyMission.DailyMissionMessageSender.OnDailyMissionEnded += OnMissionEnded;
 
+        m_MissionParameters = MonoSingleton<ControllerStartMission>.I.GetMissionParameters();
         for (int i = 0; i < sortedMissionAndTriggerPairs.Length; i++)
         {
             for(int j = 0; j < sortedMissionAndTriggerPairs[i].missionPortals.Length; j++)
@@ -160,7 +161,6 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
             }
                         
             ControllerStartMission.StartMissionParameters nParameters = MonoSingleton<ControllerStartMission>.I.GetParams(sortedMissionAndTriggerPairs[i].missionName);
-            m_MissionParameters = MonoSingleton<ControllerStartMission>.I.GetMissionParameters();
 
             if (nParameters != null)
             {

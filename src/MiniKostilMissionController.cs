@@ -6,7 +6,8 @@ using UnityEngine;
 /// Controller of the story missions. It follows the whole missions registered with
 /// MissionEventActions whose ID is in its table (daily missions are not): HaveMission holds from
 /// the mission's Begin to its End, the static events report its start, failure, completion and
-/// restart with that ID, and MissionUI shows the completed or failed panel.
+/// restart with that ID, and MissionUI shows the completed or failed panel. It gives the whole
+/// missions of its table their IDs, and the completion of one starts the next (inactive till then).
 /// </summary>
 public class MiniKostilMissionController : MonoSingleton<MiniKostilMissionController>
 {
@@ -19,6 +20,7 @@ public class MiniKostilMissionController : MonoSingleton<MiniKostilMissionContro
         public string Index;
         public string CommonID;
         public string DisplayID;
+        public WholeMissionControllerSpawner Mission;
     }
 
     [SerializeField]
@@ -57,6 +59,9 @@ public class MiniKostilMissionController : MonoSingleton<MiniKostilMissionContro
     protected override void OnAwake()
     {
         MissionEventActions.I.MissionChange += OnMissionChange;
+        for (int i = 0; i < m_Missions.Length; i++)
+            if (m_Missions[i].Mission != null)
+                m_Missions[i].Mission.SetID(m_Missions[i].Index);
     }
 
     protected override void Destroy()
@@ -91,6 +96,9 @@ public class MiniKostilMissionController : MonoSingleton<MiniKostilMissionContro
                 {
                     if (CompleteMission != null)
                         CompleteMission(info.ID);
+                    int next = Array.IndexOf(m_Missions, Find(info.ID)) + 1;
+                    if (next < m_Missions.Length && m_Missions[next].Mission != null)
+                        m_Missions[next].Mission.gameObject.SetActive(true);
                     if (m_MissionUI != null)
                         m_MissionUI.Completed.Set();
                 }

@@ -6,9 +6,9 @@ namespace PrilaVan
     /// <summary>
     /// One step of a whole mission, spawned by WholeMissionControllerSpawner: from Begin it
     /// follows its mission (m_Mission, else the first IMission found on it or below, so bots
-    /// deeper down don't count) and raises End once with the mission's result; at once with true
-    /// when it holds none. MissionRespawnPoint is where the player is put when the step is
-    /// restarted.
+    /// deeper down don't count) and raises End once with the mission's result; without one, with
+    /// true when its cutscene ends, or at once when it holds no cutscene either.
+    /// MissionRespawnPoint is where the player is put when the step is restarted.
     /// </summary>
     public class SubMission : MonoBehaviour
     {
@@ -33,7 +33,10 @@ namespace PrilaVan
             if (!gameObject.activeSelf)
                 gameObject.SetActive(true);
 
-            if (m_Mission == null)
+            ICutsceneEvents cutscene = m_Mission == null ? GetComponentInChildren<ICutsceneEvents>(true) : null;
+            if (cutscene != null)
+                cutscene.PreEndEvent += () => OnMissionComplete(true);
+            else if (m_Mission == null)
                 OnMissionComplete(true);
         }
 

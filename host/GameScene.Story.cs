@@ -1,0 +1,234 @@
+// The start: the story: the tutorial chain and story mission 2, each a WholeMissionControllerSpawner
+// whose steps (SubMission prefabs) hold a mission with its tasks or a cutscene with its player and
+// bubbles, and the objects the steps name; the story controller's table, the rewards the steps
+// show, and the tutorial's hint panels.
+using System.Collections.Generic;
+using PrilaVan;
+using Tutorial;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class GameScene
+{
+    // Where the tutorial begins: the player's start, the owl's perch and the cops' corner.
+    private static readonly Vector3 TutorialStart = new Vector3(0f, 0f, -20f);
+
+    // The bubble layout (screen pixels of a full HD screen) every cutscene's bubbles use.
+    private const string BubbleLayout = "{\"MainPosition\":{\"x\":960,\"y\":860,\"z\":0},\"MainRotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}," +
+        "\"MainScale\":{\"x\":1,\"y\":1,\"z\":1},\"TriPosition\":{\"x\":0,\"y\":-80,\"z\":0},\"TriRotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}," +
+        "\"TriScale\":{\"x\":1,\"y\":1,\"z\":1},\"SWidth\":1920,\"SHeight\":1080}";
+
+    private static void BuildStory()
+    {
+        StoryData();
+        var root = new GameObject("Story");
+        var owl = Child(root, "Owl");
+        owl.AddComponent<Animator>();
+        owl.AddComponent<OwlInCutScene>();
+        owl.transform.position = TutorialStart + new Vector3(0f, 8f, 30f);
+
+        var tutorial = Chain(root, "TutorialMission", TutorialSteps(root, owl.GetComponent<OwlInCutScene>()));
+        var mission2 = Chain(root, "StoryMission2", Mission2Steps(root, owl.GetComponent<OwlInCutScene>()));
+        mission2.gameObject.SetActive(false);
+
+        Set(Object.FindObjectOfType<MiniKostilMissionController>(), "m_Missions", new[] { StoryIds("Tutorial", tutorial), StoryIds("Mission_2", mission2) });
+    }
+
+    private static object StoryIds(string index, WholeMissionControllerSpawner mission)
+    {
+        return Nested(typeof(MiniKostilMissionController), "StoryMissionIDs", "Index", index, "CommonID", index, "DisplayID", index, "Mission", mission);
+    }
+
+    private static WholeMissionControllerSpawner Chain(GameObject root, string name, List<SubMission> steps)
+    {
+        var chain = Child(root, name).AddComponent<WholeMissionControllerSpawner>();
+        Set(chain, "m_SubMissions", steps);
+        return chain;
+    }
+
+    // ---- the tutorial ----
+
+    private static List<SubMission> TutorialSteps(GameObject root, OwlInCutScene owl)
+    {
+        var steps = new List<SubMission>();
+
+        // Scene1: the owl tells the player of its master; the player's hands are shown meanwhile.
+        var scene1 = Cutscene<Scene1>("Scene1", 27f, out var step,
+            Call(0f, "Init_OnEnd"), Call(0.5f, "Dialog0"), Call(1f, "Dialog01", "player"), Call(2.5f, "Dialog1", "player"),
+            Call(5f, "SovaDialog1", "owl"), Call(8f, "SovaDialog01", "owl"), Call(11f, "Dialog2", "player"), Call(14f, "SovaDialog2", "owl"),
+            Call(17f, "Dialog3", "player"), Call(20f, "SovaDialog3", "owl"), Call(23f, "Dialog4", "player"), Call(26f, "OnEndScene1"));
+        Set(scene1, "PlayerPosition", Point(step, "PlayerPosition", TutorialStart));
+        var hands = Child(scene1.gameObject, "Hands");
+        hands.SetActive(false);
+        Set(scene1, "Hands", hands);
+        steps.Add(Step(step, TutorialStart));
+
+        // GameScene1: the attack hint; kill the zombie, then the two more, take the move hint and
+        // walk to the cops.
+        var mission1 = Mission<GameScene1>("GameScene1", out step);
+        Set(mission1, "playerPosition", Point(step, "PlayerPosition", TutorialStart));
+        var first = Task<KillWithSpawner>(step, "KillFirst", TutorialStart, mission1, "IsClickOnTutor1");
+        Set(first, "m_Spawner", ZombieAt(step, "FirstZombie", TutorialStart + new Vector3(0f, 0f, 12f)));
+        first.m_OnActivation.AddListener(mission1.OnActivation_KillFirst);
+        var more = Task<MassiveKill>(step, "KillMore", TutorialStart, mission1, null);
+        ZombieAt(more.gameObject, "Zombie1", TutorialStart + new Vector3(-4f, 0f, 16f));
+        ZombieAt(more.gameObject, "Zombie2", TutorialStart + new Vector3(4f, 0f, 16f));
+        more.m_OnActivation.AddListener(mission1.OnActivation_MassiveKill);
+        var cops = Task<Destination>(step, "GoToCops", TutorialStart + new Vector3(0f, 0f, 40f), mission1, "IsClickOnTutor2");
+        cops.m_OnActivation.AddListener(mission1.OnActivation_MassiveKill2);
+        Tasks(mission1, first, more, cops);
+        steps.Add(Step(step, TutorialStart));
+
+        // GameScene5: the first reward.
+        Mission<GameScene5>("GameScene5", out step);
+        steps.Add(Step(step, TutorialStart));
+        return steps;
+    }
+
+    // ---- story mission 2 ----
+
+    private static List<SubMission> Mission2Steps(GameObject root, OwlInCutScene owl)
+    {
+        var steps = new List<SubMission>();
+        var home = TutorialStart + new Vector3(0f, 0f, 40f);
+
+        // PreSceneMission_2_1: the owl comes: grandma is under attack.
+        var pre1 = Cutscene<PreSceneMission_2_1>("PreSceneMission_2_1", 19f, out var step,
+            Call(0f, "OwlIncoming", 2f), Call(2f, "OwlSpeak"), Call(2.5f, "Dialog00", "owl"), Call(5.5f, "Dialog01", "owl"),
+            Call(8.5f, "Dialog02", "owl"), Call(11.5f, "Dialog03", "player"), Call(14.5f, "Dialog04", "owl"), Call(17.5f, "OwlHold"),
+            Call(17.5f, "Dialog05", "owl"), Call(19f, "EndCutScene"));
+        Set(pre1, "owl", owl);
+        Set(pre1, "owlPlace", Point(step, "OwlPlace", home + new Vector3(2f, 2f, 2f)));
+        Set(pre1, "m_AdditionalIDForAnalytic", "Mission_2");
+        steps.Add(Step(step, home));
+
+        // GameScene2_6_TakeReward: the reward of mission 2.
+        var reward = Mission<GameScene2_6_TakeReward>("GameScene2_6_TakeReward", out step);
+        Tasks(reward, Task<Trigger>(step, "TakeReward", home, reward, "Condition_ScreenScore"));
+        steps.Add(Step(step, home));
+        return steps;
+    }
+
+    // ---- mission data ----
+
+    // The rewards the story's steps show, added to the start-mission table, and the tutorial's
+    // hint panels.
+    private static void StoryData()
+    {
+        var start = Object.FindObjectOfType<ControllerStartMission>();
+        var table = new List<ControllerStartMission.StartMissionParameters>(
+            SerializedFields.Get<ControllerStartMission.StartMissionParameters[]>(start, "m_StartMissionParameters")
+            ?? new ControllerStartMission.StartMissionParameters[0]);
+        foreach (var (name, reward) in new[] { ("Tutorial1", 100), ("Tutorial2", 200), ("Tutorial3", 300) })
+            table.Add(new ControllerStartMission.StartMissionParameters
+            {
+                MissionName = name,
+                NewReward = Reward(reward),
+                m_LocalizationTexts = new TempLocalization(),
+            });
+        Set(start, "m_StartMissionParameters", table.ToArray());
+
+        var panel = Object.FindObjectOfType<TutorialPanel>();
+        panel.Button = Buttons(panel.gameObject, "Hint", 1);
+        var nodes = new List<object>();
+        foreach (TypeTutorPanel type in System.Enum.GetValues(typeof(TypeTutorPanel)))
+        {
+            var hint = UiChild<Image>(panel.gameObject, type + "Hint").gameObject;
+            hint.SetActive(false);
+            nodes.Add(Nested(typeof(TutorialPanel), "Node", "Type", type, "m_ActiveObjects", new[] { hint }));
+        }
+        Set(panel, "m_Panels", nodes.ToArray());
+    }
+
+    // A reward of the main loop: the plain one and the one after an ad (three times more).
+    private static ControllerStartMission.StartMissionParameters.RewardInfo Reward(int money)
+    {
+        var info = new ControllerStartMission.StartMissionParameters.RewardInfo();
+        Set(info, "rewards", new[]
+        {
+            new ControllerStartMission.StartMissionParameters.RewardInfo.RewardItem { id = DailyLoop.DefaultMainLoopID, ads = false, reward = money },
+            new ControllerStartMission.StartMissionParameters.RewardInfo.RewardItem { id = DailyLoop.DefaultMainLoopID, ads = true, reward = 3 * money },
+        });
+        return info;
+    }
+
+    // ---- step helpers ----
+
+    // A step prefab: its SubMission and where a restart puts the player.
+    private static SubMission Step(GameObject step, Vector3 respawn)
+    {
+        var sub = step.AddComponent<SubMission>();
+        sub.MissionRespawnPoint = Point(step, "RespawnPoint", respawn);
+        Resources.AsPrefab(step);
+        return sub;
+    }
+
+    private static T Mission<T>(string name, out GameObject step) where T : IMission
+    {
+        step = new GameObject(name);
+        return step.AddComponent<T>();
+    }
+
+    // A cutscene step: the cutscene, its bubbles (the player's, the owl's, grandma's and the old
+    // man's) and its player with the timed calls.
+    private static T Cutscene<T>(string name, float duration, out GameObject step, params CutscenePlayer.TimedCall[] calls) where T : AbstractCutscene
+    {
+        step = new GameObject(name);
+        var cutscene = Child(step, "Cutscene");
+        var scene = cutscene.AddComponent<T>();
+        var bubbles = new List<BubblePos>();
+        foreach (var (bubble, voice) in new[] { ("player", SimsTalkType.None), ("owl", SimsTalkType.None), ("grandma", SimsTalkType.Grandma), ("old1", SimsTalkType.None) })
+            bubbles.Add(new BubblePos { Name = bubble, JSON = BubbleLayout, VoiceType = voice });
+        Set(cutscene.AddComponent<BubbleController>(), "m_BubblePositions", bubbles.ToArray());
+        var player = cutscene.AddComponent<CutscenePlayer>();
+        Set(player, "m_Duration", duration);
+        Set(player, "m_Calls", calls);
+        return scene;
+    }
+
+    private static CutscenePlayer.TimedCall Call(float time, string method, string bubble = null)
+    {
+        return new CutscenePlayer.TimedCall { Time = time, Method = method, StringParameter = bubble };
+    }
+
+    private static CutscenePlayer.TimedCall Call(float time, string method, float value)
+    {
+        return new CutscenePlayer.TimedCall { Time = time, Method = method, FloatParameter = value };
+    }
+
+    private static Transform Point(GameObject parent, string name, Vector3 position)
+    {
+        var point = Child(parent, name).transform;
+        point.position = position;
+        return point;
+    }
+
+    // A task of a mission, at a place, met when the mission's condition method holds (always
+    // without one).
+    private static T Task<T>(GameObject step, string name, Vector3 position, IMission mission, string condition) where T : SimpleWaypoint
+    {
+        var task = Child(step, name).AddComponent<T>();
+        task.transform.position = position;
+        if (condition != null)
+        {
+            Set(task.m_Condition, "Target", mission.gameObject);
+            Set(task.m_Condition, "Script", mission.GetType().FullName);
+            Set(task.m_Condition, "Event", condition);
+        }
+        return task;
+    }
+
+    private static void Tasks(IMission mission, params SimpleWaypoint[] tasks)
+    {
+        Set(mission, "m_Tasks", new List<SimpleWaypoint>(tasks));
+    }
+
+    // A spawner of a zombie at a place, as a task's target.
+    private static SpawnerForWaypoint ZombieAt(GameObject parent, string name, Vector3 position)
+    {
+        var spawner = Child(parent, name).AddComponent<SpawnerForWaypoint>();
+        spawner.transform.position = position;
+        Set(spawner, "m_Prefab", Zombie("StoryZombie"));
+        return spawner;
+    }
+}
