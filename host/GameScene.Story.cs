@@ -12,6 +12,7 @@ public static partial class GameScene
 {
     // Where the tutorial begins: the player's start, the owl's perch and the cops' corner.
     private static readonly Vector3 TutorialStart = new Vector3(0f, 0f, -20f);
+    private static readonly Vector3 OldMan = new Vector3(20f, 0f, 60f);
 
     // The bubble layout (screen pixels of a full HD screen) every cutscene's bubbles use.
     private const string BubbleLayout = "{\"MainPosition\":{\"x\":960,\"y\":860,\"z\":0},\"MainRotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}," +
@@ -79,9 +80,47 @@ public static partial class GameScene
         Tasks(mission1, first, more, cops);
         steps.Add(Step(step, TutorialStart));
 
+        // GameScene3: walk to the car, take the seat hint.
+        var car = TutorialStart + new Vector3(6f, 0f, 44f);
+        var mission3 = Mission<GameScene3>("GameScene3", out step);
+        Set(mission3, "StartPlayer", Point(step, "StartPlayer", TutorialStart + new Vector3(0f, 0f, 40f)));
+        Set(mission3, "spawnCar", VehicleAt(step, "Car", car));
+        Set(mission3, "copCar", VehicleAt(step, "CopCar", car + new Vector3(6f, 0f, 0f)));
+        var toCar = Task<Destination>(step, "GoToCar", car, mission3, null);
+        toCar.m_OnActivation.AddListener(mission3.ShowTutor);
+        Tasks(mission3, toCar, Task<Trigger>(step, "SeatHint", car, mission3, "Trigger"));
+        steps.Add(Step(step, TutorialStart + new Vector3(0f, 0f, 40f)));
+
+        // GameScene4: the driving hint, then drive the car to the old man.
+        var mission4 = Mission<GameScene4>("GameScene4", out step);
+        Set(mission4, "m_Car", VehicleAt(step, "Car", car));
+        Set(mission4, "pack_spawner", new BatchSpawnerBase[0]);
+        var colliders = Child(step, "Colliders");
+        colliders.SetActive(false);
+        Set(mission4, "active_colliders", colliders);
+        var road = Child(step, "RoadAnalytic").AddComponent<TriggerZonesAnalytics>();
+        Set(road, "m_Timers", new[] { 10f, 20f });
+        var events = new TriggerZonesEvents();
+        Set(events, "m_Triggers", new[] { Nested(typeof(TriggerZonesEvents), "TriggerInfo", "m_Trigger", Zone(step, "Road", (car + OldMan) / 2f, 8f)) });
+        Set(road, "m_TriggersEvents", events);
+        Set(mission4, "m_RoadAnalytic", road);
+        Tasks(mission4, Task<Destination>(step, "DriveToOldman", OldMan, mission4, null));
+        steps.Add(Step(step, car));
+
         // GameScene5: the first reward.
         Mission<GameScene5>("GameScene5", out step);
-        steps.Add(Step(step, TutorialStart));
+        steps.Add(Step(step, OldMan));
+
+        // Scene10 and GameScene10: the old man thanks the player and rewards him.
+        var scene10 = Cutscene<Scene10>("Scene10", 5f, out step, Call(0.5f, "OnEnd_Old1Phrase", "old1"), Call(2.5f, "OnEnd_Old2Phrase", "old1"), Call(5f, "OnEnd_EndScene"));
+        Set(scene10, "m_PlayerPosition", Point(step, "PlayerPosition", OldMan));
+        steps.Add(Step(step, OldMan));
+        var mission10 = Mission<GameScene10>("GameScene10", out step);
+        Tasks(mission10, Task<Trigger>(step, "TakeReward", OldMan, mission10, "Condition_ScreenScore"));
+        steps.Add(Step(step, OldMan));
+        var after10 = Cutscene<AfterScene10>("AfterScene10", 6.5f, out step, Call(0.5f, "OnEnd_Old1Phrase", "old1"), Call(3.5f, "OnEnd_Old2Phrase", "old1"), Call(6.5f, "OnEnd_EndScene"));
+        Set(after10, "m_PlayerPosition", Point(step, "PlayerPosition", OldMan));
+        steps.Add(Step(step, OldMan));
         return steps;
     }
 
@@ -100,6 +139,22 @@ public static partial class GameScene
         Set(pre1, "owl", owl);
         Set(pre1, "owlPlace", Point(step, "OwlPlace", home + new Vector3(2f, 2f, 2f)));
         Set(pre1, "m_AdditionalIDForAnalytic", "Mission_2");
+        steps.Add(Step(step, home));
+
+        // GameScene2_4_GoToMoto: walk to the bike and get on it.
+        var bike = home + new Vector3(-6f, 0f, 6f);
+        var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
+        Set(toBike, "motoSpawner", VehicleAt(step, "Bike", bike));
+        Tasks(toBike, Task<GetIn>(step, "SeatOnBike", bike, toBike, null));
+        steps.Add(Step(step, home));
+
+        // PreSceneMission_2_6 and PostSceneMission_2_6: grandma thanks the player, who gets off the
+        // bike; the bike stays in the city.
+        Cutscene<PreSceneMission_2_6>("PreSceneMission_2_6", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4f, "Dialog02", "grandma"), Call(8f, "EndCutScene"));
+        steps.Add(Step(step, home));
+        var post = Cutscene<PostSceneMission_2_6>("PostSceneMission_2_6", 8f, out step, Call(0.5f, "Dialog03", "grandma"), Call(4f, "Dialog04", "grandma"), Call(8f, "EndCutScene"));
+        Set(post, "teleportOut", Point(step, "TeleportOut", home));
+        Set(post, "motoSpawner", VehicleAt(step, "Bike", bike));
         steps.Add(Step(step, home));
 
         // GameScene2_6_TakeReward: the reward of mission 2.
@@ -221,6 +276,26 @@ public static partial class GameScene
     private static void Tasks(IMission mission, params SimpleWaypoint[] tasks)
     {
         Set(mission, "m_Tasks", new List<SimpleWaypoint>(tasks));
+    }
+
+    // A trigger zone (a cube of the size given) the player enters.
+    private static TriggerZone Zone(GameObject parent, string name, Vector3 position, float size)
+    {
+        var zone = Child(parent, name);
+        zone.transform.position = position;
+        var box = zone.AddComponent<BoxCollider>();
+        box.isTrigger = true;
+        box.size = new Vector3(size, size, size);
+        return zone.AddComponent<TriggerZone>();
+    }
+
+    // A spawner of a vehicle the step names (a car stands for the bike too).
+    private static SpawnerForWaypoint VehicleAt(GameObject parent, string name, Vector3 position)
+    {
+        var spawner = Child(parent, name).AddComponent<SpawnerForWaypoint>();
+        spawner.transform.position = position;
+        Set(spawner, "m_Prefab", Resources.AsPrefab(Car(CarsKinds.AlfaTown)));
+        return spawner;
     }
 
     // A spawner of a zombie at a place, as a task's target.
