@@ -23,6 +23,8 @@ public static partial class GameScene
     {
         StoryData();
         var root = new GameObject("Story");
+        // The analytics that log the story's missions and cutscenes.
+        Child(root, "Analytics").AddComponent<GameAnalytic.MainAnalytic>();
         var owl = Child(root, "Owl");
         owl.AddComponent<Animator>();
         owl.AddComponent<OwlInCutScene>();

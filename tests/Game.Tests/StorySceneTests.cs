@@ -1,22 +1,42 @@
 using System;
-using Object = UnityEngine.Object;
 using System.Collections.Generic;
-using PrilaVan;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class StorySceneTests : GameTest
 {
-    [Fact]
-    public void ANewGameBeginsTheTutorialWithItsCutscene()
+    private readonly List<string> m_Events = new List<string>();
+
+    public StorySceneTests()
     {
-        var started = new List<string>();
-        Action<string> onStart = started.Add;
-        MiniKostilMissionController.StartMission += onStart;
+        MiniKostilMissionController.StartMission += OnStart;
+        MiniKostilMissionController.FailMission += OnFail;
+        MiniKostilMissionController.Restart += OnRestart;
+        MiniKostilMissionController.CompleteMission += OnComplete;
+    }
+
+    public override void Dispose()
+    {
+        MiniKostilMissionController.StartMission -= OnStart;
+        MiniKostilMissionController.FailMission -= OnFail;
+        MiniKostilMissionController.Restart -= OnRestart;
+        MiniKostilMissionController.CompleteMission -= OnComplete;
+        base.Dispose();
+    }
+
+    private void OnStart(string id) => m_Events.Add("Start " + id);
+    private void OnFail(string id) => m_Events.Add("Fail " + id);
+    private void OnRestart(string id) => m_Events.Add("Restart " + id);
+    private void OnComplete(string id) => m_Events.Add("Complete " + id);
+
+    [Fact]
+    public void ANewGameBeginsTheTutorialWhoseCutsceneTheUserSkips()
+    {
         LoadGameScene();
         EngineLoop.Run(5);
-        MiniKostilMissionController.StartMission -= onStart;
-        Assert.Equal(new[] { "Tutorial" }, started);
+        Assert.Equal(new[] { "Start Tutorial" }, m_Events);
         Assert.True(GameObject.Find("CutscenePanel").activeInHierarchy);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene1>());
 
@@ -24,15 +44,53 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         Assert.Null(Object.FindObjectOfType<Tutorial.Scene1>());
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
-        Assert.True(GameObject.Find("AttackHint") != null);
+        Assert.NotNull(GameObject.Find("AttackHint"));
         Assert.Equal(0f, Time.timeScale);
 
         // The hint takes a press once it has been shown 2 s.
-        var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
-        EngineLoop.Run(150);
-        Press(hint);
+        EngineLoop.Run(70);
+        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
         EngineLoop.Run(5);
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(GameObject.Find("AttackHint"));
+    }
+
+    [Fact]
+    public void TheOpeningCutscenePlaysItsDialogsToItsEndAndHandsOnToTheFirstStep()
+    {
+        LoadGameScene();
+        EngineLoop.Run(45);
+        var bubble = GameObject.Find("CutscenePanel").transform.Find("Bubble");
+        Assert.True(bubble.gameObject.activeSelf);
+        Assert.Equal("okay", bubble.GetChild(0).GetComponent<Text>().text);
+        Assert.NotNull(GameObject.Find("Hands"));
+        Assert.False(Player.Info.GO.activeSelf);
+
+        EngineLoop.Run(30 * 26);
+        Assert.Null(GameObject.Find("Hands"));
+        Assert.True(Player.Info.GO.activeSelf);
+        Assert.False(GameObject.Find("Canvas").transform.Find("CutscenePanel").gameObject.activeSelf);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
+    }
+
+    [Fact]
+    public void DyingInATutorialStepFailsItAndRestartsItAtItsRespawnPoint()
+    {
+        LoadGameScene();
+        EngineLoop.Run(5);
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene").gameObject);
+        EngineLoop.Run(75);
+        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
+        EngineLoop.Run(5);
+        var step = Object.FindObjectOfType<Tutorial.GameScene1>();
+
+        Player.Info.TF.position = new Vector3(30f, 0f, 0f);
+        Player.Info.LifeControl.Kill(null, true);
+        EngineLoop.Run(5);
+        Assert.Equal(new[] { "Start Tutorial", "Fail Tutorial", "Restart Tutorial" }, m_Events);
+        Assert.True(GameObject.Find("MissionFailed").activeInHierarchy);
+        Assert.True(step == null);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
+        Assert.Equal(new Vector3(0f, 0f, -20f), Player.Info.TF.position);
     }
 }
