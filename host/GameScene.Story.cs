@@ -4,6 +4,7 @@
 // show, and the tutorial's hint panels.
 using System.Collections.Generic;
 using PrilaVan;
+using UnityEditor.Events;
 using Tutorial;
 using UnityEngine;
 using UnityEngine.UI;
@@ -72,13 +73,13 @@ public static partial class GameScene
         Set(mission1, "playerPosition", Point(step, "PlayerPosition", TutorialStart));
         var first = Task<KillWithSpawner>(step, "KillFirst", TutorialStart, mission1, "IsClickOnTutor1");
         Set(first, "m_Spawner", ZombieAt(step, "FirstZombie", TutorialStart + new Vector3(0f, 0f, 12f)));
-        first.m_OnActivation.AddListener(mission1.OnActivation_KillFirst);
+        UnityEventTools.AddPersistentListener(first.m_OnActivation, mission1.OnActivation_KillFirst);
         var more = Task<MassiveKill>(step, "KillMore", TutorialStart, mission1, null);
         ZombieAt(more.gameObject, "Zombie1", TutorialStart + new Vector3(-4f, 0f, 16f));
         ZombieAt(more.gameObject, "Zombie2", TutorialStart + new Vector3(4f, 0f, 16f));
-        more.m_OnActivation.AddListener(mission1.OnActivation_MassiveKill);
+        UnityEventTools.AddPersistentListener(more.m_OnActivation, mission1.OnActivation_MassiveKill);
         var cops = Task<Destination>(step, "GoToCops", TutorialStart + new Vector3(0f, 0f, 40f), mission1, "IsClickOnTutor2");
-        cops.m_OnActivation.AddListener(mission1.OnActivation_MassiveKill2);
+        UnityEventTools.AddPersistentListener(cops.m_OnActivation, mission1.OnActivation_MassiveKill2);
         Tasks(mission1, first, more, cops);
         steps.Add(Step(step, TutorialStart));
 
@@ -89,7 +90,7 @@ public static partial class GameScene
         Set(mission3, "spawnCar", VehicleAt(step, "Car", car));
         Set(mission3, "copCar", VehicleAt(step, "CopCar", car + new Vector3(6f, 0f, 0f)));
         var toCar = Task<Destination>(step, "GoToCar", car, mission3, null);
-        toCar.m_OnActivation.AddListener(mission3.ShowTutor);
+        UnityEventTools.AddPersistentListener(toCar.m_OnActivation, mission3.ShowTutor);
         Tasks(mission3, toCar, Task<Trigger>(step, "SeatHint", car, mission3, "Trigger"));
         steps.Add(Step(step, TutorialStart + new Vector3(0f, 0f, 40f)));
 

@@ -29,6 +29,10 @@ public class EngineSceneTests : GameTest
     public void ThePunchsEventHurtsWhatIsAtTheRightHand()
     {
         LoadGameScene();
+        // The tutorial's opening cutscene hides the player, and its first hint pauses the game.
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene").gameObject);
+        EngineLoop.Run(70);
+        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
         var player = GameObject.Find("Player");
         var hand = SerializedFields.Get<Transform>(player.GetComponent<CharacterCombat>(), "RightHand").position;
         var townsman = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(t => t.name.StartsWith("Townsman")).GetComponent<LifeControl>();
