@@ -31,9 +31,18 @@ public static partial class GameScene
         owl.AddComponent<OwlInCutScene>();
         owl.transform.position = TutorialStart + new Vector3(0f, 8f, 30f);
 
-        var tutorial = Chain(root, "TutorialMission", TutorialSteps(root, owl.GetComponent<OwlInCutScene>()));
-        var mission2 = Chain(root, "StoryMission2", Mission2Steps(root, owl.GetComponent<OwlInCutScene>()));
-        mission2.gameObject.SetActive(false);
+        // The old man's gate, which the shop steps close and open.
+        Child(root, "Doors").AddComponent<Doors.WorldDoorController>();
+        var gate = Child(root, "GrandpaGate");
+        gate.transform.position = OldMan + new Vector3(0f, 0f, 8f);
+        Set(gate.AddComponent<Doors.GateControl>(), "m_DoorId", "GrandpaGate");
+
+        // The steps are copied into their chain, which also holds the vehicles several steps use.
+        var tutorialGo = Child(root, "TutorialMission");
+        var mission2Go = Child(root, "StoryMission2");
+        mission2Go.SetActive(false);
+        var tutorial = Chain(tutorialGo, TutorialSteps(tutorialGo, owl.GetComponent<OwlInCutScene>()));
+        var mission2 = Chain(mission2Go, Mission2Steps(mission2Go, owl.GetComponent<OwlInCutScene>()));
 
         Set(Object.FindObjectOfType<MiniKostilMissionController>(), "m_Missions", new[] { StoryIds("Tutorial", tutorial), StoryIds("Mission_2", mission2) });
     }
@@ -43,16 +52,16 @@ public static partial class GameScene
         return Nested(typeof(MiniKostilMissionController), "StoryMissionIDs", "Index", index, "CommonID", index, "DisplayID", index, "Mission", mission);
     }
 
-    private static WholeMissionControllerSpawner Chain(GameObject root, string name, List<SubMission> steps)
+    private static WholeMissionControllerSpawner Chain(GameObject go, List<SubMission> steps)
     {
-        var chain = Child(root, name).AddComponent<WholeMissionControllerSpawner>();
+        var chain = go.AddComponent<WholeMissionControllerSpawner>();
         Set(chain, "m_SubMissions", steps);
         return chain;
     }
 
     // ---- the tutorial ----
 
-    private static List<SubMission> TutorialSteps(GameObject root, OwlInCutScene owl)
+    private static List<SubMission> TutorialSteps(GameObject chain, OwlInCutScene owl)
     {
         var steps = new List<SubMission>();
 
@@ -87,16 +96,27 @@ public static partial class GameScene
         var car = TutorialStart + new Vector3(6f, 0f, 44f);
         var mission3 = Mission<GameScene3>("GameScene3", out step);
         Set(mission3, "StartPlayer", Point(step, "StartPlayer", TutorialStart + new Vector3(0f, 0f, 40f)));
-        Set(mission3, "spawnCar", VehicleAt(step, "Car", car));
-        Set(mission3, "copCar", VehicleAt(step, "CopCar", car + new Vector3(6f, 0f, 0f)));
+        Set(mission3, "spawnCar", VehicleAt(chain, "CopsCar", car + new Vector3(-6f, 0f, 0f)));
+        Set(mission3, "copCar", VehicleAt(chain, "CopCar", car + new Vector3(6f, 0f, 0f)));
+        // The car the cop gives the player and he drives.
+        var tutorialCar = VehicleAt(chain, "Car", car);
         var toCar = Task<Destination>(step, "GoToCar", car, mission3, null);
         UnityEventTools.AddPersistentListener(toCar.m_OnActivation, mission3.ShowTutor);
         Tasks(mission3, toCar, Task<Trigger>(step, "SeatHint", car, mission3, "Trigger"));
         steps.Add(Step(step, TutorialStart + new Vector3(0f, 0f, 40f)));
 
+        // Scene4: the cop gives the player the car.
+        var scene4 = Cutscene<Scene4>("Scene4", 4f, out step, Call(1f, "SetGogoInCar"), Call(4f, "EndScene4"));
+        Set(scene4, "PlayerPosition", Point(step, "PlayerPosition", car + new Vector3(-3f, 0f, 0f)));
+        Set(scene4, "m_CarSpawner", tutorialCar);
+        var gogo = Child(step, "Submission");
+        gogo.SetActive(false);
+        Set(scene4, "Submission", gogo);
+        steps.Add(Step(step, car));
+
         // GameScene4: the driving hint, then drive the car to the old man.
         var mission4 = Mission<GameScene4>("GameScene4", out step);
-        Set(mission4, "m_Car", VehicleAt(step, "Car", car));
+        Set(mission4, "m_Car", tutorialCar);
         Set(mission4, "pack_spawner", new BatchSpawnerBase[0]);
         var colliders = Child(step, "Colliders");
         colliders.SetActive(false);
@@ -110,9 +130,45 @@ public static partial class GameScene
         Tasks(mission4, Task<Destination>(step, "DriveToOldman", OldMan, mission4, null));
         steps.Add(Step(step, car));
 
+        // Scene5: the old man waves and greets the player; he stays by his house.
+        var scene5 = Cutscene<Scene5>("Scene5", 7f, out step, Call(0.5f, "StartWaveAnimation"), Call(1f, "Dialog1", "old1"),
+            Call(4f, "Dialog11", "old1"), Call(7f, "EndScene5"));
+        Set(scene5, "PlayerPosition", Point(step, "PlayerPosition", OldMan + new Vector3(0f, 0f, -3f)));
+        var oldman = Child(step, "OldMan").AddComponent<SpawnerForWaypoint>();
+        oldman.transform.position = OldMan;
+        var oldmanPrefab = new GameObject("OldMan");
+        oldmanPrefab.AddComponent<Animator>();
+        Set(oldman, "m_Prefab", Resources.AsPrefab(oldmanPrefab));
+        Set(scene5, "oldman", oldman);
+        var greet = Child(step, "Submission");
+        greet.SetActive(false);
+        Set(scene5, "Submission", greet);
+        steps.Add(Step(step, OldMan));
+
         // GameScene5: the first reward.
         Mission<GameScene5>("GameScene5", out step);
         steps.Add(Step(step, OldMan));
+
+        // Scene9 and GameScene9: the owl tells the player he made it; back to the old man.
+        var forest = OldMan + new Vector3(-50f, 0f, 20f);
+        var scene9 = Cutscene<Scene9>("Scene9", 9f, out step, Call(0.5f, "OnEnd_HandsUp"), Call(2.5f, "OnEnd_OwlFly"),
+            Call(5f, "OnEnd_Owl2Phrase"), Call(7.5f, "OnEnd_OwlFlyOut"), Call(9f, "OnEnd_EndScene"));
+        Set(scene9, "m_PlayerPosition", Point(step, "PlayerPosition", forest));
+        var handsUp = Child(step, "Hands");
+        handsUp.SetActive(false);
+        Set(scene9, "m_PlayerHands", handsUp.AddComponent<Animator>());
+        Set(scene9, "m_OwlInCutScene", owl);
+        Set(scene9, "m_HandsUp_FlyTarget", Point(step, "OwlHandsUp", forest + new Vector3(0f, 2f, 2f)));
+        Set(scene9, "m_HandsUp_LookTarget", Point(step, "OwlLook", forest + new Vector3(0f, 1.7f, 0f)));
+        Set(scene9, "m_OwlFlyOut_FlyAtMoon", Point(step, "Moon", forest + new Vector3(0f, 60f, 100f)));
+        steps.Add(Step(step, forest));
+        var mission9 = Mission<GameScene9>("GameScene9", out step);
+        Set(mission9, "m_Ents", Child(step, "Ents").transform);
+        Set(mission9, "m_ForLookAtCam", Point(step, "LookAt", OldMan));
+        Set(mission9, "m_TriggerZone", Zone(step, "OldMansYard", OldMan, 6f));
+        // Its task waits for a condition the step never meets: the old man's yard ends it.
+        Tasks(mission9, Task<Trigger>(step, "GoToOld", OldMan, mission9, "Condition_GoToOld"));
+        steps.Add(Step(step, forest));
 
         // Scene10 and GameScene10: the old man thanks the player and rewards him.
         var scene10 = Cutscene<Scene10>("Scene10", 5f, out step, Call(0.5f, "OnEnd_Old1Phrase", "old1"), Call(2.5f, "OnEnd_Old2Phrase", "old1"), Call(5f, "OnEnd_EndScene"));
@@ -129,7 +185,7 @@ public static partial class GameScene
 
     // ---- story mission 2 ----
 
-    private static List<SubMission> Mission2Steps(GameObject root, OwlInCutScene owl)
+    private static List<SubMission> Mission2Steps(GameObject chain, OwlInCutScene owl)
     {
         var steps = new List<SubMission>();
         var home = TutorialStart + new Vector3(0f, 0f, 40f);
@@ -144,10 +200,15 @@ public static partial class GameScene
         Set(pre1, "m_AdditionalIDForAnalytic", "Mission_2");
         steps.Add(Step(step, home));
 
+        // PreSceneMission_2_4: grandma asks to be taken home.
+        Cutscene<PreSceneMission_2_4>("PreSceneMission_2_4", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4.5f, "Dialog02", "grandma"));
+        steps.Add(Step(step, home));
+
         // GameScene2_4_GoToMoto: walk to the bike and get on it.
         var bike = home + new Vector3(-6f, 0f, 6f);
+        var bikeSpawner = VehicleAt(chain, "Bike", bike);
         var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
-        Set(toBike, "motoSpawner", VehicleAt(step, "Bike", bike));
+        Set(toBike, "motoSpawner", bikeSpawner);
         Tasks(toBike, Task<GetIn>(step, "SeatOnBike", bike, toBike, null));
         steps.Add(Step(step, home));
 
@@ -157,7 +218,7 @@ public static partial class GameScene
         steps.Add(Step(step, home));
         var post = Cutscene<PostSceneMission_2_6>("PostSceneMission_2_6", 8f, out step, Call(0.5f, "Dialog03", "grandma"), Call(4f, "Dialog04", "grandma"), Call(8f, "EndCutScene"));
         Set(post, "teleportOut", Point(step, "TeleportOut", home));
-        Set(post, "motoSpawner", VehicleAt(step, "Bike", bike));
+        Set(post, "motoSpawner", bikeSpawner);
         steps.Add(Step(step, home));
 
         // GameScene2_6_TakeReward: the reward of mission 2.
