@@ -11,9 +11,10 @@ using UnityEngine.UI;
 
 public static partial class GameScene
 {
-    // Where the tutorial begins: the player's start, the owl's perch and the cops' corner.
-    private static readonly Vector3 TutorialStart = new Vector3(0f, 0f, -20f);
-    private static readonly Vector3 OldMan = new Vector3(20f, 0f, 60f);
+    // Where the tutorial begins (where the player stands), and the old man's house. The vehicles
+    // stand off the road, beyond the traffic's lights.
+    private static readonly Vector3 TutorialStart = Vector3.zero;
+    private static readonly Vector3 OldMan = new Vector3(-10f, 0f, 150f);
 
     // The bubble layout (screen pixels of a full HD screen) every cutscene's bubbles use.
     private const string BubbleLayout = "{\"MainPosition\":{\"x\":960,\"y\":860,\"z\":0},\"MainRotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}," +
@@ -93,7 +94,7 @@ public static partial class GameScene
         steps.Add(Step(step, TutorialStart));
 
         // GameScene3: walk to the car, take the seat hint.
-        var car = TutorialStart + new Vector3(6f, 0f, 44f);
+        var car = TutorialStart + new Vector3(-6f, 0f, 64f);
         var mission3 = Mission<GameScene3>("GameScene3", out step);
         Set(mission3, "StartPlayer", Point(step, "StartPlayer", TutorialStart + new Vector3(0f, 0f, 40f)));
         Set(mission3, "spawnCar", VehicleAt(chain, "CopsCar", car + new Vector3(-6f, 0f, 0f)));
@@ -205,7 +206,7 @@ public static partial class GameScene
         steps.Add(Step(step, home));
 
         // GameScene2_4_GoToMoto: walk to the bike and get on it.
-        var bike = home + new Vector3(-6f, 0f, 6f);
+        var bike = home + new Vector3(-12f, 0f, 26f);
         var bikeSpawner = VehicleAt(chain, "Bike", bike);
         var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
         Set(toBike, "motoSpawner", bikeSpawner);

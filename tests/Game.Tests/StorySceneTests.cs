@@ -91,6 +91,6 @@ public class StorySceneTests : GameTest
         Assert.True(GameObject.Find("MissionFailed").activeInHierarchy);
         Assert.True(step == null);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
-        Assert.Equal(new Vector3(0f, 0f, -20f), Player.Info.TF.position);
+        Assert.Equal(Vector3.zero, Player.Info.TF.position);
     }
 }
