@@ -93,4 +93,48 @@ public class StorySceneTests : GameTest
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
         Assert.Equal(Vector3.zero, Player.Info.TF.position);
     }
+
+    [Fact]
+    public void TheTutorialGoesFromTheFightThroughTheSeatAndDriveHintsToTheFirstReward()
+    {
+        LoadGameScene();
+        EngineLoop.Run(5);
+        var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene").gameObject);
+        EngineLoop.Run(70);
+        Press(hint);
+        // The HUD's shots and stick are the HUD's own: the zombies fall to the player, who then
+        // stands by the cops.
+        foreach (var zombie in GameObject.Find("GameScene1(Clone)").GetComponentsInChildren<LifeControl>())
+        {
+            zombie.Kill(Player.Info, true);
+            EngineLoop.Run(20);
+        }
+        EngineLoop.Run(20);
+        Assert.NotNull(GameObject.Find("MoveHint"));
+        EngineLoop.Run(70);
+        Press(hint);
+        Player.Info.TF.position = new Vector3(0f, 0f, 40f);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene3>());
+
+        // At the car the seat hint shows; pressed, the cop's cutscene hands the car over.
+        Player.Info.TF.position = new Vector3(-6f, 0f, 62f);
+        EngineLoop.Run(80);
+        Assert.NotNull(GameObject.Find("SeatVehicleHint"));
+        Press(hint);
+        EngineLoop.Run(5 * 30);
+        Assert.NotNull(GameObject.Find("ControlVehicleHint"));
+        EngineLoop.Run(70);
+        Press(hint);
+        var car = Player.Info.GetCarControl.GetCurrentVehicle();
+        Assert.Equal("Car", car.transform.parent.name);
+
+        car.transform.position = new Vector3(-10f, 0f, 148f);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene5>());
+        Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
+        EngineLoop.Run(8 * 30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene5>());
+    }
 }
