@@ -11,9 +11,9 @@ using UnityEngine.UI;
 
 public static partial class GameScene
 {
-    // Where the tutorial begins (where the player stands), and the old man's house. The vehicles
-    // stand off the road, beyond the traffic's lights.
-    private static readonly Vector3 TutorialStart = Vector3.zero;
+    // Where the tutorial begins, away from the city's zombies, and the old man's house. The
+    // vehicles stand off the road, beyond the traffic's lights.
+    private static readonly Vector3 TutorialStart = new Vector3(0f, 0f, -15f);
     private static readonly Vector3 OldMan = new Vector3(-10f, 0f, 150f);
 
     // The bubble layout (screen pixels of a full HD screen) every cutscene's bubbles use.
@@ -94,7 +94,7 @@ public static partial class GameScene
         steps.Add(Step(step, TutorialStart));
 
         // GameScene3: walk to the car, take the seat hint.
-        var car = TutorialStart + new Vector3(-6f, 0f, 64f);
+        var car = new Vector3(-6f, 0f, 64f);
         var mission3 = Mission<GameScene3>("GameScene3", out step);
         Set(mission3, "StartPlayer", Point(step, "StartPlayer", TutorialStart + new Vector3(0f, 0f, 40f)));
         Set(mission3, "spawnCar", VehicleAt(chain, "CopsCar", car + new Vector3(-6f, 0f, 0f)));
@@ -129,6 +129,11 @@ public static partial class GameScene
         Set(road, "m_TriggersEvents", events);
         Set(mission4, "m_RoadAnalytic", road);
         Tasks(mission4, Task<Destination>(step, "DriveToOldman", OldMan, mission4, null));
+        // A flipped car is put back on its wheels at the start; the player's health stays above a third.
+        var respawn = Child(step, "Respawn");
+        respawn.transform.position = car;
+        Set(respawn.AddComponent<Respawn>(), "obj", tutorialCar);
+        step.AddComponent<PlayerMustNotDie>();
         steps.Add(Step(step, car));
 
         // Scene5: the old man waves and greets the player; he stays by his house.
@@ -206,7 +211,7 @@ public static partial class GameScene
         steps.Add(Step(step, home));
 
         // GameScene2_4_GoToMoto: walk to the bike and get on it.
-        var bike = home + new Vector3(-12f, 0f, 26f);
+        var bike = new Vector3(-12f, 0f, 66f);
         var bikeSpawner = VehicleAt(chain, "Bike", bike);
         var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
         Set(toBike, "motoSpawner", bikeSpawner);

@@ -91,7 +91,7 @@ public class StorySceneTests : GameTest
         Assert.True(GameObject.Find("MissionFailed").activeInHierarchy);
         Assert.True(step == null);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
-        Assert.Equal(Vector3.zero, Player.Info.TF.position);
+        Assert.Equal(new Vector3(0f, 0f, -15f), Player.Info.TF.position);
     }
 
     [Fact]
@@ -114,7 +114,7 @@ public class StorySceneTests : GameTest
         Assert.NotNull(GameObject.Find("MoveHint"));
         EngineLoop.Run(70);
         Press(hint);
-        Player.Info.TF.position = new Vector3(0f, 0f, 40f);
+        Player.Info.TF.position = new Vector3(0f, 0f, 25f);
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene3>());
 
