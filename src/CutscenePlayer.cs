@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Plays a scene cutscene as its timeline does: on its first frame it raises StartEvent, then makes
-/// each timed call (a method of the scripts on this object, given its string or float parameter)
+/// each timed call (a method of the other scripts on this object, given its string or float parameter)
 /// at its time, and raises PreEndEvent at the end. When the user skips the cutscene it raises
 /// SkipEvent and ends at once, without the calls still to come.
 /// </summary>
@@ -91,7 +91,7 @@ public class CutscenePlayer : MonoBehaviour, ICutsceneEvents
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
         {
-            MethodInfo method = script.GetType().GetMethod(call.Method, flags);
+            MethodInfo method = script == this ? null : script.GetType().GetMethod(call.Method, flags);
             if (method == null)
                 continue;
 
