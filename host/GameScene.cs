@@ -22,6 +22,7 @@ public static partial class GameScene
         BuildMissions(canvas, hud, pause);
         BuildSettings(pause);
         BuildShops(pause);
+        BuildStory();
         BuildWeapons(cameraRig, hud, pause);
         BuildControls(hud, pause, cameraRig);
         BuildMaps(hud, pause);
