@@ -66,7 +66,7 @@ public static partial class GameScene
     private static GameObject Limb(GameObject parent, string bone, TypeCharacterLimb type)
     {
         var go = Child(parent, bone);
-        go.AddComponent<SphereCollider>();
+        go.AddComponent<SphereCollider>().isTrigger = true;
         go.AddComponent<CharacterLimb>().Limb = type;
         return go;
     }

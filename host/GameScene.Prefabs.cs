@@ -18,6 +18,7 @@ public static partial class GameScene
         // Vehicles/Cars/Game/<kind>: the drivable cars (traffic takes those its TrafficInfo marks).
         foreach (CarsKinds kind in System.Enum.GetValues(typeof(CarsKinds)))
             Resources.Register("Vehicles/Cars/Game/" + (int)kind, Car(kind));
+        RegisterVehiclePrefabs();
 
         // The vehicles' effects (VehiclesMiscStaticData.Get): wheel slip, engine fire and smoke,
         // explosion, sparks.
@@ -70,14 +71,26 @@ public static partial class GameScene
     // its navigation and player sensor, and the car controller.
     private static GameObject Car(CarsKinds kind)
     {
-        var car = new GameObject("Car_" + kind);
-        car.AddComponent<Rigidbody>();
-        car.AddComponent<BoxCollider>().size = new Vector3(2f, 1.5f, 4.5f);
-        car.AddComponent<CarInfo>().Kind = kind;
+        var car = Vehicle<CarInfo, CarDetails, GtaStyleCarController>("Car_" + kind, 1000f, new Vector3(2f, 1.5f, 4.5f), 4);
+        car.GetComponent<CarInfo>().Kind = kind;
+        return car;
+    }
+
+    // A ground vehicle: body (mass in kg) and collider, its info, seats and doors (a door each
+    // side of each row), life, the traffic AI with its navigation and player sensor, its
+    // controller, and the flipper that sets it back on its wheels.
+    private static GameObject Vehicle<TInfo, TDetails, TController>(string name, float mass, Vector3 size, int seats)
+        where TInfo : GroundVehicle where TDetails : GroundVehDetails where TController : Component
+    {
+        var car = new GameObject(name);
+        car.AddComponent<Rigidbody>().mass = mass;
+        car.AddComponent<BoxCollider>().size = size;
+        car.AddComponent<TInfo>();
         var model = Child(car, "Model");
         model.AddComponent<MeshFilter>();
         var doors = Child(car, "Doors");
-        var details = car.AddComponent<CarDetails>();
+        var details = car.AddComponent<TDetails>();
+        details.Seats = seats;
         details.ModelRenderer = model.AddComponent<MeshRenderer>();
         details.RootDoors = doors.transform;
         details.Doors = new Transform[details.Seats];
@@ -93,8 +106,9 @@ public static partial class GameScene
         sensor.isTrigger = true;
         ai.playerSensor = sensor;
         car.AddComponent<TSNavigation>();
-        car.AddComponent<GtaStyleCarController>();
+        car.AddComponent<TController>();
         car.AddComponent<VehicleEffectReceiver>();
+        Fliper(car);
         return car;
     }
 

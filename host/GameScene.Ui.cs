@@ -57,6 +57,8 @@ public static partial class GameScene
         bars.ArmorSlider = (UISlider)Widget(bars.gameObject, "ArmorSlider", typeof(UIImageSliderSmooth));
         bars.PoliceStars = UiChild<UIPoliceStars>(bars.gameObject, "PoliceStars");
         Set(bars.PoliceStars, "m_Images", Images(bars.PoliceStars.gameObject, "Star", 5));
+        Set(bars.PoliceStars, "m_On", new Sprite { name = "StarOn" });
+        Set(bars.PoliceStars, "m_Off", new Sprite { name = "StarOff" });
         panel.InfoBars = Wire(bars);
         // A burst at the end of the health or armour bar when it drops.
         var particles = UiChild<InfoBarParticles>(go, "BarParticles");

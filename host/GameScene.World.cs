@@ -56,6 +56,7 @@ public static partial class GameScene
         var misc = Child(police, "ControllerMiscPolice").AddComponent<ControllerMiscPolice>();
         var cops = Child(police, "FMPoliceController").AddComponent<FMPoliceController>();
         var cop = Npc("Cop");
+        Set(cop.GetComponent<NPC_HumanAI_Townspeople>(), "<IsCop>k__BackingField", true);
         Set(cops, "m_PolicePrefabs", new List<GameObject> { cop });
         Set(cops, "m_PoliceController", misc);
         Set(cops, "m_ActionStar", 1);
@@ -77,7 +78,7 @@ public static partial class GameScene
         Set(carCops, "m_EndActionStar", 5);
         var ui = Child(police, "ControllerUIPolice").AddComponent<ControllerUIPolice>();
         ui.Stars = (UIPoliceStars)bars.PoliceStars;
-        Wire(ui);
+        Wire(ui).BustedMessage.SetActive(false);
         Child(police, "EventsHandlerPolice").AddComponent<EventsHandlerPolice>();
         var sound = Child(police, "SoundPolice");
         Set(sound.AddComponent<SoundPolice>(), "source", sound.AddComponent<AudioSource>());

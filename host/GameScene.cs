@@ -26,6 +26,7 @@ public static partial class GameScene
         BuildWalkers();
         BuildPolice(hud.InfoBars);
         BuildTraffic();
+        BuildVehicles();
         BuildZombies();
     }
 

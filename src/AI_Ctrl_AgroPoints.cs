@@ -126,7 +126,7 @@ public class AI_Ctrl_AgroPoints {
         // fighting.
         if (agroCurrentLevel >= agroMaxLVL && handler.ctrl.currState != AI_NPC_States.FightingState)
         {
-            handler.ctrl.NPC_Order(AI_NPC_States.FightingState, 1, false);
+            handler.ctrl.FightTarget = Player.CurrentObjectPlayerControl;
         }
     }
 }

@@ -14,6 +14,7 @@ public class ControllerUIPolice : MonoBehaviour
 
     [SerializeField] public UISlider Busted;                      // bar that shows the amount of time remaining until you are busted
     [SerializeField] public UISlider CrimeRate;
+    [SerializeField] public GameObject BustedMessage;             // message shown once you are busted
 
     private void Awake()
     {
@@ -72,14 +73,22 @@ public class ControllerUIPolice : MonoBehaviour
                 CrimeRate.Set(args.CurrentCrimeRating, args.MaxCrimeRatingForNextStar);
             }
         }
+
+        if (args.ChangeBustedRating)
+        {
+            SetBusted(args.BustedRating, 1f);
+            SetBustedMessage(args.Busted);
+        }
     }
 
     public void SetBustedMessage(bool state)
     {
+        BustedMessage.SetActive(state);
     }
 
     public void SetBusted(float value, float max)
     {
+        Busted.Set(value, max);
     }
 
     public void SetStars(int count)

@@ -265,6 +265,9 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base {
     }
     private void PlusEvents(bool state)
     {
+        ShootsController.Instance.Shoots -= NPC_EventFearShooting;
+        if (state)
+            ShootsController.Instance.Shoots += NPC_EventFearShooting;
     }
     #endregion
 

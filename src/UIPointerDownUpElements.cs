@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -27,10 +28,10 @@ public class UIPointerDownUpElements : MonoBehaviour, IPointerDownHandler, IPoin
     private Element[] m_Elements = new Element[0];
 
     /// <summary>
-    /// The element the current pointer went down on, -1 when none; the release goes to it wherever
+    /// The element each pointer (finger) went down on; its release goes to that element wherever
     /// the pointer is lifted, as the event system sends the up to the object that took the down.
     /// </summary>
-    private int m_PointerElement = -1;
+    private readonly Dictionary<int, int> m_PointerElements = new Dictionary<int, int>();
 
     public event Action<int, bool> Callback;
     public event Action<int> CallbackOnUp;
@@ -47,7 +48,7 @@ public class UIPointerDownUpElements : MonoBehaviour, IPointerDownHandler, IPoin
         {
             if (IsClickable(i) && CheckTriggerArea(i, eventData.position))
             {
-                m_PointerElement = i;
+                m_PointerElements[eventData.pointerId] = i;
                 Click(i, true);
                 return;
             }
@@ -56,10 +57,10 @@ public class UIPointerDownUpElements : MonoBehaviour, IPointerDownHandler, IPoin
 
     public void OnPointerUp(PointerEventData eventData)
     {
-        if (m_PointerElement < 0) return;
+        int id;
+        if (!m_PointerElements.TryGetValue(eventData.pointerId, out id)) return;
 
-        int id = m_PointerElement;
-        m_PointerElement = -1;
+        m_PointerElements.Remove(eventData.pointerId);
         Click(id, false);
     }
 
@@ -159,7 +160,7 @@ public class UIPointerDownUpElements : MonoBehaviour, IPointerDownHandler, IPoin
     /// </summary>
     public void SetDefault()
     {
-        m_PointerElement = -1;
+        m_PointerElements.Clear();
         for (int i = 0; i < m_Elements.Length; i++)
         {
             m_Elements[i].Pressed = false;

@@ -112,6 +112,7 @@ namespace PrilaVan
             m_Pool.Init(m_PolicePrefabs);
 
             m_Crime = m_PoliceController.CrimeRating;
+            m_PoliceController.Change += Busted;
 
             lanes = TSMainManager.Instance.lanes;
         }
@@ -509,6 +510,7 @@ namespace PrilaVan
                             {
                                 if (m_CI_MaintTarget.linkToController.GetOutput().speed < 5f)
                                 {
+                                    m_PoliceController.OnBustedRating(m_BustedSpeed);
                                 }
                             }
                         }

@@ -237,11 +237,11 @@ namespace TrafficLightSpace
                             for (int j = 0; j < tli.CountPointsNormalLight; j++)
                             {
                                 TSPointReference tspointReference = tli.pointsNormalLight[j];
-                                // Green frees connector points but keeps lane points reserved with
-                                // the light id; only connector points lose their reservation.
+                                // Green frees the points; connector points also lose the light's
+                                // hold on their connector.
                                 if (tspointReference.isConnector == -1)
                                 {
-                                    tspointReference.point2.reservationID = tli.trafficLightID;
+                                    tspointReference.point2.reservationID = 0;
                                 }
                                 else
                                 {
