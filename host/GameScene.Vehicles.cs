@@ -18,7 +18,17 @@ public static partial class GameScene
 
     private static void BuildVehicles()
     {
-        new GameObject("VehicleControl").AddComponent<VehicleControlMediator>();
+        // Beside the PlayerController, whose vehicle control it follows while both live.
+        Child(Object.FindObjectOfType<PlayerController>().gameObject, "VehicleControl").AddComponent<VehicleControlMediator>();
+        // The car controls, each in its own place: gas over back on the right, left and right
+        // steering at the bottom left.
+        var buttons = SerializedFields.Get<UIPointerDownUpElements.Element[]>(Object.FindObjectOfType<UIGamePanel>().ButtonsCarControl, "m_Elements");
+        var places = new[] { new Vector2(1150f, 260f), new Vector2(1150f, 100f), new Vector2(100f, 120f), new Vector2(280f, 120f) };
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            buttons[i].Trigger.rectTransform.sizeDelta = new Vector2(150f, 150f);
+            buttons[i].Trigger.rectTransform.position = places[i];
+        }
 
         // A light for each lane, holding the lane's point at the crossing while it is not green.
         var lights = new GameObject("TrafficLights");
