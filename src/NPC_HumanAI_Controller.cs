@@ -274,7 +274,8 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base {
     private MasterTimer mt = new MasterTimer(0, 2, 1);
     private void ChaosMove()
     {
-        if(FightTarget!=null)
+        // Only an NPC set to movable idle (SetMovableIdle) wanders while it has a fight target.
+        if(FightTarget!=null && m_CharacterAIControl != null)
         {
             // insideUnitSphere lies in -1..1, so (p - 0.5) * 2 spans -3..1 on each axis: the point
             // is offset from m_IdlePoint, not centred on it.
@@ -292,8 +293,7 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base {
 
     public void SetMovableIdle(bool flag = true)
     {
-        // The idle anchor for ChaosMove; SetMovableIdle must run before ChaosMove, which uses
-        // m_CharacterAIControl without a null check.
+        // The idle anchor for ChaosMove, which waits for this call.
         m_IdlePoint = transform.position;
 
         if (m_CharacterAIControl == null)

@@ -84,4 +84,17 @@ public class VehicleSceneTests : GameTest
         var wreck = GameObject.Find("W_BigJim(Clone)");
         Assert.Equal(at, wreck.transform.position);
     }
+
+    [Fact]
+    public void ACarLeftOnItsSideIsSetBackOnItsWheels()
+    {
+        LoadGameScene();
+        var car = TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
+        car.transform.rotation = Quaternion.Euler(0f, 30f, 90f);
+
+        // Five seconds stuck on its side, then it stands on its wheels, facing the way it faced.
+        EngineLoop.Run(30 * 5 + 5);
+        Assert.Equal(1f, Vector3.Dot(car.transform.up, Vector3.up), 3);
+        Assert.Equal(30f, car.transform.eulerAngles.y, 1);
+    }
 }
