@@ -84,7 +84,9 @@ public static partial class GameScene
     {
         var car = new GameObject(name);
         car.AddComponent<Rigidbody>().mass = mass;
-        car.AddComponent<BoxCollider>().size = size;
+        var body = car.AddComponent<BoxCollider>();
+        body.center = new Vector3(0f, size.y / 2f, 0f);
+        body.size = size;
         car.AddComponent<TInfo>();
         var model = Child(car, "Model");
         model.AddComponent<MeshFilter>();
@@ -102,8 +104,11 @@ public static partial class GameScene
         var life = car.AddComponent<VehicleLifeControl>();
         Set(life, "VisualEngineEffect", Child(car, "EngineEffect").transform);
         var ai = car.AddComponent<TSTrafficAI>();
+        // The player sensor covers the road just ahead of the car.
         var sensor = Child(car, "PlayerSensor").AddComponent<BoxCollider>();
         sensor.isTrigger = true;
+        sensor.center = new Vector3(0f, size.y / 2f, size.z / 2f + 1.25f);
+        sensor.size = new Vector3(size.x, size.y, 2.5f);
         ai.playerSensor = sensor;
         car.AddComponent<TSNavigation>();
         car.AddComponent<TController>();

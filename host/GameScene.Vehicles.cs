@@ -3,12 +3,12 @@
 // catalogues' motorbikes and of the wrecks that exploded vehicles leave.
 using TrafficLightSpace;
 using UnityEngine;
-using UnityEngine.Events;
+using UnityEditor.Events;
 
 public static partial class GameScene
 {
     // The crossing of the road (BuildTraffic) where its lights stand, and their phases (seconds).
-    private const float CrossingZ = 40f;
+    private const float CrossingZ = -60f;
     private static readonly TSLight[] CrossingPhases =
     {
         new TSLight { lightType = TrafficLightType.Red, lightTime = 20f },
@@ -93,7 +93,10 @@ public static partial class GameScene
     private static GameObject Wreck(string name, GameObject vehicle)
     {
         var wreck = new GameObject(name);
-        wreck.AddComponent<BoxCollider>().size = vehicle.GetComponent<BoxCollider>().size;
+        var body = vehicle.GetComponent<BoxCollider>();
+        var box = wreck.AddComponent<BoxCollider>();
+        box.center = body.center;
+        box.size = body.size;
         var model = Child(wreck, "Model");
         model.AddComponent<MeshFilter>();
         model.AddComponent<MeshRenderer>();
@@ -104,7 +107,6 @@ public static partial class GameScene
     private static void Fliper(GameObject vehicle)
     {
         var fliper = vehicle.AddComponent<CarFliper>();
-        fliper.OnFall = new UnityEvent();
-        fliper.OnFall.AddListener(fliper.Flip);
+        UnityEventTools.AddPersistentListener(fliper.OnFall, fliper.Flip);
     }
 }

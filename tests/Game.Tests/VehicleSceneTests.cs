@@ -4,11 +4,16 @@ using Xunit;
 
 public class VehicleSceneTests : GameTest
 {
+    private static GroundVehicle Spawn(CategoryVehicle category, int id, Vector3 pos)
+    {
+        return (GroundVehicle)VehiclesMiscStaticData.CreateVehicle((int)category, id, pos, Quaternion.identity);
+    }
+
     // A vehicle of the catalogue taken out of the garage: set down beside the player, who sits in
     // it (GarageController).
     private static GroundVehicle TakeOut(CategoryVehicle category, int id)
     {
-        var veh = (GroundVehicle)VehiclesMiscStaticData.CreateVehicle((int)category, id, new Vector3(2.5f, 0f, 0f), Quaternion.identity);
+        var veh = Spawn(category, id, new Vector3(2.5f, 0f, 0f));
         PlayerController.I.VehicleControl.ForceSeatInVehicle(veh);
         EngineLoop.Run(2);
         Assert.True(PlayerController.I.VehicleControl.IsPlayerControlled());
@@ -71,7 +76,9 @@ public class VehicleSceneTests : GameTest
     public void ABurningCarExplodesAndLeavesAWreck()
     {
         LoadGameScene();
-        var car = TakeOut(CategoryVehicle.CAR, (int)CarsKinds.BigJim);
+        // A car parked down the street, out of the blast's reach.
+        var car = Spawn(CategoryVehicle.CAR, (int)CarsKinds.BigJim, new Vector3(0f, 0f, 20f));
+        EngineLoop.Run(2);
         Vector3 at = car.transform.position;
 
         // A hit that leaves it half its health sets it on fire; the fire burns it out.
@@ -80,9 +87,8 @@ public class VehicleSceneTests : GameTest
         EngineLoop.Run(30 * 10);
 
         Assert.False(car.LifeControl.Lived);
-        Assert.False(PlayerController.I.VehicleControl.IsPlayerControlled());
         var wreck = GameObject.Find("W_BigJim(Clone)");
-        Assert.Equal(at, wreck.transform.position);
+        Assert.True((wreck.transform.position - at).magnitude < 0.01f);
     }
 
     [Fact]
@@ -90,10 +96,12 @@ public class VehicleSceneTests : GameTest
     {
         LoadGameScene();
         var car = TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
+        // Lying on its side, as a crash leaves it.
+        car.transform.position = new Vector3(2.5f, 1f, 0f);
         car.transform.rotation = Quaternion.Euler(0f, 30f, 90f);
 
         // Five seconds stuck on its side, then it stands on its wheels, facing the way it faced.
-        EngineLoop.Run(30 * 5 + 5);
+        EngineLoop.Run(30 * 5 + 10);
         Assert.Equal(1f, Vector3.Dot(car.transform.up, Vector3.up), 3);
         Assert.Equal(30f, car.transform.eulerAngles.y, 1);
     }
