@@ -11,8 +11,8 @@ public static partial class GameScene
     private const float CrossingZ = -60f;
     private static readonly TSLight[] CrossingPhases =
     {
-        new TSLight { lightType = TrafficLightType.Red, lightTime = 20f },
-        new TSLight { lightType = TrafficLightType.Green, lightTime = 20f },
+        new TSLight { lightType = TrafficLightType.Red, lightTime = 10f },
+        new TSLight { lightType = TrafficLightType.Green, lightTime = 10f },
         new TSLight { lightType = TrafficLightType.Yellow, lightTime = 3f },
     };
 

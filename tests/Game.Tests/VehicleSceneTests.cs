@@ -1,4 +1,6 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Xunit;
 
@@ -104,5 +106,74 @@ public class VehicleSceneTests : GameTest
         EngineLoop.Run(30 * 5 + 10);
         Assert.Equal(1f, Vector3.Dot(car.transform.up, Vector3.up), 3);
         Assert.Equal(30f, car.transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void TrafficStopsAtTheCrossingsRedLightAndGoesOnGreen()
+    {
+        LoadGameScene();
+        // The crossing's lights (z = -60) start with 10 s of red: southbound cars wait short of it.
+        EngineLoop.Run(30 * 8);
+        var waiting = Object.FindObjectsOfType<TSTrafficAI>()
+            .Where(c => c.NavigateToWaypoints.currentLane == 1 && c.transform.position.z > -60f && c.transform.position.z < -50f).ToArray();
+        Assert.NotEmpty(waiting);
+        Assert.All(waiting, c => Assert.True(c.Rigid.velocity.magnitude < 0.01f));
+
+        EngineLoop.Run(30 * 5);
+        Assert.Contains(waiting, c => c.transform.position.z < -60f);
+    }
+
+    // The player's shot kills a townsman.
+    private static void KillATownsman()
+    {
+        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(t => !t.IsCop && t.gameObject.activeInHierarchy);
+        var shot = new DamageEffect { Damage = 1000f }.Set(Player.Info.GO, Player.Info);
+        townsman.GetComponent<IReceiver>().EffectReceiver.SetEffect(shot, Player.Info.GO);
+    }
+
+    [Fact]
+    public void AKilledTownsmanLightsAStarWhoseRatingFallsOnceThePlayerIsAway()
+    {
+        LoadGameScene();
+        KillATownsman();
+        var stars = SerializedFields.Get<Image[]>(UIGamePanel.I.InfoBars.PoliceStars, "m_Images");
+        Assert.Equal(new[] { "StarOn", "StarOff", "StarOff" }, stars.Take(3).Select(i => i.sprite.name));
+
+        // He drives off, out of the cops' sight: the rating falls every 10 s.
+        TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
+        Finger(1, 0, true);
+        EngineLoop.Run(30 * 8);
+        var rating = ControllerUIPolice.I.CrimeRate.Slider;
+        float before = rating.value;
+        EngineLoop.Run(30 * 22);
+        Assert.True(rating.value < before, rating.value + " after " + before);
+    }
+
+    [Fact]
+    public void AfterAKillFootCopsAttackThePlayerAndPoliceCarsChaseHim()
+    {
+        LoadGameScene();
+        KillATownsman();
+        EngineLoop.Run(30 * 3);
+
+        var cops = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => t.IsCop && t.gameObject.activeInHierarchy)
+            .Select(t => t.GetComponent<NPC_HumanAI_Controller>()).ToArray();
+        Assert.Contains(cops, c => c.FightTarget == Player.Info.TF && c.currState == AI_NPC_States.FightingState);
+        var policeCars = Object.FindObjectsOfType<CarDetails>().Where(c => c.Police && c.gameObject.activeInHierarchy).ToArray();
+        Assert.Contains(policeCars, c => c.GetComponent<TSTrafficAI>().GetMode() == TSTrafficAI.AIMode.Chaser);
+    }
+
+    [Fact]
+    public void APoliceCarBesideThePlayersStoppedCarFillsTheBustedBar()
+    {
+        LoadGameScene();
+        KillATownsman();
+        TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
+        var police = ControllerUIPolice.I;
+        Assert.False(police.BustedMessage.activeSelf);
+
+        EngineLoop.Run(30 * 8);
+        Assert.Equal(1f, police.Busted.Slider.value);
+        Assert.True(police.BustedMessage.activeSelf);
     }
 }
