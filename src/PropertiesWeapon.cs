@@ -92,6 +92,9 @@ public class PropertiesWeapon : MonoBehaviour, IRangeWeapon, IWeapon3, IInitWeap
 		if (!weaponInfo.IsEmptyCage && CreateBullet()) {
 			weaponInfo.AddCageAmmo(-1);
 			m_ViewControl.PlayShot();
+			// Townsmen within earshot hear the shot (ShootsController.Shoots).
+			if (ShootsController.Instance != null)
+				ShootsController.Instance.CheckPedestriansAfterShooting(m_Owner.GameObj);
 		} else {
 			m_ViewControl.PlayEmptyShot();
 		}

@@ -176,4 +176,20 @@ public class VehicleSceneTests : GameTest
         Assert.Equal(1f, police.Busted.Slider.value);
         Assert.True(police.BustedMessage.activeSelf);
     }
+
+    [Fact]
+    public void TownsmenTakeFrightAtThePlayersShot()
+    {
+        LoadGameScene();
+        CharacterHelper.GiveCharacterWeapon(Player.Info.Inventory, WeaponsKinds.G_17, true);
+        EngineLoop.Run(10);
+        var townsmen = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => !t.IsCop && t.gameObject.activeInHierarchy)
+            .Select(t => t.GetComponent<NPC_HumanAI_Controller>()).ToArray();
+        Assert.All(townsmen, t => Assert.Equal(AI_NPC_States.FreedomState, t.currState));
+
+        Assert.True(Player.Info.GetComponentInChildren<PropertiesWeapon>().Fire());
+        EngineLoop.Run(5);
+        // Each takes the shot's fear points; those it frightens enough run.
+        Assert.Contains(townsmen, t => t.currState == AI_NPC_States.FearState);
+    }
 }
