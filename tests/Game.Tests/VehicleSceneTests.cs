@@ -192,4 +192,24 @@ public class VehicleSceneTests : GameTest
         // Each takes the shot's fear points; those it frightens enough run.
         Assert.Contains(townsmen, t => t.currState == AI_NPC_States.FearState);
     }
+
+    [Fact]
+    public void ATownsmanPushedAgainAndAgainFightsThePlayer()
+    {
+        LoadGameScene();
+        EngineLoop.Run(5);
+        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Controller>().First(c => c.gameObject.activeInHierarchy
+            && !c.GetComponent<NPC_HumanAI_Townspeople>().IsCop && c.npc_main.npc_AI_Behavior != NPC_AI_MBehavior.Cowardly);
+
+        // The player bumps into him, steps back, and bumps into him again.
+        for (int i = 0; i < 8 && townsman.currState != AI_NPC_States.FightingState; i++)
+        {
+            Player.Info.TF.position = townsman.transform.position + townsman.transform.forward * 0.4f;
+            EngineLoop.Run(3);
+            Player.Info.TF.position = townsman.transform.position + townsman.transform.forward * 3f;
+            EngineLoop.Run(3);
+        }
+        Assert.Equal(AI_NPC_States.FightingState, townsman.currState);
+        Assert.Same(Player.Info.TF, townsman.FightTarget);
+    }
 }
