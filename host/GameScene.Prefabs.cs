@@ -14,6 +14,7 @@ public static partial class GameScene
         Gun<PropertiesWeapon, ViewGun>(WeaponsKinds.M_2004);
         Gun<PropertiesWeapon, ViewGun>(WeaponsKinds.Stack_1798);
         Gun<PropertiesWeaponMinigun, ViewMinigun>(WeaponsKinds.M134);
+        Gun<PropertiesGrenade, ViewGun>(WeaponsKinds.Grenade);
 
         // Vehicles/Cars/Game/<kind>: the drivable cars (traffic takes those its TrafficInfo marks).
         foreach (CarsKinds kind in System.Enum.GetValues(typeof(CarsKinds)))
@@ -39,6 +40,8 @@ public static partial class GameScene
         miniIcon.Icon = miniIcon.gameObject.AddComponent<UnityEngine.UI.Image>();
         miniIcon.AnimControl = miniIcon.gameObject.AddComponent<AnimationsInCanvas>();
         Resources.Register("Map/IconMiniMap", miniIcon.gameObject);
+
+        RegisterShopModels();
 
         // UI/LoadingPanel: the progress panel GameController.RESTART shows while the scene reloads.
         Resources.Register("UI/LoadingPanel", Wire(new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>()).gameObject);
@@ -123,6 +126,7 @@ public static partial class GameScene
         var gun = new GameObject(kind.ToString());
         var view = gun.AddComponent<TView>();
         Set(view, "m_Muzzle", Child(gun, "Muzzle"));
+        if (view is ViewMinigun) Set(view, "m_Barrels", Child(gun, "Barrels").transform);
         gun.AddComponent<TWeapon>();
         Resources.Register("Weapons/Game/" + (int)kind, gun);
     }

@@ -118,13 +118,19 @@ public static partial class GameScene
     // made so are wired the same way.
     private static T Wire<T>(T target) where T : Component
     {
+        return Wire(target, target.gameObject);
+    }
+
+    // The same for a [Serializable] part of a component, its widgets made under parent.
+    private static T Wire<T>(T target, GameObject parent)
+    {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-        for (var t = target.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+        for (var t = target.GetType(); t != typeof(MonoBehaviour) && t != typeof(object); t = t.BaseType)
             foreach (var f in t.GetFields(flags))
             {
                 if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
                 if (!Array.Exists(Widgets, w => w.IsAssignableFrom(f.FieldType)) || f.GetValue(target) as UnityEngine.Object != null) continue;
-                SerializedFields.Set(target, f.Name, Widget(target.gameObject, f.Name, f.FieldType));
+                SerializedFields.Set(target, f.Name, Widget(parent, f.Name, f.FieldType));
             }
         return target;
     }
@@ -140,6 +146,8 @@ public static partial class GameScene
         return type.Assembly == typeof(UILabel).Assembly ? Wire(widget) : widget;
     }
 
+    private const float ButtonSize = 100f;
+
     // A group of press areas, each with a trigger and a visual image.
     private static UIPointerDownUpElements Buttons(GameObject parent, string name, int count)
     {
@@ -148,9 +156,13 @@ public static partial class GameScene
         for (int i = 0; i < count; i++)
         {
             var trigger = UiChild<Image>(buttons.gameObject, "Button" + i);
+            // Side by side, each in its own place.
+            trigger.rectTransform.anchoredPosition = new Vector2(ButtonSize * (i - (count - 1) / 2f), 0f);
+            trigger.rectTransform.sizeDelta = new Vector2(ButtonSize * 0.9f, ButtonSize * 0.9f);
             elements[i] = new UIPointerDownUpElements.Element { Trigger = trigger, Visual = UiChild<Image>(trigger.gameObject, "Icon") };
         }
         Set(buttons, "m_Elements", elements);
+        buttons.GetComponent<RectTransform>().sizeDelta = new Vector2(ButtonSize * count, ButtonSize);
         return buttons;
     }
 
