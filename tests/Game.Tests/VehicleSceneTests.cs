@@ -182,13 +182,16 @@ public class VehicleSceneTests : GameTest
     {
         LoadGameScene();
         CharacterHelper.GiveCharacterWeapon(Player.Info.Inventory, WeaponsKinds.G_17, true);
-        EngineLoop.Run(10);
+        EngineLoop.Run(20);
         var townsmen = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => !t.IsCop && t.gameObject.activeInHierarchy)
             .Select(t => t.GetComponent<NPC_HumanAI_Controller>()).ToArray();
         Assert.All(townsmen, t => Assert.Equal(AI_NPC_States.FreedomState, t.currState));
 
-        Assert.True(Player.Info.GetComponentInChildren<PropertiesWeapon>().Fire());
-        EngineLoop.Run(5);
+        // A finger on the attack button fires the gun.
+        var attack = UIGamePanel.I.transform.Find("Char/AttackButton/Areas/Button0").position;
+        Touch(attack.x, attack.y, TouchPhase.Began);
+        EngineLoop.Run(15);
+        Input.SetTouches();
         // Each takes the shot's fear points; those it frightens enough run.
         Assert.Contains(townsmen, t => t.currState == AI_NPC_States.FearState);
     }
