@@ -6,6 +6,7 @@ using Xunit;
 
 public class VehicleSceneTests : GameTest
 {
+    // A vehicle of the catalogue set down where the garage or the car shop puts one out.
     private static GroundVehicle Spawn(CategoryVehicle category, int id, Vector3 pos)
     {
         return (GroundVehicle)VehiclesMiscStaticData.CreateVehicle((int)category, id, pos, Quaternion.identity);
