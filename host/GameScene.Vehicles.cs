@@ -81,13 +81,6 @@ public static partial class GameScene
         return bike;
     }
 
-    private static Transform Point(GameObject parent, string name, Vector3 localPosition)
-    {
-        var point = Child(parent, name).transform;
-        point.localPosition = localPosition;
-        return point;
-    }
-
     // A wreck: the burnt body of a vehicle, the size of its collider, with the model that takes
     // the vehicle's deformed mesh.
     private static GameObject Wreck(string name, GameObject vehicle)

@@ -31,7 +31,7 @@ public static partial class GameScene
         BuildPolice(hud.InfoBars);
         BuildTraffic();
         BuildVehicles();
-        BuildZombies();
+        BuildMonsters();
     }
 
     // The FreeLookCam rig (rig, pivot, main camera) that follows the player.
