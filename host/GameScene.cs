@@ -32,6 +32,7 @@ public static partial class GameScene
         BuildTraffic();
         BuildVehicles();
         BuildMonsters();
+        BuildMessagesAndSound(canvas, pause);
     }
 
     // The FreeLookCam rig (rig, pivot, main camera) that follows the player.
