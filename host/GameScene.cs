@@ -31,6 +31,7 @@ public static partial class GameScene
         BuildWalkers();
         BuildPolice(hud.InfoBars);
         BuildTraffic();
+        BuildVehicles();
         BuildMonsters();
         BuildMessagesAndSound(canvas, pause);
     }

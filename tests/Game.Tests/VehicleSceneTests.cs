@@ -1,0 +1,219 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using Xunit;
+
+public class VehicleSceneTests : GameTest
+{
+    // A vehicle of the catalogue set down where the garage or the car shop puts one out.
+    private static GroundVehicle Spawn(CategoryVehicle category, int id, Vector3 pos)
+    {
+        return (GroundVehicle)VehiclesMiscStaticData.CreateVehicle((int)category, id, pos, Quaternion.identity);
+    }
+
+    // A vehicle of the catalogue taken out of the garage: set down beside the player, who sits in
+    // it (GarageController).
+    private static GroundVehicle TakeOut(CategoryVehicle category, int id)
+    {
+        var veh = Spawn(category, id, new Vector3(2.5f, 0f, 0f));
+        PlayerController.I.VehicleControl.ForceSeatInVehicle(veh);
+        EngineLoop.Run(2);
+        Assert.True(PlayerController.I.VehicleControl.IsPlayerControlled());
+        Assert.Same(veh.transform, Player.CurrentObjectPlayerControl);
+        return veh;
+    }
+
+    // A finger (pointer id) going down on or lifting from a car control button (0 gas, 1 back,
+    // 2 left, 3 right) where the HUD shows it.
+    private static void Finger(int pointer, int button, bool down)
+    {
+        var buttons = UIGamePanel.I.ButtonsCarControl;
+        var elements = SerializedFields.Get<UIPointerDownUpElements.Element[]>(buttons, "m_Elements");
+        var data = new PointerEventData(EventSystem.current) { pointerId = pointer, position = elements[button].Trigger.transform.position };
+        if (down) ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerDownHandler);
+        else ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerUpHandler);
+    }
+
+    [Fact]
+    public void ThePlayerGetsInACarAndDrivesWithTwoFingers()
+    {
+        LoadGameScene();
+        var car = TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
+
+        // Gas with one finger, steering right with another: the car speeds up and turns right.
+        Finger(1, 0, true);
+        Finger(2, 3, true);
+        EngineLoop.Run(60);
+        float speed = car.linkToController.GetOutput().speed;
+        Assert.True(speed > 20f, "speed " + speed);
+        Assert.True(car.transform.eulerAngles.y > 10f, "heading " + car.transform.eulerAngles.y);
+
+        // Both fingers lift, the steering one first: nothing stays held.
+        Finger(2, 3, false);
+        Finger(1, 0, false);
+        EngineLoop.Run(2);
+        Assert.Equal(0f, car.linkToController.GetOutput().gasInput);
+
+        // The back button brakes to a stop, then drives in reverse.
+        Finger(1, 1, true);
+        EngineLoop.Run(90);
+        var output = car.linkToController.GetOutput();
+        Assert.True(output.reverseGear);
+        Assert.True(output.speed > 5f, "reverse speed " + output.speed);
+    }
+
+    [Fact]
+    public void ThePlayerRidesAMotorbikeOfTheCatalogue()
+    {
+        LoadGameScene();
+        var bike = TakeOut(CategoryVehicle.MOTORCYCLE, (int)MotoKinds.FlashA);
+        Assert.Equal("Flash A", StaticDataObjects.Moto.GetInfo(bike.ID.ID).Name);
+
+        Finger(1, 0, true);
+        EngineLoop.Run(30);
+        Assert.True(bike.transform.position.z > 2f, "at " + bike.transform.position);
+    }
+
+    [Fact]
+    public void ABurningCarExplodesAndLeavesAWreck()
+    {
+        LoadGameScene();
+        // A car parked down the street, out of the blast's reach.
+        var car = Spawn(CategoryVehicle.CAR, (int)CarsKinds.BigJim, new Vector3(0f, 0f, 20f));
+        EngineLoop.Run(2);
+        Vector3 at = car.transform.position;
+
+        // A hit that leaves it half its health sets it on fire; the fire burns it out.
+        car.LifeControl.SetDamage(60f);
+        Assert.True(car.LifeControl.IsFire);
+        EngineLoop.Run(30 * 10);
+
+        Assert.False(car.LifeControl.Lived);
+        var wreck = GameObject.Find("W_BigJim(Clone)");
+        Assert.True((wreck.transform.position - at).magnitude < 0.01f);
+    }
+
+    [Fact]
+    public void ACarLeftOnItsSideIsSetBackOnItsWheels()
+    {
+        LoadGameScene();
+        var car = TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
+        // Lying on its side, as a crash leaves it.
+        car.transform.position = new Vector3(2.5f, 1f, 0f);
+        car.transform.rotation = Quaternion.Euler(0f, 30f, 90f);
+
+        // Five seconds stuck on its side, then it stands on its wheels, facing the way it faced.
+        EngineLoop.Run(30 * 5 + 10);
+        Assert.Equal(1f, Vector3.Dot(car.transform.up, Vector3.up), 3);
+        Assert.Equal(30f, car.transform.eulerAngles.y, 1);
+    }
+
+    [Fact]
+    public void TrafficStopsAtTheCrossingsRedLightAndGoesOnGreen()
+    {
+        LoadGameScene();
+        // The crossing's lights (z = -60) start with 10 s of red: southbound cars wait short of it.
+        EngineLoop.Run(30 * 8);
+        var waiting = Object.FindObjectsOfType<TSTrafficAI>()
+            .Where(c => c.NavigateToWaypoints.currentLane == 1 && c.transform.position.z > -60f && c.transform.position.z < -50f).ToArray();
+        Assert.NotEmpty(waiting);
+        Assert.All(waiting, c => Assert.True(c.Rigid.velocity.magnitude < 0.01f));
+
+        EngineLoop.Run(30 * 5);
+        Assert.Contains(waiting, c => c.transform.position.z < -60f);
+    }
+
+    // The player's shot kills a townsman.
+    private static void KillATownsman()
+    {
+        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(t => !t.IsCop && t.gameObject.activeInHierarchy);
+        var shot = new DamageEffect { Damage = 1000f }.Set(Player.Info.GO, Player.Info);
+        townsman.GetComponent<IReceiver>().EffectReceiver.SetEffect(shot, Player.Info.GO);
+    }
+
+    [Fact]
+    public void AKilledTownsmanLightsAStarWhoseRatingFallsOnceThePlayerIsAway()
+    {
+        LoadGameScene();
+        KillATownsman();
+        var stars = SerializedFields.Get<Image[]>(UIGamePanel.I.InfoBars.PoliceStars, "m_Images");
+        Assert.Equal(new[] { "StarOn", "StarOff", "StarOff" }, stars.Take(3).Select(i => i.sprite.name));
+
+        // He drives off, out of the cops' sight: the rating falls every 10 s.
+        TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
+        Finger(1, 0, true);
+        EngineLoop.Run(30 * 8);
+        var rating = ControllerUIPolice.I.CrimeRate.Slider;
+        float before = rating.value;
+        EngineLoop.Run(30 * 22);
+        Assert.True(rating.value < before, rating.value + " after " + before);
+    }
+
+    [Fact]
+    public void AfterAKillFootCopsAttackThePlayerAndPoliceCarsChaseHim()
+    {
+        LoadGameScene();
+        KillATownsman();
+        EngineLoop.Run(30 * 3);
+
+        var cops = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => t.IsCop && t.gameObject.activeInHierarchy)
+            .Select(t => t.GetComponent<NPC_HumanAI_Controller>()).ToArray();
+        Assert.Contains(cops, c => c.FightTarget == Player.Info.TF && c.currState == AI_NPC_States.FightingState);
+        var policeCars = Object.FindObjectsOfType<CarDetails>().Where(c => c.Police && c.gameObject.activeInHierarchy).ToArray();
+        Assert.Contains(policeCars, c => c.GetComponent<TSTrafficAI>().GetMode() == TSTrafficAI.AIMode.Chaser);
+    }
+
+    [Fact]
+    public void APoliceCarBesideThePlayersStoppedCarFillsTheBustedBar()
+    {
+        LoadGameScene();
+        KillATownsman();
+        TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
+        var police = ControllerUIPolice.I;
+        Assert.False(police.BustedMessage.activeSelf);
+
+        EngineLoop.Run(30 * 8);
+        Assert.Equal(1f, police.Busted.Slider.value);
+        Assert.True(police.BustedMessage.activeSelf);
+    }
+
+    [Fact]
+    public void TownsmenTakeFrightAtThePlayersShot()
+    {
+        LoadGameScene();
+        CharacterHelper.GiveCharacterWeapon(Player.Info.Inventory, WeaponsKinds.G_17, true);
+        EngineLoop.Run(20);
+        var townsmen = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => !t.IsCop && t.gameObject.activeInHierarchy)
+            .Select(t => t.GetComponent<NPC_HumanAI_Controller>()).ToArray();
+        Assert.All(townsmen, t => Assert.Equal(AI_NPC_States.FreedomState, t.currState));
+
+        // A finger on the attack button fires the gun.
+        var attack = UIGamePanel.I.transform.Find("Char/AttackButton/Areas/Button0").position;
+        Touch(attack.x, attack.y, TouchPhase.Began);
+        EngineLoop.Run(15);
+        Input.SetTouches();
+        // Each takes the shot's fear points; those it frightens enough run.
+        Assert.Contains(townsmen, t => t.currState == AI_NPC_States.FearState);
+    }
+
+    [Fact]
+    public void ATownsmanPushedAgainAndAgainFightsThePlayer()
+    {
+        LoadGameScene();
+        EngineLoop.Run(5);
+        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Controller>().First(c => c.gameObject.activeInHierarchy
+            && !c.GetComponent<NPC_HumanAI_Townspeople>().IsCop && c.npc_main.npc_AI_Behavior != NPC_AI_MBehavior.Cowardly);
+
+        // The player bumps into him, steps back, and bumps into him again.
+        for (int i = 0; i < 8 && townsman.currState != AI_NPC_States.FightingState; i++)
+        {
+            Player.Info.TF.position = townsman.transform.position + townsman.transform.forward * 0.4f;
+            EngineLoop.Run(3);
+            Player.Info.TF.position = townsman.transform.position + townsman.transform.forward * 3f;
+            EngineLoop.Run(3);
+        }
+        Assert.Equal(AI_NPC_States.FightingState, townsman.currState);
+        Assert.Same(Player.Info.TF, townsman.FightTarget);
+    }
+}
