@@ -40,6 +40,7 @@ public static partial class GameScene
         Resources.Register("Map/IconMiniMap", miniIcon.gameObject);
 
         // UI/LoadingPanel: the progress panel GameController.RESTART shows while the scene reloads.
+        RegisterDailyPrefabs();
         Resources.Register("UI/LoadingPanel", Wire(new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>()).gameObject);
     }
 

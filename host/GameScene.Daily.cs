@@ -1,0 +1,261 @@
+// The start: the daily missions: the list's data (one pair and one start entry per mission), the
+// portals that start them in the city with their countdown texts (UIPoolWrapper), the places the
+// missions' HUD goes (ImageViewer), the positions packets, and the mission prefabs registered under
+// their Resources paths.
+using System.Collections.Generic;
+using DailyMission;
+using MissionUI;
+using PrilaVan;
+using UnityEngine;
+using UnityEngine.UI;
+using Start = ControllerStartMission.StartMissionParameters;
+
+public static partial class GameScene
+{
+    // Each daily mission in list order: its name (as the code calls it), the Resources path of its
+    // prefab, its cost and money reward, the monsters its gold bonus shows, and where its portal stands.
+    private static readonly (string Name, string Path, int Cost, int Reward, Start.MonstersType Monsters, Vector3 Portal)[] Dailies =
+    {
+        ("GrandmaDaily", "GrandmaDailyMission", 100, 150, Start.MonstersType.Zombie, new Vector3(-30f, 0f, 10f)),
+        ("SmashZombiesDaily", "SmashZombiesDailyMission", 200, 250, Start.MonstersType.Zombie, new Vector3(-30f, 0f, 20f)),
+        ("RescueNPC0Daily", "RescueNPC0DailyMission", 300, 350, Start.MonstersType.Zombie, new Vector3(-30f, 0f, 30f)),
+        ("RescueNPC1Daily", "RescueNPC1DailyMission", 400, 450, Start.MonstersType.Zombie, new Vector3(-30f, 0f, 40f)),
+        ("RescueNPC2Daily", "RescueNPC2DailyMission", 500, 550, Start.MonstersType.Zombie, new Vector3(-30f, 0f, 50f)),
+        ("CreeperDaily", "CreeperDailyMission", 600, 650, Start.MonstersType.Bomber, new Vector3(-30f, 0f, 60f)),
+        ("EntsDaily", "EntsDailyMission", 700, 750, Start.MonstersType.Ent, new Vector3(-30f, 0f, 70f)),
+    };
+
+    // A mission unlocks again this many seconds (times the missions bought) after its end.
+    private const float DailyCooldownSeconds = 0.3f;
+
+    private static void BuildDaily(GameObject missions, DailyMissionController daily, GameObject ui)
+    {
+        var pool = Child(ui, "UIPool").AddComponent<UIPoolWrapper>();
+        var atm = Prefab("ATMInfo", typeof(RectTransform));
+        Wire(atm.AddComponent<UIUniversalContainer>());
+        var timer = Prefab("PortalTimer", typeof(RectTransform), typeof(Text));
+        Set(pool, "m_PrefabsInfo", new[]
+        {
+            Nested(typeof(UIPoolWrapper), "Node", "ID", 0, "Prefab", atm, "Parent", ui.transform),
+            Nested(typeof(UIPoolWrapper), "Node", "ID", 1, "Prefab", timer, "Parent", ui.transform),
+        });
+
+        var viewer = UiChild<ImageViewer>(ui, "ImageViewer");
+        var places = new List<object>();
+        foreach (ImageViewer.TypePlace type in System.Enum.GetValues(typeof(ImageViewer.TypePlace)))
+            places.Add(Nested(typeof(ImageViewer), "Node", "Type", type, "Place", UiChild(viewer.gameObject, type.ToString()).transform));
+        Set(viewer, "m_Places", places);
+
+        var start = missions.GetComponentInChildren<ControllerStartMission>();
+        var triggers = missions.transform.Find("DailyMissionTriggers").gameObject;
+        var pairs = new List<object>();
+        var parameters = new List<Start>();
+        for (int i = 0; i < Dailies.Length; i++)
+        {
+            var d = Dailies[i];
+            var portal = Child(triggers, "Portal_" + d.Name);
+            portal.transform.position = d.Portal;
+            var info = portal.AddComponent<DailyMissionPortalInfo>();
+            Set(info, "m_ActivePortal", Child(portal, "Active"));
+            Set(info, "m_InactivePortal", Child(portal, "Inactive"));
+            var zone = Child(portal, "Trigger");
+            zone.AddComponent<BoxCollider>().isTrigger = true;
+            Set(info, "m_Trigger", zone.AddComponent<TriggerZoneWithId>());
+            var back = Child(portal, "Back");
+            back.transform.localPosition = new Vector3(-3f, 0f, 0f);
+            pairs.Add(Nested(typeof(DailyMissionController), "MissionAndTriggerPair", "missionName", d.Name, "missionPaths", new[] { d.Path },
+                "missionPortals", new[] { info }, "backTeleportPoint", back.transform, "timeWallSeconds", DailyCooldownSeconds,
+                "sortNumber", i, "MainLoopIDOnBuy", string.Empty));
+
+            var texts = new TempLocalization();
+            Set(texts, "m_Texts", new List<TempLocalization.Node>());
+            texts.Add("Name", SystemLanguage.English, d.Name);
+            texts.Add("Description", SystemLanguage.English, d.Name);
+            texts.Add("FullDescription", SystemLanguage.English, d.Name);
+            texts.Add("Bonus", SystemLanguage.English, d.Name);
+            var reward = new Start.RewardInfo();
+            Set(reward, "rewards", new[]
+            {
+                new Start.RewardInfo.RewardItem { id = DailyLoop.DefaultMainLoopID, reward = d.Reward },
+                new Start.RewardInfo.RewardItem { id = DailyLoop.DefaultMainLoopID, ads = true, reward = 2 * d.Reward },
+            });
+            parameters.Add(new Start
+            {
+                MissionName = d.Name, Cost = d.Cost, IconSprite = new Sprite(), IconUnactive = new Sprite(), ScreenshotSprite = new Sprite(),
+                NewReward = reward, m_LocalizationTexts = texts, MonsterType = d.Monsters,
+            });
+        }
+        Set(daily, "missionAndTriggerPairs", pairs);
+        Set(start, "m_StartMissionParameters", parameters);
+
+        // The buttons a user presses on the way: a list cell, buy, close, start, take the reward.
+        var list = SerializedFields.Get<UIDailyMissions>(daily, "missionListUI");
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(SerializedFields.Get<SelectableMissionCell>(list, "m_TemplateCell"), "m_Buttons"), 300f, 400f);
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(list, "m_BuyButton"), 300f, 200f);
+        Spread(SerializedFields.Get<PauseTopPanelSettings>(list, "m_PauseTopPanel").m_ExitButton, 1100f, 650f);
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(SerializedFields.Get<UIStartMissionWindow>(start, "m_UI"), "m_Buttons"), 300f, 100f);
+        var rewardUi = SerializedFields.Get<RewardWindowUI>(missions.GetComponentInChildren<RewardWindowController>(), "m_UI");
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(rewardUi, "m_Buttons"), 300f, 100f);
+        // The reward window's ads button and coin sprites, and the screen with its bubble of praise.
+        Set(rewardUi, "m_AdsButtonSprites", new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() });
+        var bubble = typeof(RewardWindowUI).GetNestedType("BubbleOnScreen", System.Reflection.BindingFlags.NonPublic);
+        var praise = Nested(bubble, "RuEnDescription", "RU", "Молодец!", "EN", "Well done!");
+        var screen = Nested(bubble, "BubbleOnScreenParameters", "Name", "Daily", "ScreenSprite", new Sprite(),
+            "Position", UiChild(rewardUi.gameObject, "BubblePlace").transform, "Descriptions", One(praise));
+        Set(rewardUi, "m_Screens", Nested(typeof(RewardWindowUI), "BubbleOnScreen", "m_ScreensParameters", One(screen)));
+
+        // One packet of points per mission type: grandma's trash, car and spawns; the creeper's
+        // car, teleport in and out, and spawns.
+        var packets = new ArrayPackets[System.Enum.GetValues(typeof(MissionType)).Length];
+        packets[(int)MissionType.Grandma] = Packets(new PacketGrandma(), (new Vector3(-40f, 0f, 10f), 1), (new Vector3(-40f, 0f, 16f), 2), (new Vector3(-50f, 0f, 10f), 0));
+        packets[(int)MissionType.Mechanic] = Packets(new PacketMechanic(), (new Vector3(-40f, 0f, 30f), 1), (new Vector3(-50f, 0f, 30f), 0));
+        packets[(int)MissionType.Bomber] = Packets(new PacketCreeper(), (new Vector3(-40f, 0f, 60f), 1), (new Vector3(-40f, 0f, 66f), 2),
+            (new Vector3(-60f, 0f, 66f), 3), (new Vector3(-70f, 0f, 66f), 0));
+        Set(missions.GetComponentInChildren<DailyMissionPositions>(), "m_PacketsAllTypes", packets);
+    }
+
+    // ---- the mission prefabs ----
+
+    public static void RegisterDailyPrefabs()
+    {
+        for (int i = 0; i < 3; i++)
+            Daily(Dailies[2 + i], RescueStep(i), TakeRewardStep("GameScene_D_RNPC" + i + "_2", RescueTakeReward[i]));
+    }
+
+    private static readonly System.Type[] RescueMissions =
+        { typeof(GameScene_D_RNPC0_1_RescueNPC), typeof(GameScene_D_RNPC1_1_RescueNPC), typeof(GameScene_D_RNPC2_1_RescueNPC) };
+    private static readonly System.Type[] RescueTakeReward =
+        { typeof(GameScene_D_RNPC0_2_TakeReward), typeof(GameScene_D_RNPC1_2_TakeReward), typeof(GameScene_D_RNPC2_2_TakeReward) };
+
+    // A daily mission's prefab: its steps in order; a failure ends it (no restart).
+    private static void Daily((string Name, string Path, int Cost, int Reward, Start.MonstersType Monsters, Vector3 Portal) d, params SubMission[] steps)
+    {
+        var whole = new GameObject(d.Path).AddComponent<WholeMissionControllerSpawner>();
+        Set(whole, "m_SubMissions", new List<SubMission>(steps));
+        Set(whole, "m_IsRestarting", false);
+        Resources.Register(d.Path, whole.gameObject);
+    }
+
+    // A step's prefab: the SubMission and its mission, with its tasks (places the player must
+    // reach, each when the mission's condition of that name holds).
+    private static T Step<T>(string name, out SubMission step, System.Type type = null) where T : IMission
+    {
+        step = Resources.AsPrefab(new GameObject(name)).AddComponent<SubMission>();
+        return (T)step.gameObject.AddComponent(type ?? typeof(T));
+    }
+
+    private static void Tasks(IMission mission, params (Vector3 At, float Radius, string Condition)[] tasks)
+    {
+        var list = new List<SimpleWaypoint>();
+        for (int i = 0; i < tasks.Length; i++)
+        {
+            var task = Child(mission.gameObject, "Task" + i).AddComponent<Destination>();
+            list.Add(task);
+            task.transform.position = tasks[i].At;
+            Set(task, "m_Radius", tasks[i].Radius);
+            Set(task, "m_Timer", 0.2f);
+            if (tasks[i].Condition == null) continue;
+            Set(task.m_Condition, "Target", mission.gameObject);
+            Set(task.m_Condition, "Script", mission.GetType().FullName);
+            Set(task.m_Condition, "Event", tasks[i].Condition);
+        }
+        Set(mission, "m_Tasks", list);
+    }
+
+    // Rescue NPC: the policeman waits at his point while zombies come at him; the player comes,
+    // kills them all, and the policeman must live.
+    private static readonly Vector3[] RescuePoints = { new Vector3(-40f, 0f, 30f), new Vector3(-40f, 0f, 40f), new Vector3(-40f, 0f, 50f) };
+
+    private static SubMission RescueStep(int i)
+    {
+        var mission = (IMission)Step<IMission>("GameScene_D_RNPC" + i + "_1", out var step, RescueMissions[i]);
+        var go = mission.gameObject;
+        Set(mission, "m_UIPrefab", RescueUi());
+        var npcPoint = Child(go, "NpcPoint").transform;
+        npcPoint.position = RescuePoints[i];
+        Set(mission, "npcPoint", npcPoint);
+        Set(mission, "bunkerPoint", Child(go, "BunkerPoint").transform);
+        var npc = Child(npcPoint.gameObject, "Policeman").AddComponent<SpawnerForWaypoint>();
+        Set(npc, "m_Prefab", Rescuee("Policeman"));
+        Set(mission, "npcSpawner", npc);
+        var zombies = DailyZombies(go, RescuePoints[i] + new Vector3(-12f, 0f, 0f), 2);
+        Set(mission, "zombieMainSpawnersForNpcChck", new[] { zombies });
+        Set(mission, "SpawnersForRedirect", new[] { zombies });
+        Set(mission, "zombieMainSpawnersForChckPntTriggers", new ZombieSpawner.ZombieBoxSpawnerTrigger[0]);
+        Tasks(mission, (RescuePoints[i], 5f, null), (RescuePoints[i], 15f, "ZombiesIsGone"));
+        return step;
+    }
+
+    // The step after a daily mission's fight: back in game mode, the player takes the reward.
+    private static SubMission TakeRewardStep(string name, System.Type type)
+    {
+        var mission = Step<IMission>(name, out var step, type);
+        Tasks(mission, (Vector3.zero, 1000f, null));
+        return step;
+    }
+
+    // The rescue HUD: the policeman's health bar.
+    private static GameObject RescueUi()
+    {
+        var ui = Prefab("RescueNPCUI", typeof(RectTransform));
+        var hp = UiChild(ui, "HP").AddComponent<SpawnerForWaypoint>();
+        Set(hp, "m_Prefab", Prefab("HPBar", typeof(RectTransform)));
+        Wire(SerializedFields.Get<GameObject>(hp, "m_Prefab").AddComponent<UIUniversalSliderBar>());
+        Set(ui.AddComponent<RescueNPCUI>(), "m_HPSpawner", hp);
+        return ui;
+    }
+
+    // Someone the player protects: a character with its AI, standing where it is put.
+    private static GameObject Rescuee(string name)
+    {
+        var npc = Prefab(name, typeof(Rigidbody), typeof(Animator), typeof(CapsuleCollider), typeof(UnityEngine.AI.NavMeshAgent),
+            typeof(CharacterInfo), typeof(ThirdPersonCharacter), typeof(ImprovedAICharacterControl), typeof(LifeControl));
+        Humanoid(npc);
+        return npc;
+    }
+
+    // A mission's zombie spawner: count zombies, one a second, from a box at a point.
+    private static ZombieSpawner.ZombieMainSpawner DailyZombies(GameObject parent, Vector3 at, int count)
+    {
+        var go = Child(parent, "Zombies");
+        go.transform.position = at;
+        var factory = go.AddComponent(typeof(ZombieSpawner.ZombieMainSpawner).Assembly.GetType("ZombieSpawner.SpawnerFactory"));
+        Set(factory, "m_Prefabs", new[] { new ZombieSpawner.PrefabGroup { Key = "Zombie", Object = Zombie("DailyZombie") } });
+        var box = Child(go, "Box").AddComponent<ZombieSpawner.ZombieBoxSpawner>();
+        Set(box, "m_Size", new Vector2(4f, 4f));
+        var main = go.AddComponent<ZombieSpawner.ZombieMainSpawner>();
+        Set(main, "m_Spawners", new[] { box });
+        Set(main, "m_TimerBetweenSpawn", 1f);
+        Set(main, "timeDelayBeforeSpawn", 0f);
+        Set(main, "FixedCount", count);
+        return main;
+    }
+
+    private static ArrayPackets Packets(Packet packet, params (Vector3 At, int Type)[] points)
+    {
+        var elements = new PacketElement[points.Length];
+        for (int i = 0; i < points.Length; i++) elements[i] = new PacketElement(points[i].At, points[i].Type);
+        Set(packet, "m_Packet", elements);
+        return new ArrayPackets { Packets = new[] { packet } };
+    }
+
+    // An array of one item of a type the game keeps private.
+    private static System.Array One(object item)
+    {
+        var array = System.Array.CreateInstance(item.GetType(), 1);
+        array.SetValue(item, 0);
+        return array;
+    }
+
+    // Puts each press area of a group in its own place on the screen, 110 px apart from (x, y).
+    private static UIPointerDownUpElements Spread(UIPointerDownUpElements buttons, float x, float y)
+    {
+        var elements = SerializedFields.Get<UIPointerDownUpElements.Element[]>(buttons, "m_Elements");
+        for (int i = 0; i < elements.Length; i++)
+        {
+            elements[i].Trigger.rectTransform.position = new Vector3(x + 110f * i, y, 0f);
+            elements[i].Trigger.rectTransform.sizeDelta = new Vector2(100f, 60f);
+        }
+        return buttons;
+    }
+}

@@ -1,0 +1,147 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>
+/// The daily missions in the game scene that host/ builds: the list, buying, starting from the list
+/// and from a portal, and each mission played to its end.
+/// </summary>
+public class DailySceneTests : GameTest
+{
+    private static int Money
+    {
+        get => PlayerController.I.ControlCurrency.Money;
+        set => PlayerController.I.ControlCurrency.Money = value;
+    }
+
+    [Fact]
+    public void TheListRefusesAMissionTheUserCantPayForSellsItAndStartsIt()
+    {
+        LoadGameScene();
+        EngineLoop.Run(5);
+        OpenList();
+        var cells = Object.FindObjectsOfType<SelectableMissionCell>().Where(c => c.MissionID >= 0).OrderBy(c => c.MissionID).ToArray();
+        Assert.Equal(7, cells.Length);
+        Assert.Equal(SelectableMissionCell.CanBuy, cells[0].State);
+        Assert.Equal(SelectableMissionCell.Closed, cells[1].State);
+
+        Money = 50;
+        Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
+        Tap(Field<UIPointerDownUpElements>(List, "m_BuyButton"), 0);
+        Assert.False(DailyMissionController.I.MissionIsBuyed("GrandmaDaily"));
+
+        Money = 150;
+        Tap(Field<PauseTopPanelSettings>(List, "m_PauseTopPanel").m_ExitButton, 0);
+        Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
+        Tap(Field<UIPointerDownUpElements>(List, "m_BuyButton"), 0);
+        Assert.True(DailyMissionController.I.MissionIsBuyed("GrandmaDaily"));
+        Assert.Equal(50, Money);
+        Assert.Equal(SelectableMissionCell.Opened, cells[0].State);
+        Assert.Equal(SelectableMissionCell.CanBuy, cells[1].State);
+
+        Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
+        Assert.False(List.gameObject.activeSelf);
+        Assert.True(Field<GameObject>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_StartWindow").activeInHierarchy);
+        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 3);
+        Assert.False(GameController.Paused);
+    }
+
+    [Fact]
+    public void RescueNpc0IsPlayedToItsRewardAndThenWaitsOutItsCooldown()
+    {
+        LoadGameScene();
+        Money = 1000;
+        Buy(0, 1, 2);
+        int paid = Money;
+        StartFromList(2);
+        var player = Player.CurrentObjectPlayerControl;
+        // The player goes to the policeman (walking needs the engine's moving bodies, issue 17).
+        player.position = new Vector3(-40f, 0f, 27f);
+        EngineLoop.Run(90);
+        var zombies = Object.FindObjectsOfType<McLifeInfo>().Select(z => z.GetComponent<LifeControl>()).ToArray();
+        Assert.Equal(2, zombies.Length);
+        // The player kills them (standing in for his shots).
+        foreach (var z in zombies) z.Kill(null, true);
+        EngineLoop.Run(30);
+        var reward = Field<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Assert.True(Field<GameObject>(reward, "m_RewardWindow").activeInHierarchy);
+        Tap(Field<UIPointerDownUpElements>(reward, "m_Buttons"), 0);
+        Assert.Equal(paid + 350, Money);
+
+        // On cooldown: the cell shows its timer and refuses a start, the portal is closed.
+        OpenList();
+        Assert.Equal(SelectableMissionCell.Timer, Cell(2).State);
+        Tap(Field<UIPointerDownUpElements>(Cell(2), "m_Buttons"), 0);
+        Assert.True(List.gameObject.activeSelf);
+        CloseList();
+        EngineLoop.Run(2);
+        var portal = GameObject.Find("Portal_RescueNPC0Daily");
+        Assert.True(portal.transform.Find("Inactive").gameObject.activeSelf);
+        System.Threading.Thread.Sleep(1000);
+        EngineLoop.Run(30);
+        Assert.True(portal.transform.Find("Active").gameObject.activeSelf);
+        OpenList();
+        Assert.Equal(SelectableMissionCell.Opened, Cell(2).State);
+        CloseList();
+    }
+
+    // ---- the user's part ----
+
+    private static UIDailyMissions List => Field<UIDailyMissions>(DailyMissionController.I, "missionListUI");
+
+    private static T Field<T>(object owner, string name) => SerializedFields.Get<T>(owner, name);
+
+    // Opens the list from the HUD's daily missions button.
+    private static void OpenList()
+    {
+        Object.FindObjectOfType<UIDailyMissionButtonPanel>().ShowList();
+        EngineLoop.Step();
+        Assert.True(List.gameObject.activeSelf);
+    }
+
+    private static void CloseList()
+    {
+        Tap(Field<PauseTopPanelSettings>(List, "m_PauseTopPanel").m_ExitButton, 0);
+        EngineLoop.Step();
+        Assert.False(GameController.Paused);
+    }
+
+    private static SelectableMissionCell Cell(int index) =>
+        Object.FindObjectsOfType<SelectableMissionCell>().Single(c => c.MissionID == index);
+
+    // Buys the missions of these places in the list, each from its cell's more-info window.
+    private static void Buy(params int[] places)
+    {
+        OpenList();
+        foreach (int i in places)
+        {
+            Tap(Field<UIPointerDownUpElements>(Cell(i), "m_Buttons"), 0);
+            Tap(Field<UIPointerDownUpElements>(List, "m_BuyButton"), 0);
+        }
+        CloseList();
+    }
+
+    private static void StartFromList(int place)
+    {
+        OpenList();
+        Tap(Field<UIPointerDownUpElements>(Cell(place), "m_Buttons"), 0);
+        Confirm();
+    }
+
+    // The start window's confirm button.
+    private static void Confirm()
+    {
+        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 0);
+        EngineLoop.Run(3);
+    }
+
+    // A finger on one press area of a button group: down and up at its centre.
+    private static void Tap(UIPointerDownUpElements buttons, int element)
+    {
+        var trigger = Field<UIPointerDownUpElements.Element[]>(buttons, "m_Elements")[element].Trigger;
+        var data = new PointerEventData(EventSystem.current) { position = trigger.transform.position };
+        ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerUpHandler);
+    }
+}
