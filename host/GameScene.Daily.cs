@@ -110,8 +110,10 @@ public static partial class GameScene
         packets[(int)MissionType.Grandma] = Packets(new PacketGrandma(), (new Vector3(-40f, 0f, 10f), 1), (new Vector3(-40f, 0f, 16f), 2), (new Vector3(-50f, 0f, 10f), 0));
         packets[(int)MissionType.Mechanic] = Packets(new PacketMechanic(), (new Vector3(-40f, 0f, 30f), 1), (new Vector3(-50f, 0f, 30f), 0));
         packets[(int)MissionType.Bomber] = Packets(new PacketCreeper(), (new Vector3(-40f, 0f, 60f), 1), (new Vector3(-40f, 0f, 66f), 2),
-            (new Vector3(-60f, 0f, 66f), 3), (new Vector3(-70f, 0f, 66f), 0));
+            (new Vector3(-60f, 0f, 66f), 3), (new Vector3(-70f, 0f, 62f), 0), (new Vector3(-70f, 0f, 70f), 0));
         Set(missions.GetComponentInChildren<DailyMissionPositions>(), "m_PacketsAllTypes", packets);
+        // Clears a mission's spawn points of what lies there (bodies, props) as monsters come.
+        Child(missions, "ProcessingObjectsOnMission").AddComponent<ProcessingObjectsOnMission>();
     }
 
     // ---- the mission prefabs ----
@@ -120,6 +122,7 @@ public static partial class GameScene
     {
         for (int i = 0; i < 3; i++)
             Daily(Dailies[2 + i], RescueStep(i), TakeRewardStep("GameScene_D_RNPC" + i + "_2", RescueTakeReward[i]));
+        Daily(Dailies[5], CreeperStep());
     }
 
     private static readonly System.Type[] RescueMissions =
@@ -144,22 +147,25 @@ public static partial class GameScene
         return (T)step.gameObject.AddComponent(type ?? typeof(T));
     }
 
-    private static void Tasks(IMission mission, params (Vector3 At, float Radius, string Condition)[] tasks)
+    private static void Tasks(IMission mission, params SimpleWaypoint[] tasks)
     {
-        var list = new List<SimpleWaypoint>();
-        for (int i = 0; i < tasks.Length; i++)
-        {
-            var task = Child(mission.gameObject, "Task" + i).AddComponent<Destination>();
-            list.Add(task);
-            task.transform.position = tasks[i].At;
-            Set(task, "m_Radius", tasks[i].Radius);
-            Set(task, "m_Timer", 0.2f);
-            if (tasks[i].Condition == null) continue;
-            Set(task.m_Condition, "Target", mission.gameObject);
-            Set(task.m_Condition, "Script", mission.GetType().FullName);
-            Set(task.m_Condition, "Event", tasks[i].Condition);
-        }
-        Set(mission, "m_Tasks", list);
+        Set(mission, "m_Tasks", new List<SimpleWaypoint>(tasks));
+    }
+
+    // A task: a place the player must reach (a Trigger when at is null), when the mission's
+    // condition of that name holds (at once without one).
+    private static SimpleWaypoint Task(IMission mission, Vector3? at, float radius = 5f, string condition = null)
+    {
+        var go = Child(mission.gameObject, "Task" + mission.transform.childCount);
+        SimpleWaypoint task = at.HasValue ? go.AddComponent<Destination>() : go.AddComponent<PrilaVan.Trigger>();
+        go.transform.position = at ?? Vector3.zero;
+        if (at.HasValue) Set(task, "m_Radius", radius);
+        Set(task, "m_Timer", 0.2f);
+        if (condition == null) return task;
+        Set(task.m_Condition, "Target", mission.gameObject);
+        Set(task.m_Condition, "Script", mission.GetType().FullName);
+        Set(task.m_Condition, "Event", condition);
+        return task;
     }
 
     // Rescue NPC: the policeman waits at his point while zombies come at him; the player comes,
@@ -182,15 +188,100 @@ public static partial class GameScene
         Set(mission, "zombieMainSpawnersForNpcChck", new[] { zombies });
         Set(mission, "SpawnersForRedirect", new[] { zombies });
         Set(mission, "zombieMainSpawnersForChckPntTriggers", new ZombieSpawner.ZombieBoxSpawnerTrigger[0]);
-        Tasks(mission, (RescuePoints[i], 5f, null), (RescuePoints[i], 15f, "ZombiesIsGone"));
+        Tasks(mission, Task(mission, RescuePoints[i]), Task(mission, RescuePoints[i], 15f, "ZombiesIsGone"));
         return step;
+    }
+
+    // Creeper: the player is put in an arena and holds out three waves of creepers.
+    private static SubMission CreeperStep()
+    {
+        var mission = Step<CDMMission1>("CDMMission1", out var step);
+        var go = mission.gameObject;
+        Set(mission, "m_UIPrefab", WaveUi<CreepersDailyUI>("CreepersDailyUI"));
+        Set(mission, "m_CarPositionTask", Child(go, "CarPosition").transform);
+        Set(mission, "m_SpawnController", DailySpawns(go, ("Creeper", Monster("Creeper", McLife.Creeper))));
+        var alive = Task(mission, null, 0f, "Alive_Condition");
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(alive.m_OnActivation, mission.AliveTrigger_OnEnd);
+        Tasks(mission, alive);
+        return step;
+    }
+
+    // A mission's spawn controller: per group, a batch spawner of its monster whose deaths it counts.
+    private static DailyMissionSpawnController DailySpawns(GameObject parent, params (string Group, GameObject Monster)[] groups)
+    {
+        var spawns = Child(parent, "SpawnController").AddComponent<DailyMissionSpawnController>();
+        var parameters = new List<DailyMissionSpawnController.SpawnControllerParametersAndSpawner>();
+        foreach (var g in groups)
+        {
+            var batch = Child(spawns.gameObject, g.Group).AddComponent<BatchSpawnerWithPositions>();
+            Set(batch, "m_Object", g.Monster);
+            var command = new SubscribeAfterDeath();
+            Set(command, "m_SpawnController", spawns);
+            Set(command, "GroupName", g.Group);
+            var subscribe = batch.gameObject.AddComponent<SubscribeAfterDeathCommandMono>();
+            Set(subscribe, "m_Command", command);
+            Set(batch, "m_Commands", new IICommand[] { subscribe });
+            Set(batch, "m_Positions", new Transform[0]);
+            parameters.Add(new DailyMissionSpawnController.SpawnControllerParametersAndSpawner { GroupName = g.Group, TimeInterval = 0.2f, Spawner = batch });
+        }
+        Set(spawns, "m_SpawnParameters", parameters);
+        return spawns;
+    }
+
+    // A monster of a kind, as a zombie is built.
+    private static GameObject Monster(string name, McLife kind)
+    {
+        var monster = Zombie(name);
+        monster.GetComponent<McLifeInfo>().lifeform = kind;
+        return monster;
+    }
+
+    // A wave mission's HUD: the wave bar and the wave text, each spawned in its place.
+    private static GameObject WaveUi<T>(string name) where T : Component
+    {
+        var ui = Prefab(name, typeof(RectTransform));
+        var bar = UiChild(ui, "WaveBar").AddComponent<UISpawnerForWaypoint>();
+        Set(bar, "m_Prefab", WaveBar());
+        var text = UiChild(ui, "WaveText").AddComponent<UISpawnerForWaypoint>();
+        var box = Prefab("WaveTextBox", typeof(RectTransform));
+        Wire(box.AddComponent<UIUniversalTextBox>());
+        Set(box.GetComponent<UIUniversalTextBox>(), "m_Outline", box.AddComponent<Outline>());
+        Set(text, "m_Prefab", box);
+        var view = ui.AddComponent<T>();
+        Set(view, "m_WaveBarSpawner", bar);
+        Set(view, "m_WaveTextSpawner", text);
+        return ui;
+    }
+
+    // The wave bar: a row of wave icons and the boss icon (each with its number), the fill and the
+    // kill counter.
+    private static GameObject WaveBar()
+    {
+        var go = Prefab("WaveBar", typeof(RectTransform));
+        var bar = go.AddComponent<UIWaveBar>();
+        Set(bar, "m_TemplateWaveIcon", WaveIcon(go, "WaveIcon", 60f));
+        Set(bar, "m_BossIcon", WaveIcon(go, "BossIcon", 80f));
+        Set(bar, "m_Layout", UiChild<HorizontalLayoutGroup>(go, "Layout"));
+        Set(bar, "m_SliderFill", UiChild(go, "Fill").transform);
+        var counter = UiChild(go, "Counter");
+        UiChild<Text>(counter, "Text");
+        Set(bar, "m_Counter", counter.transform);
+        return go;
+    }
+
+    private static GameObject WaveIcon(GameObject bar, string name, float width)
+    {
+        var icon = UiChild<Image>(bar, name).gameObject;
+        icon.AddComponent<LayoutElement>().minWidth = width;
+        UiChild<Text>(icon, "Number");
+        return icon;
     }
 
     // The step after a daily mission's fight: back in game mode, the player takes the reward.
     private static SubMission TakeRewardStep(string name, System.Type type)
     {
         var mission = Step<IMission>(name, out var step, type);
-        Tasks(mission, (Vector3.zero, 1000f, null));
+        Tasks(mission, Task(mission, null));
         return step;
     }
 

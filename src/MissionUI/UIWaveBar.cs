@@ -103,7 +103,7 @@ namespace MissionUI
             {
                 GameObject go = Instantiate(m_TemplateWaveIcon);
                 go.transform.SetParent(m_LayoutTf, false);
-                Text t = go.GetComponentInChildren<Text>();
+                Text t = go.GetComponentInChildren<Text>(true);
                 t.text = i.ToString();
                 m_WaveIcons.Add(go.GetComponent<Image>());
                 go.name = "WaveIcon " + i.ToString();
@@ -118,7 +118,7 @@ namespace MissionUI
             if (!boss)
             {
                 m_LayoutBossImage.enabled = false;
-                b.GetComponentInChildren<Text>().enabled = false;
+                b.GetComponentInChildren<Text>(true).enabled = false;
             }
             b.SetActive(true);
             

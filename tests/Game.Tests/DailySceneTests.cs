@@ -86,6 +86,26 @@ public class DailySceneTests : GameTest
         CloseList();
     }
 
+    [Fact]
+    public void CreeperIsPlayedThroughItsThreeWavesToItsReward()
+    {
+        LoadGameScene();
+        Money = 3000;
+        Buy(0, 1, 2, 3, 4, 5);
+        int paid = Money;
+        var start = Player.CurrentObjectPlayerControl.position;
+        StartFromList(5);
+        Assert.True(Vector3.Distance(new Vector3(-40f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
+        var bar = Object.FindObjectOfType<MissionUI.UIWaveBar>();
+        Assert.Equal(4, bar.transform.Find("Layout").childCount);
+        int kills = KillUntilTheReward(McLife.Creeper, 600);
+        Assert.Equal(25, kills);
+        // Back where he started from the list.
+        Assert.True(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position) < 0.5f);
+        TakeReward();
+        Assert.Equal(paid + 650, Money);
+    }
+
     // ---- the user's part ----
 
     private static UIDailyMissions List => Field<UIDailyMissions>(DailyMissionController.I, "missionListUI");
@@ -98,6 +118,37 @@ public class DailySceneTests : GameTest
         Object.FindObjectOfType<UIDailyMissionButtonPanel>().ShowList();
         EngineLoop.Step();
         Assert.True(List.gameObject.activeSelf);
+    }
+
+    // The player kills the monsters of a kind as they come (standing in for his shots), until the
+    // reward window shows; returns how many he killed.
+    private static int KillUntilTheReward(McLife kind, int frames)
+    {
+        int kills = 0;
+        for (int i = 0; i < frames && !RewardShown; i++)
+        {
+            foreach (var monster in Object.FindObjectsOfType<McLifeInfo>().Where(m => m.lifeform == kind))
+            {
+                var life = monster.GetComponent<LifeControl>();
+                if (!life.Lived) continue;
+                life.Kill(null, true);
+                kills++;
+            }
+            EngineLoop.Step();
+        }
+        return kills;
+    }
+
+    private static RewardWindowUI RewardUi => Field<RewardWindowUI>(RewardWindowController.I, "m_UI");
+
+    private static bool RewardShown => Field<GameObject>(RewardUi, "m_RewardWindow").activeInHierarchy;
+
+    private static void TakeReward()
+    {
+        Assert.True(RewardShown);
+        Tap(Field<UIPointerDownUpElements>(RewardUi, "m_Buttons"), 0);
+        EngineLoop.Step();
+        Assert.False(GameController.Paused);
     }
 
     private static void CloseList()
