@@ -87,6 +87,51 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
+    public void RescueNpc1StartsFromItsPortalAndEndsAtItsBackPoint()
+    {
+        LoadGameScene();
+        Money = 1500;
+        Buy(0, 1, 2, 3);
+        var portal = GameObject.Find("Portal_RescueNPC1Daily").transform;
+        EngineLoop.Run(2);
+        Assert.True(portal.Find("Active").gameObject.activeSelf);
+        // The player steps into the portal.
+        Player.CurrentObjectPlayerControl.position = portal.position;
+        EngineLoop.Run(3);
+        Confirm();
+        Assert.NotNull(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>());
+        Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 37f);
+        EngineLoop.Run(90);
+        Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 60));
+        Assert.True(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position) < 0.5f);
+        TakeReward();
+    }
+
+    [Fact]
+    public void RescueNpc2FailsWhenThePolicemanDiesWithNoRewardNorCooldown()
+    {
+        LoadGameScene();
+        Money = 1500;
+        Buy(0, 1, 2, 3, 4);
+        int paid = Money;
+        string failed = null;
+        DailyMissionController.I.OnFail += (name, index) => failed = name;
+        StartFromList(4);
+        Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 47f);
+        EngineLoop.Run(30);
+        // The zombies get the policeman.
+        Object.FindObjectOfType<GameScene_D_RNPC2_1_RescueNPC>().GetComponentInChildren<ImprovedAICharacterControl>().GetComponent<LifeControl>().Kill(null, true);
+        EngineLoop.Run(10);
+        Assert.Equal("RescueNPC2Daily", failed);
+        Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
+        Assert.False(RewardShown);
+        Assert.Equal(paid, Money);
+        OpenList();
+        Assert.Equal(SelectableMissionCell.Opened, Cell(4).State);
+        CloseList();
+    }
+
+    [Fact]
     public void CreeperIsPlayedThroughItsThreeWavesToItsReward()
     {
         LoadGameScene();
