@@ -28,8 +28,10 @@ public static partial class GameScene
     // A mission unlocks again this many seconds (times the missions bought) after its end.
     private const float DailyCooldownSeconds = 0.3f;
 
-    private static void BuildDaily(GameObject missions, DailyMissionController daily, GameObject ui)
+    private static void BuildDaily(GameObject ui)
     {
+        var missions = GameObject.Find("Missions");
+        var daily = missions.GetComponentInChildren<DailyMissionController>();
         var pool = Child(ui, "UIPool").AddComponent<UIPoolWrapper>();
         var atm = Prefab("ATMInfo", typeof(RectTransform));
         Wire(atm.AddComponent<UIUniversalContainer>());
@@ -112,6 +114,19 @@ public static partial class GameScene
         packets[(int)MissionType.Bomber] = Packets(new PacketCreeper(), (new Vector3(-40f, 0f, 60f), 1), (new Vector3(-40f, 0f, 66f), 2),
             (new Vector3(-60f, 0f, 66f), 3), (new Vector3(-70f, 0f, 62f), 0), (new Vector3(-70f, 0f, 70f), 0));
         Set(missions.GetComponentInChildren<DailyMissionPositions>(), "m_PacketsAllTypes", packets);
+        // The city spawner's settings while driving, and the zombies smash zombies asks it for.
+        var city = GameObject.Find("GlobalCitySpawner").GetComponent<GlobalCitySpawner>();
+        var references = new List<object>();
+        foreach (var r in SerializedFields.Get<System.Array>(city, "references")) references.Add(r);
+        var zombie = references[0].GetType().GetField("reference").GetValue(references[0]);
+        foreach (var name in new[] { "OverridedZombieForSmashing", "OverridedZombieBigForSmashing", "OverridedZombieBarrelForSmashing", "OverridedZombieGoldForSmashing" })
+            references.Add(Nested(typeof(GlobalCitySpawner), "NameAndRef", "name", name, "reference", zombie));
+        Set(city, "references", references);
+        var settings = new List<object>();
+        foreach (var x in SerializedFields.Get<System.Array>(city, "spawnSettings")) settings.Add(x);
+        settings.Add(Nested(typeof(GlobalCitySpawner), "SpawnSettings", "settingsName", "ForDriving", "minDistance", 20f, "maxDistance", 40f, "spawnConeAngle", 180f));
+        Set(city, "spawnSettings", settings);
+
         // Clears a mission's spawn points of what lies there (bodies, props) as monsters come.
         Child(missions, "ProcessingObjectsOnMission").AddComponent<ProcessingObjectsOnMission>();
     }
@@ -123,6 +138,8 @@ public static partial class GameScene
         for (int i = 0; i < 3; i++)
             Daily(Dailies[2 + i], RescueStep(i), TakeRewardStep("GameScene_D_RNPC" + i + "_2", RescueTakeReward[i]));
         Daily(Dailies[5], CreeperStep());
+        var smash = new GameObject(Dailies[1].Path);
+        Daily(Dailies[1], SmashStep(smash), TakeRewardStep("GameScene_D_SZ_2", typeof(GameScene_D_SZ_2_TakeReward), smash));
     }
 
     private static readonly System.Type[] RescueMissions =
@@ -131,19 +148,24 @@ public static partial class GameScene
         { typeof(GameScene_D_RNPC0_2_TakeReward), typeof(GameScene_D_RNPC1_2_TakeReward), typeof(GameScene_D_RNPC2_2_TakeReward) };
 
     // A daily mission's prefab: its steps in order; a failure ends it (no restart).
-    private static void Daily((string Name, string Path, int Cost, int Reward, Start.MonstersType Monsters, Vector3 Portal) d, params SubMission[] steps)
+    private static WholeMissionControllerSpawner Daily((string Name, string Path, int Cost, int Reward, Start.MonstersType Monsters, Vector3 Portal) d, params SubMission[] steps)
     {
-        var whole = new GameObject(d.Path).AddComponent<WholeMissionControllerSpawner>();
+        var whole = (steps.Length > 0 && steps[0].transform.parent ? steps[0].transform.parent.gameObject : new GameObject(d.Path)).AddComponent<WholeMissionControllerSpawner>();
         Set(whole, "m_SubMissions", new List<SubMission>(steps));
         Set(whole, "m_IsRestarting", false);
         Resources.Register(d.Path, whole.gameObject);
+        return whole;
     }
 
     // A step's prefab: the SubMission and its mission, with its tasks (places the player must
     // reach, each when the mission's condition of that name holds).
-    private static T Step<T>(string name, out SubMission step, System.Type type = null) where T : IMission
+    // A step is its own prefab, or an inactive child of the mission's root (whole) when it uses
+    // what the root holds for all its steps.
+    private static T Step<T>(string name, out SubMission step, System.Type type = null, GameObject whole = null) where T : IMission
     {
-        step = Resources.AsPrefab(new GameObject(name)).AddComponent<SubMission>();
+        var go = whole ? Child(whole, name) : Resources.AsPrefab(new GameObject(name));
+        go.SetActive(!whole);
+        step = go.AddComponent<SubMission>();
         return (T)step.gameObject.AddComponent(type ?? typeof(T));
     }
 
@@ -190,6 +212,39 @@ public static partial class GameScene
         Set(mission, "zombieMainSpawnersForChckPntTriggers", new ZombieSpawner.ZombieBoxSpawnerTrigger[0]);
         Tasks(mission, Task(mission, RescuePoints[i]), Task(mission, RescuePoints[i], 15f, "ZombiesIsGone"));
         return step;
+    }
+
+    // Smash zombies: the player drives the mission's car through the zombies the city spawner
+    // sends until he has run down enough of them; the car stays the root's for the steps after.
+    private static SubMission SmashStep(GameObject whole)
+    {
+        var mission = Step<GameScene_D_SZ_1_DriveAHellCar>("GameScene_D_SZ_1", out var step, null, whole);
+        var car = Child(whole, "CarSpawner").AddComponent<SpawnerForWaypoint>();
+        Set(car, "m_Prefab", Resources.AsPrefab(Car(CarsKinds.GreenSun)));
+        Set(mission, "carSpawner", car);
+        var points = new[] { Child(whole, "StartPoint0").transform, Child(whole, "StartPoint1").transform };
+        points[0].position = new Vector3(-40f, 0f, 20f);
+        points[1].position = new Vector3(-40f, 0f, -20f);
+        Set(mission, "m_StartPoints", points);
+        Set(mission, "maxKillsCount", 10);
+        var ui = Prefab("SmashZombieUI", typeof(RectTransform));
+        var view = ui.AddComponent<SmashZombieUI>();
+        Set(view, "m_HPCarSpawner", Bar<UIUniversalSliderBar>(ui, "CarHP"));
+        Set(view, "m_TimerSpawner", Bar<UIUniversalTextBar>(ui, "Timer"));
+        Set(view, "m_MonsterCountSpawner", Bar<UIUniversalTextBar>(ui, "MonsterCount"));
+        Set(mission, "m_UIPrefab", ui);
+        Tasks(mission, Task(mission, null, 0f, "CheckZombieCounter"));
+        return step;
+    }
+
+    // A HUD bar's spawner and the bar prefab it spawns.
+    private static SpawnerForWaypoint Bar<T>(GameObject ui, string name) where T : Component
+    {
+        var spawner = UiChild(ui, name).AddComponent<SpawnerForWaypoint>();
+        var bar = Prefab(name + "Bar", typeof(RectTransform));
+        Wire(bar.AddComponent<T>());
+        Set(spawner, "m_Prefab", bar);
+        return spawner;
     }
 
     // Creeper: the player is put in an arena and holds out three waves of creepers.
@@ -278,9 +333,9 @@ public static partial class GameScene
     }
 
     // The step after a daily mission's fight: back in game mode, the player takes the reward.
-    private static SubMission TakeRewardStep(string name, System.Type type)
+    private static SubMission TakeRewardStep(string name, System.Type type, GameObject whole = null)
     {
-        var mission = Step<IMission>(name, out var step, type);
+        var mission = Step<IMission>(name, out var step, type, whole);
         Tasks(mission, Task(mission, null));
         return step;
     }
@@ -289,10 +344,7 @@ public static partial class GameScene
     private static GameObject RescueUi()
     {
         var ui = Prefab("RescueNPCUI", typeof(RectTransform));
-        var hp = UiChild(ui, "HP").AddComponent<SpawnerForWaypoint>();
-        Set(hp, "m_Prefab", Prefab("HPBar", typeof(RectTransform)));
-        Wire(SerializedFields.Get<GameObject>(hp, "m_Prefab").AddComponent<UIUniversalSliderBar>());
-        Set(ui.AddComponent<RescueNPCUI>(), "m_HPSpawner", hp);
+        Set(ui.AddComponent<RescueNPCUI>(), "m_HPSpawner", Bar<UIUniversalSliderBar>(ui, "HP"));
         return ui;
     }
 

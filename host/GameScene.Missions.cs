@@ -49,7 +49,6 @@ public static partial class GameScene
         var dialogs = Child(missions, "Dialogs").AddComponent<DialogViewer>();
         Set(dialogs, "MacroDialog", Wire(UiChild<UIPanelMacroDialog>(menu, "MacroDialog")));
         Set(dialogs, "MiniDialog", Wire(UiChild<UIPanelMiniDialog>(ui, "MiniDialog")));
-        BuildDaily(missions, daily, ui);
     }
 
     // The user messages (death dialog, hints, offers), and the player's death and respawn with the

@@ -27,6 +27,7 @@ public static partial class GameScene
         BuildPolice(hud.InfoBars);
         BuildTraffic();
         BuildZombies();
+        BuildDaily(canvas.gameObject);
     }
 
     // The FreeLookCam rig (rig, pivot, main camera) that follows the player.

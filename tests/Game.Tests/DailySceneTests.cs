@@ -132,6 +132,22 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
+    public void SmashZombiesIsDrivenUntilEnoughZombiesAreRunDown()
+    {
+        LoadGameScene();
+        Money = 500;
+        Buy(0, 1);
+        int paid = Money;
+        StartFromList(1);
+        var car = Object.FindObjectOfType<GameScene_D_SZ_1_DriveAHellCar>().transform.parent.Find("CarSpawner").GetChild(0);
+        Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
+        Assert.True(KillUntilTheReward(McLife.Zombie, 300) >= 10);
+        Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
+        TakeReward();
+        Assert.Equal(paid + 250, Money);
+    }
+
+    [Fact]
     public void CreeperIsPlayedThroughItsThreeWavesToItsReward()
     {
         LoadGameScene();
