@@ -138,6 +138,7 @@ public static partial class GameScene
         for (int i = 0; i < 3; i++)
             Daily(Dailies[2 + i], RescueStep(i), TakeRewardStep("GameScene_D_RNPC" + i + "_2", RescueTakeReward[i]));
         Daily(Dailies[5], CreeperStep());
+        Ents();
         var smash = new GameObject(Dailies[1].Path);
         Daily(Dailies[1], SmashStep(smash), TakeRewardStep("GameScene_D_SZ_2", typeof(GameScene_D_SZ_2_TakeReward), smash));
     }
@@ -247,6 +248,55 @@ public static partial class GameScene
         return spawner;
     }
 
+    // Ents: in an arena the player holds out the waves of Ents the preset storage sets, then
+    // kills their boss and those with him.
+    private static WholeMissionControllerSpawner Ents()
+    {
+        var whole = new GameObject(Dailies[6].Path);
+        var wave = new MonsterCountInWave[2];
+        for (int i = 0; i < wave.Length; i++)
+            wave[i] = new MonsterCountInWave { Wave = i + 1, Monsters = new[] { new MonsterCountAndMaxCount { MonsterType = "Ent_Usual", Count = 3 + i, MaxCount = 3 } } };
+        Set(whole.AddComponent<EntDailyMissionPresetsStorage>(), "m_Presets", new[]
+        {
+            new EntDailyMissionPresets { Difficulty = "Normal", WaveCount = wave.Length, MonstersInWaves = wave,
+                MonstersAtBoss = new[] { new MonsterCount { MonsterType = "Ent_Usual", Count = 2 } } },
+        });
+        var waves = Step<EDMGameScene1>("EDMGameScene1", out var first, null, whole);
+        EntsArena(waves, "m_PlayerPos");
+        // The analytics' periods (seconds) a wave's time and the first hit are told in.
+        foreach (var field in new[] { "m_WaveTimeAnalytic", "m_FirstPlayerHitAnalytic" })
+        {
+            var periods = waves.gameObject.AddComponent<ComponentPeriods>();
+            Set(periods, "m_Timers", new[] { 30f, 60f, 120f });
+            Set(waves, field, periods);
+        }
+        var boss = Step<EDMGameScene2>("EDMGameScene2", out var second, null, whole);
+        EntsArena(boss, "m_PlayerPosition");
+        var bossSpawner = Child(boss.gameObject, "Boss").AddComponent<SpawnerForWaypoint>();
+        bossSpawner.transform.position = EntsArenaAt + new Vector3(0f, 0f, 15f);
+        Set(bossSpawner, "m_Prefab", Monster("Ent_Boss", McLife.Ent));
+        Set(boss, "m_BossSpawner", bossSpawner);
+        return Daily(Dailies[6], first, second);
+    }
+
+    private static readonly Vector3 EntsArenaAt = new Vector3(-40f, 0f, 90f);
+
+    // An Ents step's arena: where the player stands, the Ents' spawn points and spawner, the HUD,
+    // and the task: hold out until the step's condition says so.
+    private static void EntsArena(IMission mission, string playerField)
+    {
+        var go = mission.gameObject;
+        Set(mission, "m_UIPrefab", EntsUi());
+        var player = Child(go, "PlayerPos").transform;
+        player.position = EntsArenaAt;
+        Set(mission, playerField, player);
+        var points = Child(go, "SpawnPoints");
+        for (int i = 0; i < 3; i++) Child(points, "Spawn" + i).transform.position = EntsArenaAt + new Vector3(-10f + 10f * i, 0f, 12f);
+        Set(mission, "m_SpawnPosParent", points.transform);
+        Set(mission, "m_SpawnController", DailySpawns(go, ("Ent_Usual", Monster("Ent_Usual", McLife.Ent))));
+        Tasks(mission, Task(mission, null, 0f, "PlayerTaskAlive_Condition"));
+    }
+
     // Creeper: the player is put in an arena and holds out three waves of creepers.
     private static SubMission CreeperStep()
     {
@@ -295,17 +345,41 @@ public static partial class GameScene
     private static GameObject WaveUi<T>(string name) where T : Component
     {
         var ui = Prefab(name, typeof(RectTransform));
-        var bar = UiChild(ui, "WaveBar").AddComponent<UISpawnerForWaypoint>();
-        Set(bar, "m_Prefab", WaveBar());
-        var text = UiChild(ui, "WaveText").AddComponent<UISpawnerForWaypoint>();
-        var box = Prefab("WaveTextBox", typeof(RectTransform));
+        var view = ui.AddComponent<T>();
+        Set(view, "m_WaveBarSpawner", Spawner(ui, "WaveBar", WaveBar()));
+        Set(view, "m_WaveTextSpawner", Spawner(ui, "WaveText", TextBox()));
+        return ui;
+    }
+
+    // The Ents' HUD: besides the waves, the boss's health, the red screen and the warning text
+    // shown out of the arena.
+    private static GameObject EntsUi()
+    {
+        var ui = WaveUi<EntsDailyUI>("EntsDailyUI");
+        var view = ui.GetComponent<EntsDailyUI>();
+        var boss = Prefab("BossHP", typeof(RectTransform));
+        Wire(boss.AddComponent<UIUniversalBigSliderBar>());
+        Set(view, "m_BossHPSpawner", Spawner(ui, "BossHP", boss));
+        var red = Prefab("RedScreen", typeof(RectTransform));
+        Wire(red.AddComponent<UIUniversalImage>());
+        Set(view, "m_RedScreenSpawner", Spawner(ui, "RedScreen", red));
+        Set(view, "m_AttentionTextSpawner", Spawner(ui, "AttentionText", TextBox()));
+        return ui;
+    }
+
+    private static UISpawnerForWaypoint Spawner(GameObject ui, string name, GameObject prefab)
+    {
+        var spawner = UiChild(ui, name).AddComponent<UISpawnerForWaypoint>();
+        Set(spawner, "m_Prefab", prefab);
+        return spawner;
+    }
+
+    private static GameObject TextBox()
+    {
+        var box = Prefab("TextBox", typeof(RectTransform));
         Wire(box.AddComponent<UIUniversalTextBox>());
         Set(box.GetComponent<UIUniversalTextBox>(), "m_Outline", box.AddComponent<Outline>());
-        Set(text, "m_Prefab", box);
-        var view = ui.AddComponent<T>();
-        Set(view, "m_WaveBarSpawner", bar);
-        Set(view, "m_WaveTextSpawner", text);
-        return ui;
+        return box;
     }
 
     // The wave bar: a row of wave icons and the boss icon (each with its number), the fill and the

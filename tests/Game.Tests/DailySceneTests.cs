@@ -148,6 +148,22 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
+    public void EntsArePlayedThroughTheirWavesAndTheirBossToTheReward()
+    {
+        LoadGameScene();
+        Money = 3000;
+        Buy(0, 1, 2, 3, 4, 5, 6);
+        int paid = Money;
+        StartFromList(6);
+        Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
+        Assert.Equal(3, Object.FindObjectOfType<MissionUI.UIWaveBar>().transform.Find("Layout").childCount);
+        // Three Ents, then four, then the boss (and those of his two that came before he fell).
+        Assert.InRange(KillUntilTheReward(McLife.Ent, 600), 8, 10);
+        TakeReward();
+        Assert.Equal(paid + 750, Money);
+    }
+
+    [Fact]
     public void CreeperIsPlayedThroughItsThreeWavesToItsReward()
     {
         LoadGameScene();
@@ -181,17 +197,18 @@ public class DailySceneTests : GameTest
         Assert.True(List.gameObject.activeSelf);
     }
 
-    // The player kills the monsters of a kind as they come (standing in for his shots), until the
-    // reward window shows; returns how many he killed.
+    // The player kills the monsters of a kind as they come, a frame after he sees them (standing
+    // in for his shots), until the reward window shows; returns how many he killed.
     private static int KillUntilTheReward(McLife kind, int frames)
     {
         int kills = 0;
+        var seen = new System.Collections.Generic.HashSet<LifeControl>();
         for (int i = 0; i < frames && !RewardShown; i++)
         {
             foreach (var monster in Object.FindObjectsOfType<McLifeInfo>().Where(m => m.lifeform == kind))
             {
                 var life = monster.GetComponent<LifeControl>();
-                if (!life.Lived) continue;
+                if (!life.Lived || seen.Add(life)) continue;
                 life.Kill(null, true);
                 kills++;
             }
