@@ -9,7 +9,9 @@ using UnityEngine;
 /// saved weapons into the character and from then on writes every change back. Adding ammo or
 /// cages of a kind the player lacks gives the weapon first. Calls made before Init (from other
 /// Start methods) bind to PlayerController's character first. FakeAimPoint is the point the player
-/// aims at: what the main camera looks at, found again by ManualUpdate each frame.
+/// aims at: what the main camera looks at, found again by ManualUpdate each frame. The HUD's attack
+/// button (held) and reload button (a click) reach the character's combat input in ManualUpdate;
+/// with the fists the attack button punches.
 /// </summary>
 public class PlayerWeaponControl : IChooseWeapon
 {
@@ -19,6 +21,8 @@ public class PlayerWeaponControl : IChooseWeapon
     private WeaponInventory weapons;
     private Vector3 fakeAimPoint;
     private GlobalWeapon[] buffer;
+    private bool attack;
+    private bool reload;
 
     public event Action<GlobalWeapon> ChangeWeaponData;
     public event Action ChangeCurrentWeapon;
@@ -76,6 +80,10 @@ public class PlayerWeaponControl : IChooseWeapon
         }
 
         character = chara;
+        UserInterfaceCallback.ClickAttack -= OnClickAttack;
+        UserInterfaceCallback.ClickAttack += OnClickAttack;
+        UserInterfaceCallback.ClickReload -= OnClickReload;
+        UserInterfaceCallback.ClickReload += OnClickReload;
         weapons = chara != null && chara.Inventory != null ? chara.Inventory.Weapons : null;
         if (weapons == null)
             return;
@@ -98,6 +106,14 @@ public class PlayerWeaponControl : IChooseWeapon
     {
         if (character == null)
             return;
+
+        if (character.CombatControl != null)
+        {
+            // The combat clears its input each frame after reading it.
+            character.CombatControl.InputData.Attack |= attack ? 1 : 0;
+            character.CombatControl.InputData.Reload |= reload ? 1 : 0;
+        }
+        reload = false;
 
         Camera cam = Camera.main;
         Transform from = cam != null ? cam.transform : character.TF;
@@ -273,6 +289,24 @@ public class PlayerWeaponControl : IChooseWeapon
         {
             StaticData.PD.Weapons[buffer[i].TYPE] = buffer[i].Ammo.FullAmmo;
         }
+    }
+
+    private void OnClickAttack(bool state)
+    {
+        attack = state;
+        // The fists' fight combat takes no attack input: a press punches, the release stops.
+        var fists = character != null && character.CombatControl != null ? character.CombatControl.Weapon as PropertiesWeaponFists : null;
+        if (fists == null)
+            return;
+        if (state)
+            fists.Fire();
+        else
+            fists.StopFire();
+    }
+
+    private void OnClickReload()
+    {
+        reload = true;
     }
 
     private void OnChangeInventory(WeaponInventory inventory)

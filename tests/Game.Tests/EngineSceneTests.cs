@@ -5,42 +5,26 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// The engine stand-in's part in the game scene: bodies move, the animator's placeholders give
-/// root motion and clip events, prefab copies keep their events, traffic holds at taken points.
+/// The engine stand-in's part in the game scene: bodies move, prefab copies keep their events,
+/// traffic holds at taken points (the punch's clip event: ControlsSceneTests).
 /// </summary>
 public class EngineSceneTests : GameTest
 {
     [Fact]
-    public void TownsmenWalkTheirLanesStandingOnTheGround()
+    public void TownsmenWalkTheirLanesOnTheGround()
     {
         LoadGameScene();
-        var walkers = Object.FindObjectsOfType<WalkerController>();
+        // Cops stop to watch the player; the townsmen keep walking.
+        var walkers = Object.FindObjectsOfType<WalkerController>().Where(w => w.name.StartsWith("Townsman")).ToArray();
         Assert.NotEmpty(walkers);
         var start = walkers.Select(w => w.transform.position).ToArray();
         EngineLoop.Run(60);
         for (int i = 0; i < walkers.Length; i++)
         {
             Assert.True((walkers[i].transform.position - start[i]).magnitude > 1f, walkers[i].name + " did not walk");
-            Assert.Equal(0f, walkers[i].transform.position.y, 1);
+            // None falls through the ground (a car may throw one up).
+            Assert.True(walkers[i].transform.position.y > -0.05f, walkers[i].name + " fell through");
         }
-    }
-
-    [Fact]
-    public void ThePunchsEventHurtsWhatIsAtTheRightHand()
-    {
-        LoadGameScene();
-        var player = GameObject.Find("Player");
-        var hand = SerializedFields.Get<Transform>(player.GetComponent<CharacterCombat>(), "RightHand").position;
-        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(t => t.name.StartsWith("Townsman")).GetComponent<LifeControl>();
-        townsman.transform.position = new Vector3(hand.x, 0f, hand.z + 0.3f);
-        float health = townsman.CurrentHealth;
-
-        // What the fists' Fire sets.
-        player.GetComponent<Animator>().SetInteger("Action", 3);
-        EngineLoop.Run(6);
-        Assert.Equal(health, townsman.CurrentHealth);
-        EngineLoop.Run(10);
-        Assert.Equal(health - 5f, townsman.CurrentHealth);
     }
 
     [Fact]
