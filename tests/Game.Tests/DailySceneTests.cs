@@ -192,7 +192,7 @@ public class DailySceneTests : GameTest
     // Opens the list from the HUD's daily missions button.
     private static void OpenList()
     {
-        Object.FindObjectOfType<UIDailyMissionButtonPanel>().ShowList();
+        Press(Object.FindObjectOfType<UIDailyMissionButtonPanel>().transform.Find("m_btn").gameObject);
         EngineLoop.Step();
         Assert.True(List.gameObject.activeSelf);
     }
