@@ -211,7 +211,11 @@ public static partial class GameScene
         Set(mission, "zombieMainSpawnersForNpcChck", new[] { zombies });
         Set(mission, "SpawnersForRedirect", new[] { zombies });
         Set(mission, "zombieMainSpawnersForChckPntTriggers", new ZombieSpawner.ZombieBoxSpawnerTrigger[0]);
-        Tasks(mission, Task(mission, RescuePoints[i]), Task(mission, RescuePoints[i], 15f, "ZombiesIsGone"));
+        // The player comes to the policeman, then both stay until the zombies are gone.
+        var come = Task(mission, RescuePoints[i]);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(come.m_OnActivation,
+            (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), mission, "PstPlayerIsHere"));
+        Tasks(mission, come, Task(mission, RescuePoints[i], 15f, "PlayerIsHereAndZombiesIsGone"));
         return step;
     }
 
