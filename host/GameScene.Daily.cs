@@ -127,6 +127,9 @@ public static partial class GameScene
         settings.Add(Nested(typeof(GlobalCitySpawner), "SpawnSettings", "settingsName", "ForDriving", "minDistance", 20f, "maxDistance", 40f, "spawnConeAngle", 180f));
         Set(city, "spawnSettings", settings);
 
+        // Counts the daily missions running and tells when the last ends; it starts the count
+        // again when the scene goes.
+        Child(missions, "DailyMissionMessageSender").AddComponent<DailyMissionMessageSender>();
         // Clears a mission's spawn points of what lies there (bodies, props) as monsters come.
         Child(missions, "ProcessingObjectsOnMission").AddComponent<ProcessingObjectsOnMission>();
     }
@@ -139,6 +142,7 @@ public static partial class GameScene
             Daily(Dailies[2 + i], RescueStep(i), TakeRewardStep("GameScene_D_RNPC" + i + "_2", RescueTakeReward[i]));
         Daily(Dailies[5], CreeperStep());
         Ents();
+        Grandma();
         var smash = new GameObject(Dailies[1].Path);
         Daily(Dailies[1], SmashStep(smash), TakeRewardStep("GameScene_D_SZ_2", typeof(GameScene_D_SZ_2_TakeReward), smash));
     }
@@ -217,6 +221,82 @@ public static partial class GameScene
             (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), mission, "PstPlayerIsHere"));
         Tasks(mission, come, Task(mission, RescuePoints[i], 15f, "PlayerIsHereAndZombiesIsGone"));
         return step;
+    }
+
+    // Grandma: the player drives grandma's car to the trash; she walks to it and searches it while
+    // he holds off the zombies, walks back, and he drives her home. The root holds her positions
+    // (from the packet) and the car all the steps use.
+    private static readonly Vector3 GrandmaHome = new Vector3(-35f, 0f, 0f);
+
+    private static void Grandma()
+    {
+        var whole = new GameObject(Dailies[0].Path);
+        whole.AddComponent<GrandmaDailyMissionPositions>();
+        var car = Child(whole, "CarSpawner").AddComponent<SpawnerForWaypoint>();
+        Set(car, "m_Prefab", Resources.AsPrefab(Car(CarsKinds.FamilyPart)));
+
+        var drive = Step<SubMission1_GoToTrash_Mission>("SubMission1_GoToTrash", out var first, null, whole);
+        Set(drive, "m_SpawnerCar", car);
+        var inCar = InCarTask(drive, "m_InCarTask", "PlayerInCar_Condition");
+        var toTrash = Task(drive, Vector3.zero, 5f, "PlayerInCar_Condition");
+        Set(drive, "m_CarTask", toTrash.transform);
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(toTrash.m_OnActivation, drive.CarDestination_OnActivation);
+        Tasks(drive, inCar, toTrash);
+
+        var defend = Step<SubMission2_Defend_Mission>("SubMission2_Defend", out var second, null, whole);
+        var go = defend.gameObject;
+        Set(defend, "m_SpawnController", DailySpawns(go, ("Zombie", Monster("Zombie", McLife.Zombie)),
+            ("BigZombie", Monster("BigZombie", McLife.Zombie)), ("BarrelZombie", Monster("BarrelZombie", McLife.Zombie))));
+        Set(defend, "m_BoxSpawnSize", new Vector2(4f, 4f));
+        var grandma = Child(go, "GrandmaSpawner");
+        grandma.SetActive(false);
+        var spawner = grandma.AddComponent<SpawnerForWaypoint>();
+        Set(spawner, "m_Prefab", Rescuee("Grandma"));
+        Set(defend, "m_GrandmaSpawner", spawner);
+        var botGo = Child(go, "GrandmaBot");
+        botGo.SetActive(false);
+        var bot = botGo.AddComponent<IBotMission>();
+        Set(bot, "m_PrefabCharacter", spawner);
+        var toTrashOnFoot = Task(bot, Vector3.zero, 1.5f);
+        var toCarOnFoot = Task(bot, Vector3.zero, 2.5f);
+        Tasks(bot, toTrashOnFoot, toCarOnFoot);
+        Set(defend, "m_GrandmaBot", bot);
+        Set(defend, "m_GrandmaTarget1", toTrashOnFoot.transform);
+        Set(defend, "m_GrandmaTarget2", toCarOnFoot.transform);
+        var targets = Child(go, "TargetManager");
+        targets.SetActive(false);
+        Set(defend, "m_TargetManager", targets.AddComponent<DynamicTargetManager_OnlyForMcLife>());
+        Set(defend, "m_MissionPresets", One(Nested(typeof(SubMission2_Defend_Mission), "MissionPresets",
+            "DefendTime", 2f, "SmallZombieCount", 2, "BigZombieCount", 0, "BarrelZombieCount", 0)));
+        var ui = Prefab("GrandmaDailyUI", typeof(RectTransform));
+        var view = ui.AddComponent<GrandmaDailyUI>();
+        Set(view, "m_HPSpawner", Bar<UIUniversalSliderBar>(ui, "HP"));
+        Set(view, "m_TimerSpawner", Bar<UIUniversalTextBar>(ui, "Timer"));
+        Set(defend, "m_UIPrefab", ui);
+        var atTrash = Task(defend, null, 0f, "GrandmaGoToTrash_Condition");
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(atTrash.m_OnActivation, defend.TriggerGrandmaGoToTrash_OnEnd);
+        var timeOut = Task(defend, null, 0f, "Timer_Condition");
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(timeOut.m_OnActivation, defend.TriggerTimerEnd_OnEnd);
+        var atCar = Task(defend, null, 0f, "GrandmaGoToCar_Condition");
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(atCar.m_OnActivation, defend.TriggerGrandmaGoToCar_OnEnd);
+        Tasks(defend, atTrash, timeOut, atCar);
+
+        var home = Step<SubMission3_GoToHome_Mission>("SubMission3_GoToHome", out var third, null, whole);
+        var inCarHome = InCarTask(home, "m_InCarTask", "InCar_Condition");
+        var atHome = Task(home, GrandmaHome, 5f, "InCar_Condition");
+        UnityEditor.Events.UnityEventTools.AddPersistentListener(atHome.m_OnActivation, home.GrandmaHome_OnActivation);
+        Tasks(home, inCarHome, atHome);
+        Daily(Dailies[0], first, second, third);
+    }
+
+    // The task of being in the car (it goes with the car); the one the mission returns to when the
+    // player gets out.
+    private static SimpleWaypoint InCarTask(IMission mission, string field, string condition)
+    {
+        var task = Task(mission, Vector3.zero, 3f, condition);
+        Set(task, "m_ImportantTask", true);
+        Set(mission, field, task.transform);
+        return task;
     }
 
     // Smash zombies: the player drives the mission's car through the zombies the city spawner
@@ -430,7 +510,7 @@ public static partial class GameScene
     private static GameObject Rescuee(string name)
     {
         var npc = Prefab(name, typeof(Rigidbody), typeof(Animator), typeof(CapsuleCollider), typeof(UnityEngine.AI.NavMeshAgent),
-            typeof(CharacterInfo), typeof(ThirdPersonCharacter), typeof(ImprovedAICharacterControl), typeof(LifeControl));
+            typeof(CharacterInfo), typeof(ThirdPersonCharacter), typeof(ImprovedAICharacterControl), typeof(LifeControl), typeof(VisualGetInCar));
         Humanoid(npc);
         return npc;
     }

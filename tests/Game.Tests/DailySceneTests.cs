@@ -103,7 +103,7 @@ public class DailySceneTests : GameTest
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 37f);
         EngineLoop.Run(90);
         Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 60));
-        Assert.True(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position) < 0.5f);
+        Assert.InRange(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
     }
 
@@ -163,6 +163,27 @@ public class DailySceneTests : GameTest
         Assert.Equal(paid + 750, Money);
     }
 
+    // The drive home needs the player back at the wheel, which the vehicles issue brings; this
+    // plays grandma up to it.
+    [Fact]
+    public void GrandmaIsDrivenToTheTrashAndDefendedUntilSheIsBackAtTheCar()
+    {
+        LoadGameScene();
+        Money = 200;
+        Buy(0);
+        StartFromList(0);
+        var car = PlayerController.I.VehicleControl.GetVehicle().transform;
+        // He drives her to the trash (driving stands in: the vehicles issue).
+        car.position = new Vector3(-40f, 0f, 16f);
+        EngineLoop.Run(40);
+        Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
+        // She walks to the trash and searches it while he kills the zombies, then walks back.
+        KillUntilTheReward(McLife.Zombie, 400);
+        Assert.Null(Object.FindObjectOfType<SubMission2_Defend_Mission>());
+        Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
+        Assert.False(RewardShown);
+    }
+
     [Fact]
     public void CreeperIsPlayedThroughItsThreeWavesToItsReward()
     {
@@ -178,7 +199,7 @@ public class DailySceneTests : GameTest
         int kills = KillUntilTheReward(McLife.Creeper, 600);
         Assert.Equal(25, kills);
         // Back where he started from the list.
-        Assert.True(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position) < 0.5f);
+        Assert.InRange(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
         Assert.Equal(paid + 650, Money);
     }
