@@ -114,19 +114,6 @@ public static partial class GameScene
         packets[(int)MissionType.Bomber] = Packets(new PacketCreeper(), (new Vector3(-40f, 0f, 60f), 1), (new Vector3(-40f, 0f, 66f), 2),
             (new Vector3(-60f, 0f, 66f), 3), (new Vector3(-70f, 0f, 62f), 0), (new Vector3(-70f, 0f, 70f), 0));
         Set(missions.GetComponentInChildren<DailyMissionPositions>(), "m_PacketsAllTypes", packets);
-        // The city spawner's settings while driving, and the zombies smash zombies asks it for.
-        var city = GameObject.Find("GlobalCitySpawner").GetComponent<GlobalCitySpawner>();
-        var references = new List<object>();
-        foreach (var r in SerializedFields.Get<System.Array>(city, "references")) references.Add(r);
-        var zombie = references[0].GetType().GetField("reference").GetValue(references[0]);
-        foreach (var name in new[] { "OverridedZombieForSmashing", "OverridedZombieBigForSmashing", "OverridedZombieBarrelForSmashing", "OverridedZombieGoldForSmashing" })
-            references.Add(Nested(typeof(GlobalCitySpawner), "NameAndRef", "name", name, "reference", zombie));
-        Set(city, "references", references);
-        var settings = new List<object>();
-        foreach (var x in SerializedFields.Get<System.Array>(city, "spawnSettings")) settings.Add(x);
-        settings.Add(Nested(typeof(GlobalCitySpawner), "SpawnSettings", "settingsName", "ForDriving", "minDistance", 20f, "maxDistance", 40f, "spawnConeAngle", 180f));
-        Set(city, "spawnSettings", settings);
-
         // Counts the daily missions running and tells when the last ends; it starts the count
         // again when the scene goes.
         Child(missions, "DailyMissionMessageSender").AddComponent<DailyMissionMessageSender>();
@@ -311,7 +298,7 @@ public static partial class GameScene
         points[0].position = new Vector3(-40f, 0f, 20f);
         points[1].position = new Vector3(-40f, 0f, -20f);
         Set(mission, "m_StartPoints", points);
-        Set(mission, "maxKillsCount", 10);
+        Set(mission, "maxKillsCount", 5);
         var ui = Prefab("SmashZombieUI", typeof(RectTransform));
         var view = ui.AddComponent<SmashZombieUI>();
         Set(view, "m_HPCarSpawner", Bar<UIUniversalSliderBar>(ui, "CarHP"));
@@ -358,7 +345,7 @@ public static partial class GameScene
         EntsArena(boss, "m_PlayerPosition");
         var bossSpawner = Child(boss.gameObject, "Boss").AddComponent<SpawnerForWaypoint>();
         bossSpawner.transform.position = EntsArenaAt + new Vector3(0f, 0f, 15f);
-        Set(bossSpawner, "m_Prefab", Monster("Ent_Boss", McLife.Ent));
+        Set(bossSpawner, "m_Prefab", EntBoss("Ent_Big"));
         Set(boss, "m_BossSpawner", bossSpawner);
         return Daily(Dailies[6], first, second);
     }
@@ -415,14 +402,6 @@ public static partial class GameScene
         }
         Set(spawns, "m_SpawnParameters", parameters);
         return spawns;
-    }
-
-    // A monster of a kind, as a zombie is built.
-    private static GameObject Monster(string name, McLife kind)
-    {
-        var monster = Zombie(name);
-        monster.GetComponent<McLifeInfo>().lifeform = kind;
-        return monster;
     }
 
     // A wave mission's HUD: the wave bar and the wave text, each spawned in its place.

@@ -40,6 +40,9 @@ public static partial class GameScene
         miniIcon.AnimControl = miniIcon.gameObject.AddComponent<AnimationsInCanvas>();
         Resources.Register("Map/IconMiniMap", miniIcon.gameObject);
 
+        RegisterShopModels();
+        RegisterPickups();
+
         // UI/LoadingPanel: the progress panel GameController.RESTART shows while the scene reloads.
         RegisterDailyPrefabs();
         Resources.Register("UI/LoadingPanel", Wire(new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>()).gameObject);

@@ -21,6 +21,7 @@ public static partial class GameScene
         BuildManagers(cameraRig, hud.UITargetInfo);
         BuildMissions(canvas, hud, pause);
         BuildSettings(pause);
+        BuildShops(pause);
         BuildWeapons(cameraRig, hud, pause);
         BuildControls(hud, pause, cameraRig);
         BuildMaps(hud, pause);
@@ -29,7 +30,7 @@ public static partial class GameScene
         BuildWalkers();
         BuildPolice(hud.InfoBars);
         BuildTraffic();
-        BuildZombies();
+        BuildMonsters();
         BuildDaily(canvas.gameObject);
     }
 

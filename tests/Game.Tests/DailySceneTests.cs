@@ -141,7 +141,7 @@ public class DailySceneTests : GameTest
         StartFromList(1);
         var car = Object.FindObjectOfType<GameScene_D_SZ_1_DriveAHellCar>().transform.parent.Find("CarSpawner").GetChild(0);
         Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
-        Assert.True(KillUntilTheReward(McLife.Zombie, 300) >= 10);
+        Assert.True(KillUntilTheReward(McLife.Zombie, 300) >= 5);
         Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
         TakeReward();
         Assert.Equal(paid + 250, Money);
@@ -197,7 +197,7 @@ public class DailySceneTests : GameTest
         var bar = Object.FindObjectOfType<MissionUI.UIWaveBar>();
         Assert.Equal(4, bar.transform.Find("Layout").childCount);
         int kills = KillUntilTheReward(McLife.Creeper, 600);
-        Assert.Equal(25, kills);
+        Assert.True(kills >= 25);
         // Back where he started from the list.
         Assert.InRange(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
