@@ -494,19 +494,15 @@ public static partial class GameScene
         return npc;
     }
 
-    // A mission's zombie spawner: count zombies, one a second, from a box at a point.
+    // A mission's zombie spawner: count zombies, one a second from the start, from a box at a point.
     private static ZombieSpawner.ZombieMainSpawner DailyZombies(GameObject parent, Vector3 at, int count)
     {
-        var go = Child(parent, "Zombies");
-        go.transform.position = at;
-        var factory = go.AddComponent(typeof(ZombieSpawner.ZombieMainSpawner).Assembly.GetType("ZombieSpawner.SpawnerFactory"));
-        Set(factory, "m_Prefabs", new[] { new ZombieSpawner.PrefabGroup { Key = "Zombie", Object = Zombie("DailyZombie") } });
-        var box = Child(go, "Box").AddComponent<ZombieSpawner.ZombieBoxSpawner>();
-        Set(box, "m_Size", new Vector2(4f, 4f));
-        var main = go.AddComponent<ZombieSpawner.ZombieMainSpawner>();
-        Set(main, "m_Spawners", new[] { box });
+        var go = MonsterSpawner("Zombies", at, false, new[] { "Zombie" }, new[] { Monster("DailyZombie", McLife.Zombie) }, new[] { count }, new[] { 40f });
+        go.transform.SetParent(parent.transform, true);
+        var main = go.GetComponent<ZombieSpawner.ZombieMainSpawner>();
         Set(main, "m_TimerBetweenSpawn", 1f);
         Set(main, "timeDelayBeforeSpawn", 0f);
+        Set(main, "useFixedCount", true);
         Set(main, "FixedCount", count);
         return main;
     }
