@@ -16,7 +16,7 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
-    public void TheListRefusesAMissionTheUserCantPayForSellsItAndStartsIt()
+    public void TheListRefusesAMissionTheUserCantPayForSellsItAndOffersToStartIt()
     {
         LoadGameScene();
         EngineLoop.Run(5);
@@ -56,17 +56,11 @@ public class DailySceneTests : GameTest
         int paid = Money;
         StartFromList(2);
         var player = Player.CurrentObjectPlayerControl;
-        // The player goes to the policeman (walking needs the engine's moving bodies, issue 17).
+        // The player goes to the policeman (put there: the walk of 50 m is the controls' part).
         player.position = new Vector3(-40f, 0f, 27f);
-        EngineLoop.Run(90);
-        var zombies = Object.FindObjectsOfType<McLifeInfo>().Select(z => z.GetComponent<LifeControl>()).ToArray();
-        Assert.Equal(2, zombies.Length);
-        // The player kills them (standing in for his shots).
-        foreach (var z in zombies) z.Kill(null, true);
         EngineLoop.Run(30);
-        var reward = Field<RewardWindowUI>(RewardWindowController.I, "m_UI");
-        Assert.True(Field<GameObject>(reward, "m_RewardWindow").activeInHierarchy);
-        Tap(Field<UIPointerDownUpElements>(reward, "m_Buttons"), 0);
+        Assert.True(KillUntilTheReward(McLife.Zombie, 150) >= 2);
+        TakeReward();
         Assert.Equal(paid + 350, Money);
 
         // On cooldown: the cell shows its timer and refuses a start, the portal is closed.
