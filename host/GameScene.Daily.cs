@@ -139,7 +139,8 @@ public static partial class GameScene
     private static readonly System.Type[] RescueTakeReward =
         { typeof(GameScene_D_RNPC0_2_TakeReward), typeof(GameScene_D_RNPC1_2_TakeReward), typeof(GameScene_D_RNPC2_2_TakeReward) };
 
-    // A daily mission's prefab: its steps in order; a failure ends it (no restart).
+    // A daily mission's prefab (the root its steps are children of, else a new one): its steps in
+    // order; a failure ends it (no restart).
     private static WholeMissionControllerSpawner Daily((string Name, string Path, int Cost, int Reward, Start.MonstersType Monsters, Vector3 Portal) d, params SubMission[] steps)
     {
         var whole = (steps.Length > 0 && steps[0].transform.parent ? steps[0].transform.parent.gameObject : new GameObject(d.Path)).AddComponent<WholeMissionControllerSpawner>();
@@ -149,10 +150,8 @@ public static partial class GameScene
         return whole;
     }
 
-    // A step's prefab: the SubMission and its mission, with its tasks (places the player must
-    // reach, each when the mission's condition of that name holds).
-    // A step is its own prefab, or an inactive child of the mission's root (whole) when it uses
-    // what the root holds for all its steps.
+    // A step: the SubMission and its mission (of type, else T); its own prefab, or an inactive
+    // child of the mission's root (whole) when it uses what the root holds for all its steps.
     private static T Step<T>(string name, out SubMission step, System.Type type = null, GameObject whole = null) where T : IMission
     {
         var go = whole ? Child(whole, name) : Resources.AsPrefab(new GameObject(name));
@@ -188,7 +187,7 @@ public static partial class GameScene
 
     private static SubMission RescueStep(int i)
     {
-        var mission = (IMission)Step<IMission>("GameScene_D_RNPC" + i + "_1", out var step, RescueMissions[i]);
+        var mission = Step<IMission>("GameScene_D_RNPC" + i + "_1", out var step, RescueMissions[i]);
         var go = mission.gameObject;
         Set(mission, "m_UIPrefab", RescueUi());
         var npcPoint = Child(go, "NpcPoint").transform;
