@@ -1,7 +1,7 @@
 // The start: the daily missions: the list's data (one pair and one start entry per mission), the
-// portals that start them in the city with their countdown texts (UIPoolWrapper), the places the
-// missions' HUD goes (ImageViewer), the positions packets, and the mission prefabs registered under
-// their Resources paths.
+// portals that start them in the city with their countdown texts (UIPoolWrapper entry 1), the
+// places the missions' HUD goes (ImageViewer), the positions packets, and the mission prefabs
+// registered under their Resources paths.
 using System.Collections.Generic;
 using DailyMission;
 using MissionUI;
@@ -32,15 +32,9 @@ public static partial class GameScene
     {
         var missions = GameObject.Find("Missions");
         var daily = missions.GetComponentInChildren<DailyMissionController>();
-        var pool = Child(ui, "UIPool").AddComponent<UIPoolWrapper>();
-        var atm = Prefab("ATMInfo", typeof(RectTransform));
-        Wire(atm.AddComponent<UIUniversalContainer>());
+        // The pool's entry 1: the countdown text over a portal while its mission cools down.
         var timer = Prefab("PortalTimer", typeof(RectTransform), typeof(Text));
-        Set(pool, "m_PrefabsInfo", new[]
-        {
-            Nested(typeof(UIPoolWrapper), "Node", "ID", 0, "Prefab", atm, "Parent", ui.transform),
-            Nested(typeof(UIPoolWrapper), "Node", "ID", 1, "Prefab", timer, "Parent", ui.transform),
-        });
+        Set(Child(ui, "DailyUIPool").AddComponent<UIPoolWrapper>(), "m_PrefabsInfo", new[] { Nested(typeof(UIPoolWrapper), "Node", "ID", 1, "Prefab", timer, "Parent", ui.transform) });
 
         var viewer = UiChild<ImageViewer>(ui, "ImageViewer");
         var places = new List<object>();

@@ -31,6 +31,7 @@ public static partial class GameScene
         BuildPolice(hud.InfoBars);
         BuildTraffic();
         BuildMonsters();
+        BuildMessagesAndSound(canvas, pause);
         BuildDaily(canvas.gameObject);
     }
 
