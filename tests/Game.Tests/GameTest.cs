@@ -35,14 +35,27 @@ public abstract class GameTest : IDisposable
 
     /// <summary>
     /// Loads the game scene that host/ builds, as `dotnet run --project host` does, and runs its
-    /// first frame.
+    /// first frame. A new start begins the tutorial, whose cutscene and hints would hold every other
+    /// job: only the story's tests keep it (tutorial: true); the others start past it.
     /// </summary>
-    protected static void LoadGameScene()
+    protected static void LoadGameScene(bool tutorial = false)
     {
         EngineLoop.Build(GameScene.RegisterPrefabs);
         SceneManager.Register(GameScene.BuildIndex, GameScene.Name, GameScene.Build);
         SceneManager.LoadScene(GameScene.BuildIndex);
+        if (!tutorial) GameObject.Find("Story/TutorialMission").SetActive(false);
         EngineLoop.Step();
+    }
+
+    /// <summary>
+    /// The user skips the tutorial's opening cutscene and presses its first hint once it takes a
+    /// press (after 2 s).
+    /// </summary>
+    protected static void SkipTheTutorialsOpening()
+    {
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(70);
+        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
     }
 
     /// <summary>

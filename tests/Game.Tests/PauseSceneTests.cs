@@ -64,8 +64,11 @@ public class PauseSceneTests : GameTest
         Assert.Equal(2f, LookSensitivity.LookY);
         Assert.Equal(0.25f, LookSensitivity.LookAttackX);
 
+        // The new game begins the tutorial again.
         Press(MenuChild("Reload"));
         EngineLoop.Run(3);
+        SkipTheTutorialsOpening();
+        EngineLoop.Step();
         AssertSettingsShown();
 
         EngineLoop.Quit();

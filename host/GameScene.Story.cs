@@ -1,0 +1,359 @@
+// The start: the story: the tutorial chain and story mission 2, each a WholeMissionControllerSpawner
+// whose steps (SubMission prefabs) hold a mission with its tasks or a cutscene with its player and
+// bubbles, and the objects the steps name; the story controller's table, the rewards the steps
+// show, and the tutorial's hint panels.
+using System.Collections.Generic;
+using PrilaVan;
+using UnityEditor.Events;
+using Tutorial;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class GameScene
+{
+    // Where the tutorial begins, away from the city's zombies, and the old man's house. The
+    // vehicles stand off the road, beyond the traffic's lights.
+    private static readonly Vector3 TutorialStart = new Vector3(0f, 0f, -15f);
+    private static readonly Vector3 OldMan = new Vector3(-10f, 0f, 150f);
+
+    // The bubble layout (screen pixels of a full HD screen) every cutscene's bubbles use.
+    private const string BubbleLayout = "{\"MainPosition\":{\"x\":960,\"y\":860,\"z\":0},\"MainRotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}," +
+        "\"MainScale\":{\"x\":1,\"y\":1,\"z\":1},\"TriPosition\":{\"x\":0,\"y\":-80,\"z\":0},\"TriRotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}," +
+        "\"TriScale\":{\"x\":1,\"y\":1,\"z\":1},\"SWidth\":1920,\"SHeight\":1080}";
+
+    private static void BuildStory()
+    {
+        StoryData();
+        var root = new GameObject("Story");
+        var owl = Child(root, "Owl");
+        owl.AddComponent<Animator>();
+        owl.AddComponent<OwlInCutScene>();
+        owl.transform.position = TutorialStart + new Vector3(0f, 8f, 30f);
+
+        // The old man's gate, which the shop steps close and open.
+        Child(root, "Doors").AddComponent<Doors.WorldDoorController>();
+        var gate = Child(root, "GrandpaGate");
+        gate.transform.position = OldMan + new Vector3(0f, 0f, 8f);
+        Set(gate.AddComponent<Doors.GateControl>(), "m_DoorId", "GrandpaGate");
+
+        // The steps are copied into their chain, which also holds the vehicles several steps use.
+        var tutorialGo = Child(root, "TutorialMission");
+        var mission2Go = Child(root, "StoryMission2");
+        mission2Go.SetActive(false);
+        var tutorial = Chain(tutorialGo, TutorialSteps(tutorialGo, owl.GetComponent<OwlInCutScene>()));
+        var mission2 = Chain(mission2Go, Mission2Steps(mission2Go, owl.GetComponent<OwlInCutScene>()));
+
+        Set(Object.FindObjectOfType<MiniKostilMissionController>(), "m_Missions", new[] { StoryIds("Tutorial", tutorial), StoryIds("Mission_2", mission2) });
+    }
+
+    private static object StoryIds(string index, WholeMissionControllerSpawner mission)
+    {
+        return Nested(typeof(MiniKostilMissionController), "StoryMissionIDs", "Index", index, "CommonID", index, "DisplayID", index, "Mission", mission);
+    }
+
+    private static WholeMissionControllerSpawner Chain(GameObject go, List<SubMission> steps)
+    {
+        var chain = go.AddComponent<WholeMissionControllerSpawner>();
+        Set(chain, "m_SubMissions", steps);
+        return chain;
+    }
+
+    // ---- the tutorial ----
+
+    private static List<SubMission> TutorialSteps(GameObject chain, OwlInCutScene owl)
+    {
+        var steps = new List<SubMission>();
+
+        // Scene1: the owl tells the player of its master; the player's hands are shown meanwhile.
+        var scene1 = Cutscene<Scene1>("Scene1", 27f, out var step,
+            Call(0f, "Init_OnEnd"), Call(0.5f, "Dialog0"), Call(1f, "Dialog01", "player"), Call(2.5f, "Dialog1", "player"),
+            Call(5f, "SovaDialog1", "owl"), Call(8f, "SovaDialog01", "owl"), Call(11f, "Dialog2", "player"), Call(14f, "SovaDialog2", "owl"),
+            Call(17f, "Dialog3", "player"), Call(20f, "SovaDialog3", "owl"), Call(23f, "Dialog4", "player"), Call(26f, "OnEndScene1"));
+        Set(scene1, "PlayerPosition", Point(step, "PlayerPosition", TutorialStart));
+        var hands = Child(scene1.gameObject, "Hands");
+        hands.SetActive(false);
+        Set(scene1, "Hands", hands);
+        steps.Add(Step(step, TutorialStart));
+
+        // GameScene1: the attack hint; kill the zombie, then the two more, take the move hint and
+        // walk to the cops.
+        var mission1 = Mission<GameScene1>("GameScene1", out step);
+        Set(mission1, "playerPosition", Point(step, "PlayerPosition", TutorialStart));
+        var first = Task<KillWithSpawner>(step, "KillFirst", TutorialStart, mission1, "IsClickOnTutor1");
+        Set(first, "m_Spawner", ZombieAt(step, "FirstZombie", TutorialStart + new Vector3(0f, 0f, 12f)));
+        UnityEventTools.AddPersistentListener(first.m_OnActivation, mission1.OnActivation_KillFirst);
+        var more = Task<MassiveKill>(step, "KillMore", TutorialStart, mission1, null);
+        ZombieAt(more.gameObject, "Zombie1", TutorialStart + new Vector3(-4f, 0f, 16f));
+        ZombieAt(more.gameObject, "Zombie2", TutorialStart + new Vector3(4f, 0f, 16f));
+        UnityEventTools.AddPersistentListener(more.m_OnActivation, mission1.OnActivation_MassiveKill);
+        var cops = Task<Destination>(step, "GoToCops", TutorialStart + new Vector3(0f, 0f, 40f), mission1, "IsClickOnTutor2");
+        UnityEventTools.AddPersistentListener(cops.m_OnActivation, mission1.OnActivation_MassiveKill2);
+        Tasks(mission1, first, more, cops);
+        steps.Add(Step(step, TutorialStart));
+
+        // GameScene3: walk to the car, take the seat hint.
+        var car = new Vector3(-6f, 0f, 64f);
+        var mission3 = Mission<GameScene3>("GameScene3", out step);
+        Set(mission3, "StartPlayer", Point(step, "StartPlayer", TutorialStart + new Vector3(0f, 0f, 40f)));
+        Set(mission3, "spawnCar", VehicleAt(chain, "CopsCar", car + new Vector3(-6f, 0f, 0f)));
+        Set(mission3, "copCar", VehicleAt(chain, "CopCar", car + new Vector3(6f, 0f, 0f)));
+        // The car the cop gives the player and he drives.
+        var tutorialCar = VehicleAt(chain, "Car", car);
+        var toCar = Task<Destination>(step, "GoToCar", car, mission3, null);
+        UnityEventTools.AddPersistentListener(toCar.m_OnActivation, mission3.ShowTutor);
+        Tasks(mission3, toCar, Task<Trigger>(step, "SeatHint", car, mission3, "Trigger"));
+        steps.Add(Step(step, TutorialStart + new Vector3(0f, 0f, 40f)));
+
+        // Scene4: the cop gives the player the car.
+        var scene4 = Cutscene<Scene4>("Scene4", 4f, out step, Call(1f, "SetGogoInCar"), Call(4f, "EndScene4"));
+        Set(scene4, "PlayerPosition", Point(step, "PlayerPosition", car + new Vector3(-3f, 0f, 0f)));
+        Set(scene4, "m_CarSpawner", tutorialCar);
+        var gogo = Child(step, "Submission");
+        gogo.SetActive(false);
+        Set(scene4, "Submission", gogo);
+        steps.Add(Step(step, car));
+
+        // GameScene4: the driving hint, then drive the car to the old man.
+        var mission4 = Mission<GameScene4>("GameScene4", out step);
+        Set(mission4, "m_Car", tutorialCar);
+        Set(mission4, "pack_spawner", new BatchSpawnerBase[0]);
+        var colliders = Child(step, "Colliders");
+        colliders.SetActive(false);
+        Set(mission4, "active_colliders", colliders);
+        var road = Child(step, "RoadAnalytic").AddComponent<TriggerZonesAnalytics>();
+        Set(road, "m_Timers", new[] { 10f, 20f });
+        var events = new TriggerZonesEvents();
+        Set(events, "m_Triggers", new[] { Nested(typeof(TriggerZonesEvents), "TriggerInfo", "m_Trigger", Zone(step, "Road", (car + OldMan) / 2f, 8f * Vector3.one)) });
+        Set(road, "m_TriggersEvents", events);
+        Set(mission4, "m_RoadAnalytic", road);
+        Tasks(mission4, Task<Destination>(step, "DriveToOldman", OldMan, mission4, null));
+        // A flipped car is put back on its wheels at the start; the player's health stays above a third.
+        var respawn = Child(step, "Respawn");
+        respawn.transform.position = car;
+        Set(respawn.AddComponent<Respawn>(), "obj", tutorialCar);
+        step.AddComponent<PlayerMustNotDie>();
+        steps.Add(Step(step, car));
+
+        // Scene5: the old man waves and greets the player; he stays by his house.
+        var scene5 = Cutscene<Scene5>("Scene5", 7f, out step, Call(0.5f, "StartWaveAnimation"), Call(1f, "Dialog1", "old1"),
+            Call(4f, "Dialog11", "old1"), Call(7f, "EndScene5"));
+        Set(scene5, "PlayerPosition", Point(step, "PlayerPosition", OldMan + new Vector3(0f, 0f, -3f)));
+        var oldman = Child(step, "OldMan").AddComponent<SpawnerForWaypoint>();
+        oldman.transform.position = OldMan;
+        var oldmanPrefab = new GameObject("OldMan");
+        oldmanPrefab.AddComponent<Animator>();
+        Set(oldman, "m_Prefab", Resources.AsPrefab(oldmanPrefab));
+        Set(scene5, "oldman", oldman);
+        var greet = Child(step, "Submission");
+        greet.SetActive(false);
+        Set(scene5, "Submission", greet);
+        steps.Add(Step(step, OldMan));
+
+        // GameScene5: the first reward.
+        Mission<GameScene5>("GameScene5", out step);
+        steps.Add(Step(step, OldMan));
+
+        // Scene9 and GameScene9: the owl tells the player he made it; back to the old man.
+        var forest = OldMan + new Vector3(-50f, 0f, 20f);
+        var scene9 = Cutscene<Scene9>("Scene9", 9f, out step, Call(0.5f, "OnEnd_HandsUp"), Call(2.5f, "OnEnd_OwlFly"),
+            Call(5f, "OnEnd_Owl2Phrase"), Call(7.5f, "OnEnd_OwlFlyOut"), Call(9f, "OnEnd_EndScene"));
+        Set(scene9, "m_PlayerPosition", Point(step, "PlayerPosition", forest));
+        var handsUp = Child(step, "Hands");
+        handsUp.SetActive(false);
+        Set(scene9, "m_PlayerHands", handsUp.AddComponent<Animator>());
+        Set(scene9, "m_OwlInCutScene", owl);
+        Set(scene9, "m_HandsUp_FlyTarget", Point(step, "OwlHandsUp", forest + new Vector3(0f, 2f, 2f)));
+        Set(scene9, "m_HandsUp_LookTarget", Point(step, "OwlLook", forest + new Vector3(0f, 1.7f, 0f)));
+        Set(scene9, "m_OwlFlyOut_FlyAtMoon", Point(step, "Moon", forest + new Vector3(0f, 60f, 100f)));
+        steps.Add(Step(step, forest));
+        var mission9 = Mission<GameScene9>("GameScene9", out step);
+        Set(mission9, "m_Ents", Child(step, "Ents").transform);
+        Set(mission9, "m_ForLookAtCam", Point(step, "LookAt", OldMan));
+        Set(mission9, "m_TriggerZone", Zone(step, "OldMansYard", OldMan, 6f * Vector3.one));
+        // Its task waits for a condition the step never meets: the old man's yard ends it.
+        Tasks(mission9, Task<Trigger>(step, "GoToOld", OldMan, mission9, "Condition_GoToOld"));
+        steps.Add(Step(step, forest));
+
+        // Scene10 and GameScene10: the old man thanks the player and rewards him.
+        var scene10 = Cutscene<Scene10>("Scene10", 5f, out step, Call(0.5f, "OnEnd_Old1Phrase", "old1"), Call(2.5f, "OnEnd_Old2Phrase", "old1"), Call(5f, "OnEnd_EndScene"));
+        Set(scene10, "m_PlayerPosition", Point(step, "PlayerPosition", OldMan));
+        steps.Add(Step(step, OldMan));
+        var mission10 = Mission<GameScene10>("GameScene10", out step);
+        Tasks(mission10, Task<Trigger>(step, "TakeReward", OldMan, mission10, "Condition_ScreenScore"));
+        steps.Add(Step(step, OldMan));
+        var after10 = Cutscene<AfterScene10>("AfterScene10", 6.5f, out step, Call(0.5f, "OnEnd_Old1Phrase", "old1"), Call(3.5f, "OnEnd_Old2Phrase", "old1"), Call(6.5f, "OnEnd_EndScene"));
+        Set(after10, "m_PlayerPosition", Point(step, "PlayerPosition", OldMan));
+        steps.Add(Step(step, OldMan));
+        return steps;
+    }
+
+    // ---- story mission 2 ----
+
+    private static List<SubMission> Mission2Steps(GameObject chain, OwlInCutScene owl)
+    {
+        var steps = new List<SubMission>();
+        var home = TutorialStart + new Vector3(0f, 0f, 40f);
+
+        // PreSceneMission_2_1: the owl comes: grandma is under attack.
+        var pre1 = Cutscene<PreSceneMission_2_1>("PreSceneMission_2_1", 19f, out var step,
+            Call(0f, "OwlIncoming", 2f), Call(2f, "OwlSpeak"), Call(2.5f, "Dialog00", "owl"), Call(5.5f, "Dialog01", "owl"),
+            Call(8.5f, "Dialog02", "owl"), Call(11.5f, "Dialog03", "player"), Call(14.5f, "Dialog04", "owl"), Call(17.5f, "OwlHold"),
+            Call(17.5f, "Dialog05", "owl"), Call(19f, "EndCutScene"));
+        Set(pre1, "owl", owl);
+        Set(pre1, "owlPlace", Point(step, "OwlPlace", home + new Vector3(2f, 2f, 2f)));
+        Set(pre1, "m_AdditionalIDForAnalytic", "Mission_2");
+        steps.Add(Step(step, home));
+
+        // PreSceneMission_2_4: grandma asks to be taken home.
+        Cutscene<PreSceneMission_2_4>("PreSceneMission_2_4", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4.5f, "Dialog02", "grandma"));
+        steps.Add(Step(step, home));
+
+        // GameScene2_4_GoToMoto: walk to the bike and get on it.
+        var bike = new Vector3(-12f, 0f, 66f);
+        var bikeSpawner = VehicleAt(chain, "Bike", bike);
+        var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
+        Set(toBike, "motoSpawner", bikeSpawner);
+        Tasks(toBike, Task<GetIn>(step, "SeatOnBike", bike, toBike, null));
+        steps.Add(Step(step, home));
+
+        // PreSceneMission_2_6 and PostSceneMission_2_6: grandma thanks the player, who gets off the
+        // bike; the bike stays in the city.
+        Cutscene<PreSceneMission_2_6>("PreSceneMission_2_6", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4f, "Dialog02", "grandma"), Call(8f, "EndCutScene"));
+        steps.Add(Step(step, home));
+        var post = Cutscene<PostSceneMission_2_6>("PostSceneMission_2_6", 8f, out step, Call(0.5f, "Dialog03", "grandma"), Call(4f, "Dialog04", "grandma"), Call(8f, "EndCutScene"));
+        Set(post, "teleportOut", Point(step, "TeleportOut", home));
+        Set(post, "motoSpawner", bikeSpawner);
+        steps.Add(Step(step, home));
+
+        // GameScene2_6_TakeReward: the reward of mission 2.
+        var reward = Mission<GameScene2_6_TakeReward>("GameScene2_6_TakeReward", out step);
+        Tasks(reward, Task<Trigger>(step, "TakeReward", home, reward, "Condition_ScreenScore"));
+        steps.Add(Step(step, home));
+        return steps;
+    }
+
+    // ---- mission data ----
+
+    // The rewards the story's steps show, added to the start-mission table, and the tutorial's
+    // hint panels.
+    private static void StoryData()
+    {
+        var start = Object.FindObjectOfType<ControllerStartMission>();
+        var table = new List<ControllerStartMission.StartMissionParameters>(
+            SerializedFields.Get<ControllerStartMission.StartMissionParameters[]>(start, "m_StartMissionParameters")
+            ?? new ControllerStartMission.StartMissionParameters[0]);
+        foreach (var (name, reward) in new[] { ("Tutorial1", 100), ("Tutorial2", 200), ("Tutorial3", 300) })
+            table.Add(new ControllerStartMission.StartMissionParameters
+            {
+                MissionName = name,
+                NewReward = Reward(reward),
+                m_LocalizationTexts = new TempLocalization(),
+            });
+        Set(start, "m_StartMissionParameters", table.ToArray());
+
+        var panel = Object.FindObjectOfType<TutorialPanel>();
+        panel.Button = Buttons(panel.gameObject, "Hint", 1);
+        var nodes = new List<object>();
+        foreach (TypeTutorPanel type in System.Enum.GetValues(typeof(TypeTutorPanel)))
+        {
+            var hint = UiChild<Image>(panel.gameObject, type + "Hint").gameObject;
+            hint.SetActive(false);
+            nodes.Add(Nested(typeof(TutorialPanel), "Node", "Type", type, "m_ActiveObjects", new[] { hint }));
+        }
+        Set(panel, "m_Panels", nodes.ToArray());
+    }
+
+    // A reward of the main loop: the plain one and the one after an ad (three times more).
+    private static ControllerStartMission.StartMissionParameters.RewardInfo Reward(int money)
+    {
+        var info = new ControllerStartMission.StartMissionParameters.RewardInfo();
+        Set(info, "rewards", new[]
+        {
+            new ControllerStartMission.StartMissionParameters.RewardInfo.RewardItem { id = DailyLoop.DefaultMainLoopID, ads = false, reward = money },
+            new ControllerStartMission.StartMissionParameters.RewardInfo.RewardItem { id = DailyLoop.DefaultMainLoopID, ads = true, reward = 3 * money },
+        });
+        return info;
+    }
+
+    // ---- step helpers ----
+
+    // A step prefab: its SubMission and where a restart puts the player.
+    private static SubMission Step(GameObject step, Vector3 respawn)
+    {
+        var sub = step.AddComponent<SubMission>();
+        sub.MissionRespawnPoint = Point(step, "RespawnPoint", respawn);
+        Resources.AsPrefab(step);
+        return sub;
+    }
+
+    private static T Mission<T>(string name, out GameObject step) where T : IMission
+    {
+        step = new GameObject(name);
+        return step.AddComponent<T>();
+    }
+
+    // A cutscene step: the cutscene, its bubbles (the player's, the owl's, grandma's and the old
+    // man's) and its player with the timed calls.
+    private static T Cutscene<T>(string name, float duration, out GameObject step, params CutscenePlayer.TimedCall[] calls) where T : AbstractCutscene
+    {
+        step = new GameObject(name);
+        var cutscene = Child(step, "Cutscene");
+        var scene = cutscene.AddComponent<T>();
+        var bubbles = new List<BubblePos>();
+        foreach (var (bubble, voice) in new[] { ("player", SimsTalkType.None), ("owl", SimsTalkType.None), ("grandma", SimsTalkType.Grandma), ("old1", SimsTalkType.None) })
+            bubbles.Add(new BubblePos { Name = bubble, JSON = BubbleLayout, VoiceType = voice });
+        Set(cutscene.AddComponent<BubbleController>(), "m_BubblePositions", bubbles.ToArray());
+        var player = cutscene.AddComponent<CutscenePlayer>();
+        Set(player, "m_Duration", duration);
+        Set(player, "m_Calls", calls);
+        return scene;
+    }
+
+    private static CutscenePlayer.TimedCall Call(float time, string method, string bubble = null)
+    {
+        return new CutscenePlayer.TimedCall { Time = time, Method = method, StringParameter = bubble };
+    }
+
+    private static CutscenePlayer.TimedCall Call(float time, string method, float value)
+    {
+        return new CutscenePlayer.TimedCall { Time = time, Method = method, FloatParameter = value };
+    }
+
+    // A task of a mission, at a place, met when the mission's condition method holds (always
+    // without one).
+    private static T Task<T>(GameObject step, string name, Vector3 position, IMission mission, string condition) where T : SimpleWaypoint
+    {
+        var task = Child(step, name).AddComponent<T>();
+        task.transform.position = position;
+        if (condition != null)
+        {
+            Set(task.m_Condition, "Target", mission.gameObject);
+            Set(task.m_Condition, "Script", mission.GetType().FullName);
+            Set(task.m_Condition, "Event", condition);
+        }
+        return task;
+    }
+
+    private static void Tasks(IMission mission, params SimpleWaypoint[] tasks)
+    {
+        Set(mission, "m_Tasks", new List<SimpleWaypoint>(tasks));
+    }
+
+    // A spawner of a vehicle the step names (a car stands for the bike too).
+    private static SpawnerForWaypoint VehicleAt(GameObject parent, string name, Vector3 position)
+    {
+        var spawner = Child(parent, name).AddComponent<SpawnerForWaypoint>();
+        spawner.transform.position = position;
+        Set(spawner, "m_Prefab", Resources.AsPrefab(Car(CarsKinds.AlfaTown)));
+        return spawner;
+    }
+
+    // A spawner of a zombie at a place, as a task's target.
+    private static SpawnerForWaypoint ZombieAt(GameObject parent, string name, Vector3 position)
+    {
+        var spawner = Child(parent, name).AddComponent<SpawnerForWaypoint>();
+        spawner.transform.position = position;
+        Set(spawner, "m_Prefab", Zombie("StoryZombie"));
+        return spawner;
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class StorySceneTests : GameTest
+{
+    private readonly List<string> m_Events = new List<string>();
+
+    public StorySceneTests()
+    {
+        MiniKostilMissionController.StartMission += OnStart;
+        MiniKostilMissionController.FailMission += OnFail;
+        MiniKostilMissionController.Restart += OnRestart;
+        MiniKostilMissionController.CompleteMission += OnComplete;
+    }
+
+    public override void Dispose()
+    {
+        MiniKostilMissionController.StartMission -= OnStart;
+        MiniKostilMissionController.FailMission -= OnFail;
+        MiniKostilMissionController.Restart -= OnRestart;
+        MiniKostilMissionController.CompleteMission -= OnComplete;
+        base.Dispose();
+    }
+
+    private void OnStart(string id) => m_Events.Add("Start " + id);
+    private void OnFail(string id) => m_Events.Add("Fail " + id);
+    private void OnRestart(string id) => m_Events.Add("Restart " + id);
+    private void OnComplete(string id) => m_Events.Add("Complete " + id);
+
+    [Fact]
+    public void ANewGameBeginsTheTutorialWhoseCutsceneTheUserSkips()
+    {
+        LoadGameScene(tutorial: true);
+        EngineLoop.Run(5);
+        Assert.Equal(new[] { "Start Tutorial" }, m_Events);
+        Assert.True(GameObject.Find("CutscenePanel").activeInHierarchy);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene1>());
+
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
+        Assert.Null(Object.FindObjectOfType<Tutorial.Scene1>());
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
+        Assert.NotNull(GameObject.Find("AttackHint"));
+        Assert.Equal(0f, Time.timeScale);
+
+        // The hint takes a press once it has been shown 2 s.
+        EngineLoop.Run(70);
+        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
+        EngineLoop.Run(5);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Null(GameObject.Find("AttackHint"));
+    }
+
+    [Fact]
+    public void TheOpeningCutscenePlaysItsDialogsToItsEndAndHandsOnToTheFirstStep()
+    {
+        LoadGameScene(tutorial: true);
+        EngineLoop.Run(45);
+        var bubble = GameObject.Find("CutscenePanel").transform.Find("Bubble");
+        Assert.True(bubble.gameObject.activeSelf);
+        Assert.Equal("okay", bubble.GetChild(0).GetComponent<Text>().text);
+        Assert.NotNull(GameObject.Find("Hands"));
+        Assert.False(Player.Info.GO.activeSelf);
+
+        EngineLoop.Run(30 * 26);
+        Assert.Null(GameObject.Find("Hands"));
+        Assert.True(Player.Info.GO.activeSelf);
+        Assert.False(GameObject.Find("Canvas").transform.Find("CutscenePanel").gameObject.activeSelf);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
+    }
+
+    [Fact]
+    public void DyingInATutorialStepFailsItAndRestartsItAtItsRespawnPoint()
+    {
+        LoadGameScene(tutorial: true);
+        EngineLoop.Run(5);
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(75);
+        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
+        EngineLoop.Run(5);
+        var step = Object.FindObjectOfType<Tutorial.GameScene1>();
+
+        Player.Info.TF.position = new Vector3(30f, 0f, 0f);
+        Player.Info.LifeControl.Kill(null, true);
+        EngineLoop.Run(5);
+        Assert.Equal(new[] { "Start Tutorial", "Fail Tutorial", "Restart Tutorial" }, m_Events);
+        Assert.True(GameObject.Find("MissionFailed").activeInHierarchy);
+        Assert.True(step == null);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
+        Assert.Equal(new Vector3(0f, 0f, -15f), Player.Info.TF.position);
+    }
+
+    [Fact]
+    public void TheTutorialGoesFromTheFightThroughTheSeatAndDriveHintsToTheFirstReward()
+    {
+        LoadGameScene(tutorial: true);
+        EngineLoop.Run(5);
+        var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
+        SkipTheTutorialsOpening();
+        // The HUD's shots and stick are the HUD's own: the zombies fall to the player, who then
+        // stands by the cops.
+        foreach (var zombie in GameObject.Find("GameScene1(Clone)").GetComponentsInChildren<LifeControl>())
+        {
+            zombie.Kill(Player.Info, true);
+            EngineLoop.Run(20);
+        }
+        EngineLoop.Run(20);
+        Assert.NotNull(GameObject.Find("MoveHint"));
+        EngineLoop.Run(70);
+        Press(hint);
+        Player.Info.TF.position = new Vector3(0f, 0f, 25f);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene3>());
+
+        // At the car the seat hint shows; pressed, the cop's cutscene hands the car over.
+        Player.Info.TF.position = new Vector3(-6f, 0f, 62f);
+        EngineLoop.Run(80);
+        Assert.NotNull(GameObject.Find("SeatVehicleHint"));
+        Press(hint);
+        EngineLoop.Run(5 * 30);
+        Assert.NotNull(GameObject.Find("ControlVehicleHint"));
+        EngineLoop.Run(70);
+        Press(hint);
+        var car = Player.Info.GetCarControl.GetCurrentVehicle();
+        Assert.Equal("Car", car.transform.parent.name);
+
+        car.transform.position = new Vector3(-10f, 0f, 148f);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene5>());
+        Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
+        EngineLoop.Run(8 * 30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene5>());
+    }
+}
