@@ -45,7 +45,7 @@ public static partial class GameScene
         var start = missions.GetComponentInChildren<ControllerStartMission>();
         var triggers = missions.transform.Find("DailyMissionTriggers").gameObject;
         var pairs = new List<object>();
-        var parameters = new List<Start>();
+        var parameters = new List<Start>(SerializedFields.Get<Start[]>(start, "m_StartMissionParameters") ?? new Start[0]);
         for (int i = 0; i < Dailies.Length; i++)
         {
             var d = Dailies[i];
@@ -69,36 +69,21 @@ public static partial class GameScene
             texts.Add("Description", SystemLanguage.English, d.Name);
             texts.Add("FullDescription", SystemLanguage.English, d.Name);
             texts.Add("Bonus", SystemLanguage.English, d.Name);
-            var reward = new Start.RewardInfo();
-            Set(reward, "rewards", new[]
-            {
-                new Start.RewardInfo.RewardItem { id = DailyLoop.DefaultMainLoopID, reward = d.Reward },
-                new Start.RewardInfo.RewardItem { id = DailyLoop.DefaultMainLoopID, ads = true, reward = 2 * d.Reward },
-            });
             parameters.Add(new Start
             {
                 MissionName = d.Name, Cost = d.Cost, IconSprite = new Sprite(), IconUnactive = new Sprite(), ScreenshotSprite = new Sprite(),
-                NewReward = reward, m_LocalizationTexts = texts, MonsterType = d.Monsters,
+                NewReward = Reward(d.Reward), m_LocalizationTexts = texts, MonsterType = d.Monsters,
             });
         }
         Set(daily, "missionAndTriggerPairs", pairs);
         Set(start, "m_StartMissionParameters", parameters);
 
-        // The buttons a user presses on the way: a list cell, buy, close, start, take the reward.
+        // The buttons a user presses on the way: a list cell, buy, close, start.
         var list = SerializedFields.Get<UIDailyMissions>(daily, "missionListUI");
-        Spread(SerializedFields.Get<UIPointerDownUpElements>(SerializedFields.Get<SelectableMissionCell>(list, "m_TemplateCell"), "m_Buttons"), 300f, 400f);
-        Spread(SerializedFields.Get<UIPointerDownUpElements>(list, "m_BuyButton"), 300f, 200f);
-        Spread(SerializedFields.Get<PauseTopPanelSettings>(list, "m_PauseTopPanel").m_ExitButton, 1100f, 650f);
-        Spread(SerializedFields.Get<UIPointerDownUpElements>(SerializedFields.Get<UIStartMissionWindow>(start, "m_UI"), "m_Buttons"), 300f, 100f);
-        var rewardUi = SerializedFields.Get<RewardWindowUI>(missions.GetComponentInChildren<RewardWindowController>(), "m_UI");
-        Spread(SerializedFields.Get<UIPointerDownUpElements>(rewardUi, "m_Buttons"), 300f, 100f);
-        // The reward window's ads button and coin sprites, and the screen with its bubble of praise.
-        Set(rewardUi, "m_AdsButtonSprites", new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() });
-        var bubble = typeof(RewardWindowUI).GetNestedType("BubbleOnScreen", System.Reflection.BindingFlags.NonPublic);
-        var praise = Nested(bubble, "RuEnDescription", "RU", "Молодец!", "EN", "Well done!");
-        var screen = Nested(bubble, "BubbleOnScreenParameters", "Name", "Daily", "ScreenSprite", new Sprite(),
-            "Position", UiChild(rewardUi.gameObject, "BubblePlace").transform, "Descriptions", One(praise));
-        Set(rewardUi, "m_Screens", Nested(typeof(RewardWindowUI), "BubbleOnScreen", "m_ScreensParameters", One(screen)));
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(SerializedFields.Get<SelectableMissionCell>(list, "m_TemplateCell"), "m_Buttons"));
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(list, "m_BuyButton"));
+        Spread(SerializedFields.Get<PauseTopPanelSettings>(list, "m_PauseTopPanel").m_ExitButton);
+        Spread(SerializedFields.Get<UIPointerDownUpElements>(SerializedFields.Get<UIStartMissionWindow>(start, "m_UI"), "m_Buttons"));
 
         // One packet of points per mission type: grandma's trash, car and spawns; the creeper's
         // car, teleport in and out, and spawns.
@@ -152,11 +137,6 @@ public static partial class GameScene
         go.SetActive(!whole);
         step = go.AddComponent<SubMission>();
         return (T)step.gameObject.AddComponent(type ?? typeof(T));
-    }
-
-    private static void Tasks(IMission mission, params SimpleWaypoint[] tasks)
-    {
-        Set(mission, "m_Tasks", new List<SimpleWaypoint>(tasks));
     }
 
     // A task: a place the player must reach (a Trigger when at is null), when the mission's
@@ -514,17 +494,5 @@ public static partial class GameScene
         var array = System.Array.CreateInstance(item.GetType(), 1);
         array.SetValue(item, 0);
         return array;
-    }
-
-    // Puts each press area of a group in its own place on the screen, 110 px apart from (x, y).
-    private static UIPointerDownUpElements Spread(UIPointerDownUpElements buttons, float x, float y)
-    {
-        var elements = SerializedFields.Get<UIPointerDownUpElements.Element[]>(buttons, "m_Elements");
-        for (int i = 0; i < elements.Length; i++)
-        {
-            elements[i].Trigger.rectTransform.position = new Vector3(x + 110f * i, y, 0f);
-            elements[i].Trigger.rectTransform.sizeDelta = new Vector2(100f, 60f);
-        }
-        return buttons;
     }
 }
