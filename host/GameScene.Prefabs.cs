@@ -45,6 +45,7 @@ public static partial class GameScene
         RegisterPickups();
 
         // UI/LoadingPanel: the progress panel GameController.RESTART shows while the scene reloads.
+        RegisterDailyPrefabs();
         Resources.Register("UI/LoadingPanel", Wire(new GameObject("LoadingPanel", typeof(RectTransform)).AddComponent<UIPanelLoading>()).gameObject);
         RegisterMessagePrefabs();
     }

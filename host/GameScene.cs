@@ -34,6 +34,7 @@ public static partial class GameScene
         BuildVehicles();
         BuildMonsters();
         BuildMessagesAndSound(canvas, pause);
+        BuildDaily(canvas.gameObject);
     }
 
     // The FreeLookCam rig (rig, pivot, main camera) that follows the player.

@@ -1,0 +1,291 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+
+/// <summary>
+/// The daily missions in the game scene that host/ builds: the list, buying, starting from the list
+/// and from a portal, and each mission played to its end.
+/// </summary>
+public class DailySceneTests : GameTest
+{
+    private static int Money
+    {
+        get => PlayerController.I.ControlCurrency.Money;
+        set => PlayerController.I.ControlCurrency.Money = value;
+    }
+
+    [Fact]
+    public void TheListRefusesAMissionTheUserCantPayForSellsItAndOffersToStartIt()
+    {
+        LoadGameScene();
+        EngineLoop.Run(5);
+        OpenList();
+        var cells = Object.FindObjectsOfType<SelectableMissionCell>().Where(c => c.MissionID >= 0).OrderBy(c => c.MissionID).ToArray();
+        Assert.Equal(7, cells.Length);
+        Assert.Equal(SelectableMissionCell.CanBuy, cells[0].State);
+        Assert.Equal(SelectableMissionCell.Closed, cells[1].State);
+
+        Money = 50;
+        Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
+        Tap(Field<UIPointerDownUpElements>(List, "m_BuyButton"), 0);
+        Assert.False(DailyMissionController.I.MissionIsBuyed("GrandmaDaily"));
+
+        Money = 150;
+        Tap(Field<PauseTopPanelSettings>(List, "m_PauseTopPanel").m_ExitButton, 0);
+        Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
+        Tap(Field<UIPointerDownUpElements>(List, "m_BuyButton"), 0);
+        Assert.True(DailyMissionController.I.MissionIsBuyed("GrandmaDaily"));
+        Assert.Equal(50, Money);
+        Assert.Equal(SelectableMissionCell.Opened, cells[0].State);
+        Assert.Equal(SelectableMissionCell.CanBuy, cells[1].State);
+
+        Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
+        Assert.False(List.gameObject.activeSelf);
+        Assert.True(Field<GameObject>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_StartWindow").activeInHierarchy);
+        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 3);
+        Assert.False(GameController.Paused);
+    }
+
+    [Fact]
+    public void RescueNpc0IsPlayedToItsRewardAndThenWaitsOutItsCooldown()
+    {
+        LoadGameScene();
+        Money = 1000;
+        Buy(0, 1, 2);
+        int paid = Money;
+        StartFromList(2);
+        var player = Player.CurrentObjectPlayerControl;
+        // The player goes to the policeman (put there: the walk of 50 m is the controls' part).
+        player.position = new Vector3(-40f, 0f, 27f);
+        EngineLoop.Run(30);
+        Assert.True(KillUntilTheReward(McLife.Zombie, 150) >= 2);
+        TakeReward();
+        Assert.Equal(paid + 350, Money);
+
+        // On cooldown: the cell shows its timer and refuses a start, the portal is closed.
+        OpenList();
+        Assert.Equal(SelectableMissionCell.Timer, Cell(2).State);
+        Tap(Field<UIPointerDownUpElements>(Cell(2), "m_Buttons"), 0);
+        Assert.True(List.gameObject.activeSelf);
+        CloseList();
+        EngineLoop.Run(2);
+        var portal = GameObject.Find("Portal_RescueNPC0Daily");
+        Assert.True(portal.transform.Find("Inactive").gameObject.activeSelf);
+        System.Threading.Thread.Sleep(1000);
+        EngineLoop.Run(30);
+        Assert.True(portal.transform.Find("Active").gameObject.activeSelf);
+        OpenList();
+        Assert.Equal(SelectableMissionCell.Opened, Cell(2).State);
+        CloseList();
+    }
+
+    [Fact]
+    public void RescueNpc1StartsFromItsPortalAndEndsAtItsBackPoint()
+    {
+        LoadGameScene();
+        Money = 1500;
+        Buy(0, 1, 2, 3);
+        var portal = GameObject.Find("Portal_RescueNPC1Daily").transform;
+        EngineLoop.Run(2);
+        Assert.True(portal.Find("Active").gameObject.activeSelf);
+        // The player steps into the portal.
+        Player.CurrentObjectPlayerControl.position = portal.position;
+        EngineLoop.Run(3);
+        Confirm();
+        Assert.NotNull(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>());
+        Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 37f);
+        EngineLoop.Run(90);
+        Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 60));
+        Assert.InRange(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
+        TakeReward();
+    }
+
+    [Fact]
+    public void RescueNpc2FailsWhenThePolicemanDiesWithNoRewardNorCooldown()
+    {
+        LoadGameScene();
+        Money = 1500;
+        Buy(0, 1, 2, 3, 4);
+        int paid = Money;
+        string failed = null;
+        DailyMissionController.I.OnFail += (name, index) => failed = name;
+        StartFromList(4);
+        Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 47f);
+        EngineLoop.Run(30);
+        // The zombies get the policeman.
+        Object.FindObjectOfType<GameScene_D_RNPC2_1_RescueNPC>().GetComponentInChildren<ImprovedAICharacterControl>().GetComponent<LifeControl>().Kill(null, true);
+        EngineLoop.Run(10);
+        Assert.Equal("RescueNPC2Daily", failed);
+        Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
+        Assert.False(RewardShown);
+        Assert.Equal(paid, Money);
+        OpenList();
+        Assert.Equal(SelectableMissionCell.Opened, Cell(4).State);
+        CloseList();
+    }
+
+    [Fact]
+    public void SmashZombiesIsDrivenUntilEnoughZombiesAreRunDown()
+    {
+        LoadGameScene();
+        Money = 500;
+        Buy(0, 1);
+        int paid = Money;
+        StartFromList(1);
+        var car = Object.FindObjectOfType<GameScene_D_SZ_1_DriveAHellCar>().transform.parent.Find("CarSpawner").GetChild(0);
+        Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
+        Assert.True(KillUntilTheReward(McLife.Zombie, 300) >= 5);
+        Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
+        TakeReward();
+        Assert.Equal(paid + 250, Money);
+    }
+
+    [Fact]
+    public void EntsArePlayedThroughTheirWavesAndTheirBossToTheReward()
+    {
+        LoadGameScene();
+        Money = 3000;
+        Buy(0, 1, 2, 3, 4, 5, 6);
+        int paid = Money;
+        StartFromList(6);
+        Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
+        Assert.Equal(3, Object.FindObjectOfType<MissionUI.UIWaveBar>().transform.Find("Layout").childCount);
+        // Three Ents, then four, then the boss (and those of his two that came before he fell).
+        Assert.InRange(KillUntilTheReward(McLife.Ent, 600), 8, 10);
+        TakeReward();
+        Assert.Equal(paid + 750, Money);
+    }
+
+    // The drive home needs the player back at the wheel, which the vehicles issue brings; this
+    // plays grandma up to it.
+    [Fact]
+    public void GrandmaIsDrivenToTheTrashAndDefendedUntilSheIsBackAtTheCar()
+    {
+        LoadGameScene();
+        Money = 200;
+        Buy(0);
+        StartFromList(0);
+        var car = PlayerController.I.VehicleControl.GetVehicle().transform;
+        // He drives her to the trash (driving stands in: the vehicles issue).
+        car.position = new Vector3(-40f, 0f, 16f);
+        EngineLoop.Run(40);
+        Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
+        // She walks to the trash and searches it while he kills the zombies, then walks back.
+        KillUntilTheReward(McLife.Zombie, 400);
+        Assert.Null(Object.FindObjectOfType<SubMission2_Defend_Mission>());
+        Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
+        Assert.False(RewardShown);
+    }
+
+    [Fact]
+    public void CreeperIsPlayedThroughItsThreeWavesToItsReward()
+    {
+        LoadGameScene();
+        Money = 3000;
+        Buy(0, 1, 2, 3, 4, 5);
+        int paid = Money;
+        var start = Player.CurrentObjectPlayerControl.position;
+        StartFromList(5);
+        Assert.True(Vector3.Distance(new Vector3(-40f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
+        var bar = Object.FindObjectOfType<MissionUI.UIWaveBar>();
+        Assert.Equal(4, bar.transform.Find("Layout").childCount);
+        int kills = KillUntilTheReward(McLife.Creeper, 600);
+        Assert.True(kills >= 25);
+        // Back where he started from the list.
+        Assert.InRange(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
+        TakeReward();
+        Assert.Equal(paid + 650, Money);
+    }
+
+    // ---- the user's part ----
+
+    private static UIDailyMissions List => Field<UIDailyMissions>(DailyMissionController.I, "missionListUI");
+
+    private static T Field<T>(object owner, string name) => SerializedFields.Get<T>(owner, name);
+
+    // Opens the list from the HUD's daily missions button.
+    private static void OpenList()
+    {
+        Press(Object.FindObjectOfType<UIDailyMissionButtonPanel>().transform.Find("m_btn").gameObject);
+        EngineLoop.Step();
+        Assert.True(List.gameObject.activeSelf);
+    }
+
+    // The player kills the monsters of a kind as they come, a frame after he sees them (standing
+    // in for his shots), until the reward window shows; returns how many he killed.
+    private static int KillUntilTheReward(McLife kind, int frames)
+    {
+        int kills = 0;
+        var seen = new System.Collections.Generic.HashSet<LifeControl>();
+        for (int i = 0; i < frames && !RewardShown; i++)
+        {
+            foreach (var monster in Object.FindObjectsOfType<McLifeInfo>().Where(m => m.lifeform == kind))
+            {
+                var life = monster.GetComponent<LifeControl>();
+                if (!life.Lived || seen.Add(life)) continue;
+                life.Kill(null, true);
+                kills++;
+            }
+            EngineLoop.Step();
+        }
+        return kills;
+    }
+
+    private static RewardWindowUI RewardUi => Field<RewardWindowUI>(RewardWindowController.I, "m_UI");
+
+    private static bool RewardShown => Field<GameObject>(RewardUi, "m_RewardWindow").activeInHierarchy;
+
+    private static void TakeReward()
+    {
+        Assert.True(RewardShown);
+        Tap(Field<UIPointerDownUpElements>(RewardUi, "m_Buttons"), 0);
+        EngineLoop.Step();
+        Assert.False(GameController.Paused);
+    }
+
+    private static void CloseList()
+    {
+        Tap(Field<PauseTopPanelSettings>(List, "m_PauseTopPanel").m_ExitButton, 0);
+        EngineLoop.Step();
+        Assert.False(GameController.Paused);
+    }
+
+    private static SelectableMissionCell Cell(int index) =>
+        Object.FindObjectsOfType<SelectableMissionCell>().Single(c => c.MissionID == index);
+
+    // Buys the missions of these places in the list, each from its cell's more-info window.
+    private static void Buy(params int[] places)
+    {
+        OpenList();
+        foreach (int i in places)
+        {
+            Tap(Field<UIPointerDownUpElements>(Cell(i), "m_Buttons"), 0);
+            Tap(Field<UIPointerDownUpElements>(List, "m_BuyButton"), 0);
+        }
+        CloseList();
+    }
+
+    private static void StartFromList(int place)
+    {
+        OpenList();
+        Tap(Field<UIPointerDownUpElements>(Cell(place), "m_Buttons"), 0);
+        Confirm();
+    }
+
+    // The start window's confirm button.
+    private static void Confirm()
+    {
+        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 0);
+        EngineLoop.Run(3);
+    }
+
+    // A finger on one press area of a button group: down and up at its centre.
+    private static void Tap(UIPointerDownUpElements buttons, int element)
+    {
+        var trigger = Field<UIPointerDownUpElements.Element[]>(buttons, "m_Elements")[element].Trigger;
+        var data = new PointerEventData(EventSystem.current) { position = trigger.transform.position };
+        ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerDownHandler);
+        ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerUpHandler);
+    }
+}
