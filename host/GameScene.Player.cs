@@ -6,6 +6,8 @@ public static partial class GameScene
 {
     private static void BuildPlayer()
     {
+        // The project's collision matrix: limbs touch no layer.
+        for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(LimbLayer, layer);
         var player = new GameObject("Player");
         player.tag = "Player";
         player.AddComponent<Rigidbody>();
@@ -76,6 +78,10 @@ public static partial class GameScene
     // The body's own collider sits on this layer, which bullets pass, so they strike the limbs.
     private const int BodyLayer = 9;
 
+    // The limbs' layer: they take hits (casts), but touch nothing, as the project's collision
+    // matrix has it; the body's capsule is what vehicles and others collide with.
+    private const int LimbLayer = 10;
+
     // The rig: bones named as the Animator looks them up, at body height (metres above the feet),
     // those that take hits with a limb; and the trigger an aim takes a living target through.
     private static void Limbs(GameObject character)
@@ -102,6 +108,7 @@ public static partial class GameScene
     private static GameObject Limb(GameObject parent, string bone, TypeCharacterLimb type, float x, float y)
     {
         var go = Child(parent, bone);
+        go.layer = LimbLayer;
         go.transform.localPosition = new Vector3(x, y, 0f);
         go.AddComponent<SphereCollider>().radius = 0.15f;
         go.AddComponent<CharacterLimb>().Limb = type;

@@ -77,6 +77,22 @@ namespace UnityEngine
             return x < y ? (x, y) : (y, x);
         }
 
+        // The layer collision matrix (the project's physics settings): contacts between colliders of
+        // two ignored layers send no trigger or collision messages. Queries are not affected.
+        static readonly HashSet<(int, int)> s_IgnoredLayers = new HashSet<(int, int)>();
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            var key = layer1 < layer2 ? (layer1, layer2) : (layer2, layer1);
+            if (ignore) s_IgnoredLayers.Add(key); else s_IgnoredLayers.Remove(key);
+        }
+
+        static bool LayersIgnored(Collider a, Collider b)
+        {
+            int x = a.gameObject.layer, y = b.gameObject.layer;
+            return s_IgnoredLayers.Contains(x < y ? (x, y) : (y, x));
+        }
+
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
         {
             if (collider1 == null || collider2 == null) return;
@@ -305,7 +321,7 @@ namespace UnityEngine
                     // Collision messages need a body that is not kinematic, as in Unity.
                     if (!trigger && !(A.rb != null && !A.rb.isKinematic) && !(B.rb != null && !B.rb.isKinematic)) continue;
                     var key = Key(A.c, B.c);
-                    if (s_Ignored.Contains(key)) continue;
+                    if (s_Ignored.Contains(key) || LayersIgnored(A.c, B.c)) continue;
                     if (s_Contacts.TryGetValue(key, out var k) && k.trigger == trigger)
                     {
                         k.seen = true; k.rbA = ReferenceEquals(k.a, A.c) ? A.rb : B.rb; k.rbB = ReferenceEquals(k.a, A.c) ? B.rb : A.rb;
