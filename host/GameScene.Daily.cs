@@ -104,13 +104,45 @@ public static partial class GameScene
 
     public static void RegisterDailyPrefabs()
     {
-        for (int i = 0; i < 3; i++)
-            Daily(Dailies[2 + i], RescueStep(i), TakeRewardStep("GameScene_D_RNPC" + i + "_2", RescueTakeReward[i]));
-        Daily(Dailies[5], CreeperStep());
+        Rescue<PreSceneMission_D_RNPC0_1, PostSceneMission_D_RNPC0_1, PreSceneMission_D_RNPC0_2, PostSceneMission_D_RNPC0_2>(0);
+        Rescue<PreSceneMission_D_RNPC1_1, PostSceneMission_D_RNPC1_1, PreSceneMission_D_RNPC1_2, PostSceneMission_D_RNPC1_2>(1);
+        Rescue<PreSceneMission_D_RNPC2_1, PostSceneMission_D_RNPC2_1, PreSceneMission_D_RNPC2_2, PostSceneMission_D_RNPC2_2>(2);
+        Daily(Dailies[5], CreeperPreScene(), CreeperStep());
         Ents();
         Grandma();
         var smash = new GameObject(Dailies[1].Path);
-        Daily(Dailies[1], SmashStep(smash), TakeRewardStep("GameScene_D_SZ_2", typeof(GameScene_D_SZ_2_TakeReward), smash));
+        Daily(Dailies[1], Cutscene<PreSceneMission_D_SZ_1>(smash), SmashStep(smash), Cutscene<PostSceneMission_D_SZ_1>(smash),
+            Cutscene<PreSceneMission_D_SZ_2>(smash), TakeRewardStep("GameScene_D_SZ_2", typeof(GameScene_D_SZ_2_TakeReward), smash), Cutscene<PostSceneMission_D_SZ_2>(smash));
+    }
+
+    // Rescue NPC i: each of its steps between the cutscenes before and after it.
+    private static void Rescue<TPre1, TPost1, TPre2, TPost2>(int i)
+        where TPre1 : AbstractCutscene where TPost1 : AbstractCutscene where TPre2 : AbstractCutscene where TPost2 : AbstractCutscene
+    {
+        Daily(Dailies[2 + i], Cutscene<TPre1>(), RescueStep(i), Cutscene<TPost1>(),
+            Cutscene<TPre2>(), TakeRewardStep("GameScene_D_RNPC" + i + "_2", RescueTakeReward[i]), Cutscene<TPost2>());
+    }
+
+    // A cutscene step (its own prefab, else a child of the mission's root) that its player plays
+    // for its duration, making the calls on the way; by default a second to its EndCutScene.
+    private static SubMission Cutscene<T>(GameObject whole = null) where T : AbstractCutscene
+    {
+        CutsceneStep<T>(out var step, whole, 1f, Call(1f, "EndCutScene"));
+        return step;
+    }
+
+    private static T CutsceneStep<T>(out SubMission step, GameObject whole, float duration, params CutscenePlayer.TimedCall[] calls) where T : AbstractCutscene
+    {
+        var scene = Cutscene<T>(typeof(T).Name, duration, out var go, calls);
+        if (whole)
+        {
+            go.transform.SetParent(whole.transform, false);
+            go.SetActive(false);
+        }
+        else
+            Resources.AsPrefab(go);
+        step = go.AddComponent<SubMission>();
+        return scene;
     }
 
     private static readonly System.Type[] RescueMissions =
@@ -339,6 +371,29 @@ public static partial class GameScene
         Set(mission, "m_SpawnPosParent", points.transform);
         Set(mission, "m_SpawnController", DailySpawns(go, ("Ent_Usual", Monster("Ent_Usual", McLife.Ent))));
         Tasks(mission, Task(mission, null, 0f, "PlayerTaskAlive_Condition"));
+    }
+
+    // Creeper's cutscene: a creeper walks up to the player (about 3.3 s), flashes and explodes; the
+    // player is thrown down and gets up where a dead creeper lies as a joke.
+    private static SubMission CreeperPreScene()
+    {
+        var scene = CutsceneStep<CDMPreScene1>(out var step, null, 6f, Call(3.6f, "DELAY1_OnEnd"), Call(3.7f, "BANG1_OnEnd"),
+            Call(4.5f, "MOVEUP_OnEnd"), Call(4.8f, "Dialog1_OnEnd"), Call(6f, "EndCutScene_OnEnd"));
+        var go = step.gameObject;
+        Set(scene, "m_PlayerPos", Point(go, "PlayerPos", new Vector3(-44f, 0f, 66f)));
+        Set(scene, "m_CreeperPos", Point(go, "CreeperPos", new Vector3(-44f, 0f, 69f)));
+        Set(scene, "m_NewPlayerPos", Point(go, "NewPlayerPos", new Vector3(-44f, 0f, 62f)));
+        var creeper = Child(go, "Creeper");
+        creeper.transform.position = new Vector3(-44f, 0f, 80f);
+        creeper.AddComponent<Animator>();
+        creeper.AddComponent<McLifeInfo>().lifeform = McLife.Creeper;
+        Set(scene, "m_Creeper", creeper.transform);
+        var joke = Child(go, "CreeperJoke");
+        joke.transform.position = new Vector3(-44f, 0f, 69f);
+        joke.SetActive(false);
+        Set(scene, "m_CreeperJoke", joke);
+        Set(scene, "m_AudioClip", Resources.Load<AudioClip>("Music/CreeperDaily"));
+        return step;
     }
 
     // Creeper: the player is put in an arena and holds out three waves of creepers.

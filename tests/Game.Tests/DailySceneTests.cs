@@ -58,8 +58,9 @@ public class DailySceneTests : GameTest
         var player = Player.CurrentObjectPlayerControl;
         // The player goes to the policeman (put there: the walk of 50 m is the controls' part).
         player.position = new Vector3(-40f, 0f, 27f);
+        WatchCutscenes();
         EngineLoop.Run(30);
-        Assert.True(KillUntilTheReward(McLife.Zombie, 150) >= 2);
+        Assert.True(KillUntilTheReward(McLife.Zombie, 250) >= 2);
         TakeReward();
         Assert.Equal(paid + 350, Money);
 
@@ -93,10 +94,11 @@ public class DailySceneTests : GameTest
         Player.CurrentObjectPlayerControl.position = portal.position;
         EngineLoop.Run(3);
         Confirm();
+        WatchCutscenes();
         Assert.NotNull(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>());
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 37f);
         EngineLoop.Run(90);
-        Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 60));
+        Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 130));
         Assert.InRange(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
     }
@@ -133,6 +135,7 @@ public class DailySceneTests : GameTest
         Buy(0, 1);
         int paid = Money;
         StartFromList(1);
+        WatchCutscenes();
         var car = Object.FindObjectOfType<GameScene_D_SZ_1_DriveAHellCar>().transform.parent.Find("CarSpawner").GetChild(0);
         Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
         Assert.True(KillUntilTheReward(McLife.Zombie, 300) >= 5);
@@ -187,6 +190,12 @@ public class DailySceneTests : GameTest
         int paid = Money;
         var start = Player.CurrentObjectPlayerControl.position;
         StartFromList(5);
+        // The cutscene: a creeper walks up and blows up, throwing the player down.
+        EngineLoop.Run(120);
+        var scene = Object.FindObjectOfType<CDMPreScene1>().transform.parent;
+        Assert.Null(scene.Find("Creeper"));
+        Assert.True(scene.Find("CreeperJoke").gameObject.activeSelf);
+        WatchCutscenes();
         Assert.True(Vector3.Distance(new Vector3(-40f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
         var bar = Object.FindObjectOfType<MissionUI.UIWaveBar>();
         Assert.Equal(4, bar.transform.Find("Layout").childCount);
@@ -210,6 +219,15 @@ public class DailySceneTests : GameTest
         Press(Object.FindObjectOfType<UIDailyMissionButtonPanel>().transform.Find("m_btn").gameObject);
         EngineLoop.Step();
         Assert.True(List.gameObject.activeSelf);
+    }
+
+    // The user watches the cutscenes that play, one after another, to their end.
+    private static void WatchCutscenes()
+    {
+        Assert.NotNull(Object.FindObjectOfType<CutscenePlayer>());
+        for (int i = 0; i < 300 && Object.FindObjectOfType<CutscenePlayer>(); i++)
+            EngineLoop.Step();
+        EngineLoop.Run(2);
     }
 
     // The player kills the monsters of a kind as they come, a frame after he sees them (standing
