@@ -160,25 +160,37 @@ public class DailySceneTests : GameTest
         Assert.Equal(paid + 750, Money);
     }
 
-    // The drive home needs the player back at the wheel, which the vehicles issue brings; this
-    // plays grandma up to it.
     [Fact]
-    public void GrandmaIsDrivenToTheTrashAndDefendedUntilSheIsBackAtTheCar()
+    public void GrandmaIsDrivenToTheTrashDefendedAndDrivenHomeToTheReward()
     {
         LoadGameScene();
         Money = 200;
         Buy(0);
+        int paid = Money;
         StartFromList(0);
         var car = PlayerController.I.VehicleControl.GetVehicle().transform;
-        // He drives her to the trash (driving stands in: the vehicles issue).
+        // He drives her to the trash (driving stands in: the vehicles issue) and gets out.
         car.position = new Vector3(-40f, 0f, 16f);
         EngineLoop.Run(40);
         Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
+        var carButton = Object.FindObjectOfType<UIGamePanel>().ButtonCar;
+        Tap(carButton, 0);
+        EngineLoop.Run(5);
+        Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
         // She walks to the trash and searches it while he kills the zombies, then walks back.
         KillUntilTheReward(McLife.Zombie, 400);
-        Assert.Null(Object.FindObjectOfType<SubMission2_Defend_Mission>());
         Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
-        Assert.False(RewardShown);
+        // He comes up to the car and gets in with the HUD's car button: he walks to its door.
+        Player.CurrentObjectPlayerControl.position = car.position + new Vector3(2.5f, 0f, 0f);
+        EngineLoop.Run(5);
+        Tap(carButton, 0);
+        EngineLoop.Run(60);
+        Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
+        // He drives her home.
+        car.position = new Vector3(-35f, 0f, 0f);
+        KillUntilTheReward(McLife.Zombie, 200);
+        TakeReward();
+        Assert.Equal(paid + 150, Money);
     }
 
     [Fact]
