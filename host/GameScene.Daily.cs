@@ -227,6 +227,12 @@ public static partial class GameScene
         var car = Child(whole, "CarSpawner").AddComponent<SpawnerForWaypoint>();
         Set(car, "m_Prefab", Resources.AsPrefab(Car(CarsKinds.FamilyPart)));
 
+        // She asks to be driven for bread; at the end she thanks him.
+        var ask = CutsceneStep<PreScene1_GoToTrash>(out var opening, whole, 6.5f, Call(0.5f, "Wait_OnEnd"), Call(3.5f, "Dialog1_OnEnd"), Call(6.5f, "EndCutScene_OnEnd"));
+        Set(ask, "m_PlayerPos", Point(opening.gameObject, "PlayerPos", new Vector3(-43f, 0f, 10f)));
+        var thanks = CutsceneStep<AfterScene3_GoToHome>(out var ending, whole, 6.5f, Call(0.5f, "Wait_OnEnd"), Call(3.5f, "Dialog1_OnEnd"), Call(6.5f, "EndCutScene_OnEnd"));
+        Set(thanks, "m_PlayerPos", Point(ending.gameObject, "PlayerPos", GrandmaHome + new Vector3(3f, 0f, 0f)));
+
         var drive = Step<SubMission1_GoToTrash_Mission>("SubMission1_GoToTrash", out var first, null, whole);
         Set(drive, "m_SpawnerCar", car);
         var inCar = InCarTask(drive, "m_InCarTask", "PlayerInCar_Condition");
@@ -278,7 +284,7 @@ public static partial class GameScene
         var atHome = Task(home, GrandmaHome, 5f, "InCar_Condition");
         UnityEditor.Events.UnityEventTools.AddPersistentListener(atHome.m_OnActivation, home.GrandmaHome_OnActivation);
         Tasks(home, inCarHome, atHome);
-        Daily(Dailies[0], first, second, third);
+        Daily(Dailies[0], opening, first, second, third, ending);
     }
 
     // The task of being in the car (it goes with the car); the one the mission returns to when the
@@ -380,6 +386,10 @@ public static partial class GameScene
         var scene = CutsceneStep<CDMPreScene1>(out var step, null, 6f, Call(3.6f, "DELAY1_OnEnd"), Call(3.7f, "BANG1_OnEnd"),
             Call(4.5f, "MOVEUP_OnEnd"), Call(4.8f, "Dialog1_OnEnd"), Call(6f, "EndCutScene_OnEnd"));
         var go = step.gameObject;
+        // Its player's bubble is named "pl".
+        var bubbles = scene.GetComponent<BubbleController>();
+        Set(bubbles, "m_BubblePositions", new List<BubblePos>(SerializedFields.Get<BubblePos[]>(bubbles, "m_BubblePositions"))
+            { new BubblePos { Name = "pl", JSON = BubbleLayout } }.ToArray());
         Set(scene, "m_PlayerPos", Point(go, "PlayerPos", new Vector3(-44f, 0f, 66f)));
         Set(scene, "m_CreeperPos", Point(go, "CreeperPos", new Vector3(-44f, 0f, 69f)));
         Set(scene, "m_NewPlayerPos", Point(go, "NewPlayerPos", new Vector3(-44f, 0f, 62f)));

@@ -168,6 +168,7 @@ public class DailySceneTests : GameTest
         Buy(0);
         int paid = Money;
         StartFromList(0);
+        WatchCutscenes();
         var car = PlayerController.I.VehicleControl.GetVehicle().transform;
         // He drives her to the trash (driving stands in: the vehicles issue) and gets out.
         car.position = new Vector3(-40f, 0f, 16f);
@@ -188,7 +189,8 @@ public class DailySceneTests : GameTest
         Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
         // He drives her home.
         car.position = new Vector3(-35f, 0f, 0f);
-        KillUntilTheReward(McLife.Zombie, 200);
+        EngineLoop.Run(20);
+        WatchCutscenes();
         TakeReward();
         Assert.Equal(paid + 150, Money);
     }
