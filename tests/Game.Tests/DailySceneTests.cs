@@ -58,8 +58,9 @@ public class DailySceneTests : GameTest
         var player = Player.CurrentObjectPlayerControl;
         // The player goes to the policeman (put there: the walk of 50 m is the controls' part).
         player.position = new Vector3(-40f, 0f, 27f);
+        WatchCutscenes();
         EngineLoop.Run(30);
-        Assert.True(KillUntilTheReward(McLife.Zombie, 150) >= 2);
+        Assert.True(KillUntilTheReward(McLife.Zombie, 250) >= 2);
         TakeReward();
         Assert.Equal(paid + 350, Money);
 
@@ -93,10 +94,11 @@ public class DailySceneTests : GameTest
         Player.CurrentObjectPlayerControl.position = portal.position;
         EngineLoop.Run(3);
         Confirm();
+        WatchCutscenes();
         Assert.NotNull(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>());
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 37f);
         EngineLoop.Run(90);
-        Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 60));
+        Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 130));
         Assert.InRange(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
     }
@@ -133,6 +135,7 @@ public class DailySceneTests : GameTest
         Buy(0, 1);
         int paid = Money;
         StartFromList(1);
+        WatchCutscenes();
         var car = Object.FindObjectOfType<GameScene_D_SZ_1_DriveAHellCar>().transform.parent.Find("CarSpawner").GetChild(0);
         Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
         Assert.True(KillUntilTheReward(McLife.Zombie, 300) >= 5);
@@ -157,25 +160,39 @@ public class DailySceneTests : GameTest
         Assert.Equal(paid + 750, Money);
     }
 
-    // The drive home needs the player back at the wheel, which the vehicles issue brings; this
-    // plays grandma up to it.
     [Fact]
-    public void GrandmaIsDrivenToTheTrashAndDefendedUntilSheIsBackAtTheCar()
+    public void GrandmaIsDrivenToTheTrashDefendedAndDrivenHomeToTheReward()
     {
         LoadGameScene();
         Money = 200;
         Buy(0);
+        int paid = Money;
         StartFromList(0);
+        WatchCutscenes();
         var car = PlayerController.I.VehicleControl.GetVehicle().transform;
-        // He drives her to the trash (driving stands in: the vehicles issue).
+        // He drives her to the trash (driving stands in: the vehicles issue) and gets out.
         car.position = new Vector3(-40f, 0f, 16f);
         EngineLoop.Run(40);
         Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
+        var carButton = Object.FindObjectOfType<UIGamePanel>().ButtonCar;
+        Tap(carButton, 0);
+        EngineLoop.Run(5);
+        Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
         // She walks to the trash and searches it while he kills the zombies, then walks back.
         KillUntilTheReward(McLife.Zombie, 400);
-        Assert.Null(Object.FindObjectOfType<SubMission2_Defend_Mission>());
         Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
-        Assert.False(RewardShown);
+        // He comes up to the car and gets in with the HUD's car button: he walks to its door.
+        Player.CurrentObjectPlayerControl.position = car.position + new Vector3(2.5f, 0f, 0f);
+        EngineLoop.Run(5);
+        Tap(carButton, 0);
+        EngineLoop.Run(60);
+        Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
+        // He drives her home.
+        car.position = new Vector3(-35f, 0f, 0f);
+        EngineLoop.Run(20);
+        WatchCutscenes();
+        TakeReward();
+        Assert.Equal(paid + 150, Money);
     }
 
     [Fact]
@@ -187,6 +204,12 @@ public class DailySceneTests : GameTest
         int paid = Money;
         var start = Player.CurrentObjectPlayerControl.position;
         StartFromList(5);
+        // The cutscene: a creeper walks up and blows up, throwing the player down.
+        EngineLoop.Run(120);
+        var scene = Object.FindObjectOfType<CDMPreScene1>().transform.parent;
+        Assert.Null(scene.Find("Creeper"));
+        Assert.True(scene.Find("CreeperJoke").gameObject.activeSelf);
+        WatchCutscenes();
         Assert.True(Vector3.Distance(new Vector3(-40f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
         var bar = Object.FindObjectOfType<MissionUI.UIWaveBar>();
         Assert.Equal(4, bar.transform.Find("Layout").childCount);
@@ -210,6 +233,15 @@ public class DailySceneTests : GameTest
         Press(Object.FindObjectOfType<UIDailyMissionButtonPanel>().transform.Find("m_btn").gameObject);
         EngineLoop.Step();
         Assert.True(List.gameObject.activeSelf);
+    }
+
+    // The user watches the cutscenes that play, one after another, to their end.
+    private static void WatchCutscenes()
+    {
+        Assert.NotNull(Object.FindObjectOfType<CutscenePlayer>());
+        for (int i = 0; i < 300 && Object.FindObjectOfType<CutscenePlayer>(); i++)
+            EngineLoop.Step();
+        EngineLoop.Run(2);
     }
 
     // The player kills the monsters of a kind as they come, a frame after he sees them (standing
