@@ -17,7 +17,8 @@ public static partial class GameScene
         var info = player.AddComponent<CharacterInfo>();
         info.TargetOptions = TargetableOptions.NonTargetable;
         player.AddComponent<ThirdPersonCharacter>();
-        player.AddComponent<ImprovedAICharacterControl>();
+        // The walk its AI takes to a car's door when the player gets in (Idle, the default, stands still).
+        Set(player.AddComponent<ImprovedAICharacterControl>(), "m_TypeMove", TypeLinearMove.Walk);
         // The player's armour goes up to StaticData.MaxPlayerArmor; the saved value replaces the full one at start.
         Set(player.AddComponent<LifeControl>(), "_armor", new FloatValue { Max = StaticData.MaxPlayerArmor, Value = StaticData.MaxPlayerArmor });
         player.AddComponent<VisualGetInCar>();

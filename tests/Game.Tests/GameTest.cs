@@ -67,6 +67,30 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The finger on the stick pushed towards the target as the camera sees it, until the player is
+    /// there or a door asks to go in.
+    /// </summary>
+    protected static void WalkTo(Vector3 target)
+    {
+        var player = PlayerController.I.PlayerTarget.TF;
+        var camera = Camera.main.transform;
+        var forward = new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;
+        var stick = MobileJoystick.I.transform.position;
+        Touch(stick.x, stick.y, TouchPhase.Began);
+        EngineLoop.Step();
+        for (int frame = 0; frame < 600 && GameObject.Find("DialogMessage") == null; frame++)
+        {
+            var way = new Vector3(target.x - player.position.x, 0f, target.z - player.position.z);
+            if (way.magnitude < 0.5f) break;
+            way.Normalize();
+            Touch(stick.x + 100f * Vector3.Dot(way, camera.right), stick.y + 100f * Vector3.Dot(way, forward), TouchPhase.Moved);
+            EngineLoop.Step();
+        }
+        Touch(stick.x, stick.y, TouchPhase.Ended);
+        EngineLoop.Step();
+    }
+
+    /// <summary>
     /// A tap on a UI object: pointer down, up and click at its centre, each to the nearest handler
     /// of the object and its parents, as the event system sends them.
     /// </summary>

@@ -168,28 +168,6 @@ public class ShopSceneTests : GameTest
         Press(Find<UIPointerDownUpElements>(GameObject.Find("DialogMessage").GetComponent<UserMessages.UIUserDialogMessage>(), "Buttons"), 1);
     }
 
-    // The finger on the stick pushed towards the target as the camera sees it, until the player is
-    // there or a door asks to go in.
-    private static void WalkTo(Vector3 target)
-    {
-        var player = PlayerController.I.PlayerTarget.TF;
-        var camera = Camera.main.transform;
-        var forward = new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;
-        var stick = MobileJoystick.I.transform.position;
-        Touch(stick.x, stick.y, TouchPhase.Began);
-        EngineLoop.Step();
-        for (int frame = 0; frame < 600 && GameObject.Find("DialogMessage") == null; frame++)
-        {
-            var way = new Vector3(target.x - player.position.x, 0f, target.z - player.position.z);
-            if (way.magnitude < 0.5f) break;
-            way.Normalize();
-            Touch(stick.x + 100f * Vector3.Dot(way, camera.right), stick.y + 100f * Vector3.Dot(way, forward), TouchPhase.Moved);
-            EngineLoop.Step();
-        }
-        Touch(stick.x, stick.y, TouchPhase.Ended);
-        EngineLoop.Step();
-    }
-
     // Walks into the door and answers yes; the window that opens.
     private static UIShopAndHouse Enter(string door)
     {

@@ -76,6 +76,30 @@ public class VehicleSceneTests : GameTest
     }
 
     [Fact]
+    public void ThePlayerWalksToACarWaitingAtTheRedLightAndPullsItsDriverOut()
+    {
+        LoadGameScene();
+        // By the stick to the roadside, past the shops' doors, and down to the crossing, where
+        // southbound cars (x = 24) wait at the red light from 23 s.
+        WalkTo(new Vector3(26.3f, 0f, -10f));
+        WalkTo(new Vector3(26.3f, 0f, -48f));
+        EngineLoop.Run(30 * 3);
+        var car = Object.FindObjectsOfType<CarInfo>().Where(c => c.gameObject.activeInHierarchy && c.transform.position.x > 23f
+            && c.RB.velocity.magnitude < 0.01f && !c.GetComponent<CarDetails>().Police).OrderBy(c => Mathf.Abs(c.transform.position.z + 48f)).First();
+        var driver = car.DetailsVehicle.GetDriver().GetComponent<CharacterInfo>();
+
+        // Beside its left door, the car button: he walks to the door and takes the driver's seat.
+        WalkTo(new Vector3(26.3f, 0f, car.transform.position.z));
+        EngineLoop.Run(15);
+        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+        EngineLoop.Run(30);
+        Assert.Same(car, PlayerController.I.VehicleControl.GetVehicle());
+        Assert.Same(Player.Info.GO, car.DetailsVehicle.GetDriver());
+        Assert.False(driver.GetCarControl.CharInVehicle);
+        Assert.True(driver.GO.activeInHierarchy && driver.TF.parent == null);
+    }
+
+    [Fact]
     public void ABurningCarExplodesAndLeavesAWreck()
     {
         LoadGameScene();
