@@ -10,13 +10,14 @@ using UnityEngine.UI;
 public static partial class GameScene
 {
     // The doors in a row south of the start, 6 m apart, the street before them at z = -6; the car
-    // shop's new cars and the garage behind them.
+    // shop's new cars (far enough that a car's player sensor, reaching 4.75 m ahead, is clear of
+    // the door) and the garage behind them.
     private static readonly Vector3 WeaponShopDoor = new Vector3(-12f, 0f, -10f);
     private static readonly Vector3 ClothesShopDoor = new Vector3(-6f, 0f, -10f);
     private static readonly Vector3 CarShopDoor = new Vector3(0f, 0f, -10f);
     private static readonly Vector3 AidShopDoor = new Vector3(6f, 0f, -10f);
     private static readonly Vector3 HouseDoor = new Vector3(12f, 0f, -10f);
-    private static readonly Vector3 NewCarPlace = new Vector3(0f, 0f, -16f);
+    private static readonly Vector3 NewCarPlace = new Vector3(0f, 0f, -18f);
     private static readonly Vector3 Garage = new Vector3(12f, 0f, -25f);
 
     private static void BuildShops(UIPausePanel pause)

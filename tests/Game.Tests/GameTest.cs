@@ -91,6 +91,19 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// A finger (pointer id) going down on or lifting from a car control button (0 gas, 1 back,
+    /// 2 left, 3 right) where the HUD shows it.
+    /// </summary>
+    protected static void CarButton(int pointer, int button, bool down)
+    {
+        var buttons = UIGamePanel.I.ButtonsCarControl;
+        var elements = SerializedFields.Get<UIPointerDownUpElements.Element[]>(buttons, "m_Elements");
+        var data = new PointerEventData(EventSystem.current) { pointerId = pointer, position = elements[button].Trigger.transform.position };
+        if (down) ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerDownHandler);
+        else ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerUpHandler);
+    }
+
+    /// <summary>
     /// A tap on a UI object: pointer down, up and click at its centre, each to the nearest handler
     /// of the object and its parents, as the event system sends them.
     /// </summary>

@@ -112,8 +112,13 @@ public class ShopSceneTests : GameTest
         Press(Find<UIPointerDownUpElements>(Enter("CarShopDoor"), "ItemWindowNew/BuyButton"), 0);
         var car = PlayerController.I.VehicleControl.GetVehicle();
 
-        car.transform.position = GameObject.Find("InnerGarageTZ").transform.position;
-        EngineLoop.Run(3);
+        // Backing out of the shop's lot, clear of the doors, then round and into the garage.
+        CarButton(1, 1, true);
+        EngineLoop.Run(15);
+        CarButton(1, 1, false);
+        EngineLoop.Run(30);
+        var inner = GameObject.Find("InnerGarageTZ").transform.position;
+        DriveTo(inner);
         Assert.True(car == null);
         Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
 
@@ -123,7 +128,7 @@ public class ShopSceneTests : GameTest
         Assert.False(house.IsActive);
         car = PlayerController.I.VehicleControl.GetVehicle();
         Assert.Equal((int)CarsKinds.AlfaTown, car.ID.ID);
-        Assert.Equal(GameObject.Find("InnerGarageTZ").transform.position, car.transform.position);
+        Assert.Equal(inner, car.transform.position);
     }
 
     [Fact]
@@ -166,6 +171,28 @@ public class ShopSceneTests : GameTest
         WalkTo(new Vector3(target.x, 0f, -6f));
         WalkTo(target);
         Press(Find<UIPointerDownUpElements>(GameObject.Find("DialogMessage").GetComponent<UserMessages.UIUserDialogMessage>(), "Buttons"), 1);
+    }
+
+    // The player's car driven by the HUD's car buttons as a user steers it: the gas held up to
+    // 20 km/h, left or right while the target is off to that side, until the car is there or gone.
+    private static void DriveTo(Vector3 target)
+    {
+        for (int frame = 0; frame < 600; frame++)
+        {
+            var car = PlayerController.I.VehicleControl.GetVehicle();
+            if (car == null) break;
+            var way = new Vector3(target.x - car.transform.position.x, 0f, target.z - car.transform.position.z);
+            if (way.magnitude < 1f) break;
+            float side = Vector3.Cross(car.transform.forward, way.normalized).y;
+            CarButton(1, 0, car.GetComponent<GroundVehicle>().linkToController.GetOutput().speed < 20f);
+            CarButton(2, 2, side < -0.05f);
+            CarButton(3, 3, side > 0.05f);
+            EngineLoop.Step();
+        }
+        CarButton(1, 0, false);
+        CarButton(2, 2, false);
+        CarButton(3, 3, false);
+        EngineLoop.Run(3);
     }
 
     // Walks into the door and answers yes; the window that opens.

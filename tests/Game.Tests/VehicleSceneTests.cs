@@ -24,17 +24,6 @@ public class VehicleSceneTests : GameTest
         return veh;
     }
 
-    // A finger (pointer id) going down on or lifting from a car control button (0 gas, 1 back,
-    // 2 left, 3 right) where the HUD shows it.
-    private static void Finger(int pointer, int button, bool down)
-    {
-        var buttons = UIGamePanel.I.ButtonsCarControl;
-        var elements = SerializedFields.Get<UIPointerDownUpElements.Element[]>(buttons, "m_Elements");
-        var data = new PointerEventData(EventSystem.current) { pointerId = pointer, position = elements[button].Trigger.transform.position };
-        if (down) ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerDownHandler);
-        else ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerUpHandler);
-    }
-
     [Fact]
     public void ThePlayerGetsInACarAndDrivesWithTwoFingers()
     {
@@ -42,21 +31,21 @@ public class VehicleSceneTests : GameTest
         var car = TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
 
         // Gas with one finger, steering right with another: the car speeds up and turns right.
-        Finger(1, 0, true);
-        Finger(2, 3, true);
+        CarButton(1, 0, true);
+        CarButton(2, 3, true);
         EngineLoop.Run(60);
         float speed = car.linkToController.GetOutput().speed;
         Assert.True(speed > 20f, "speed " + speed);
         Assert.True(car.transform.eulerAngles.y > 10f, "heading " + car.transform.eulerAngles.y);
 
         // Both fingers lift, the steering one first: nothing stays held.
-        Finger(2, 3, false);
-        Finger(1, 0, false);
+        CarButton(2, 3, false);
+        CarButton(1, 0, false);
         EngineLoop.Run(2);
         Assert.Equal(0f, car.linkToController.GetOutput().gasInput);
 
         // The back button brakes to a stop, then drives in reverse.
-        Finger(1, 1, true);
+        CarButton(1, 1, true);
         EngineLoop.Run(90);
         var output = car.linkToController.GetOutput();
         Assert.True(output.reverseGear);
@@ -70,7 +59,7 @@ public class VehicleSceneTests : GameTest
         var bike = TakeOut(CategoryVehicle.MOTORCYCLE, (int)MotoKinds.FlashA);
         Assert.Equal("Flash A", StaticDataObjects.Moto.GetInfo(bike.ID.ID).Name);
 
-        Finger(1, 0, true);
+        CarButton(1, 0, true);
         EngineLoop.Run(30);
         Assert.True(bike.transform.position.z > 2f, "at " + bike.transform.position);
     }
@@ -166,7 +155,7 @@ public class VehicleSceneTests : GameTest
 
         // He drives off, out of the cops' sight: the rating falls every 10 s.
         TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
-        Finger(1, 0, true);
+        CarButton(1, 0, true);
         EngineLoop.Run(30 * 8);
         var rating = ControllerUIPolice.I.CrimeRate.Slider;
         float before = rating.value;
