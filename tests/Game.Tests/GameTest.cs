@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in keeps its state in statics: the tests run one at a time.
@@ -121,44 +119,6 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// The input rig PlayerController.Update reads: the look pad, whose area covers
-    /// (750..1250, 10..710), and a static on-screen stick whose 200×200 ring and 50×50 knob rest at
-    /// (200,200). Call inside EngineLoop.Build, before BuildCameraRig (FreeLookCam takes the pad).
-    /// </summary>
-    protected static void BuildInputRig()
-    {
-        var pad = new GameObject("TouchPad").AddComponent<TouchPad>();
-        var area = new GameObject("Area", typeof(RectTransform)).GetComponent<RectTransform>();
-        area.sizeDelta = new Vector2(500, 700);
-        area.position = new Vector3(1000, 360, 0);
-        SerializedFields.Set(pad, "TouchAreas", new[] { area });
-
-        var stickGo = new GameObject("Joystick");
-        var scaler = stickGo.AddComponent<CanvasScaler>();
-        // The ring and the knob rest at the centre of their holder, where EndTouch puts them back.
-        var holder = new GameObject("Stick", typeof(RectTransform)).transform;
-        holder.position = new Vector3(200, 200, 0);
-        var outer = UiRect(holder, "Outer", 200);
-        var inner = UiRect(holder, "Inner", 50);
-        var stick = stickGo.AddComponent<MobileJoystick>();
-        SerializedFields.Set(stick, "CurrentCanvas", scaler);
-        SerializedFields.Set(stick, "RectOuterStick", outer);
-        SerializedFields.Set(stick, "rectInnerStick", inner);
-        SerializedFields.Set(stick, "TouchArea", outer);
-        SerializedFields.Set(stick, "TJ", MobileJoystick.TypeJoystick.Static);
-    }
-
-    private static RectTransform UiRect(Transform parent, string name, float size)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.AddComponent<Image>();
-        var rect = go.GetComponent<RectTransform>();
-        rect.SetParent(parent, false);
-        rect.sizeDelta = new Vector2(size, size);
-        return rect;
-    }
-
-    /// <summary>
     /// The FreeLookCam rig: a root holding a "Pivot" holding a "Camera". Call inside EngineLoop.Build.
     /// </summary>
     protected static FreeLookCam BuildCameraRig()
@@ -170,36 +130,5 @@ public abstract class GameTest : IDisposable
         cam.transform.SetParent(pivot.transform, false);
         cam.AddComponent<Camera>();
         return rig.AddComponent<FreeLookCam>();
-    }
-
-    /// <summary>
-    /// The player's character as the game scene holds it, at the origin, and the PlayerController
-    /// pointed at it. With an inventory it also has a skinned mesh, and its fists are not bound
-    /// (they need the weapon prefabs). Call inside EngineLoop.Build, after BuildInputRig and
-    /// BuildCameraRig: the controller reads them.
-    /// </summary>
-    protected static CharacterInfo BuildPlayer(bool inventory = false)
-    {
-        var go = new GameObject("Player");
-        go.tag = "Player";
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<Animator>();
-        go.AddComponent<CapsuleCollider>();
-        go.AddComponent<NavMeshAgent>();
-        // Awake order: CharacterInfo gathers the modules the components after it use.
-        var info = go.AddComponent<CharacterInfo>();
-        go.AddComponent<ThirdPersonCharacter>();
-        go.AddComponent<ImprovedAICharacterControl>();
-        go.AddComponent<LifeControl>();
-        go.AddComponent<VisualGetInCar>();
-        go.AddComponent<Player>();
-        if (inventory)
-        {
-            new GameObject("Mesh").AddComponent<SkinnedMeshRenderer>().transform.SetParent(go.transform, false);
-            go.AddComponent<CharacterInventory>();
-            SerializedFields.Set(info, "BindInvVSCombat", false);
-        }
-        new GameObject("PlayerController").AddComponent<PlayerController>().PlayerTarget = info;
-        return info;
     }
 }

@@ -22,6 +22,36 @@ public class MonstersSceneTests : GameTest
     }
 
     [Fact]
+    public void AZombieHitsThePlayerAgainAndAgainMissesHimGoneAndStrikesNoMoreDead()
+    {
+        LoadGameScene();
+        var life = Player.Info.LifeControl;
+        GameObject zombie = null;
+        EngineLoop.Build(() => zombie = Object.Instantiate(GameScene.Monster("Zombie", McLife.Zombie), new Vector3(0f, 0f, 8f), Quaternion.Euler(0f, 180f, 0f)));
+        var mover = zombie.GetComponent<McLifeMover>();
+
+        // It walks up and strikes 5 a blow, 0.5 s into its attack, and again.
+        EngineLoop.Run(85);
+        Assert.Equal(95f, life.CurrentHealth);
+        EngineLoop.Run(20);
+        Assert.Equal(90f, life.CurrentHealth);
+        Assert.Equal(McLifeMove.Attack, mover.State);
+
+        // The player steps away as it swings again: the blow misses and it follows him.
+        Player.Info.TF.position = new Vector3(-10f, 0f, 0f);
+        EngineLoop.Run(30);
+        Assert.Equal(90f, life.CurrentHealth);
+        Assert.Equal(McLifeMove.Follow, mover.State);
+
+        // Killed as it swings once more, it strikes no more.
+        for (int frame = 0; frame < 150 && mover.State != McLifeMove.Attack; frame++) EngineLoop.Step();
+        Assert.Equal(McLifeMove.Attack, mover.State);
+        zombie.GetComponent<LifeControl>().Kill(null, true);
+        EngineLoop.Run(60);
+        Assert.Equal(90f, life.CurrentHealth);
+    }
+
+    [Fact]
     public void ACreeperReachesThePlayerAndBlowsUp()
     {
         LoadGameScene();

@@ -80,12 +80,55 @@ public class VehicleSceneTests : GameTest
         // Beside its left door, the car button: he walks to the door and takes the driver's seat.
         WalkTo(new Vector3(26.3f, 0f, car.transform.position.z));
         EngineLoop.Run(15);
-        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+        PressCarButton();
         EngineLoop.Run(30);
         Assert.Same(car, PlayerController.I.VehicleControl.GetVehicle());
         Assert.Same(Player.Info.GO, car.DetailsVehicle.GetDriver());
         Assert.False(driver.GetCarControl.CharInVehicle);
         Assert.True(driver.GO.activeInHierarchy && driver.TF.parent == null);
+
+        // The same button lets him out by the car's side; the empty car takes no gas.
+        PressCarButton();
+        EngineLoop.Run(5);
+        Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
+        Assert.Same(Player.Info.TF, Player.CurrentObjectPlayerControl);
+        Assert.True(Player.Info.GO.activeSelf && Player.Info.TF.parent == null);
+        Assert.InRange((Player.Info.TF.position - car.transform.position).magnitude, 1.5f, 3f);
+        float at = car.transform.position.z;
+        CarButton(1, 0, true);
+        EngineLoop.Run(10);
+        Assert.Equal(at, car.transform.position.z, 3);
+    }
+
+    // A tap on the HUD's car button: in or out of the car at hand.
+    private static void PressCarButton()
+    {
+        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+    }
+
+    [Fact]
+    public void ALockedCarIsNotTakenAndACarDestroyedUnderThePlayerKillsHim()
+    {
+        LoadGameScene();
+        // Beside the player, a car locked as the tutorial locks its cars: the car button does nothing.
+        var car = Spawn(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown, new Vector3(2.5f, 0f, 0f));
+        car.DetailsVehicle.BlockSeat = true;
+        EngineLoop.Run(20);
+        PressCarButton();
+        EngineLoop.Run(30);
+        Assert.False(Player.Info.GetCarControl.CharInVehicle);
+
+        // Unlocked, it is taken; destroyed under him, it kills him and throws him out.
+        car.DetailsVehicle.BlockSeat = false;
+        EngineLoop.Run(20);
+        PressCarButton();
+        EngineLoop.Run(30);
+        Assert.Same(car, PlayerController.I.VehicleControl.GetVehicle());
+        car.GetComponent<IReceiver>().EffectReceiver.SetEffect(new DamageEffect { Damage = 1000f }, null);
+        Assert.False(Player.Info.LifeControl.Lived);
+        Assert.False(Player.Info.GetCarControl.CharInVehicle);
+        Assert.Null(Player.Info.TF.parent);
+        Assert.Same(Player.Info.TF, Player.CurrentObjectPlayerControl);
     }
 
     [Fact]
@@ -149,6 +192,11 @@ public class VehicleSceneTests : GameTest
     public void AKilledTownsmanLightsAStarWhoseRatingFallsOnceThePlayerIsAway()
     {
         LoadGameScene();
+        // A hit on a townsman is no crime, nor a death the player did not cause; his kill is.
+        var townsmen = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => !t.IsCop && t.gameObject.activeInHierarchy).ToArray();
+        townsmen[1].GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo { InDmg = 30f, ReceivedDmg = 30f, Owner = Player.Info });
+        townsmen[2].GetComponent<LifeControl>().Kill(null, true);
+        Assert.Equal(0, ControllerMiscPolice.I.Stars);
         KillATownsman();
         var stars = SerializedFields.Get<Image[]>(UIGamePanel.I.InfoBars.PoliceStars, "m_Images");
         Assert.Equal(new[] { "StarOn", "StarOff", "StarOff" }, stars.Take(3).Select(i => i.sprite.name));
