@@ -1,10 +1,8 @@
 using System;
 using System.IO;
 using UnityEngine;
-using UnityEngine.AI;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in keeps its state in statics: the tests run one at a time.
@@ -67,6 +65,43 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The finger on the stick pushed towards the target as the camera sees it, until the player is
+    /// there or a door asks to go in.
+    /// </summary>
+    protected static void WalkTo(Vector3 target)
+    {
+        var player = PlayerController.I.PlayerTarget.TF;
+        var camera = Camera.main.transform;
+        var forward = new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;
+        var stick = MobileJoystick.I.transform.position;
+        Touch(stick.x, stick.y, TouchPhase.Began);
+        EngineLoop.Step();
+        for (int frame = 0; frame < 600 && GameObject.Find("DialogMessage") == null; frame++)
+        {
+            var way = new Vector3(target.x - player.position.x, 0f, target.z - player.position.z);
+            if (way.magnitude < 0.5f) break;
+            way.Normalize();
+            Touch(stick.x + 100f * Vector3.Dot(way, camera.right), stick.y + 100f * Vector3.Dot(way, forward), TouchPhase.Moved);
+            EngineLoop.Step();
+        }
+        Touch(stick.x, stick.y, TouchPhase.Ended);
+        EngineLoop.Step();
+    }
+
+    /// <summary>
+    /// A finger (pointer id) going down on or lifting from a car control button (0 gas, 1 back,
+    /// 2 left, 3 right) where the HUD shows it.
+    /// </summary>
+    protected static void CarButton(int pointer, int button, bool down)
+    {
+        var buttons = UIGamePanel.I.ButtonsCarControl;
+        var elements = SerializedFields.Get<UIPointerDownUpElements.Element[]>(buttons, "m_Elements");
+        var data = new PointerEventData(EventSystem.current) { pointerId = pointer, position = elements[button].Trigger.transform.position };
+        if (down) ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerDownHandler);
+        else ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerUpHandler);
+    }
+
+    /// <summary>
     /// A tap on a UI object: pointer down, up and click at its centre, each to the nearest handler
     /// of the object and its parents, as the event system sends them.
     /// </summary>
@@ -84,44 +119,6 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// The input rig PlayerController.Update reads: the look pad, whose area covers
-    /// (750..1250, 10..710), and a static on-screen stick whose 200×200 ring and 50×50 knob rest at
-    /// (200,200). Call inside EngineLoop.Build, before BuildCameraRig (FreeLookCam takes the pad).
-    /// </summary>
-    protected static void BuildInputRig()
-    {
-        var pad = new GameObject("TouchPad").AddComponent<TouchPad>();
-        var area = new GameObject("Area", typeof(RectTransform)).GetComponent<RectTransform>();
-        area.sizeDelta = new Vector2(500, 700);
-        area.position = new Vector3(1000, 360, 0);
-        SerializedFields.Set(pad, "TouchAreas", new[] { area });
-
-        var stickGo = new GameObject("Joystick");
-        var scaler = stickGo.AddComponent<CanvasScaler>();
-        // The ring and the knob rest at the centre of their holder, where EndTouch puts them back.
-        var holder = new GameObject("Stick", typeof(RectTransform)).transform;
-        holder.position = new Vector3(200, 200, 0);
-        var outer = UiRect(holder, "Outer", 200);
-        var inner = UiRect(holder, "Inner", 50);
-        var stick = stickGo.AddComponent<MobileJoystick>();
-        SerializedFields.Set(stick, "CurrentCanvas", scaler);
-        SerializedFields.Set(stick, "RectOuterStick", outer);
-        SerializedFields.Set(stick, "rectInnerStick", inner);
-        SerializedFields.Set(stick, "TouchArea", outer);
-        SerializedFields.Set(stick, "TJ", MobileJoystick.TypeJoystick.Static);
-    }
-
-    private static RectTransform UiRect(Transform parent, string name, float size)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.AddComponent<Image>();
-        var rect = go.GetComponent<RectTransform>();
-        rect.SetParent(parent, false);
-        rect.sizeDelta = new Vector2(size, size);
-        return rect;
-    }
-
-    /// <summary>
     /// The FreeLookCam rig: a root holding a "Pivot" holding a "Camera". Call inside EngineLoop.Build.
     /// </summary>
     protected static FreeLookCam BuildCameraRig()
@@ -133,36 +130,5 @@ public abstract class GameTest : IDisposable
         cam.transform.SetParent(pivot.transform, false);
         cam.AddComponent<Camera>();
         return rig.AddComponent<FreeLookCam>();
-    }
-
-    /// <summary>
-    /// The player's character as the game scene holds it, at the origin, and the PlayerController
-    /// pointed at it. With an inventory it also has a skinned mesh, and its fists are not bound
-    /// (they need the weapon prefabs). Call inside EngineLoop.Build, after BuildInputRig and
-    /// BuildCameraRig: the controller reads them.
-    /// </summary>
-    protected static CharacterInfo BuildPlayer(bool inventory = false)
-    {
-        var go = new GameObject("Player");
-        go.tag = "Player";
-        go.AddComponent<Rigidbody>();
-        go.AddComponent<Animator>();
-        go.AddComponent<CapsuleCollider>();
-        go.AddComponent<NavMeshAgent>();
-        // Awake order: CharacterInfo gathers the modules the components after it use.
-        var info = go.AddComponent<CharacterInfo>();
-        go.AddComponent<ThirdPersonCharacter>();
-        go.AddComponent<ImprovedAICharacterControl>();
-        go.AddComponent<LifeControl>();
-        go.AddComponent<VisualGetInCar>();
-        go.AddComponent<Player>();
-        if (inventory)
-        {
-            new GameObject("Mesh").AddComponent<SkinnedMeshRenderer>().transform.SetParent(go.transform, false);
-            go.AddComponent<CharacterInventory>();
-            SerializedFields.Set(info, "BindInvVSCombat", false);
-        }
-        new GameObject("PlayerController").AddComponent<PlayerController>().PlayerTarget = info;
-        return info;
     }
 }

@@ -24,17 +24,6 @@ public class VehicleSceneTests : GameTest
         return veh;
     }
 
-    // A finger (pointer id) going down on or lifting from a car control button (0 gas, 1 back,
-    // 2 left, 3 right) where the HUD shows it.
-    private static void Finger(int pointer, int button, bool down)
-    {
-        var buttons = UIGamePanel.I.ButtonsCarControl;
-        var elements = SerializedFields.Get<UIPointerDownUpElements.Element[]>(buttons, "m_Elements");
-        var data = new PointerEventData(EventSystem.current) { pointerId = pointer, position = elements[button].Trigger.transform.position };
-        if (down) ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerDownHandler);
-        else ExecuteEvents.Execute(buttons.gameObject, data, ExecuteEvents.pointerUpHandler);
-    }
-
     [Fact]
     public void ThePlayerGetsInACarAndDrivesWithTwoFingers()
     {
@@ -42,21 +31,21 @@ public class VehicleSceneTests : GameTest
         var car = TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
 
         // Gas with one finger, steering right with another: the car speeds up and turns right.
-        Finger(1, 0, true);
-        Finger(2, 3, true);
+        CarButton(1, 0, true);
+        CarButton(2, 3, true);
         EngineLoop.Run(60);
         float speed = car.linkToController.GetOutput().speed;
         Assert.True(speed > 20f, "speed " + speed);
         Assert.True(car.transform.eulerAngles.y > 10f, "heading " + car.transform.eulerAngles.y);
 
         // Both fingers lift, the steering one first: nothing stays held.
-        Finger(2, 3, false);
-        Finger(1, 0, false);
+        CarButton(2, 3, false);
+        CarButton(1, 0, false);
         EngineLoop.Run(2);
         Assert.Equal(0f, car.linkToController.GetOutput().gasInput);
 
         // The back button brakes to a stop, then drives in reverse.
-        Finger(1, 1, true);
+        CarButton(1, 1, true);
         EngineLoop.Run(90);
         var output = car.linkToController.GetOutput();
         Assert.True(output.reverseGear);
@@ -70,9 +59,76 @@ public class VehicleSceneTests : GameTest
         var bike = TakeOut(CategoryVehicle.MOTORCYCLE, (int)MotoKinds.FlashA);
         Assert.Equal("Flash A", StaticDataObjects.Moto.GetInfo(bike.ID.ID).Name);
 
-        Finger(1, 0, true);
+        CarButton(1, 0, true);
         EngineLoop.Run(30);
         Assert.True(bike.transform.position.z > 2f, "at " + bike.transform.position);
+    }
+
+    [Fact]
+    public void ThePlayerWalksToACarWaitingAtTheRedLightAndPullsItsDriverOut()
+    {
+        LoadGameScene();
+        // By the stick to the roadside, past the shops' doors, and down to the crossing, where
+        // southbound cars (x = 24) wait at the red light from 23 s.
+        WalkTo(new Vector3(26.3f, 0f, -10f));
+        WalkTo(new Vector3(26.3f, 0f, -48f));
+        EngineLoop.Run(30 * 3);
+        var car = Object.FindObjectsOfType<CarInfo>().Where(c => c.gameObject.activeInHierarchy && c.transform.position.x > 23f
+            && c.RB.velocity.magnitude < 0.01f && !c.GetComponent<CarDetails>().Police).OrderBy(c => Mathf.Abs(c.transform.position.z + 48f)).First();
+        var driver = car.DetailsVehicle.GetDriver().GetComponent<CharacterInfo>();
+
+        // Beside its left door, the car button: he walks to the door and takes the driver's seat.
+        WalkTo(new Vector3(26.3f, 0f, car.transform.position.z));
+        EngineLoop.Run(15);
+        PressCarButton();
+        EngineLoop.Run(30);
+        Assert.Same(car, PlayerController.I.VehicleControl.GetVehicle());
+        Assert.Same(Player.Info.GO, car.DetailsVehicle.GetDriver());
+        Assert.False(driver.GetCarControl.CharInVehicle);
+        Assert.True(driver.GO.activeInHierarchy && driver.TF.parent == null);
+
+        // The same button lets him out by the car's side; the empty car takes no gas.
+        PressCarButton();
+        EngineLoop.Run(5);
+        Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
+        Assert.Same(Player.Info.TF, Player.CurrentObjectPlayerControl);
+        Assert.True(Player.Info.GO.activeSelf && Player.Info.TF.parent == null);
+        Assert.InRange((Player.Info.TF.position - car.transform.position).magnitude, 1.5f, 3f);
+        float at = car.transform.position.z;
+        CarButton(1, 0, true);
+        EngineLoop.Run(10);
+        Assert.Equal(at, car.transform.position.z, 3);
+    }
+
+    // A tap on the HUD's car button: in or out of the car at hand.
+    private static void PressCarButton()
+    {
+        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+    }
+
+    [Fact]
+    public void ALockedCarIsNotTakenAndACarDestroyedUnderThePlayerKillsHim()
+    {
+        LoadGameScene();
+        // Beside the player, a car locked as the tutorial locks its cars: the car button does nothing.
+        var car = Spawn(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown, new Vector3(2.5f, 0f, 0f));
+        car.DetailsVehicle.BlockSeat = true;
+        EngineLoop.Run(20);
+        PressCarButton();
+        EngineLoop.Run(30);
+        Assert.False(Player.Info.GetCarControl.CharInVehicle);
+
+        // Unlocked, it is taken; destroyed under him, it kills him and throws him out.
+        car.DetailsVehicle.BlockSeat = false;
+        EngineLoop.Run(20);
+        PressCarButton();
+        EngineLoop.Run(30);
+        Assert.Same(car, PlayerController.I.VehicleControl.GetVehicle());
+        car.GetComponent<IReceiver>().EffectReceiver.SetEffect(new DamageEffect { Damage = 1000f }, null);
+        Assert.False(Player.Info.LifeControl.Lived);
+        Assert.False(Player.Info.GetCarControl.CharInVehicle);
+        Assert.Null(Player.Info.TF.parent);
+        Assert.Same(Player.Info.TF, Player.CurrentObjectPlayerControl);
     }
 
     [Fact]
@@ -136,13 +192,18 @@ public class VehicleSceneTests : GameTest
     public void AKilledTownsmanLightsAStarWhoseRatingFallsOnceThePlayerIsAway()
     {
         LoadGameScene();
+        // A hit on a townsman is no crime, nor a death the player did not cause; his kill is.
+        var townsmen = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => !t.IsCop && t.gameObject.activeInHierarchy).ToArray();
+        townsmen[1].GetComponent<LifeControl>().SetDamage(new IncomeDamageInfo { InDmg = 30f, ReceivedDmg = 30f, Owner = Player.Info });
+        townsmen[2].GetComponent<LifeControl>().Kill(null, true);
+        Assert.Equal(0, ControllerMiscPolice.I.Stars);
         KillATownsman();
         var stars = SerializedFields.Get<Image[]>(UIGamePanel.I.InfoBars.PoliceStars, "m_Images");
         Assert.Equal(new[] { "StarOn", "StarOff", "StarOff" }, stars.Take(3).Select(i => i.sprite.name));
 
         // He drives off, out of the cops' sight: the rating falls every 10 s.
         TakeOut(CategoryVehicle.CAR, (int)CarsKinds.AlfaTown);
-        Finger(1, 0, true);
+        CarButton(1, 0, true);
         EngineLoop.Run(30 * 8);
         var rating = ControllerUIPolice.I.CrimeRate.Slider;
         float before = rating.value;
