@@ -206,9 +206,13 @@ public class ControlsSceneTests : GameTest
         var bar = UIGamePanel.I.UITargetInfo.InfoBar.gameObject;
         EngineLoop.Run(20);
         Assert.False(bar.activeInHierarchy);
-        // A townsman steps into the aim.
-        GameObject.Find("Townsman(Clone)").transform.position = new Vector3(0f, 0f, 8f);
-        EngineLoop.Run(20);
+        // A townsman stands in the aim (checked twice a second).
+        var townsman = GameObject.Find("Townsman(Clone)").transform;
+        for (int frame = 0; frame < 20; frame++)
+        {
+            townsman.position = new Vector3(0f, 0f, 8f);
+            EngineLoop.Step();
+        }
         Assert.True(bar.activeInHierarchy);
     }
 }

@@ -58,16 +58,18 @@ public class MonstersSceneTests : GameTest
         var life = Player.Info.LifeControl;
 
         int frames = 0;
+        float before = 0f;
         LifeControl creeper = null;
         while ((creeper == null || creeper.Lived) && frames++ < 30 * 25)
         {
+            before = life.CurrentHealth;
             EngineLoop.Step();
             creeper = creeper ?? Object.FindObjectsOfType<McLifeInfo>().FirstOrDefault(m => m.lifeform == McLife.Creeper)?.GetComponent<LifeControl>();
         }
         Assert.False(creeper.Lived);
         Assert.InRange(GroundDistance(creeper.transform, life.transform), 1.5f, 3f);
-        // The blast takes 40 (a new player has no armour).
-        Assert.Equal(60f, life.CurrentHealth);
+        // The blast takes 40 (a new player has no armour), whatever the zombies took before.
+        Assert.Equal(before - 40f, life.CurrentHealth);
     }
 
     [Fact]
