@@ -134,5 +134,15 @@ public class StorySceneTests : GameTest
         Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
         EngineLoop.Run(8 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene5>());
+
+        // The reward window's take button pays and ends the step.
+        int money = PlayerController.I.ControlCurrency.Money;
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Assert.True(window.IsActive);
+        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        EngineLoop.Run(5);
+        Assert.Equal(money + 100, PlayerController.I.ControlCurrency.Money);
+        Assert.Null(Object.FindObjectOfType<Tutorial.GameScene5>());
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
     }
 }
