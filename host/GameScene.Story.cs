@@ -108,9 +108,7 @@ public static partial class GameScene
         var scene4 = Cutscene<Scene4>("Scene4", 4f, out step, Call(1f, "SetGogoInCar"), Call(4f, "EndScene4"));
         Set(scene4, "PlayerPosition", Point(step, "PlayerPosition", car + new Vector3(-3f, 0f, 0f)));
         Set(scene4, "m_CarSpawner", tutorialCar);
-        var gogo = Child(step, "Submission");
-        gogo.SetActive(false);
-        Set(scene4, "Submission", gogo);
+        Set(scene4, "Submission", Inactive(step, "Submission"));
         steps.Add(Step(step, car));
 
         // GameScene4: the driving hint, then drive the car to the old man.
@@ -144,17 +142,54 @@ public static partial class GameScene
         oldmanPrefab.AddComponent<Animator>();
         Set(oldman, "m_Prefab", Resources.AsPrefab(oldmanPrefab));
         Set(scene5, "oldman", oldman);
-        var greet = Child(step, "Submission");
-        greet.SetActive(false);
-        Set(scene5, "Submission", greet);
+        Set(scene5, "Submission", Inactive(step, "Submission"));
         steps.Add(Step(step, OldMan));
 
         // GameScene5: the first reward.
         Mission<GameScene5>("GameScene5", out step);
         steps.Add(Step(step, OldMan));
 
-        // Scene9 and GameScene9: the owl tells the player he made it; back to the old man.
+        // Scene6 and GameScene6: the old man sends the player to buy a real gun: at the weapon shop
+        // the shop's tutorial leads him to a submachine gun.
+        var shop = WeaponShopDoor + new Vector3(0f, 0f, 6f);
+        var scene6 = Cutscene<Scene6>("Scene6", 8f, out step, Call(0.5f, "Dialog1", "old1"), Call(4.5f, "Dialog2", "old1"), Call(8f, "EndScene"));
+        Set(scene6, "PlayerPosition", Point(step, "PlayerPosition", OldMan + new Vector3(0f, 0f, -3f)));
+        Set(scene6, "Submission", Inactive(step, "Submission"));
+        steps.Add(Step(step, OldMan));
+        var mission6 = Mission<GameScene6>("GameScene6", out step);
+        Set(mission6, "m_TriggerZone", Zone(step, "WeaponShop", WeaponShopDoor, new Vector3(3f, 3f, 3f)));
+        Set(mission6, "m_PlayerPosition", Point(step, "PlayerPosition", shop));
+        Set(mission6, "m_ForLookAtCam", Point(step, "LookAt", WeaponShopDoor));
+        Tasks(mission6, Task<Trigger>(step, "BuyWeapon", WeaponShopDoor, mission6, "Condition_BuyWeapon"));
+        steps.Add(Step(step, shop));
+
+        // Scene7, GameScene7 and Scene8: the old man's farm in the forest is taken by evil spirits;
+        // the player goes there, and the monsters rush at him.
         var forest = OldMan + new Vector3(-50f, 0f, 20f);
+        var farm = forest + new Vector3(0f, 0f, 15f);
+        var scene7 = Cutscene<Scene7>("Scene7", 7f, out step, Call(0.5f, "Dialog1", "old1"), Call(2.5f, "Dialog2", "old1"), Call(4.5f, "Dialog3", "old1"), Call(7f, "EndScene"));
+        Set(scene7, "m_Submission", Inactive(step, "Submission"));
+        Set(scene7, "m_PlayerPos", Point(step, "PlayerPosition", OldMan + new Vector3(0f, 0f, -3f)));
+        Set(scene7, "m_MonstersParent", Monsters(step, "Monsters", farm, 3));
+        Set(scene7, "m_ForLookAtCam", Point(step, "LookAt", OldMan));
+        Set(scene7, "m_plTarg", Point(step, "PlayerTarget", OldMan + new Vector3(0f, 0f, -10f)));
+        steps.Add(Step(step, OldMan));
+        var mission7 = Mission<GameScene7>("GameScene7", out step);
+        Set(mission7, "m_TriggerZone", Zone(step, "Farm", forest, 8f * Vector3.one));
+        Set(mission7, "m_MonstersParent", Monsters(step, "Monsters", farm, 3));
+        Set(mission7, "m_ForLookAtCam", Point(step, "LookAt", forest));
+        Set(mission7, "m_PlayerPosition", Point(step, "PlayerPosition", OldMan + new Vector3(0f, 0f, -10f)));
+        Tasks(mission7, Task<Trigger>(step, "GoToFarm", forest, mission7, "ConditionGoToZone"));
+        steps.Add(Step(step, OldMan + new Vector3(0f, 0f, -10f)));
+        var scene8 = Cutscene<Scene8>("Scene8", 6f, out step, Call(1f, "FadeOutStart"), Call(6f, "EndScene"));
+        Set(scene8, "m_PlayerPosition", Point(step, "PlayerPosition", forest));
+        Set(scene8, "taskPreWave", Monsters(step, "PreWave", farm, 3));
+        Set(scene8, "monsterTargetParent", Monsters(step, "Targets", forest + new Vector3(0f, 0f, 5f), 3, false));
+        Set(scene8, "flickImage", UiChild<Image>(step, "Flick"));
+        Set(scene8, "flickCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+        steps.Add(Step(step, forest));
+
+        // Scene9 and GameScene9: the owl tells the player he made it; back to the old man.
         var scene9 = Cutscene<Scene9>("Scene9", 9f, out step, Call(0.5f, "OnEnd_HandsUp"), Call(2.5f, "OnEnd_OwlFly"),
             Call(5f, "OnEnd_Owl2Phrase"), Call(7.5f, "OnEnd_OwlFlyOut"), Call(9f, "OnEnd_EndScene"));
         Set(scene9, "m_PlayerPosition", Point(step, "PlayerPosition", forest));
@@ -184,6 +219,16 @@ public static partial class GameScene
         var after10 = Cutscene<AfterScene10>("AfterScene10", 6.5f, out step, Call(0.5f, "OnEnd_Old1Phrase", "old1"), Call(3.5f, "OnEnd_Old2Phrase", "old1"), Call(6.5f, "OnEnd_EndScene"));
         Set(after10, "m_PlayerPosition", Point(step, "PlayerPosition", OldMan));
         steps.Add(Step(step, OldMan));
+
+        // Scene11 and GameScene11: the Ents hurt the player; he buys a first aid kit in the aid shop.
+        var aid = AidShopDoor + new Vector3(0f, 0f, 6f);
+        var scene11 = Cutscene<Scene11>("Scene11", 5f, out step, Call(0.5f, "OnEnd_Old1Phrase"), Call(2.5f, "OnEnd_Old2Phrase"), Call(5f, "OnEnd_EndScene"));
+        Set(scene11, "m_PlayerPosition", Point(step, "PlayerPosition", aid));
+        steps.Add(Step(step, aid));
+        var mission11 = Mission<GameScene11>("GameScene11", out step);
+        Set(mission11, "m_TriggerZone", Zone(step, "AidShop", AidShopDoor, new Vector3(3f, 3f, 3f)));
+        Tasks(mission11, Task<Trigger>(step, "BuyAid", AidShopDoor, mission11, "AidTutorial_Condition"));
+        steps.Add(Step(step, aid));
         return steps;
     }
 
@@ -242,7 +287,8 @@ public static partial class GameScene
         var table = new List<ControllerStartMission.StartMissionParameters>(
             SerializedFields.Get<ControllerStartMission.StartMissionParameters[]>(start, "m_StartMissionParameters")
             ?? new ControllerStartMission.StartMissionParameters[0]);
-        foreach (var (name, reward) in new[] { ("Tutorial1", 100), ("Tutorial2", 200), ("Tutorial3", 300) })
+        // The first pays the gun and the five clips the weapon shop's tutorial buys.
+        foreach (var (name, reward) in new[] { ("Tutorial1", 6000), ("Tutorial2", 200), ("Tutorial3", 300) })
             table.Add(new ControllerStartMission.StartMissionParameters
             {
                 MissionName = name,
@@ -261,6 +307,18 @@ public static partial class GameScene
             nodes.Add(Nested(typeof(TutorialPanel), "Node", "Type", type, "m_ActiveObjects", new[] { hint }));
         }
         Set(panel, "m_Panels", nodes.ToArray());
+
+        // The weapon shop's tutorial over the shop window: its hints in turn (the category, the gun,
+        // buy, ammo, exit), each pressed where it shows.
+        var window = Object.FindObjectOfType<UIPausePanel>().ShopAndHouse;
+        var tutor = UiChild<WeaponShopTutorial>(window.gameObject, "WeaponShopTutorial");
+        tutor.gameObject.SetActive(false);
+        Set(tutor, "m_TutorialButtons", Buttons(tutor.gameObject, "Buttons", 5));
+        Set(tutor, "m_UIShopAndHouse", window);
+        foreach (var hint in new[] { "m_Category", "m_SelectWeapon", "m_BuyWeapon", "m_BuyAmmo", "m_Exit" })
+            Set(tutor, hint, UiChild(tutor.gameObject, hint.Substring(2)));
+        Set(tutor, "m_AmmoCount", UiChild<Text>(tutor.gameObject, "AmmoCount"));
+        Set(Child(panel.gameObject, "WeaponShopTutorialInstance").AddComponent<WeaponShopTutorialInstance>(), "m_UI", tutor);
     }
 
     // A reward of the main loop: the plain one and the one after an ad (three times more).
@@ -346,6 +404,25 @@ public static partial class GameScene
         spawner.transform.position = position;
         Set(spawner, "m_Prefab", Resources.AsPrefab(Car(CarsKinds.AlfaTown)));
         return spawner;
+    }
+
+    private static GameObject Inactive(GameObject parent, string name)
+    {
+        var go = Child(parent, name);
+        go.SetActive(false);
+        return go;
+    }
+
+    // A row of places, each holding a monster (as its first child) or none.
+    private static Transform Monsters(GameObject parent, string name, Vector3 position, int count, bool monsters = true)
+    {
+        var row = Point(parent, name, position);
+        for (int i = 0; i < count; i++)
+        {
+            var place = Point(row.gameObject, name + i, new Vector3(3f * i - 3f, 0f, 0f)).gameObject;
+            if (monsters) Zombie("FarmMonster").transform.SetParent(place.transform, false);
+        }
+        return row;
     }
 
     // A spawner of a zombie at a place, as a task's target.

@@ -141,8 +141,35 @@ public class StorySceneTests : GameTest
         Assert.True(window.IsActive);
         Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
         EngineLoop.Run(5);
-        Assert.Equal(money + 100, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(money + 6000, PlayerController.I.ControlCurrency.Money);
         Assert.Null(Object.FindObjectOfType<Tutorial.GameScene5>());
-        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene6>());
+    }
+
+    [Fact]
+    public void AtTheGunShopTheShopsTutorialLeadsThePlayerToBuyASubmachineGun()
+    {
+        LoadGameScene(tutorial: true);
+        // From the opening straight to the gun shop: the steps between are played above.
+        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        steps.RemoveRange(1, steps.FindIndex(step => step.name == "GameScene6") - 1);
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene6>());
+        // The first reward's money.
+        PlayerController.I.ControlCurrency.Money = 6000;
+
+        Player.Info.TF.position = new Vector3(-12f, 0f, -10f);
+        EngineLoop.Run(5);
+        var tutor = GameObject.Find("WeaponShopTutorial").transform.Find("Buttons");
+        foreach (int button in new[] { 0, 1, 2, 3, 3, 3, 3, 3, 4 })
+        {
+            Press(tutor.GetChild(button).gameObject);
+            EngineLoop.Run(2);
+        }
+        Assert.True(Player.Info.Inventory.Weapons.Check(WeaponsKinds.Stack_1798));
+        EngineLoop.Run(30);
+        Assert.Null(Object.FindObjectOfType<Tutorial.GameScene6>());
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene7>());
     }
 }
