@@ -86,13 +86,54 @@ public static partial class GameScene
         ZombieAt(more.gameObject, "Zombie1", TutorialStart + new Vector3(-4f, 0f, 16f));
         ZombieAt(more.gameObject, "Zombie2", TutorialStart + new Vector3(4f, 0f, 16f));
         UnityEventTools.AddPersistentListener(more.m_OnActivation, mission1.OnActivation_MassiveKill);
-        var cops = Task<Destination>(step, "GoToCops", TutorialStart + new Vector3(0f, 0f, 40f), mission1, "IsClickOnTutor2");
-        UnityEventTools.AddPersistentListener(cops.m_OnActivation, mission1.OnActivation_MassiveKill2);
-        Tasks(mission1, first, more, cops);
+        var toCops = Task<Destination>(step, "GoToCops", TutorialStart + new Vector3(0f, 0f, 40f), mission1, "IsClickOnTutor2");
+        UnityEventTools.AddPersistentListener(toCops.m_OnActivation, mission1.OnActivation_MassiveKill2);
+        Tasks(mission1, first, more, toCops);
         steps.Add(Step(step, TutorialStart));
 
-        // GameScene3: walk to the car, take the seat hint.
+        // Scene2, GameScene2 and Scene3: the cops fight zombies; the player helps them kill ten
+        // coming from the road, and the cop agrees to give him a car.
+        var cops = TutorialStart + new Vector3(0f, 0f, 40f);
         var car = new Vector3(-6f, 0f, 64f);
+        // The cops fight: no townsman's states.
+        var cop = Npc("StoryCop");
+        Object.DestroyImmediate(cop.GetComponent<NPC_HumanAI_Townspeople>(), true);
+        var scene2 = Cutscene<Scene2>("Scene2", 15f, out step, Call(0.5f, "StopCopShooting"), Call(2f, "Dialog1", "player"),
+            Call(5f, "Dialog2", "cop"), Call(8f, "Dialog3"), Call(9f, "Dialog4", "cop"), Call(12f, "Dialog5", "player"), Call(15f, "EndScene2"));
+        Set(scene2, "PlayerPosition", Point(step, "PlayerPosition", cops));
+        Set(scene2, "m_Cop", Cops(step, cops, cop));
+        Set(scene2, "m_Zombie", ZombieAt(step, "Zombie", cops + new Vector3(0f, 0f, 12f)));
+        var next = ZombieAt(step, "NextZombie", cops + new Vector3(4f, 0f, 18f));
+        next.gameObject.SetActive(false);
+        Set(scene2, "m_NextZombie", next);
+        var nextTask = Child(step, "NextZombieWaypoint").AddComponent<Destination>();
+        nextTask.gameObject.SetActive(false);
+        Set(scene2, "m_NextZombieWaypoint", nextTask);
+        Set(scene2, "m_ImmortalZombie", new IObjectForWaypoint[] { ZombieAt(step, "ImmortalZombie", cops + new Vector3(-4f, 0f, 18f)) });
+        steps.Add(Step(step, cops));
+
+        var mission2 = Mission<GameScene2>("GameScene2", out step);
+        Set(mission2, "StartPlayer", Point(step, "StartPlayer", cops));
+        var wave = MonsterSpawner("Zombies", cops + new Vector3(0f, 0f, 20f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 10 }, new[] { 30f });
+        wave.transform.SetParent(step.transform, true);
+        Set(wave.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 1f);
+        Set(mission2, "spawner", wave.GetComponent<ZombieSpawner.ZombieMainSpawner>());
+        Tasks(mission2, Task<Trigger>(step, "KillTen", cops, mission2, "OnTrigger"));
+        var guards = new List<SpawnerAndAI>();
+        foreach (var guard in Cops(step, cops, cop))
+            guards.Add(new SpawnerAndAI { m_CopsSpawners = guard });
+        Set(step.AddComponent<SpawnCopsDefence>(), "STP", new[] { new SpawnToCop { ZBS = wave.GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>(), m_SCops = guards.ToArray() } });
+        steps.Add(Step(step, cops));
+
+        var scene3 = Cutscene<Scene3>("Scene3", 22f, out step, Call(0.5f, "Dialog1", "cop"), Call(3.5f, "Dialog2", "player"), Call(6.5f, "Dialog3", "player"),
+            Call(9.5f, "Dialog4", "player"), Call(12.5f, "Dialog5"), Call(13.5f, "Dialog6", "cop"), Call(16.5f, "Dialog6_1", "cop"), Call(19.5f, "Dialog7", "player"), Call(22f, "EndScene3"));
+        Set(scene3, "PlayerPosition", Point(step, "PlayerPosition", cops));
+        Set(scene3, "m_Cop", Cops(step, cops, cop)[1]);
+        Set(scene3, "m_CopCar", VehicleAt(step, "CopCar", car + new Vector3(6f, 0f, 0f)));
+        Set(scene3, "CarForDialog6", Point(step, "CarForDialog6", car));
+        steps.Add(Step(step, cops));
+
+        // GameScene3: walk to the car, take the seat hint.
         var mission3 = Mission<GameScene3>("GameScene3", out step);
         Set(mission3, "StartPlayer", Point(step, "StartPlayer", TutorialStart + new Vector3(0f, 0f, 40f)));
         Set(mission3, "spawnCar", VehicleAt(chain, "CopsCar", car + new Vector3(-6f, 0f, 0f)));
@@ -350,15 +391,15 @@ public static partial class GameScene
         return step.AddComponent<T>();
     }
 
-    // A cutscene step: the cutscene, its bubbles (the player's, the owl's, grandma's and the old
-    // man's) and its player with the timed calls.
+    // A cutscene step: the cutscene, its bubbles (the player's, the owl's, grandma's, the old
+    // man's and the cop's) and its player with the timed calls.
     private static T Cutscene<T>(string name, float duration, out GameObject step, params CutscenePlayer.TimedCall[] calls) where T : AbstractCutscene
     {
         step = new GameObject(name);
         var cutscene = Child(step, "Cutscene");
         var scene = cutscene.AddComponent<T>();
         var bubbles = new List<BubblePos>();
-        foreach (var (bubble, voice) in new[] { ("player", SimsTalkType.None), ("owl", SimsTalkType.None), ("grandma", SimsTalkType.Grandma), ("old1", SimsTalkType.None) })
+        foreach (var (bubble, voice) in new[] { ("player", SimsTalkType.None), ("owl", SimsTalkType.None), ("grandma", SimsTalkType.Grandma), ("old1", SimsTalkType.None), ("cop", SimsTalkType.None) })
             bubbles.Add(new BubblePos { Name = bubble, JSON = BubbleLayout, VoiceType = voice });
         Set(cutscene.AddComponent<BubbleController>(), "m_BubblePositions", bubbles.ToArray());
         var player = cutscene.AddComponent<CutscenePlayer>();
@@ -423,6 +464,19 @@ public static partial class GameScene
             if (monsters) Zombie("FarmMonster").transform.SetParent(place.transform, false);
         }
         return row;
+    }
+
+    // The three cops by the road, each from its spawner.
+    private static IObjectForWaypoint[] Cops(GameObject step, Vector3 position, GameObject cop)
+    {
+        var cops = new IObjectForWaypoint[3];
+        for (int i = 0; i < cops.Length; i++)
+        {
+            cops[i] = Child(step, "Cop" + i).AddComponent<SpawnerForWaypoint>();
+            cops[i].transform.position = position + new Vector3(3f * i - 3f, 0f, 5f);
+            Set(cops[i], "m_Prefab", cop);
+        }
+        return cops;
     }
 
     // A spawner of a zombie at a place, as a task's target.

@@ -114,6 +114,17 @@ public class StorySceneTests : GameTest
         Press(hint);
         Player.Info.TF.position = new Vector3(0f, 0f, 25f);
         EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene2>());
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
+        // Ten zombies come from the road; the cops shoot at them with the player.
+        var wave = GameObject.Find("GameScene2(Clone)").GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>();
+        for (int frame = 0; frame < 40 * 30 && Object.FindObjectOfType<Tutorial.GameScene2>() != null; frame += 15, EngineLoop.Run(15))
+            foreach (var zombie in wave.GetActiveEnemiesNonOrdered())
+                if (zombie.GetComponent<LifeControl>().Lived) zombie.GetComponent<LifeControl>().Kill(Player.Info, true);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene3>());
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene3>());
 
         // At the car the seat hint shows; pressed, the cop's cutscene hands the car over.
@@ -121,7 +132,7 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(80);
         Assert.NotNull(GameObject.Find("SeatVehicleHint"));
         Press(hint);
-        EngineLoop.Run(5 * 30);
+        EngineLoop.Run(7 * 30);
         Assert.NotNull(GameObject.Find("ControlVehicleHint"));
         EngineLoop.Run(70);
         Press(hint);
