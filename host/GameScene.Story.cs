@@ -302,6 +302,21 @@ public static partial class GameScene
         Tasks(toBike, Task<GetIn>(step, "SeatOnBike", bike, toBike, null));
         steps.Add(Step(step, home));
 
+        // PreSceneMission_2_5 and GameScene2_5_GoToGrandmaHouse: grandma gets on behind the player,
+        // who drives her home.
+        var grandmaHouse = home + new Vector3(-30f, 0f, 60f);
+        var pre5 = Cutscene<PreSceneMission_2_5>("PreSceneMission_2_5", 6f, out step, Call(0.5f, "GrandmaAnimationKostyl"), Call(3f, "DisableGrandmaKostyl"), Call(6f, "EndCutScene"));
+        Set(pre5, "motoSpawner", bikeSpawner);
+        var grandma = Child(step, "Grandma").AddComponent<SpawnerForWaypoint>();
+        grandma.transform.position = bike + new Vector3(2f, 0f, 0f);
+        Set(grandma, "m_Prefab", Prefab("Grandma", typeof(Animator), typeof(GrandmaAnimatorShell)));
+        Set(pre5, "grandmaSpawner", grandma);
+        steps.Add(Step(step, bike));
+        var toHouse = Mission<GameScene2_5_GoToGrandmaHouse>("GameScene2_5_GoToGrandmaHouse", out step);
+        Set(toHouse, "m_VehSpawn", bikeSpawner);
+        Tasks(toHouse, Task<Destination>(step, "GrandmaHouse", grandmaHouse, toHouse, null));
+        steps.Add(Step(step, bike));
+
         // PreSceneMission_2_6 and PostSceneMission_2_6: grandma thanks the player, who gets off the
         // bike; the bike stays in the city.
         Cutscene<PreSceneMission_2_6>("PreSceneMission_2_6", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4f, "Dialog02", "grandma"), Call(8f, "EndCutScene"));

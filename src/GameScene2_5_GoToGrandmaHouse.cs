@@ -26,8 +26,7 @@ public class GameScene2_5_GoToGrandmaHouse : IMission
             SimpleWaypoint target = GetCurrentTarget();
             if (target != null)
             {
-                // m_TaskData holds the position captured at Init and is never refreshed here, so
-                // every check gets that same value.
+                SetPlayerDestinationData();
                 target.Check(m_TaskData);
             }
         }

@@ -183,4 +183,47 @@ public class StorySceneTests : GameTest
         Assert.Null(Object.FindObjectOfType<Tutorial.GameScene6>());
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene7>());
     }
+
+    [Fact]
+    public void TheTutorialsEndStartsStoryMission2WhichIsPlayedToItsEnd()
+    {
+        LoadGameScene(tutorial: true);
+        // The tutorial from its opening straight to its end: its steps are played above.
+        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("TutorialMission").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        steps.RemoveRange(1, steps.Count - 1);
+        var skip = GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject;
+        Press(skip);
+        EngineLoop.Run(5);
+        Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
+
+        // The owl's and grandma's cutscenes skipped, the player gets on the bike (its seat button
+        // is the vehicles' job) and drives grandma home.
+        Press(skip);
+        EngineLoop.Run(5);
+        Press(skip);
+        EngineLoop.Run(5);
+        var bike = GameObject.Find("Story/StoryMission2/Bike").GetComponentInChildren<VehicleInfo>();
+        Player.Info.TF.position = bike.transform.position + new Vector3(2f, 0f, 0f);
+        Player.Info.GetCarControl.ForceSeatInVehicle(bike);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_5>());
+        Press(skip);
+        EngineLoop.Run(30);
+        Assert.Same(bike, Player.Info.GetCarControl.GetCurrentVehicle());
+        bike.transform.position = new Vector3(-30f, 0f, 85f);
+        EngineLoop.Run(30);
+
+        Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_6>());
+        Press(skip);
+        EngineLoop.Run(5);
+        Press(skip);
+        EngineLoop.Run(5);
+        int money = PlayerController.I.ControlCurrency.Money;
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        EngineLoop.Run(30);
+        Assert.Equal(money + 300, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal("Complete Mission_2", m_Events[m_Events.Count - 1]);
+        Assert.True(GameObject.Find("MissionCompleted").activeInHierarchy);
+    }
 }
