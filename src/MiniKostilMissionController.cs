@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Controller of the story missions. It follows the whole missions registered with
 /// MissionEventActions whose ID is in its table (daily missions are not): HaveMission holds from
-/// the mission's Begin to its End, the static events report its start, failure, completion and
+/// the mission's Begin to its completion or End, the static events report its start, failure, completion and
 /// restart with that ID, and MissionUI shows the completed or failed panel. It gives the whole
 /// missions of its table their IDs, and the completion of one starts the next (inactive till then).
 /// </summary>
@@ -94,6 +94,7 @@ public class MiniKostilMissionController : MonoSingleton<MiniKostilMissionContro
             case WholeState.WaitEnd:
                 if (info.Result == WholeResult.Success)
                 {
+                    HaveMission = false;
                     if (CompleteMission != null)
                         CompleteMission(info.ID);
                     int next = Array.IndexOf(m_Missions, Find(info.ID)) + 1;

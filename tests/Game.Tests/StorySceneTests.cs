@@ -8,9 +8,12 @@ using Object = UnityEngine.Object;
 public class StorySceneTests : GameTest
 {
     private readonly List<string> m_Events = new List<string>();
+    private readonly System.IO.StringWriter m_Log = new System.IO.StringWriter();
+    private readonly System.IO.TextWriter m_Console = Console.Out;
 
     public StorySceneTests()
     {
+        Console.SetOut(m_Log);
         MiniKostilMissionController.StartMission += OnStart;
         MiniKostilMissionController.FailMission += OnFail;
         MiniKostilMissionController.Restart += OnRestart;
@@ -23,6 +26,7 @@ public class StorySceneTests : GameTest
         MiniKostilMissionController.FailMission -= OnFail;
         MiniKostilMissionController.Restart -= OnRestart;
         MiniKostilMissionController.CompleteMission -= OnComplete;
+        Console.SetOut(m_Console);
         base.Dispose();
     }
 
@@ -88,6 +92,7 @@ public class StorySceneTests : GameTest
         Player.Info.LifeControl.Kill(null, true);
         EngineLoop.Run(5);
         Assert.Equal(new[] { "Start Tutorial", "Fail Tutorial", "Restart Tutorial" }, m_Events);
+        Assert.Contains("<Story><Tutorial><Common><Fail><Tutorial>", m_Log.ToString());
         Assert.True(GameObject.Find("MissionFailed").activeInHierarchy);
         Assert.True(step == null);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
@@ -224,6 +229,9 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.Equal(money + 300, PlayerController.I.ControlCurrency.Money);
         Assert.Equal("Complete Mission_2", m_Events[m_Events.Count - 1]);
+        // The analytics log both story missions' start and completion.
+        foreach (var logged in new[] { "<Begin><Tutorial>", "<Complete><Tutorial>", "<Begin><Mission_2>", "<Complete><Mission_2>" })
+            Assert.Contains(logged, m_Log.ToString());
         Assert.True(GameObject.Find("MissionCompleted").activeInHierarchy);
     }
 }
