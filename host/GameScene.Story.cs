@@ -290,12 +290,55 @@ public static partial class GameScene
         Set(pre1, "m_AdditionalIDForAnalytic", "Mission_2");
         steps.Add(Step(step, home));
 
-        // PreSceneMission_2_4: grandma asks to be taken home.
-        Cutscene<PreSceneMission_2_4>("PreSceneMission_2_4", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4.5f, "Dialog02", "grandma"));
+        // GameScene2_1_GoToGrandma: get on the bike and ride to grandma. The bike is left blocked
+        // by the zombies round her; grandma rides home on another standing near.
+        var moto = VehicleAt(chain, "Moto", new Vector3(-12f, 0f, 66f));
+        var grandmaPlace = new Vector3(-50f, 0f, 40f);
+        var toGrandma = Mission<GameScene2_1_GoToGrandma>("GameScene2_1_GoToGrandma", out step);
+        Set(toGrandma, "motoSpawner", moto);
+        Set(toGrandma, "spawnGroups", new BatchSpawnerBase[0]);
+        Tasks(toGrandma, Task<GetIn>(step, "SeatOnBike", moto.transform.position, toGrandma, null), Task<Destination>(step, "ToGrandma", grandmaPlace, toGrandma, null));
         steps.Add(Step(step, home));
 
+        // PreSceneMission_2_2 and GameScene2_2_KillBarrelsAndGoToGrandma2: the owl shows the
+        // barrels in the way; the player rides on to where the zombies surround grandma.
+        var grandma2 = new Vector3(-60f, 0f, 110f);
+        var pre2 = Cutscene<PreSceneMission_2_2>("PreSceneMission_2_2", 14f, out step, Call(0.5f, "HandUpAndStartOwl", 2f), Call(2.5f, "CoolDownOwl"),
+            Call(3f, "OwlSpeak"), Call(3f, "Dialog01", "owl"), Call(7f, "Dialog02", "owl"), Call(11f, "Dialog03", "player"), Call(12.5f, "OwlFlyToSpaaaaaaace"), Call(14f, "EndCutScene"));
+        var hands = Child(step, "Hands").AddComponent<Animator>();
+        Set(pre2, "handsAnim", hands);
+        Set(pre2, "owl", owl);
+        Set(pre2, "owlPlace", Point(step, "OwlPlace", grandmaPlace + new Vector3(0f, 2f, 2f)));
+        Set(pre2, "owlSpace", Point(step, "OwlSpace", grandmaPlace + new Vector3(0f, 60f, 100f)));
+        steps.Add(Step(step, grandmaPlace));
+        var toGrandma2 = Mission<GameScene2_2_KillBarrelsAndGoToGrandma2>("GameScene2_2_KillBarrelsAndGoToGrandma2", out step);
+        Set(toGrandma2, "motoSpawner", moto);
+        Set(toGrandma2, "grandmaPoint", Point(step, "GrandmaPoint", grandma2));
+        Set(toGrandma2, "triggerArea", Zone(step, "GrandmaArea", grandma2, new Vector3(20f, 4f, 20f)).GetComponent<BoxCollider>());
+        Tasks(toGrandma2, Task<Trigger>(step, "Last", grandma2, toGrandma2, "LastTrigger"));
+        steps.Add(Step(step, grandmaPlace));
+
+        // PreSceneMission_2_3 and GameScene2_3_KillZombies: the zombies attack grandma; the player
+        // kills thirty of them, or holds them off a minute.
+        var pre3 = Cutscene<PreSceneMission_2_3>("PreSceneMission_2_3", 4f, out step, Call(0.5f, "PLAYER_OnEnd", "player"), Call(4f, "EndCutScene"));
+        Set(pre3, "grandmaPoint", Point(step, "GrandmaPoint", grandma2));
+        steps.Add(Step(step, grandma2));
+        var save = Mission<GameScene2_3_KillZombies>("GameScene2_3_KillZombies", out step);
+        Set(save, "m_GrandmaPosition", Point(step, "GrandmaPoint", grandma2));
+        Set(save, "motoSpawner", moto);
+        var horde = MonsterSpawner("Zombies", grandma2 + new Vector3(0f, 0f, 12f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 30 }, new[] { 30f });
+        horde.transform.SetParent(step.transform, true);
+        Set(horde.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 0.5f);
+        Set(save, "zombieMainSpawner", horde.GetComponent<ZombieSpawner.ZombieMainSpawner>());
+        Tasks(save, Task<Trigger>(step, "Kills", grandma2, save, "KillsTrigger"));
+        steps.Add(Step(step, grandma2));
+
+        // PreSceneMission_2_4: grandma asks to be taken home.
+        Cutscene<PreSceneMission_2_4>("PreSceneMission_2_4", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4.5f, "Dialog02", "grandma"));
+        steps.Add(Step(step, grandma2));
+
         // GameScene2_4_GoToMoto: walk to the bike and get on it.
-        var bike = new Vector3(-12f, 0f, 66f);
+        var bike = grandma2 + new Vector3(8f, 0f, -6f);
         var bikeSpawner = VehicleAt(chain, "Bike", bike);
         var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
         Set(toBike, "motoSpawner", bikeSpawner);

@@ -201,14 +201,34 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
 
-        // The owl's and grandma's cutscenes skipped, the player gets on the bike (its seat button
-        // is the vehicles' job) and drives grandma home.
+        // The cutscenes skipped, the player gets on the bike (its seat and exit buttons are the
+        // vehicles' job), rides to grandma and on to the zombies round her.
         Press(skip);
         EngineLoop.Run(5);
+        var moto = GameObject.Find("Story/StoryMission2/Moto").GetComponentInChildren<VehicleInfo>();
+        Player.Info.GetCarControl.ForceSeatInVehicle(moto);
+        EngineLoop.Run(30);
+        moto.transform.position = new Vector3(-50f, 0f, 40f);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_2>());
+        Press(skip);
+        EngineLoop.Run(5);
+        moto.transform.position = new Vector3(-60f, 0f, 105f);
+        EngineLoop.Run(30);
+        Press(skip);
+        EngineLoop.Run(5);
+
+        // He gets off and kills the thirty zombies.
+        Player.Info.GetCarControl.GetOutOfVehicle(MotoVisualRemove.Standart, true);
+        var horde = GameObject.Find("GameScene2_3_KillZombies(Clone)").GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>();
+        for (int frame = 0; frame < 90 * 30 && Object.FindObjectOfType<GameScene2_3_KillZombies>() != null; frame += 15, EngineLoop.Run(15))
+            foreach (var zombie in horde.GetActiveEnemiesNonOrdered())
+                if (zombie != null && zombie.GetComponent<LifeControl>().Lived) zombie.GetComponent<LifeControl>().Kill(Player.Info, true);
+
+        // Grandma asks to be taken home: he gets back on the bike and drives her there.
         Press(skip);
         EngineLoop.Run(5);
         var bike = GameObject.Find("Story/StoryMission2/Bike").GetComponentInChildren<VehicleInfo>();
-        Player.Info.TF.position = bike.transform.position + new Vector3(2f, 0f, 0f);
         Player.Info.GetCarControl.ForceSeatInVehicle(bike);
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_5>());
