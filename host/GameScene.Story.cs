@@ -116,7 +116,7 @@ public static partial class GameScene
         Set(mission2, "StartPlayer", Point(step, "StartPlayer", cops));
         var wave = MonsterSpawner("Zombies", cops + new Vector3(0f, 0f, 20f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 10 }, new[] { 30f });
         wave.transform.SetParent(step.transform, true);
-        Set(wave.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 1f);
+        Set(wave.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 0.5f);
         Set(mission2, "spawner", wave.GetComponent<ZombieSpawner.ZombieMainSpawner>());
         Tasks(mission2, Task<Trigger>(step, "KillTen", cops, mission2, "OnTrigger"));
         var guards = new List<SpawnerAndAI>();

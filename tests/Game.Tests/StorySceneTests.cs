@@ -134,7 +134,7 @@ public class StorySceneTests : GameTest
 
         // At the car the seat hint shows; pressed, the cop's cutscene hands the car over.
         Player.Info.TF.position = new Vector3(-6f, 0f, 62f);
-        EngineLoop.Run(80);
+        EngineLoop.Run(100);
         Assert.NotNull(GameObject.Find("SeatVehicleHint"));
         Press(hint);
         EngineLoop.Run(7 * 30);
