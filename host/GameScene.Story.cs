@@ -86,13 +86,54 @@ public static partial class GameScene
         ZombieAt(more.gameObject, "Zombie1", TutorialStart + new Vector3(-4f, 0f, 16f));
         ZombieAt(more.gameObject, "Zombie2", TutorialStart + new Vector3(4f, 0f, 16f));
         UnityEventTools.AddPersistentListener(more.m_OnActivation, mission1.OnActivation_MassiveKill);
-        var cops = Task<Destination>(step, "GoToCops", TutorialStart + new Vector3(0f, 0f, 40f), mission1, "IsClickOnTutor2");
-        UnityEventTools.AddPersistentListener(cops.m_OnActivation, mission1.OnActivation_MassiveKill2);
-        Tasks(mission1, first, more, cops);
+        var toCops = Task<Destination>(step, "GoToCops", TutorialStart + new Vector3(0f, 0f, 40f), mission1, "IsClickOnTutor2");
+        UnityEventTools.AddPersistentListener(toCops.m_OnActivation, mission1.OnActivation_MassiveKill2);
+        Tasks(mission1, first, more, toCops);
         steps.Add(Step(step, TutorialStart));
 
-        // GameScene3: walk to the car, take the seat hint.
+        // Scene2, GameScene2 and Scene3: the cops fight zombies; the player helps them kill ten
+        // coming from the road, and the cop agrees to give him a car.
+        var cops = TutorialStart + new Vector3(0f, 0f, 40f);
         var car = new Vector3(-6f, 0f, 64f);
+        // The cops fight: no townsman's states.
+        var cop = Npc("StoryCop");
+        Object.DestroyImmediate(cop.GetComponent<NPC_HumanAI_Townspeople>(), true);
+        var scene2 = Cutscene<Scene2>("Scene2", 15f, out step, Call(0.5f, "StopCopShooting"), Call(2f, "Dialog1", "player"),
+            Call(5f, "Dialog2", "cop"), Call(8f, "Dialog3"), Call(9f, "Dialog4", "cop"), Call(12f, "Dialog5", "player"), Call(15f, "EndScene2"));
+        Set(scene2, "PlayerPosition", Point(step, "PlayerPosition", cops));
+        Set(scene2, "m_Cop", Cops(step, cops, cop));
+        Set(scene2, "m_Zombie", ZombieAt(step, "Zombie", cops + new Vector3(0f, 0f, 12f)));
+        var next = ZombieAt(step, "NextZombie", cops + new Vector3(4f, 0f, 18f));
+        next.gameObject.SetActive(false);
+        Set(scene2, "m_NextZombie", next);
+        var nextTask = Child(step, "NextZombieWaypoint").AddComponent<Destination>();
+        nextTask.gameObject.SetActive(false);
+        Set(scene2, "m_NextZombieWaypoint", nextTask);
+        Set(scene2, "m_ImmortalZombie", new IObjectForWaypoint[] { ZombieAt(step, "ImmortalZombie", cops + new Vector3(-4f, 0f, 18f)) });
+        steps.Add(Step(step, cops));
+
+        var mission2 = Mission<GameScene2>("GameScene2", out step);
+        Set(mission2, "StartPlayer", Point(step, "StartPlayer", cops));
+        var wave = MonsterSpawner("Zombies", cops + new Vector3(0f, 0f, 20f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 10 }, new[] { 30f });
+        wave.transform.SetParent(step.transform, true);
+        Set(wave.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 0.5f);
+        Set(mission2, "spawner", wave.GetComponent<ZombieSpawner.ZombieMainSpawner>());
+        Tasks(mission2, Task<Trigger>(step, "KillTen", cops, mission2, "OnTrigger"));
+        var guards = new List<SpawnerAndAI>();
+        foreach (var guard in Cops(step, cops, cop))
+            guards.Add(new SpawnerAndAI { m_CopsSpawners = guard });
+        Set(step.AddComponent<SpawnCopsDefence>(), "STP", new[] { new SpawnToCop { ZBS = wave.GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>(), m_SCops = guards.ToArray() } });
+        steps.Add(Step(step, cops));
+
+        var scene3 = Cutscene<Scene3>("Scene3", 22f, out step, Call(0.5f, "Dialog1", "cop"), Call(3.5f, "Dialog2", "player"), Call(6.5f, "Dialog3", "player"),
+            Call(9.5f, "Dialog4", "player"), Call(12.5f, "Dialog5"), Call(13.5f, "Dialog6", "cop"), Call(16.5f, "Dialog6_1", "cop"), Call(19.5f, "Dialog7", "player"), Call(22f, "EndScene3"));
+        Set(scene3, "PlayerPosition", Point(step, "PlayerPosition", cops));
+        Set(scene3, "m_Cop", Cops(step, cops, cop)[1]);
+        Set(scene3, "m_CopCar", VehicleAt(step, "CopCar", car + new Vector3(6f, 0f, 0f)));
+        Set(scene3, "CarForDialog6", Point(step, "CarForDialog6", car));
+        steps.Add(Step(step, cops));
+
+        // GameScene3: walk to the car, take the seat hint.
         var mission3 = Mission<GameScene3>("GameScene3", out step);
         Set(mission3, "StartPlayer", Point(step, "StartPlayer", TutorialStart + new Vector3(0f, 0f, 40f)));
         Set(mission3, "spawnCar", VehicleAt(chain, "CopsCar", car + new Vector3(-6f, 0f, 0f)));
@@ -108,9 +149,7 @@ public static partial class GameScene
         var scene4 = Cutscene<Scene4>("Scene4", 4f, out step, Call(1f, "SetGogoInCar"), Call(4f, "EndScene4"));
         Set(scene4, "PlayerPosition", Point(step, "PlayerPosition", car + new Vector3(-3f, 0f, 0f)));
         Set(scene4, "m_CarSpawner", tutorialCar);
-        var gogo = Child(step, "Submission");
-        gogo.SetActive(false);
-        Set(scene4, "Submission", gogo);
+        Set(scene4, "Submission", Inactive(step, "Submission"));
         steps.Add(Step(step, car));
 
         // GameScene4: the driving hint, then drive the car to the old man.
@@ -144,17 +183,54 @@ public static partial class GameScene
         oldmanPrefab.AddComponent<Animator>();
         Set(oldman, "m_Prefab", Resources.AsPrefab(oldmanPrefab));
         Set(scene5, "oldman", oldman);
-        var greet = Child(step, "Submission");
-        greet.SetActive(false);
-        Set(scene5, "Submission", greet);
+        Set(scene5, "Submission", Inactive(step, "Submission"));
         steps.Add(Step(step, OldMan));
 
         // GameScene5: the first reward.
         Mission<GameScene5>("GameScene5", out step);
         steps.Add(Step(step, OldMan));
 
-        // Scene9 and GameScene9: the owl tells the player he made it; back to the old man.
+        // Scene6 and GameScene6: the old man sends the player to buy a real gun: at the weapon shop
+        // the shop's tutorial leads him to a submachine gun.
+        var shop = WeaponShopDoor + new Vector3(0f, 0f, 6f);
+        var scene6 = Cutscene<Scene6>("Scene6", 8f, out step, Call(0.5f, "Dialog1", "old1"), Call(4.5f, "Dialog2", "old1"), Call(8f, "EndScene"));
+        Set(scene6, "PlayerPosition", Point(step, "PlayerPosition", OldMan + new Vector3(0f, 0f, -3f)));
+        Set(scene6, "Submission", Inactive(step, "Submission"));
+        steps.Add(Step(step, OldMan));
+        var mission6 = Mission<GameScene6>("GameScene6", out step);
+        Set(mission6, "m_TriggerZone", Zone(step, "WeaponShop", WeaponShopDoor, new Vector3(3f, 3f, 3f)));
+        Set(mission6, "m_PlayerPosition", Point(step, "PlayerPosition", shop));
+        Set(mission6, "m_ForLookAtCam", Point(step, "LookAt", WeaponShopDoor));
+        Tasks(mission6, Task<Trigger>(step, "BuyWeapon", WeaponShopDoor, mission6, "Condition_BuyWeapon"));
+        steps.Add(Step(step, shop));
+
+        // Scene7, GameScene7 and Scene8: the old man's farm in the forest is taken by evil spirits;
+        // the player goes there, and the monsters rush at him.
         var forest = OldMan + new Vector3(-50f, 0f, 20f);
+        var farm = forest + new Vector3(0f, 0f, 15f);
+        var scene7 = Cutscene<Scene7>("Scene7", 7f, out step, Call(0.5f, "Dialog1", "old1"), Call(2.5f, "Dialog2", "old1"), Call(4.5f, "Dialog3", "old1"), Call(7f, "EndScene"));
+        Set(scene7, "m_Submission", Inactive(step, "Submission"));
+        Set(scene7, "m_PlayerPos", Point(step, "PlayerPosition", OldMan + new Vector3(0f, 0f, -3f)));
+        Set(scene7, "m_MonstersParent", Monsters(step, "Monsters", farm, 3));
+        Set(scene7, "m_ForLookAtCam", Point(step, "LookAt", OldMan));
+        Set(scene7, "m_plTarg", Point(step, "PlayerTarget", OldMan + new Vector3(0f, 0f, -10f)));
+        steps.Add(Step(step, OldMan));
+        var mission7 = Mission<GameScene7>("GameScene7", out step);
+        Set(mission7, "m_TriggerZone", Zone(step, "Farm", forest, 8f * Vector3.one));
+        Set(mission7, "m_MonstersParent", Monsters(step, "Monsters", farm, 3));
+        Set(mission7, "m_ForLookAtCam", Point(step, "LookAt", forest));
+        Set(mission7, "m_PlayerPosition", Point(step, "PlayerPosition", OldMan + new Vector3(0f, 0f, -10f)));
+        Tasks(mission7, Task<Trigger>(step, "GoToFarm", forest, mission7, "ConditionGoToZone"));
+        steps.Add(Step(step, OldMan + new Vector3(0f, 0f, -10f)));
+        var scene8 = Cutscene<Scene8>("Scene8", 6f, out step, Call(1f, "FadeOutStart"), Call(6f, "EndScene"));
+        Set(scene8, "m_PlayerPosition", Point(step, "PlayerPosition", forest));
+        Set(scene8, "taskPreWave", Monsters(step, "PreWave", farm, 3));
+        Set(scene8, "monsterTargetParent", Monsters(step, "Targets", forest + new Vector3(0f, 0f, 5f), 3, false));
+        Set(scene8, "flickImage", UiChild<Image>(step, "Flick"));
+        Set(scene8, "flickCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+        steps.Add(Step(step, forest));
+
+        // Scene9 and GameScene9: the owl tells the player he made it; back to the old man.
         var scene9 = Cutscene<Scene9>("Scene9", 9f, out step, Call(0.5f, "OnEnd_HandsUp"), Call(2.5f, "OnEnd_OwlFly"),
             Call(5f, "OnEnd_Owl2Phrase"), Call(7.5f, "OnEnd_OwlFlyOut"), Call(9f, "OnEnd_EndScene"));
         Set(scene9, "m_PlayerPosition", Point(step, "PlayerPosition", forest));
@@ -184,6 +260,16 @@ public static partial class GameScene
         var after10 = Cutscene<AfterScene10>("AfterScene10", 6.5f, out step, Call(0.5f, "OnEnd_Old1Phrase", "old1"), Call(3.5f, "OnEnd_Old2Phrase", "old1"), Call(6.5f, "OnEnd_EndScene"));
         Set(after10, "m_PlayerPosition", Point(step, "PlayerPosition", OldMan));
         steps.Add(Step(step, OldMan));
+
+        // Scene11 and GameScene11: the Ents hurt the player; he buys a first aid kit in the aid shop.
+        var aid = AidShopDoor + new Vector3(0f, 0f, 6f);
+        var scene11 = Cutscene<Scene11>("Scene11", 5f, out step, Call(0.5f, "OnEnd_Old1Phrase"), Call(2.5f, "OnEnd_Old2Phrase"), Call(5f, "OnEnd_EndScene"));
+        Set(scene11, "m_PlayerPosition", Point(step, "PlayerPosition", aid));
+        steps.Add(Step(step, aid));
+        var mission11 = Mission<GameScene11>("GameScene11", out step);
+        Set(mission11, "m_TriggerZone", Zone(step, "AidShop", AidShopDoor, new Vector3(3f, 3f, 3f)));
+        Tasks(mission11, Task<Trigger>(step, "BuyAid", AidShopDoor, mission11, "AidTutorial_Condition"));
+        steps.Add(Step(step, aid));
         return steps;
     }
 
@@ -204,17 +290,75 @@ public static partial class GameScene
         Set(pre1, "m_AdditionalIDForAnalytic", "Mission_2");
         steps.Add(Step(step, home));
 
-        // PreSceneMission_2_4: grandma asks to be taken home.
-        Cutscene<PreSceneMission_2_4>("PreSceneMission_2_4", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4.5f, "Dialog02", "grandma"));
+        // GameScene2_1_GoToGrandma: get on the bike and ride to grandma. The bike is left blocked
+        // by the zombies round her; grandma rides home on another standing near.
+        var moto = VehicleAt(chain, "Moto", new Vector3(-12f, 0f, 66f));
+        var grandmaPlace = new Vector3(-50f, 0f, 40f);
+        var toGrandma = Mission<GameScene2_1_GoToGrandma>("GameScene2_1_GoToGrandma", out step);
+        Set(toGrandma, "motoSpawner", moto);
+        Set(toGrandma, "spawnGroups", new BatchSpawnerBase[0]);
+        Tasks(toGrandma, Task<GetIn>(step, "SeatOnBike", moto.transform.position, toGrandma, null), Task<Destination>(step, "ToGrandma", grandmaPlace, toGrandma, null));
         steps.Add(Step(step, home));
 
+        // PreSceneMission_2_2 and GameScene2_2_KillBarrelsAndGoToGrandma2: the owl shows the
+        // barrels in the way; the player rides on to where the zombies surround grandma.
+        var grandma2 = new Vector3(-60f, 0f, 110f);
+        var pre2 = Cutscene<PreSceneMission_2_2>("PreSceneMission_2_2", 14f, out step, Call(0.5f, "HandUpAndStartOwl", 2f), Call(2.5f, "CoolDownOwl"),
+            Call(3f, "OwlSpeak"), Call(3f, "Dialog01", "owl"), Call(7f, "Dialog02", "owl"), Call(11f, "Dialog03", "player"), Call(12.5f, "OwlFlyToSpaaaaaaace"), Call(14f, "EndCutScene"));
+        var hands = Child(step, "Hands").AddComponent<Animator>();
+        Set(pre2, "handsAnim", hands);
+        Set(pre2, "owl", owl);
+        Set(pre2, "owlPlace", Point(step, "OwlPlace", grandmaPlace + new Vector3(0f, 2f, 2f)));
+        Set(pre2, "owlSpace", Point(step, "OwlSpace", grandmaPlace + new Vector3(0f, 60f, 100f)));
+        steps.Add(Step(step, grandmaPlace));
+        var toGrandma2 = Mission<GameScene2_2_KillBarrelsAndGoToGrandma2>("GameScene2_2_KillBarrelsAndGoToGrandma2", out step);
+        Set(toGrandma2, "motoSpawner", moto);
+        Set(toGrandma2, "grandmaPoint", Point(step, "GrandmaPoint", grandma2));
+        Set(toGrandma2, "triggerArea", Zone(step, "GrandmaArea", grandma2, new Vector3(20f, 4f, 20f)).GetComponent<BoxCollider>());
+        Tasks(toGrandma2, Task<Trigger>(step, "Last", grandma2, toGrandma2, "LastTrigger"));
+        steps.Add(Step(step, grandmaPlace));
+
+        // PreSceneMission_2_3 and GameScene2_3_KillZombies: the zombies attack grandma; the player
+        // kills thirty of them, or holds them off a minute.
+        var pre3 = Cutscene<PreSceneMission_2_3>("PreSceneMission_2_3", 4f, out step, Call(0.5f, "PLAYER_OnEnd", "player"), Call(4f, "EndCutScene"));
+        Set(pre3, "grandmaPoint", Point(step, "GrandmaPoint", grandma2));
+        steps.Add(Step(step, grandma2));
+        var save = Mission<GameScene2_3_KillZombies>("GameScene2_3_KillZombies", out step);
+        Set(save, "m_GrandmaPosition", Point(step, "GrandmaPoint", grandma2));
+        Set(save, "motoSpawner", moto);
+        var horde = MonsterSpawner("Zombies", grandma2 + new Vector3(0f, 0f, 12f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 30 }, new[] { 30f });
+        horde.transform.SetParent(step.transform, true);
+        Set(horde.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 0.5f);
+        Set(save, "zombieMainSpawner", horde.GetComponent<ZombieSpawner.ZombieMainSpawner>());
+        Tasks(save, Task<Trigger>(step, "Kills", grandma2, save, "KillsTrigger"));
+        steps.Add(Step(step, grandma2));
+
+        // PreSceneMission_2_4: grandma asks to be taken home.
+        Cutscene<PreSceneMission_2_4>("PreSceneMission_2_4", 8f, out step, Call(0.5f, "Dialog01", "grandma"), Call(4.5f, "Dialog02", "grandma"));
+        steps.Add(Step(step, grandma2));
+
         // GameScene2_4_GoToMoto: walk to the bike and get on it.
-        var bike = new Vector3(-12f, 0f, 66f);
+        var bike = grandma2 + new Vector3(8f, 0f, -6f);
         var bikeSpawner = VehicleAt(chain, "Bike", bike);
         var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
         Set(toBike, "motoSpawner", bikeSpawner);
         Tasks(toBike, Task<GetIn>(step, "SeatOnBike", bike, toBike, null));
         steps.Add(Step(step, home));
+
+        // PreSceneMission_2_5 and GameScene2_5_GoToGrandmaHouse: grandma gets on behind the player,
+        // who drives her home.
+        var grandmaHouse = home + new Vector3(-30f, 0f, 60f);
+        var pre5 = Cutscene<PreSceneMission_2_5>("PreSceneMission_2_5", 6f, out step, Call(0.5f, "GrandmaAnimationKostyl"), Call(3f, "DisableGrandmaKostyl"), Call(6f, "EndCutScene"));
+        Set(pre5, "motoSpawner", bikeSpawner);
+        var grandma = Child(step, "Grandma").AddComponent<SpawnerForWaypoint>();
+        grandma.transform.position = bike + new Vector3(2f, 0f, 0f);
+        Set(grandma, "m_Prefab", Prefab("Grandma", typeof(Animator), typeof(GrandmaAnimatorShell)));
+        Set(pre5, "grandmaSpawner", grandma);
+        steps.Add(Step(step, bike));
+        var toHouse = Mission<GameScene2_5_GoToGrandmaHouse>("GameScene2_5_GoToGrandmaHouse", out step);
+        Set(toHouse, "m_VehSpawn", bikeSpawner);
+        Tasks(toHouse, Task<Destination>(step, "GrandmaHouse", grandmaHouse, toHouse, null));
+        steps.Add(Step(step, bike));
 
         // PreSceneMission_2_6 and PostSceneMission_2_6: grandma thanks the player, who gets off the
         // bike; the bike stays in the city.
@@ -242,7 +386,8 @@ public static partial class GameScene
         var table = new List<ControllerStartMission.StartMissionParameters>(
             SerializedFields.Get<ControllerStartMission.StartMissionParameters[]>(start, "m_StartMissionParameters")
             ?? new ControllerStartMission.StartMissionParameters[0]);
-        foreach (var (name, reward) in new[] { ("Tutorial1", 100), ("Tutorial2", 200), ("Tutorial3", 300) })
+        // The first pays the gun and the five clips the weapon shop's tutorial buys.
+        foreach (var (name, reward) in new[] { ("Tutorial1", 6000), ("Tutorial2", 200), ("Tutorial3", 300) })
             table.Add(new ControllerStartMission.StartMissionParameters
             {
                 MissionName = name,
@@ -261,6 +406,18 @@ public static partial class GameScene
             nodes.Add(Nested(typeof(TutorialPanel), "Node", "Type", type, "m_ActiveObjects", new[] { hint }));
         }
         Set(panel, "m_Panels", nodes.ToArray());
+
+        // The weapon shop's tutorial over the shop window: its hints in turn (the category, the gun,
+        // buy, ammo, exit), each pressed where it shows.
+        var window = Object.FindObjectOfType<UIPausePanel>().ShopAndHouse;
+        var tutor = UiChild<WeaponShopTutorial>(window.gameObject, "WeaponShopTutorial");
+        tutor.gameObject.SetActive(false);
+        Set(tutor, "m_TutorialButtons", Buttons(tutor.gameObject, "Buttons", 5));
+        Set(tutor, "m_UIShopAndHouse", window);
+        foreach (var hint in new[] { "m_Category", "m_SelectWeapon", "m_BuyWeapon", "m_BuyAmmo", "m_Exit" })
+            Set(tutor, hint, UiChild(tutor.gameObject, hint.Substring(2)));
+        Set(tutor, "m_AmmoCount", UiChild<Text>(tutor.gameObject, "AmmoCount"));
+        Set(Child(panel.gameObject, "WeaponShopTutorialInstance").AddComponent<WeaponShopTutorialInstance>(), "m_UI", tutor);
     }
 
     // A reward of the main loop: the plain one and the one after an ad (three times more).
@@ -292,15 +449,15 @@ public static partial class GameScene
         return step.AddComponent<T>();
     }
 
-    // A cutscene step: the cutscene, its bubbles (the player's, the owl's, grandma's and the old
-    // man's) and its player with the timed calls.
+    // A cutscene step: the cutscene, its bubbles (the player's, the owl's, grandma's, the old
+    // man's and the cop's) and its player with the timed calls.
     private static T Cutscene<T>(string name, float duration, out GameObject step, params CutscenePlayer.TimedCall[] calls) where T : AbstractCutscene
     {
         step = new GameObject(name);
         var cutscene = Child(step, "Cutscene");
         var scene = cutscene.AddComponent<T>();
         var bubbles = new List<BubblePos>();
-        foreach (var (bubble, voice) in new[] { ("player", SimsTalkType.None), ("owl", SimsTalkType.None), ("grandma", SimsTalkType.Grandma), ("old1", SimsTalkType.None) })
+        foreach (var (bubble, voice) in new[] { ("player", SimsTalkType.None), ("owl", SimsTalkType.None), ("grandma", SimsTalkType.Grandma), ("old1", SimsTalkType.None), ("cop", SimsTalkType.None) })
             bubbles.Add(new BubblePos { Name = bubble, JSON = BubbleLayout, VoiceType = voice });
         Set(cutscene.AddComponent<BubbleController>(), "m_BubblePositions", bubbles.ToArray());
         var player = cutscene.AddComponent<CutscenePlayer>();
@@ -346,6 +503,38 @@ public static partial class GameScene
         spawner.transform.position = position;
         Set(spawner, "m_Prefab", Resources.AsPrefab(Car(CarsKinds.AlfaTown)));
         return spawner;
+    }
+
+    private static GameObject Inactive(GameObject parent, string name)
+    {
+        var go = Child(parent, name);
+        go.SetActive(false);
+        return go;
+    }
+
+    // A row of places, each holding a monster (as its first child) or none.
+    private static Transform Monsters(GameObject parent, string name, Vector3 position, int count, bool monsters = true)
+    {
+        var row = Point(parent, name, position);
+        for (int i = 0; i < count; i++)
+        {
+            var place = Point(row.gameObject, name + i, new Vector3(3f * i - 3f, 0f, 0f)).gameObject;
+            if (monsters) Zombie("FarmMonster").transform.SetParent(place.transform, false);
+        }
+        return row;
+    }
+
+    // The three cops by the road, each from its spawner.
+    private static IObjectForWaypoint[] Cops(GameObject step, Vector3 position, GameObject cop)
+    {
+        var cops = new IObjectForWaypoint[3];
+        for (int i = 0; i < cops.Length; i++)
+        {
+            cops[i] = Child(step, "Cop" + i).AddComponent<SpawnerForWaypoint>();
+            cops[i].transform.position = position + new Vector3(3f * i - 3f, 0f, 5f);
+            Set(cops[i], "m_Prefab", cop);
+        }
+        return cops;
     }
 
     // A spawner of a zombie at a place, as a task's target.

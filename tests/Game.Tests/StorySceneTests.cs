@@ -8,9 +8,12 @@ using Object = UnityEngine.Object;
 public class StorySceneTests : GameTest
 {
     private readonly List<string> m_Events = new List<string>();
+    private readonly System.IO.StringWriter m_Log = new System.IO.StringWriter();
+    private readonly System.IO.TextWriter m_Console = Console.Out;
 
     public StorySceneTests()
     {
+        Console.SetOut(m_Log);
         MiniKostilMissionController.StartMission += OnStart;
         MiniKostilMissionController.FailMission += OnFail;
         MiniKostilMissionController.Restart += OnRestart;
@@ -23,6 +26,7 @@ public class StorySceneTests : GameTest
         MiniKostilMissionController.FailMission -= OnFail;
         MiniKostilMissionController.Restart -= OnRestart;
         MiniKostilMissionController.CompleteMission -= OnComplete;
+        Console.SetOut(m_Console);
         base.Dispose();
     }
 
@@ -88,6 +92,7 @@ public class StorySceneTests : GameTest
         Player.Info.LifeControl.Kill(null, true);
         EngineLoop.Run(5);
         Assert.Equal(new[] { "Start Tutorial", "Fail Tutorial", "Restart Tutorial" }, m_Events);
+        Assert.Contains("<Story><Tutorial><Common><Fail><Tutorial>", m_Log.ToString());
         Assert.True(GameObject.Find("MissionFailed").activeInHierarchy);
         Assert.True(step == null);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
@@ -114,14 +119,25 @@ public class StorySceneTests : GameTest
         Press(hint);
         Player.Info.TF.position = new Vector3(0f, 0f, 25f);
         EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene2>());
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
+        // Ten zombies come from the road; the cops shoot at them with the player.
+        var wave = GameObject.Find("GameScene2(Clone)").GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>();
+        for (int frame = 0; frame < 40 * 30 && Object.FindObjectOfType<Tutorial.GameScene2>() != null; frame += 15, EngineLoop.Run(15))
+            foreach (var zombie in wave.GetActiveEnemiesNonOrdered())
+                if (zombie.GetComponent<LifeControl>().Lived) zombie.GetComponent<LifeControl>().Kill(Player.Info, true);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene3>());
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene3>());
 
         // At the car the seat hint shows; pressed, the cop's cutscene hands the car over.
         Player.Info.TF.position = new Vector3(-6f, 0f, 62f);
-        EngineLoop.Run(80);
+        EngineLoop.Run(100);
         Assert.NotNull(GameObject.Find("SeatVehicleHint"));
         Press(hint);
-        EngineLoop.Run(5 * 30);
+        EngineLoop.Run(7 * 30);
         Assert.NotNull(GameObject.Find("ControlVehicleHint"));
         EngineLoop.Run(70);
         Press(hint);
@@ -134,5 +150,108 @@ public class StorySceneTests : GameTest
         Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
         EngineLoop.Run(8 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene5>());
+
+        // The reward window's take button pays and ends the step.
+        int money = PlayerController.I.ControlCurrency.Money;
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Assert.True(window.IsActive);
+        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        EngineLoop.Run(5);
+        Assert.Equal(money + 6000, PlayerController.I.ControlCurrency.Money);
+        Assert.Null(Object.FindObjectOfType<Tutorial.GameScene5>());
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene6>());
+    }
+
+    [Fact]
+    public void AtTheGunShopTheShopsTutorialLeadsThePlayerToBuyASubmachineGun()
+    {
+        LoadGameScene(tutorial: true);
+        // From the opening straight to the gun shop: the steps between are played above.
+        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        steps.RemoveRange(1, steps.FindIndex(step => step.name == "GameScene6") - 1);
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene6>());
+        // The first reward's money.
+        PlayerController.I.ControlCurrency.Money = 6000;
+
+        Player.Info.TF.position = new Vector3(-12f, 0f, -10f);
+        EngineLoop.Run(5);
+        var tutor = GameObject.Find("WeaponShopTutorial").transform.Find("Buttons");
+        foreach (int button in new[] { 0, 1, 2, 3, 3, 3, 3, 3, 4 })
+        {
+            Press(tutor.GetChild(button).gameObject);
+            EngineLoop.Run(2);
+        }
+        Assert.True(Player.Info.Inventory.Weapons.Check(WeaponsKinds.Stack_1798));
+        EngineLoop.Run(30);
+        Assert.Null(Object.FindObjectOfType<Tutorial.GameScene6>());
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene7>());
+    }
+
+    [Fact]
+    public void TheTutorialsEndStartsStoryMission2WhichIsPlayedToItsEnd()
+    {
+        LoadGameScene(tutorial: true);
+        // The tutorial from its opening straight to its end: its steps are played above.
+        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("TutorialMission").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        steps.RemoveRange(1, steps.Count - 1);
+        var skip = GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject;
+        Press(skip);
+        EngineLoop.Run(5);
+        Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
+
+        // The cutscenes skipped, the player gets on the bike (its seat and exit buttons are the
+        // vehicles' job), rides to grandma and on to the zombies round her.
+        Press(skip);
+        EngineLoop.Run(5);
+        var moto = GameObject.Find("Story/StoryMission2/Moto").GetComponentInChildren<VehicleInfo>();
+        Player.Info.GetCarControl.ForceSeatInVehicle(moto);
+        EngineLoop.Run(30);
+        moto.transform.position = new Vector3(-50f, 0f, 40f);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_2>());
+        Press(skip);
+        EngineLoop.Run(5);
+        moto.transform.position = new Vector3(-60f, 0f, 105f);
+        EngineLoop.Run(30);
+        Press(skip);
+        EngineLoop.Run(5);
+
+        // He gets off and kills the thirty zombies.
+        Player.Info.GetCarControl.GetOutOfVehicle(MotoVisualRemove.Standart, true);
+        var horde = GameObject.Find("GameScene2_3_KillZombies(Clone)").GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>();
+        for (int frame = 0; frame < 90 * 30 && Object.FindObjectOfType<GameScene2_3_KillZombies>() != null; frame += 15, EngineLoop.Run(15))
+            foreach (var zombie in horde.GetActiveEnemiesNonOrdered())
+                if (zombie != null && zombie.GetComponent<LifeControl>().Lived) zombie.GetComponent<LifeControl>().Kill(Player.Info, true);
+
+        // Grandma asks to be taken home: he gets back on the bike and drives her there.
+        Press(skip);
+        EngineLoop.Run(5);
+        var bike = GameObject.Find("Story/StoryMission2/Bike").GetComponentInChildren<VehicleInfo>();
+        Player.Info.GetCarControl.ForceSeatInVehicle(bike);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_5>());
+        Press(skip);
+        EngineLoop.Run(30);
+        Assert.Same(bike, Player.Info.GetCarControl.GetCurrentVehicle());
+        bike.transform.position = new Vector3(-30f, 0f, 85f);
+        EngineLoop.Run(30);
+
+        Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_6>());
+        Press(skip);
+        EngineLoop.Run(5);
+        Press(skip);
+        EngineLoop.Run(5);
+        int money = PlayerController.I.ControlCurrency.Money;
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        EngineLoop.Run(30);
+        Assert.Equal(money + 300, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal("Complete Mission_2", m_Events[m_Events.Count - 1]);
+        // The analytics log both story missions' start and completion.
+        foreach (var logged in new[] { "<Begin><Tutorial>", "<Complete><Tutorial>", "<Begin><Mission_2>", "<Complete><Mission_2>" })
+            Assert.Contains(logged, m_Log.ToString());
+        Assert.True(GameObject.Find("MissionCompleted").activeInHierarchy);
     }
 }
