@@ -141,6 +141,8 @@ public class StorySceneTests : GameTest
         Assert.NotNull(GameObject.Find("ControlVehicleHint"));
         EngineLoop.Run(70);
         Press(hint);
+        // He walks to the door and takes the seat.
+        for (int frame = 0; frame < 90 && Player.Info.GetCarControl.GetCurrentVehicle() == null; frame++) EngineLoop.Step();
         var car = Player.Info.GetCarControl.GetCurrentVehicle();
         Assert.Equal("Car", car.transform.parent.name);
 
