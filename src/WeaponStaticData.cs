@@ -58,10 +58,10 @@ public class WeaponStaticData : TemplateStaticData<FullWeaponInfo, WeaponData>
         // Indexed by WeaponsSubTypes.
         string[] names = new string[] {
             StaticData.RUL ? "Кулаки" : "Fists",
-            StaticData.RUL ? "Ножи" : "Knives",
+            StaticData.RUL ? "Пистолеты-пулемёты" : "Submachine guns",
             StaticData.RUL ? "Биты" : "Bats",
             StaticData.RUL ? "Пистолеты" : "Handguns",
-            StaticData.RUL ? "Пистолеты-пулемёты" : "Submachine guns",
+            StaticData.RUL ? "Ножи" : "Knives",
             StaticData.RUL ? "Дробовики" : "Shotguns",
             StaticData.RUL ? "Гранатомёты" : "Rocket launchers",
             StaticData.RUL ? "Миниганы" : "Miniguns",

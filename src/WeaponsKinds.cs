@@ -14,15 +14,16 @@ public enum WeaponsKinds
 
 /// <summary>
 /// Weapon families (the Type of a weapon). CharacterInfo aims subtype 6 with the grenade arc and
-/// gives no instant attack to subtype 7.
+/// gives no instant attack to subtype 7; the weapon shop's tutorial clicks category 1, the
+/// submachine guns that GameScene6 asks for.
 /// </summary>
 public enum WeaponsSubTypes
 {
     FISTS = 0,
-    Knife = 1,
+    SUBMACHINE = 1,
     Bat = 2,
     Handguns = 3,
-    SUBMACHINE = 4,
+    Knife = 4,
     Shotgun = 5,
     RocketLaunchers = 6,
     Minigun = 7,

@@ -89,7 +89,7 @@ namespace Tutorial
             {
                 m_Category.SetActive(false);
                 m_SelectWeapon.SetActive(true);
-                m_UIShopAndHouse.ForTutorialClickOnType((int)WeaponsSubTypes.SUBMACHINE); // нажали на карабин
+                m_UIShopAndHouse.ForTutorialClickOnType(1); // нажали на карабин
             }
             else if (id == 1)
             {
