@@ -335,6 +335,13 @@ public static partial class GameScene
     private static WholeMissionControllerSpawner Ents()
     {
         var whole = new GameObject(Dailies[6].Path);
+        var (first, second) = EntsSteps(whole, EntsArenaAt);
+        return Daily(Dailies[6], first, second);
+    }
+
+    // The Ents' two steps in a chain (the daily mission's or the story's), their arena at a place.
+    private static (SubMission, SubMission) EntsSteps(GameObject whole, Vector3 at)
+    {
         var wave = new MonsterCountInWave[2];
         for (int i = 0; i < wave.Length; i++)
             wave[i] = new MonsterCountInWave { Wave = i + 1, Monsters = new[] { new MonsterCountAndMaxCount { MonsterType = "Ent_Usual", Count = 3 + i, MaxCount = 3 } } };
@@ -344,7 +351,7 @@ public static partial class GameScene
                 MonstersAtBoss = new[] { new MonsterCount { MonsterType = "Ent_Usual", Count = 2 } } },
         });
         var waves = Step<EDMGameScene1>("EDMGameScene1", out var first, null, whole);
-        EntsArena(waves, "m_PlayerPos");
+        EntsArena(waves, "m_PlayerPos", at);
         // The analytics' periods (seconds) a wave's time and the first hit are told in.
         foreach (var field in new[] { "m_WaveTimeAnalytic", "m_FirstPlayerHitAnalytic" })
         {
@@ -353,27 +360,27 @@ public static partial class GameScene
             Set(waves, field, periods);
         }
         var boss = Step<EDMGameScene2>("EDMGameScene2", out var second, null, whole);
-        EntsArena(boss, "m_PlayerPosition");
+        EntsArena(boss, "m_PlayerPosition", at);
         var bossSpawner = Child(boss.gameObject, "Boss").AddComponent<SpawnerForWaypoint>();
-        bossSpawner.transform.position = EntsArenaAt + new Vector3(0f, 0f, 15f);
+        bossSpawner.transform.position = at + new Vector3(0f, 0f, 15f);
         Set(bossSpawner, "m_Prefab", EntBoss("Ent_Big"));
         Set(boss, "m_BossSpawner", bossSpawner);
-        return Daily(Dailies[6], first, second);
+        return (first, second);
     }
 
     private static readonly Vector3 EntsArenaAt = new Vector3(-40f, 0f, 90f);
 
     // An Ents step's arena: where the player stands, the Ents' spawn points and spawner, the HUD,
     // and the task: hold out until the step's condition says so.
-    private static void EntsArena(IMission mission, string playerField)
+    private static void EntsArena(IMission mission, string playerField, Vector3 at)
     {
         var go = mission.gameObject;
         Set(mission, "m_UIPrefab", EntsUi());
         var player = Child(go, "PlayerPos").transform;
-        player.position = EntsArenaAt;
+        player.position = at;
         Set(mission, playerField, player);
         var points = Child(go, "SpawnPoints");
-        for (int i = 0; i < 3; i++) Child(points, "Spawn" + i).transform.position = EntsArenaAt + new Vector3(-10f + 10f * i, 0f, 12f);
+        for (int i = 0; i < 3; i++) Child(points, "Spawn" + i).transform.position = at + new Vector3(-10f + 10f * i, 0f, 12f);
         Set(mission, "m_SpawnPosParent", points.transform);
         Set(mission, "m_SpawnController", DailySpawns(go, ("Ent_Usual", Monster("Ent_Usual", McLife.Ent))));
         Tasks(mission, Task(mission, null, 0f, "PlayerTaskAlive_Condition"));

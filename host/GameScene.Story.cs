@@ -230,6 +230,12 @@ public static partial class GameScene
         Set(scene8, "flickCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
         steps.Add(Step(step, forest));
 
+        // EDMGameScene1 and EDMGameScene2: in the forest the player holds out the Ents' waves, then
+        // kills their boss (the story's preset: a story mission is running).
+        var (waves, boss) = EntsSteps(chain, forest);
+        steps.Add(waves);
+        steps.Add(boss);
+
         // Scene9 and GameScene9: the owl tells the player he made it; back to the old man.
         var scene9 = Cutscene<Scene9>("Scene9", 9f, out step, Call(0.5f, "OnEnd_HandsUp"), Call(2.5f, "OnEnd_OwlFly"),
             Call(5f, "OnEnd_Owl2Phrase"), Call(7.5f, "OnEnd_OwlFlyOut"), Call(9f, "OnEnd_EndScene"));

@@ -192,6 +192,28 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
+    public void InTheForestThePlayerKillsTheEntsWavesAndTheirBossBeforeTheOwlComes()
+    {
+        LoadGameScene(tutorial: true);
+        // From the opening straight to the Ents: the steps between are played above.
+        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        steps.RemoveRange(1, steps.FindIndex(step => step.name == "EDMGameScene1") - 1);
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
+        Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
+        // Each Ent is killed in the frame after it came.
+        var seen = new HashSet<LifeControl>();
+        int kills = 0;
+        for (int frame = 0; frame < 900 && Object.FindObjectOfType<Tutorial.Scene9>() == null; frame++, EngineLoop.Step())
+            foreach (var ent in Object.FindObjectsOfType<McLifeInfo>())
+                if (ent.lifeform == McLife.Ent && ent.GetComponent<LifeControl>().Lived && !seen.Add(ent.GetComponent<LifeControl>()) && ++kills > 0)
+                    ent.GetComponent<LifeControl>().Kill(Player.Info, true);
+        // Three Ents, then four, then the boss and those of his two that came before he fell.
+        Assert.InRange(kills, 8, 10);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
+    }
+
+    [Fact]
     public void TheTutorialsEndStartsStoryMission2WhichIsPlayedToItsEnd()
     {
         LoadGameScene(tutorial: true);
