@@ -167,12 +167,8 @@ public class StorySceneTests : GameTest
     [Fact]
     public void AtTheGunShopTheShopsTutorialLeadsThePlayerToBuyASubmachineGun()
     {
-        LoadGameScene(tutorial: true);
         // From the opening straight to the gun shop: the steps between are played above.
-        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
-        steps.RemoveRange(1, steps.FindIndex(step => step.name == "GameScene6") - 1);
-        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
-        EngineLoop.Run(5);
+        SkipToTutorialStep("GameScene6");
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene6>());
         // The first reward's money.
         PlayerController.I.ControlCurrency.Money = 6000;
@@ -194,12 +190,8 @@ public class StorySceneTests : GameTest
     [Fact]
     public void InTheForestThePlayerKillsTheEntsWavesAndTheirBossBeforeTheOwlComes()
     {
-        LoadGameScene(tutorial: true);
         // From the opening straight to the Ents: the steps between are played above.
-        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
-        steps.RemoveRange(1, steps.FindIndex(step => step.name == "EDMGameScene1") - 1);
-        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
-        EngineLoop.Run(5);
+        SkipToTutorialStep("EDMGameScene1");
         Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
         // Each Ent is killed in the frame after it came.
         var seen = new HashSet<LifeControl>();
@@ -211,6 +203,16 @@ public class StorySceneTests : GameTest
         // Three Ents, then four, then the boss and those of his two that came before he fell.
         Assert.InRange(kills, 8, 10);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
+    }
+
+    // A new game whose tutorial goes from its opening, skipped, straight to the named step.
+    private void SkipToTutorialStep(string name)
+    {
+        LoadGameScene(tutorial: true);
+        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        steps.RemoveRange(1, steps.FindIndex(step => step.name == name) - 1);
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
     }
 
     [Fact]
