@@ -150,13 +150,14 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene5>());
         Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
-        EngineLoop.Run(8 * 30);
+        // Scene5 plays, then GameScene5 shows the reward window.
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        for (int frame = 0; frame < 12 * 30 && !window.IsActive; frame++) EngineLoop.Step();
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene5>());
+        Assert.True(window.IsActive);
 
         // The reward window's take button pays and ends the step.
         int money = PlayerController.I.ControlCurrency.Money;
-        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
-        Assert.True(window.IsActive);
         Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
         EngineLoop.Run(5);
         Assert.Equal(money + 6000, PlayerController.I.ControlCurrency.Money);
