@@ -100,7 +100,7 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
-    public void TheTutorialGoesFromTheFightThroughTheSeatAndDriveHintsToTheFirstReward()
+    public void TheTutorialGoesFromTheFightThroughTheSeatAndDriveHintsToTheRewardsCutscene()
     {
         LoadGameScene(tutorial: true);
         EngineLoop.Run(5);
@@ -150,19 +150,7 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene5>());
         Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
-        // Scene5 plays, then GameScene5 shows the reward window.
-        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
-        for (int frame = 0; frame < 12 * 30 && !window.IsActive; frame++) EngineLoop.Step();
-        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene5>());
-        Assert.True(window.IsActive);
-
-        // The reward window's take button pays and ends the step.
-        int money = PlayerController.I.ControlCurrency.Money;
-        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
-        EngineLoop.Run(5);
-        Assert.Equal(money + 6000, PlayerController.I.ControlCurrency.Money);
-        Assert.Null(Object.FindObjectOfType<Tutorial.GameScene5>());
-        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene6>());
+        // The reward steps pay through the reward window: mission 2's test takes one.
     }
 
     [Fact]
