@@ -342,9 +342,11 @@ public static partial class GameScene
     // The Ents' two steps in a chain (the daily mission's or the story's), their arena at a place.
     private static (SubMission, SubMission) EntsSteps(GameObject whole, Vector3 at)
     {
+        // One Ent of a wave at a time: an Ent stands where it came (the monsters' mover walks only
+        // zombies and creepers), and the spawn points' clearing would put away a living one.
         var wave = new MonsterCountInWave[2];
         for (int i = 0; i < wave.Length; i++)
-            wave[i] = new MonsterCountInWave { Wave = i + 1, Monsters = new[] { new MonsterCountAndMaxCount { MonsterType = "Ent_Usual", Count = 3 + i, MaxCount = 3 } } };
+            wave[i] = new MonsterCountInWave { Wave = i + 1, Monsters = new[] { new MonsterCountAndMaxCount { MonsterType = "Ent_Usual", Count = 3 + i, MaxCount = 1 } } };
         Set(whole.AddComponent<EntDailyMissionPresetsStorage>(), "m_Presets", new[]
         {
             new EntDailyMissionPresets { Difficulty = "Normal", WaveCount = wave.Length, MonstersInWaves = wave,
@@ -443,7 +445,9 @@ public static partial class GameScene
             Set(subscribe, "m_Command", command);
             Set(batch, "m_Commands", new IICommand[] { subscribe });
             Set(batch, "m_Positions", new Transform[0]);
-            parameters.Add(new DailyMissionSpawnController.SpawnControllerParametersAndSpawner { GroupName = g.Group, TimeInterval = 0.2f, Spawner = batch });
+            // The next monster comes a second after the last, who has walked off the point by
+            // then: the point's clearing puts away whatever still stands there, living or dead.
+            parameters.Add(new DailyMissionSpawnController.SpawnControllerParametersAndSpawner { GroupName = g.Group, TimeInterval = 1f, Spawner = batch });
         }
         Set(spawns, "m_SpawnParameters", parameters);
         return spawns;

@@ -62,8 +62,11 @@ public static partial class GameScene
         Set(cops, "m_ActionStar", 1);
         Set(cops, "m_EndActionStar", 5);
         // Police cars, each with a cop taken from its own passenger controller, which spawns none
-        // on the streets.
+        // on the streets; it takes a walker point anywhere on the map (the car seats him), as the
+        // points of this small town are too few for a ring round the player.
         var passengers = Child(police, "FMPolicePassengers").AddComponent<FMPoliceController>();
+        Set(passengers, "m_MinRadiusSpawn", 0f);
+        Set(passengers, "m_MaxRadiusSpawn", 1000f);
         Set(passengers, "m_PolicePrefabs", new List<GameObject> { cop });
         Set(passengers, "m_PoliceController", misc);
         Set(passengers, "m_IsSpawningOnDistance", false);

@@ -213,7 +213,7 @@ public class DailySceneTests : GameTest
         Assert.True(Vector3.Distance(new Vector3(-40f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
         var bar = Object.FindObjectOfType<MissionUI.UIWaveBar>();
         Assert.Equal(4, bar.transform.Find("Layout").childCount);
-        int kills = KillUntilTheReward(McLife.Creeper, 600);
+        int kills = KillUntilTheReward(McLife.Creeper, 1500);
         Assert.True(kills >= 25);
         // Back where he started from the list.
         Assert.InRange(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
@@ -244,20 +244,21 @@ public class DailySceneTests : GameTest
         EngineLoop.Run(2);
     }
 
-    // The player kills the monsters of a kind as they come, a frame after he sees them (standing
-    // in for his shots), until the reward window shows; returns how many he killed.
+    // The player kills the monsters as they come (the city's too), a frame after he sees them
+    // (standing in for his shots), until the reward window shows; returns how many of the kind he
+    // killed.
     private static int KillUntilTheReward(McLife kind, int frames)
     {
         int kills = 0;
         var seen = new System.Collections.Generic.HashSet<LifeControl>();
         for (int i = 0; i < frames && !RewardShown; i++)
         {
-            foreach (var monster in Object.FindObjectsOfType<McLifeInfo>().Where(m => m.lifeform == kind))
+            foreach (var monster in Object.FindObjectsOfType<McLifeInfo>())
             {
                 var life = monster.GetComponent<LifeControl>();
                 if (!life.Lived || seen.Add(life)) continue;
                 life.Kill(null, true);
-                kills++;
+                if (monster.lifeform == kind) kills++;
             }
             EngineLoop.Step();
         }

@@ -16,6 +16,9 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         EngineLoop.Reset();
+        // MasterScript's Random has no seed of its own: each test takes it from the same start.
+        var impl = typeof(System.Random).GetField("_impl", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        impl.SetValue(MasterScript.rand, impl.GetValue(new System.Random(0)));
         Input.ResetInputAxes();
         Application.persistentDataPath = Directory.CreateTempSubdirectory("game-test").FullName;
         // The first frame of the process runs the RuntimeInitializeOnLoadMethod loads; after it,

@@ -100,7 +100,7 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
-    public void TheTutorialGoesFromTheFightThroughTheSeatAndDriveHintsToTheRewardsCutscene()
+    public void TheTutorialGoesFromTheFightThroughTheSeatAndDriveHintsToItsFirstReward()
     {
         LoadGameScene(tutorial: true);
         EngineLoop.Run(5);
@@ -131,6 +131,9 @@ public class StorySceneTests : GameTest
         Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
         EngineLoop.Run(5);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene3>());
+        // Each of his kills was a crime to the police (EventsHandlerPolice); their chase is the
+        // police's own job, so here his stars are let go.
+        ControllerMiscPolice.I.Stars = 0;
 
         // At the car the seat hint shows; pressed, the cop's cutscene hands the car over.
         Player.Info.TF.position = new Vector3(-6f, 0f, 62f);
@@ -146,11 +149,22 @@ public class StorySceneTests : GameTest
         var car = Player.Info.GetCarControl.GetCurrentVehicle();
         Assert.Equal("Car", car.transform.parent.name);
 
-        car.transform.position = new Vector3(-10f, 0f, 148f);
+        // He parks a few metres from the old man, out of reach of the car's blast should a zombie
+        // have set it on fire.
+        car.transform.position = new Vector3(-13f, 0f, 153f);
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene5>());
         Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
-        // The reward steps pay through the reward window: mission 2's test takes one.
+
+        // The old man greets him; the first reward is taken from its window.
+        EngineLoop.Run(9 * 30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene5>());
+        int money = PlayerController.I.ControlCurrency.Money;
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        EngineLoop.Run(30);
+        Assert.Equal(money + 6000, PlayerController.I.ControlCurrency.Money);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene6>());
     }
 
     [Fact]
@@ -177,10 +191,16 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
-    public void InTheForestThePlayerKillsTheEntsWavesAndTheirBossBeforeTheOwlComes()
+    public void TheOldManSendsThePlayerToHisFarmWhereTheEntsWavesAndTheirBossFallBeforeTheOwlComes()
     {
-        // From the opening straight to the Ents: the steps between are played above.
-        SkipToTutorialStep("EDMGameScene1");
+        // From the opening straight to the old man's story: the steps between are played above.
+        SkipToTutorialStep("Scene7");
+        EngineLoop.Run(8 * 30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene7>());
+        Player.Info.TF.position = new Vector3(-60f, 0f, 170f);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene8>());
+        EngineLoop.Run(7 * 30);
         Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
         // Each Ent is killed in the frame after it came.
         var seen = new HashSet<LifeControl>();
@@ -189,9 +209,42 @@ public class StorySceneTests : GameTest
             foreach (var ent in Object.FindObjectsOfType<McLifeInfo>())
                 if (ent.lifeform == McLife.Ent && ent.GetComponent<LifeControl>().Lived && !seen.Add(ent.GetComponent<LifeControl>()) && ++kills > 0)
                     ent.GetComponent<LifeControl>().Kill(Player.Info, true);
+        var edm = Object.FindObjectOfType<EDMGameScene1>();
         // Three Ents, then four, then the boss and those of his two that came before he fell.
         Assert.InRange(kills, 8, 10);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
+    }
+
+    [Fact]
+    public void BackAtTheOldMansHeIsRewardedThenBuysAFirstAidKitAndTheTutorialEnds()
+    {
+        // From the opening straight to the owl in the forest: the steps between are played above.
+        SkipToTutorialStep("Scene9");
+        EngineLoop.Run(10 * 30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene9>());
+        Player.Info.TF.position = new Vector3(-10f, 0f, 148f);
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene10>());
+
+        // The old man's thanks, and his reward taken from its window.
+        EngineLoop.Run(6 * 30);
+        int money = PlayerController.I.ControlCurrency.Money;
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        EngineLoop.Run(30);
+        Assert.Equal(money + 200, PlayerController.I.ControlCurrency.Money);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.AfterScene10>());
+
+        // Hurt by the Ents, he is sent to the aid shop, whose tutorial sells him a kit.
+        EngineLoop.Run(13 * 30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene11>());
+        PlayerController.I.ControlCurrency.Money = 1000;
+        Player.Info.TF.position = new Vector3(6f, 0f, -10f);
+        EngineLoop.Run(30);
+        Press(GameObject.Find("Tutor").GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        EngineLoop.Run(30);
+        Assert.Equal(700, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
     }
 
     // A new game whose tutorial goes from its opening, skipped, straight to the named step.
