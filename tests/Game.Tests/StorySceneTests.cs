@@ -160,8 +160,7 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(9 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene5>());
         int money = PlayerController.I.ControlCurrency.Money;
-        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
-        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        TakeTheReward();
         EngineLoop.Run(30);
         Assert.Equal(money + 6000, PlayerController.I.ControlCurrency.Money);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene6>());
@@ -209,7 +208,6 @@ public class StorySceneTests : GameTest
             foreach (var ent in Object.FindObjectsOfType<McLifeInfo>())
                 if (ent.lifeform == McLife.Ent && ent.GetComponent<LifeControl>().Lived && !seen.Add(ent.GetComponent<LifeControl>()) && ++kills > 0)
                     ent.GetComponent<LifeControl>().Kill(Player.Info, true);
-        var edm = Object.FindObjectOfType<EDMGameScene1>();
         // Three Ents, then four, then the boss and those of his two that came before he fell.
         Assert.InRange(kills, 8, 10);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
@@ -229,8 +227,7 @@ public class StorySceneTests : GameTest
         // The old man's thanks, and his reward taken from its window.
         EngineLoop.Run(6 * 30);
         int money = PlayerController.I.ControlCurrency.Money;
-        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
-        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        TakeTheReward();
         EngineLoop.Run(30);
         Assert.Equal(money + 200, PlayerController.I.ControlCurrency.Money);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.AfterScene10>());
@@ -245,6 +242,13 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.Equal(700, PlayerController.I.ControlCurrency.Money);
         Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
+    }
+
+    // The reward window's take button.
+    private static void TakeTheReward()
+    {
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
     }
 
     // A new game whose tutorial goes from its opening, skipped, straight to the named step.
@@ -312,8 +316,7 @@ public class StorySceneTests : GameTest
         Press(skip);
         EngineLoop.Run(5);
         int money = PlayerController.I.ControlCurrency.Money;
-        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
-        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+        TakeTheReward();
         EngineLoop.Run(30);
         Assert.Equal(money + 300, PlayerController.I.ControlCurrency.Money);
         Assert.Equal("Complete Mission_2", m_Events[m_Events.Count - 1]);
@@ -321,5 +324,7 @@ public class StorySceneTests : GameTest
         foreach (var logged in new[] { "<Begin><Tutorial>", "<Complete><Tutorial>", "<Begin><Mission_2>", "<Complete><Mission_2>" })
             Assert.Contains(logged, m_Log.ToString());
         Assert.True(GameObject.Find("MissionCompleted").activeInHierarchy);
+        EngineLoop.Run(5 * 30);
+        Assert.Null(GameObject.Find("MissionCompleted"));
     }
 }
