@@ -272,7 +272,7 @@ public class DailySceneTests : GameTest
     private static void TakeReward()
     {
         Assert.True(RewardShown);
-        Tap(Field<UIPointerDownUpElements>(RewardUi, "m_Buttons"), 0);
+        TakeTheReward();
         EngineLoop.Step();
         Assert.False(GameController.Paused);
     }

@@ -92,6 +92,15 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// A press on the reward window's take button.
+    /// </summary>
+    protected static void TakeTheReward()
+    {
+        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
+        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
+    }
+
+    /// <summary>
     /// A finger (pointer id) going down on or lifting from a car control button (0 gas, 1 back,
     /// 2 left, 3 right) where the HUD shows it.
     /// </summary>

@@ -189,7 +189,7 @@ public class MessagesSceneTests : GameTest
         Assert.True(ui.IsActive);
         Assert.Equal(0f, Time.timeScale);
         Assert.NotEmpty(SerializedFields.Get<Text>(ui, "m_BubbleText").text);
-        Tap(SerializedFields.Get<UIPointerDownUpElements>(ui, "m_Buttons"), 0);
+        TakeTheReward();
         Assert.False(ui.IsActive);
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal(money + 100, PlayerController.I.ControlCurrency.Money);

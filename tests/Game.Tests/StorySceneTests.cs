@@ -244,13 +244,6 @@ public class StorySceneTests : GameTest
         Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
     }
 
-    // The reward window's take button.
-    private static void TakeTheReward()
-    {
-        var window = SerializedFields.Get<RewardWindowUI>(RewardWindowController.I, "m_UI");
-        Press(window.GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
-    }
-
     // A new game whose tutorial goes from its opening, skipped, straight to the named step.
     private void SkipToTutorialStep(string name)
     {
