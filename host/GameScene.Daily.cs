@@ -84,6 +84,13 @@ public static partial class GameScene
         Spread(SerializedFields.Get<UIPointerDownUpElements>(list, "m_BuyButton"));
         Spread(SerializedFields.Get<PauseTopPanelSettings>(list, "m_PauseTopPanel").m_ExitButton);
         Spread(SerializedFields.Get<UIPointerDownUpElements>(SerializedFields.Get<UIStartMissionWindow>(start, "m_UI"), "m_Buttons"));
+        // The list tutorial's marks (over the cells, over a cell's buttons and over the buy button)
+        // are hidden till a tutorial shows them; a mark over buttons holds their element 1, the
+        // tutorial's own press area.
+        var cell = SerializedFields.Get<SelectableMissionCell>(list, "m_TemplateCell");
+        SerializedFields.Get<GameObject>(cell, "m_TutorialObject").SetActive(false);
+        TutorialMark(SerializedFields.Get<UIPointerDownUpElements>(cell, "m_Buttons"), SerializedFields.Get<GameObject>(cell, "m_TutorialButtons"));
+        TutorialMark(SerializedFields.Get<UIPointerDownUpElements>(list, "m_BuyButton"), SerializedFields.Get<GameObject>(list, "m_MoreInfoTutorial"));
 
         // One packet of points per mission type: grandma's trash, car and spawns; the creeper's
         // car, teleport in and out, and spawns.
@@ -98,6 +105,13 @@ public static partial class GameScene
         Child(missions, "DailyMissionMessageSender").AddComponent<DailyMissionMessageSender>();
         // Clears a mission's spawn points of what lies there (bodies, props) as monsters come.
         Child(missions, "ProcessingObjectsOnMission").AddComponent<ProcessingObjectsOnMission>();
+    }
+
+    private static void TutorialMark(UIPointerDownUpElements buttons, GameObject mark)
+    {
+        mark.transform.SetParent(buttons.transform, false);
+        SerializedFields.Get<UIPointerDownUpElements.Element[]>(buttons, "m_Elements")[1].Trigger.transform.SetParent(mark.transform, true);
+        mark.SetActive(false);
     }
 
     // ---- the mission prefabs ----

@@ -285,6 +285,7 @@ public static partial class GameScene
     {
         var steps = new List<SubMission>();
         var home = TutorialStart + new Vector3(0f, 0f, 40f);
+        steps.AddRange(BuyMissionSteps(owl));
 
         // PreSceneMission_2_1: the owl comes: grandma is under attack.
         var pre1 = Cutscene<PreSceneMission_2_1>("PreSceneMission_2_1", 19f, out var step,
@@ -293,7 +294,7 @@ public static partial class GameScene
             Call(17.5f, "Dialog05", "owl"), Call(19f, "EndCutScene"));
         Set(pre1, "owl", owl);
         Set(pre1, "owlPlace", Point(step, "OwlPlace", home + new Vector3(2f, 2f, 2f)));
-        Set(pre1, "m_AdditionalIDForAnalytic", "Mission_2");
+        Set(pre1, "m_AdditionalIDForAnalytic", "9.3.2");
         steps.Add(Step(step, home));
 
         // GameScene2_1_GoToGrandma: get on the bike and ride to grandma. The bike is left blocked
@@ -379,6 +380,44 @@ public static partial class GameScene
         var reward = Mission<GameScene2_6_TakeReward>("GameScene2_6_TakeReward", out step);
         Tasks(reward, Task<Trigger>(step, "TakeReward", home, reward, "Condition_ScreenScore"));
         steps.Add(Step(step, home));
+        return steps;
+    }
+
+    // ---- buying a mission ----
+
+    // CutSceneMission_TutorialBuyMission and GameScene2_1_BuyGrandmaDaily, before mission 2's owl
+    // (the analytics number them after Scene11): by the aid shop the owl tells the player that
+    // missions can be bought, and the shop's door, off since GameScene11, takes him in again; the
+    // player turns to the owl and back. Then the tutorial's hint opens the daily list, in whose
+    // tutorial he buys grandma's mission.
+    private static List<SubMission> BuyMissionSteps(OwlInCutScene owl)
+    {
+        var steps = new List<SubMission>();
+        var aid = AidShopDoor + new Vector3(0f, 0f, 6f);
+        var owlPlace = AidShopDoor + new Vector3(2f, 2f, 2f);
+        var talk = Cutscene<CutSceneMission_TutorialBuyMission>("CutSceneMission_TutorialBuyMission", 9f, out var step,
+            Call(0f, "OwlIncoming", 2f), Call(0.5f, "TurnToOwl"), Call(2f, "OwlSpeak"), Call(2.5f, "Dialog00", "owl"),
+            Call(5.5f, "Dialog01", "owl"), Call(8f, "TurnBack"), Call(9f, "EndCutScene"));
+        Set(talk, "owl", owl);
+        Set(talk, "owlPlace", Point(step, "OwlPlace", owlPlace));
+        // Where the player looks: from the shop to the owl, and back.
+        var look = Point(step, "PlayerLookAt", AidShopDoor + new Vector3(0f, 1.7f, -3f)).gameObject.AddComponent<MyTween.MyTweenPosition>();
+        look.currentPositionType = MyTween.MyTweenPosition.PositionType.GlobalPosition;
+        look.From = look.transform.position;
+        look.To = owlPlace;
+        look.Curve = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+        look.enabled = false;
+        Set(talk, "playerLookAt", look);
+        steps.Add(Step(step, aid));
+
+        var buy = Mission<GameScene2_1_BuyGrandmaDaily>("GameScene2_1_BuyGrandmaDaily", out step);
+        Tasks(buy, Task<Trigger>(step, "BuyGrandmaDaily", aid, buy, "MissionIsBuying"));
+        steps.Add(Step(step, aid));
+        // The tutorial panel's button that opens the daily list, shown by the step.
+        var panel = Object.FindObjectOfType<TutorialPanel>();
+        var open = ClickButton(panel.gameObject, "TutorDailyButton", panel.OnPressBtn);
+        open.SetActive(false);
+        Set(panel, "m_TutorDailyBut", open);
         return steps;
     }
 

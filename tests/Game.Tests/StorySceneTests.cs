@@ -262,9 +262,38 @@ public class StorySceneTests : GameTest
         var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("TutorialMission").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
         steps.RemoveRange(1, steps.Count - 1);
         var skip = GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject;
+        // The aid shop's door as GameScene11 leaves it, off.
+        var aidDoor = GameObject.Find("AidShopDoor");
+        aidDoor.SetActive(false);
         Press(skip);
         EngineLoop.Run(5);
         Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
+
+        // The owl comes to tell him of the missions to buy; the door is on again.
+        Assert.NotNull(Object.FindObjectOfType<CutSceneMission_TutorialBuyMission>());
+        EngineLoop.Run(10 * 30);
+        Assert.True(aidDoor.activeSelf);
+        Assert.True(Vector3.Distance(new Vector3(8f, 2f, -8f), GameObject.Find("Story/Owl").transform.position) < 0.5f);
+        // The hint opens the daily list in its tutorial: grandma's cell, then the buy button over
+        // it, marked; short of money, he buys it there, and the list closes.
+        PlayerController.I.ControlCurrency.Money = 46;
+        Press(GameObject.Find("TutorDailyButton"));
+        EngineLoop.Run(5);
+        var list = SerializedFields.Get<UIDailyMissions>(DailyMissionController.I, "missionListUI");
+        Assert.True(list.gameObject.activeSelf);
+        var cells = Object.FindObjectsOfType<SelectableMissionCell>();
+        foreach (var cell in cells)
+            Assert.Equal(cell.MissionID == 0, SerializedFields.Get<GameObject>(cell, "m_TutorialButtons").activeSelf);
+        Press(SerializedFields.Get<GameObject>(System.Array.Find(cells, cell => cell.MissionID == 0), "m_TutorialButtons").transform.GetChild(0).gameObject);
+        EngineLoop.Run(2);
+        var buy = SerializedFields.Get<GameObject>(list, "m_MoreInfoTutorial");
+        Assert.True(buy.activeInHierarchy);
+        Press(buy.transform.GetChild(0).gameObject);
+        EngineLoop.Run(30);
+        Assert.True(DailyMissionController.I.MissionIsBuyed("GrandmaDaily"));
+        Assert.Equal(0, PlayerController.I.ControlCurrency.Money);
+        Assert.False(list.gameObject.activeSelf);
+        Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_1>());
 
         // The cutscenes skipped, the player gets on the bike (its seat and exit buttons are the
         // vehicles' job), rides to grandma and on to the zombies round her.
@@ -313,8 +342,10 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.Equal(money + 300, PlayerController.I.ControlCurrency.Money);
         Assert.Equal("Complete Mission_2", m_Events[m_Events.Count - 1]);
-        // The analytics log both story missions' start and completion.
-        foreach (var logged in new[] { "<Begin><Tutorial>", "<Complete><Tutorial>", "<Begin><Mission_2>", "<Complete><Mission_2>" })
+        // The analytics log both story missions' start and completion, and the owl's cutscenes
+        // before mission 2's ride.
+        foreach (var logged in new[] { "<Begin><Tutorial>", "<Complete><Tutorial>", "<Begin><Mission_2>", "<Complete><Mission_2>",
+            "<BeginCutscene><Катсцена9.3.1>", "<BeginCutscene><Катсцена9.3.2>" })
             Assert.Contains(logged, m_Log.ToString());
         Assert.True(GameObject.Find("MissionCompleted").activeInHierarchy);
         EngineLoop.Run(5 * 30);
