@@ -206,11 +206,14 @@ public static partial class GameScene
         var zombies = DailyZombies(go, RescuePoints[i] + new Vector3(-12f, 0f, 0f), 2);
         Set(mission, "zombieMainSpawnersForNpcChck", new[] { zombies });
         Set(mission, "SpawnersForRedirect", new[] { zombies });
-        Set(mission, "zombieMainSpawnersForChckPntTriggers", new ZombieSpawner.ZombieBoxSpawnerTrigger[0]);
+        // The zombies are held until the player comes to the policeman, whose point starts their wave (0).
+        Set(mission, "zombieMainSpawnersForChckPntTriggers", new[] { zombies.gameObject.AddComponent<ZombieSpawner.ZombieBoxSpawnerTrigger>() });
         // The player comes to the policeman, then both stay until the zombies are gone.
         var come = Task(mission, RescuePoints[i]);
         UnityEditor.Events.UnityEventTools.AddPersistentListener(come.m_OnActivation,
             (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), mission, "PstPlayerIsHere"));
+        UnityEditor.Events.UnityEventTools.AddIntPersistentListener(come.m_OnActivation,
+            (UnityEngine.Events.UnityAction<int>)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<int>), mission, "ActiveZombieWave"), 0);
         Tasks(mission, come, Task(mission, RescuePoints[i], 15f, "PlayerIsHereAndZombiesIsGone"));
         return step;
     }
@@ -543,7 +546,7 @@ public static partial class GameScene
         return npc;
     }
 
-    // A mission's zombie spawner: count zombies, one a second from the start, from a box at a point.
+    // A mission's zombie spawner: count zombies, one a second from its start, from a box at a point.
     private static ZombieSpawner.ZombieMainSpawner DailyZombies(GameObject parent, Vector3 at, int count)
     {
         var go = MonsterSpawner("Zombies", at, false, new[] { "Zombie" }, new[] { Monster("DailyZombie", McLife.Zombie) }, new[] { count }, new[] { 40f });

@@ -55,11 +55,14 @@ public class DailySceneTests : GameTest
         Buy(0, 1, 2);
         int paid = Money;
         StartFromList(2);
-        var player = Player.CurrentObjectPlayerControl;
-        // The player goes to the policeman (put there: the walk of 50 m is the controls' part).
-        player.position = new Vector3(-40f, 0f, 27f);
         WatchCutscenes();
+        var zombies = Object.FindObjectOfType<GameScene_D_RNPC0_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>();
+        // The player walks to the policeman by the stick: the zombies come when he is there.
+        WalkTo(new Vector3(-40f, 0f, 20f));
+        Assert.Empty(zombies.GetEnemies);
+        WalkTo(new Vector3(-40f, 0f, 27f));
         EngineLoop.Run(30);
+        Assert.NotEmpty(zombies.GetEnemies);
         Assert.True(KillUntilTheReward(McLife.Zombie, 250) >= 2);
         TakeReward();
         Assert.Equal(paid + 350, Money);
@@ -95,7 +98,8 @@ public class DailySceneTests : GameTest
         EngineLoop.Run(3);
         Confirm();
         WatchCutscenes();
-        Assert.NotNull(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>());
+        // The zombies wait for him at the policeman.
+        Assert.Empty(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>().GetEnemies);
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 37f);
         EngineLoop.Run(90);
         Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 130));
@@ -113,8 +117,12 @@ public class DailySceneTests : GameTest
         string failed = null;
         DailyMissionController.I.OnFail += (name, index) => failed = name;
         StartFromList(4);
+        WatchCutscenes();
+        var zombies = Object.FindObjectOfType<GameScene_D_RNPC2_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>();
+        Assert.Empty(zombies.GetEnemies);
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 47f);
         EngineLoop.Run(30);
+        Assert.NotEmpty(zombies.GetEnemies);
         // The zombies get the policeman.
         Object.FindObjectOfType<GameScene_D_RNPC2_1_RescueNPC>().GetComponentInChildren<ImprovedAICharacterControl>().GetComponent<LifeControl>().Kill(null, true);
         EngineLoop.Run(10);

@@ -23,12 +23,20 @@ namespace UnityEngine.Events
         // call on an object of the copied hierarchy at its copy. They run before the runtime ones.
         internal List<Delegate> m_PersistentCalls = new List<Delegate>();
 
+        // The int the editor gave a persistent call that takes one, by the call's place in the list.
+        internal Dictionary<int, int> m_IntArguments = new Dictionary<int, int>();
+
         public void RemoveAllListeners() => listeners.Clear();
 
         // Invoking walks a snapshot, so listeners added or removed during a call act from the next call.
         protected Delegate[] Snapshot()
         {
             var calls = new List<Delegate>(m_PersistentCalls);
+            foreach (var argument in m_IntArguments)
+            {
+                var call = (UnityAction<int>)calls[argument.Key];
+                calls[argument.Key] = (UnityAction)(() => call(argument.Value));
+            }
             calls.AddRange(listeners);
             return calls.ToArray();
         }
@@ -65,5 +73,11 @@ namespace UnityEditor.Events
     {
         public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) => unityEvent.m_PersistentCalls.Add(call);
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => unityEvent.m_PersistentCalls.Add(call);
+
+        public static void AddIntPersistentListener(UnityEvent unityEvent, UnityAction<int> call, int argument)
+        {
+            unityEvent.m_IntArguments[unityEvent.m_PersistentCalls.Count] = argument;
+            unityEvent.m_PersistentCalls.Add(call);
+        }
     }
 }
