@@ -26,7 +26,7 @@ public static partial class GameScene
     };
 
     // A mission unlocks again this many seconds (times the missions bought) after its end.
-    private const float DailyCooldownSeconds = 0.3f;
+    private const float DailyCooldownSeconds = 600f;
 
     private static void BuildDaily(GameObject ui)
     {
@@ -52,9 +52,11 @@ public static partial class GameScene
             var portal = Child(triggers, "Portal_" + d.Name);
             portal.transform.position = d.Portal;
             var info = portal.AddComponent<DailyMissionPortalInfo>();
-            Set(info, "m_ActivePortal", Child(portal, "Active"));
+            var active = Child(portal, "Active");
+            Set(info, "m_ActivePortal", active);
             Set(info, "m_InactivePortal", Child(portal, "Inactive"));
-            var zone = Child(portal, "Trigger");
+            // The zone that takes the player in is the open portal's: a closed one takes no one.
+            var zone = Child(active, "Trigger");
             zone.AddComponent<BoxCollider>().isTrigger = true;
             Set(info, "m_Trigger", zone.AddComponent<TriggerZoneWithId>());
             var back = Child(portal, "Back");

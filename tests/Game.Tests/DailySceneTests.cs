@@ -67,18 +67,33 @@ public class DailySceneTests : GameTest
         TakeReward();
         Assert.Equal(paid + 350, Money);
 
-        // On cooldown: the cell shows its timer and refuses a start, the portal is closed.
+        // On cooldown for 600 s a mission bought: the cell shows its minutes and refuses a start,
+        // the portal is closed under its countdown and takes the player in no more.
         OpenList();
         Assert.Equal(SelectableMissionCell.Timer, Cell(2).State);
+        Assert.Matches(@"^29:\d\d$", Field<UnityEngine.UI.Text>(Cell(2), "m_ButtonTimer").text);
         Tap(Field<UIPointerDownUpElements>(Cell(2), "m_Buttons"), 0);
         Assert.True(List.gameObject.activeSelf);
         CloseList();
         EngineLoop.Run(2);
         var portal = GameObject.Find("Portal_RescueNPC0Daily");
         Assert.True(portal.transform.Find("Inactive").gameObject.activeSelf);
-        System.Threading.Thread.Sleep(1000);
-        EngineLoop.Run(30);
-        Assert.True(portal.transform.Find("Active").gameObject.activeSelf);
+        Assert.Matches(@"^00:29:\d\d$", Field<UnityEngine.UI.Text>(portal.GetComponent<DailyMissionPortalInfo>(), "m_TimerText").text);
+        Player.CurrentObjectPlayerControl.position = portal.transform.position;
+        EngineLoop.Run(3);
+        Assert.False(Field<GameObject>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_StartWindow").activeInHierarchy);
+
+        // He comes back to the game when the half hour has passed (the saved unlock time moved
+        // back by it): the portal and the cell are open again.
+        EngineLoop.Quit();
+        const string key = "RescueNPC0Daily_LastCompletion";
+        var unlock = System.DateTime.Parse(PlayerPrefs.GetString(key), null, System.Globalization.DateTimeStyles.RoundtripKind);
+        PlayerPrefs.SetString(key, unlock.AddMinutes(-30).ToString("o"));
+        EngineLoop.Reset();
+        StaticData.LoadPlayerData();
+        LoadGameScene();
+        EngineLoop.Run(2);
+        Assert.True(GameObject.Find("Portal_RescueNPC0Daily").transform.Find("Active").gameObject.activeSelf);
         OpenList();
         Assert.Equal(SelectableMissionCell.Opened, Cell(2).State);
         CloseList();
