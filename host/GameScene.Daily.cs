@@ -26,7 +26,7 @@ public static partial class GameScene
     };
 
     // A mission unlocks again this many seconds (times the missions bought) after its end.
-    private const float DailyCooldownSeconds = 0.3f;
+    private const float DailyCooldownSeconds = 600f;
 
     private static void BuildDaily(GameObject ui)
     {
@@ -52,9 +52,11 @@ public static partial class GameScene
             var portal = Child(triggers, "Portal_" + d.Name);
             portal.transform.position = d.Portal;
             var info = portal.AddComponent<DailyMissionPortalInfo>();
-            Set(info, "m_ActivePortal", Child(portal, "Active"));
+            var active = Child(portal, "Active");
+            Set(info, "m_ActivePortal", active);
             Set(info, "m_InactivePortal", Child(portal, "Inactive"));
-            var zone = Child(portal, "Trigger");
+            // The zone that takes the player in is the open portal's: a closed one takes no one.
+            var zone = Child(active, "Trigger");
             zone.AddComponent<BoxCollider>().isTrigger = true;
             Set(info, "m_Trigger", zone.AddComponent<TriggerZoneWithId>());
             var back = Child(portal, "Back");
@@ -220,11 +222,14 @@ public static partial class GameScene
         var zombies = DailyZombies(go, RescuePoints[i] + new Vector3(-12f, 0f, 0f), 2);
         Set(mission, "zombieMainSpawnersForNpcChck", new[] { zombies });
         Set(mission, "SpawnersForRedirect", new[] { zombies });
-        Set(mission, "zombieMainSpawnersForChckPntTriggers", new ZombieSpawner.ZombieBoxSpawnerTrigger[0]);
+        // The zombies are held until the player comes to the policeman, whose point starts their wave (0).
+        Set(mission, "zombieMainSpawnersForChckPntTriggers", new[] { zombies.gameObject.AddComponent<ZombieSpawner.ZombieBoxSpawnerTrigger>() });
         // The player comes to the policeman, then both stay until the zombies are gone.
         var come = Task(mission, RescuePoints[i]);
         UnityEditor.Events.UnityEventTools.AddPersistentListener(come.m_OnActivation,
             (UnityEngine.Events.UnityAction)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), mission, "PstPlayerIsHere"));
+        UnityEditor.Events.UnityEventTools.AddIntPersistentListener(come.m_OnActivation,
+            (UnityEngine.Events.UnityAction<int>)System.Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction<int>), mission, "ActiveZombieWave"), 0);
         Tasks(mission, come, Task(mission, RescuePoints[i], 15f, "PlayerIsHereAndZombiesIsGone"));
         return step;
     }
@@ -557,7 +562,7 @@ public static partial class GameScene
         return npc;
     }
 
-    // A mission's zombie spawner: count zombies, one a second from the start, from a box at a point.
+    // A mission's zombie spawner: count zombies, one a second from its start, from a box at a point.
     private static ZombieSpawner.ZombieMainSpawner DailyZombies(GameObject parent, Vector3 at, int count)
     {
         var go = MonsterSpawner("Zombies", at, false, new[] { "Zombie" }, new[] { Monster("DailyZombie", McLife.Zombie) }, new[] { count }, new[] { 40f });

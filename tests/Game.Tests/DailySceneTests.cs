@@ -55,27 +55,45 @@ public class DailySceneTests : GameTest
         Buy(0, 1, 2);
         int paid = Money;
         StartFromList(2);
-        var player = Player.CurrentObjectPlayerControl;
-        // The player goes to the policeman (put there: the walk of 50 m is the controls' part).
-        player.position = new Vector3(-40f, 0f, 27f);
         WatchCutscenes();
+        var zombies = Object.FindObjectOfType<GameScene_D_RNPC0_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>();
+        // The player walks to the policeman by the stick: the zombies come when he is there.
+        WalkTo(new Vector3(-40f, 0f, 20f));
+        Assert.Empty(zombies.GetEnemies);
+        WalkTo(new Vector3(-40f, 0f, 27f));
         EngineLoop.Run(30);
+        Assert.NotEmpty(zombies.GetEnemies);
         Assert.True(KillUntilTheReward(McLife.Zombie, 250) >= 2);
         TakeReward();
         Assert.Equal(paid + 350, Money);
 
-        // On cooldown: the cell shows its timer and refuses a start, the portal is closed.
+        // On cooldown for 600 s a mission bought: the cell shows its minutes and refuses a start,
+        // the portal is closed under its countdown and takes the player in no more.
         OpenList();
         Assert.Equal(SelectableMissionCell.Timer, Cell(2).State);
+        Assert.Matches(@"^29:\d\d$", Field<UnityEngine.UI.Text>(Cell(2), "m_ButtonTimer").text);
         Tap(Field<UIPointerDownUpElements>(Cell(2), "m_Buttons"), 0);
         Assert.True(List.gameObject.activeSelf);
         CloseList();
         EngineLoop.Run(2);
         var portal = GameObject.Find("Portal_RescueNPC0Daily");
         Assert.True(portal.transform.Find("Inactive").gameObject.activeSelf);
-        System.Threading.Thread.Sleep(1000);
-        EngineLoop.Run(30);
-        Assert.True(portal.transform.Find("Active").gameObject.activeSelf);
+        Assert.Matches(@"^00:29:\d\d$", Field<UnityEngine.UI.Text>(portal.GetComponent<DailyMissionPortalInfo>(), "m_TimerText").text);
+        Player.CurrentObjectPlayerControl.position = portal.transform.position;
+        EngineLoop.Run(3);
+        Assert.False(Field<GameObject>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_StartWindow").activeInHierarchy);
+
+        // He comes back to the game when the half hour has passed (the saved unlock time moved
+        // back by it): the portal and the cell are open again.
+        EngineLoop.Quit();
+        const string key = "RescueNPC0Daily_LastCompletion";
+        var unlock = System.DateTime.Parse(PlayerPrefs.GetString(key), null, System.Globalization.DateTimeStyles.RoundtripKind);
+        PlayerPrefs.SetString(key, unlock.AddMinutes(-30).ToString("o"));
+        EngineLoop.Reset();
+        StaticData.LoadPlayerData();
+        LoadGameScene();
+        EngineLoop.Run(2);
+        Assert.True(GameObject.Find("Portal_RescueNPC0Daily").transform.Find("Active").gameObject.activeSelf);
         OpenList();
         Assert.Equal(SelectableMissionCell.Opened, Cell(2).State);
         CloseList();
@@ -95,7 +113,8 @@ public class DailySceneTests : GameTest
         EngineLoop.Run(3);
         Confirm();
         WatchCutscenes();
-        Assert.NotNull(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>());
+        // The zombies wait for him at the policeman.
+        Assert.Empty(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>().GetEnemies);
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 37f);
         EngineLoop.Run(90);
         Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 130));
@@ -113,8 +132,12 @@ public class DailySceneTests : GameTest
         string failed = null;
         DailyMissionController.I.OnFail += (name, index) => failed = name;
         StartFromList(4);
+        WatchCutscenes();
+        var zombies = Object.FindObjectOfType<GameScene_D_RNPC2_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>();
+        Assert.Empty(zombies.GetEnemies);
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 47f);
         EngineLoop.Run(30);
+        Assert.NotEmpty(zombies.GetEnemies);
         // The zombies get the policeman.
         Object.FindObjectOfType<GameScene_D_RNPC2_1_RescueNPC>().GetComponentInChildren<ImprovedAICharacterControl>().GetComponent<LifeControl>().Kill(null, true);
         EngineLoop.Run(10);
