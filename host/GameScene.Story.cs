@@ -30,11 +30,14 @@ public static partial class GameScene
         owl.AddComponent<OwlInCutScene>();
         owl.transform.position = TutorialStart + new Vector3(0f, 8f, 30f);
 
-        // The old man's gate, which the shop steps close and open.
+        // The old man's gate, which the shop steps close and open: its two leaves turn a
+        // quarter turn on their hinges.
         Child(root, "Doors").AddComponent<Doors.WorldDoorController>();
         var gate = Child(root, "GrandpaGate");
         gate.transform.position = OldMan + new Vector3(0f, 0f, 8f);
-        Set(gate.AddComponent<Doors.GateControl>(), "m_DoorId", "GrandpaGate");
+        var gateControl = gate.AddComponent<Doors.GateControl>();
+        Set(gateControl, "m_DoorId", "GrandpaGate");
+        Set(gateControl, "m_Doors", new[] { GateLeaf(gate, "LeftLeaf", -2f, -90f), GateLeaf(gate, "RightLeaf", 2f, 90f) });
 
         // The steps are copied into their chain, which also holds the vehicles several steps use.
         var tutorialGo = Child(root, "TutorialMission");
@@ -44,6 +47,13 @@ public static partial class GameScene
         var mission2 = Chain(mission2Go, Mission2Steps(mission2Go, owl.GetComponent<OwlInCutScene>()));
 
         Set(Object.FindObjectOfType<MiniKostilMissionController>(), "m_Missions", new[] { StoryIds("Tutorial", tutorial), StoryIds("Mission_2", mission2) });
+    }
+
+    // A gate leaf hinged at x metres from the gate's middle, closed across it, open turned by angle.
+    private static object GateLeaf(GameObject gate, string name, float x, float angle)
+    {
+        var open = Nested(typeof(Doors.GateControl), "OpenCloseV3", "open", new Vector3(0f, angle, 0f));
+        return Nested(typeof(Doors.GateControl), "Door", "name", name, "doorTR", Point(gate, name, new Vector3(x, 0f, 0f)), "useRot", true, "openCloseRot", open);
     }
 
     private static object StoryIds(string index, WholeMissionControllerSpawner mission)

@@ -187,6 +187,10 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.Null(Object.FindObjectOfType<Tutorial.GameScene6>());
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene7>());
+        // The old man's gate, shut while he shopped, opens: its leaves turn on their hinges.
+        var gate = GameObject.Find("Story/GrandpaGate").transform;
+        Assert.Equal(270f, gate.Find("LeftLeaf").localEulerAngles.y, 1);
+        Assert.Equal(90f, gate.Find("RightLeaf").localEulerAngles.y, 1);
     }
 
     [Fact]
