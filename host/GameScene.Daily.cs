@@ -309,7 +309,6 @@ public static partial class GameScene
         points[0].position = new Vector3(-40f, 0f, 20f);
         points[1].position = new Vector3(-40f, 0f, -20f);
         Set(mission, "m_StartPoints", points);
-        Set(mission, "maxKillsCount", 5);
         var ui = Prefab("SmashZombieUI", typeof(RectTransform));
         var view = ui.AddComponent<SmashZombieUI>();
         Set(view, "m_HPCarSpawner", Bar<UIUniversalSliderBar>(ui, "CarHP"));

@@ -128,20 +128,32 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
-    public void SmashZombiesIsDrivenUntilEnoughZombiesAreRunDown()
+    public void SmashZombiesIsDrivenUntilEnoughZombiesAreRunDownAndTheGoldBonusBringsAGoldOne()
     {
         LoadGameScene();
         Money = 500;
         Buy(0, 1);
         int paid = Money;
-        StartFromList(1);
+        // He takes the gold bonus the start window offers, watching its ad to the end.
+        OpenList();
+        Tap(Field<UIPointerDownUpElements>(Cell(1), "m_Buttons"), 0);
+        AdGenerator.SetNextResultForTest(AdStateResult.Finish);
+        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 0);
+        Confirm(1);
         WatchCutscenes();
         var car = Object.FindObjectOfType<GameScene_D_SZ_1_DriveAHellCar>().transform.parent.Find("CarSpawner").GetChild(0);
         Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
-        Assert.True(KillUntilTheReward(McLife.Zombie, 300) >= 5);
+        var gold = PrilaVan.GoldMonstersController.I.GetColors(McLife.Zombie).AddColor;
+        int golden = 0;
+        UnitStaticEvents.Death += (sender, args) =>
+            golden += ((Component)sender).GetComponent<PrilaVan.RenderersContainer>()?.Renderers[0].material.GetColor("_AddColor") == gold ? 1 : 0;
+        // Every 13th zombie the city spawner sends is a gold one; the mission ends at 50 deaths.
+        Assert.InRange(KillUntilTheReward(McLife.Zombie, 1800), 13, 50);
+        Assert.True(golden >= 1);
         Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
         TakeReward();
-        Assert.Equal(paid + 250, Money);
+        // Each gold zombie paid its 50.
+        Assert.Equal(paid + 250 + 50 * golden, Money);
     }
 
     [Fact]
@@ -306,10 +318,10 @@ public class DailySceneTests : GameTest
         Confirm();
     }
 
-    // The start window's confirm button.
-    private static void Confirm()
+    // The start window's confirm button (or another of its buttons).
+    private static void Confirm(int button = 0)
     {
-        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 0);
+        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), button);
         EngineLoop.Run(3);
     }
 
