@@ -341,11 +341,9 @@ public static partial class GameScene
     // The Ents' two steps in a chain (the daily mission's or the story's), their arena at a place.
     private static (SubMission, SubMission) EntsSteps(GameObject whole, Vector3 at)
     {
-        // One Ent of a wave at a time: an Ent stands where it came (the monsters' mover walks only
-        // zombies and creepers), and the spawn points' clearing would put away a living one.
         var wave = new MonsterCountInWave[2];
         for (int i = 0; i < wave.Length; i++)
-            wave[i] = new MonsterCountInWave { Wave = i + 1, Monsters = new[] { new MonsterCountAndMaxCount { MonsterType = "Ent_Usual", Count = 3 + i, MaxCount = 1 } } };
+            wave[i] = new MonsterCountInWave { Wave = i + 1, Monsters = new[] { new MonsterCountAndMaxCount { MonsterType = "Ent_Usual", Count = 3 + i, MaxCount = 3 } } };
         Set(whole.AddComponent<EntDailyMissionPresetsStorage>(), "m_Presets", new[]
         {
             new EntDailyMissionPresets { Difficulty = "Normal", WaveCount = wave.Length, MonstersInWaves = wave,
@@ -364,6 +362,8 @@ public static partial class GameScene
         EntsArena(boss, "m_PlayerPosition", at);
         var bossSpawner = Child(boss.gameObject, "Boss").AddComponent<SpawnerForWaypoint>();
         bossSpawner.transform.position = at + new Vector3(0f, 0f, 15f);
+        // He comes facing the player's place: an Ent sees only what is before it.
+        bossSpawner.transform.rotation = Quaternion.LookRotation(at - bossSpawner.transform.position);
         Set(bossSpawner, "m_Prefab", EntBoss("Ent_Big"));
         Set(boss, "m_BossSpawner", bossSpawner);
         return (first, second);
@@ -381,9 +381,10 @@ public static partial class GameScene
         player.position = at;
         Set(mission, playerField, player);
         var points = Child(go, "SpawnPoints");
-        for (int i = 0; i < 3; i++) Child(points, "Spawn" + i).transform.position = at + new Vector3(-10f + 10f * i, 0f, 12f);
+        // South of the player's place: the spawner turns an Ent to no side, so it comes facing north.
+        for (int i = 0; i < 3; i++) Child(points, "Spawn" + i).transform.position = at + new Vector3(-10f + 10f * i, 0f, -12f);
         Set(mission, "m_SpawnPosParent", points.transform);
-        Set(mission, "m_SpawnController", DailySpawns(go, ("Ent_Usual", Monster("Ent_Usual", McLife.Ent))));
+        Set(mission, "m_SpawnController", DailySpawns(go, ("Ent_Usual", EntBoss("Ent_Usual"))));
         Tasks(mission, Task(mission, null, 0f, "PlayerTaskAlive_Condition"));
     }
 
@@ -445,7 +446,8 @@ public static partial class GameScene
             Set(batch, "m_Commands", new IICommand[] { subscribe });
             Set(batch, "m_Positions", new Transform[0]);
             // The next monster comes a second after the last, who has walked off the point by
-            // then: the point's clearing puts away whatever still stands there, living or dead.
+            // then: the point's clearing puts away whatever still stands there, living or dead
+            // (but an Ent, whose layer it keeps).
             parameters.Add(new DailyMissionSpawnController.SpawnControllerParametersAndSpawner { GroupName = g.Group, TimeInterval = 1f, Spawner = batch });
         }
         Set(spawns, "m_SpawnParameters", parameters);

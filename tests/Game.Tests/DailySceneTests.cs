@@ -166,8 +166,25 @@ public class DailySceneTests : GameTest
         StartFromList(6);
         Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
         Assert.Equal(3, Object.FindObjectOfType<MissionUI.UIWaveBar>().transform.Find("Layout").childCount);
-        // Three Ents, then four, then the boss (and those of his two that came before he fell).
-        Assert.InRange(KillUntilTheReward(McLife.Ent, 600), 8, 10);
+        // The first wave's three Ents come a second apart from the south, none put away as the next
+        // comes; they see him and come at him.
+        EngineLoop.Run(30 * 4);
+        Assert.Equal(3, Object.FindObjectsOfType<MonsterEntBossBrain>().Count(e => e.GetComponent<LifeControl>().Lived));
+        var life = Player.Info.LifeControl;
+        for (int i = 0; i < 30 * 30 && life.CurrentHealth == life.HealthPoints.Max; i++) EngineLoop.Step();
+        Assert.True(life.CurrentHealth < life.HealthPoints.Max);
+        // Three Ents, then four, then the boss comes with his two.
+        Assert.InRange(KillUntilTheReward(McLife.Ent, 600, () => Object.FindObjectOfType<EDMGameScene2>() != null), 7, 7);
+        var boss = Object.FindObjectsOfType<MonsterEntBossBrain>().Single(e => e.name.StartsWith("Ent_Big"));
+        // Healed, he walks up to the boss from the arena; the boss turns to him and punches.
+        life.SetMaxHealth();
+        var arena = Object.FindObjectOfType<EDMGameScene2>().transform.Find("PlayerPos").position;
+        WalkTo(boss.transform.position + (arena - boss.transform.position).normalized * 3.3f);
+        bool punched = false;
+        for (int i = 0; i < 30 * 10 && !punched; i++, EngineLoop.Step()) punched = boss.transform.Find("Punch").gameObject.activeSelf;
+        Assert.True(punched);
+        // The boss and his two (those that came before he fell).
+        Assert.InRange(KillUntilTheReward(McLife.Ent, 600), 1, 3);
         TakeReward();
         Assert.Equal(paid + 750, Money);
     }
@@ -257,13 +274,13 @@ public class DailySceneTests : GameTest
     }
 
     // The player kills the monsters as they come (the city's too), a frame after he sees them
-    // (standing in for his shots), until the reward window shows; returns how many of the kind he
-    // killed.
-    private static int KillUntilTheReward(McLife kind, int frames)
+    // (standing in for his shots), until the reward window shows (or until another end); returns
+    // how many of the kind he killed.
+    private static int KillUntilTheReward(McLife kind, int frames, System.Func<bool> until = null)
     {
         int kills = 0;
         var seen = new System.Collections.Generic.HashSet<LifeControl>();
-        for (int i = 0; i < frames && !RewardShown; i++)
+        for (int i = 0; i < frames && !RewardShown && (until == null || !until()); i++)
         {
             foreach (var monster in Object.FindObjectsOfType<McLifeInfo>())
             {
