@@ -173,6 +173,8 @@ public static partial class GameScene
         ent.AddComponent<CharacterInfo>();
         ent.AddComponent<LifeControl>();
         Limbs(ent);
+        // What takes the damage of the shots that strike it.
+        ent.AddComponent<CharacterEffectReceiver>();
         ent.AddComponent<McLifeInfo>().lifeform = McLife.Ent;
         ent.AddComponent<RenderersContainer>().Renderers = ent.GetComponentsInChildren<Renderer>(true);
         var brain = ent.AddComponent<MonsterEntBossBrain>();

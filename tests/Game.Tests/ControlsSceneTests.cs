@@ -109,6 +109,20 @@ public class ControlsSceneTests : GameTest
     }
 
     [Fact]
+    public void ShotsHurtAnEnt()
+    {
+        LoadGameScene();
+        Take(WeaponsKinds.G_17, 34);
+        // An Ent as the Ents missions spawn it, 10 m ahead in the aim, facing the player.
+        GameObject ent = null;
+        EngineLoop.Build(() => ent = Object.Instantiate(GameScene.EntBoss("Ent_Usual"), new Vector3(0f, 0f, 10f), Quaternion.Euler(0f, 180f, 0f)));
+        HoldAttack();
+        EngineLoop.Run(30 * 2);
+        Release();
+        Assert.True(ent.GetComponent<LifeControl>().CurrentHealth < 100f);
+    }
+
+    [Fact]
     public void TheReloadButtonFillsTheCageFromTheStock()
     {
         LoadGameScene();
