@@ -151,20 +151,32 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
-    public void SmashZombiesIsDrivenUntilEnoughZombiesAreRunDown()
+    public void SmashZombiesIsDrivenUntilEnoughZombiesAreRunDownAndTheGoldBonusBringsAGoldOne()
     {
         LoadGameScene();
         Money = 500;
         Buy(0, 1);
         int paid = Money;
-        StartFromList(1);
+        // He takes the gold bonus the start window offers, watching its ad to the end.
+        OpenList();
+        Tap(Field<UIPointerDownUpElements>(Cell(1), "m_Buttons"), 0);
+        AdGenerator.SetNextResultForTest(AdStateResult.Finish);
+        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 0);
+        Confirm(1);
         WatchCutscenes();
         var car = Object.FindObjectOfType<GameScene_D_SZ_1_DriveAHellCar>().transform.parent.Find("CarSpawner").GetChild(0);
         Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
-        Assert.True(KillUntilTheReward(McLife.Zombie, 300) >= 5);
+        var gold = PrilaVan.GoldMonstersController.I.GetColors(McLife.Zombie).AddColor;
+        int golden = 0;
+        UnitStaticEvents.Death += (sender, args) =>
+            golden += ((Component)sender).GetComponent<PrilaVan.RenderersContainer>()?.Renderers[0].material.GetColor("_AddColor") == gold ? 1 : 0;
+        // Every 13th zombie the city spawner sends is a gold one; the mission ends at 50 deaths.
+        Assert.InRange(KillUntilTheReward(McLife.Zombie, 1800), 13, 50);
+        Assert.True(golden >= 1);
         Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
         TakeReward();
-        Assert.Equal(paid + 250, Money);
+        // Each gold zombie paid its 50.
+        Assert.Equal(paid + 250 + 50 * golden, Money);
     }
 
     [Fact]
@@ -177,8 +189,25 @@ public class DailySceneTests : GameTest
         StartFromList(6);
         Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
         Assert.Equal(3, Object.FindObjectOfType<MissionUI.UIWaveBar>().transform.Find("Layout").childCount);
-        // Three Ents, then four, then the boss (and those of his two that came before he fell).
-        Assert.InRange(KillUntilTheReward(McLife.Ent, 600), 8, 10);
+        // The first wave's three Ents come a second apart from the south, none put away as the next
+        // comes; they see him and come at him.
+        EngineLoop.Run(30 * 4);
+        Assert.Equal(3, Object.FindObjectsOfType<MonsterEntBossBrain>().Count(e => e.GetComponent<LifeControl>().Lived));
+        var life = Player.Info.LifeControl;
+        for (int i = 0; i < 30 * 30 && life.CurrentHealth == life.HealthPoints.Max; i++) EngineLoop.Step();
+        Assert.True(life.CurrentHealth < life.HealthPoints.Max);
+        // Three Ents, then four, then the boss comes with his two.
+        Assert.InRange(KillUntilTheReward(McLife.Ent, 600, () => Object.FindObjectOfType<EDMGameScene2>() != null), 7, 7);
+        var boss = Object.FindObjectsOfType<MonsterEntBossBrain>().Single(e => e.name.StartsWith("Ent_Big"));
+        // Healed, he walks up to the boss from the arena; the boss turns to him and punches.
+        life.SetMaxHealth();
+        var arena = Object.FindObjectOfType<EDMGameScene2>().transform.Find("PlayerPos").position;
+        WalkTo(boss.transform.position + (arena - boss.transform.position).normalized * 3.3f);
+        bool punched = false;
+        for (int i = 0; i < 30 * 10 && !punched; i++, EngineLoop.Step()) punched = boss.transform.Find("Punch").gameObject.activeSelf;
+        Assert.True(punched);
+        // The boss and his two (those that came before he fell).
+        Assert.InRange(KillUntilTheReward(McLife.Ent, 600), 1, 3);
         TakeReward();
         Assert.Equal(paid + 750, Money);
     }
@@ -268,13 +297,13 @@ public class DailySceneTests : GameTest
     }
 
     // The player kills the monsters as they come (the city's too), a frame after he sees them
-    // (standing in for his shots), until the reward window shows; returns how many of the kind he
-    // killed.
-    private static int KillUntilTheReward(McLife kind, int frames)
+    // (standing in for his shots), until the reward window shows (or until another end); returns
+    // how many of the kind he killed.
+    private static int KillUntilTheReward(McLife kind, int frames, System.Func<bool> until = null)
     {
         int kills = 0;
         var seen = new System.Collections.Generic.HashSet<LifeControl>();
-        for (int i = 0; i < frames && !RewardShown; i++)
+        for (int i = 0; i < frames && !RewardShown && (until == null || !until()); i++)
         {
             foreach (var monster in Object.FindObjectsOfType<McLifeInfo>())
             {
@@ -329,10 +358,10 @@ public class DailySceneTests : GameTest
         Confirm();
     }
 
-    // The start window's confirm button.
-    private static void Confirm()
+    // The start window's confirm button (or another of its buttons).
+    private static void Confirm(int button = 0)
     {
-        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 0);
+        Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), button);
         EngineLoop.Run(3);
     }
 
