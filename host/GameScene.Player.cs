@@ -95,8 +95,10 @@ public static partial class GameScene
         var neck = Child(chest, "Neck");
         neck.transform.localPosition = new Vector3(0f, 0.15f, 0f);
         Limb(neck, "Head", TypeCharacterLimb.Head, 0f, 0.15f);
-        Limb(chest, "LeftHand", TypeCharacterLimb.Hand, -0.35f, -0.3f);
-        Limb(chest, "RightHand", TypeCharacterLimb.Hand, 0.35f, -0.3f);
+        // The fists held out at the punch's reach, so that FistFight's 0.2 m sphere round them stays
+        // clear of the body's capsule (radius 0.3) whichever way the character faces.
+        Limb(chest, "LeftHand", TypeCharacterLimb.Hand, -0.2f, -0.3f, 0.85f);
+        Limb(chest, "RightHand", TypeCharacterLimb.Hand, 0.2f, -0.3f, 0.85f);
         Limb(hips, "LeftFoot", TypeCharacterLimb.Foot, -0.15f, -0.9f);
         Limb(hips, "RightFoot", TypeCharacterLimb.Foot, 0.15f, -0.9f);
         Child(character, "Mesh").AddComponent<SkinnedMeshRenderer>();
@@ -106,11 +108,11 @@ public static partial class GameScene
         aim.isTrigger = true;
     }
 
-    private static GameObject Limb(GameObject parent, string bone, TypeCharacterLimb type, float x, float y)
+    private static GameObject Limb(GameObject parent, string bone, TypeCharacterLimb type, float x, float y, float z = 0f)
     {
         var go = Child(parent, bone);
         go.layer = LimbLayer;
-        go.transform.localPosition = new Vector3(x, y, 0f);
+        go.transform.localPosition = new Vector3(x, y, z);
         go.AddComponent<SphereCollider>().radius = 0.15f;
         go.AddComponent<CharacterLimb>().Limb = type;
         return go;

@@ -164,6 +164,10 @@ public class NPC_AI_FightMelee : I_AI_FightMode
             if (timeToAttack >= fight.meleeAtkSpeed)
             {
                 timeToAttack = 0;
+                // The punch as the player's fists throw it: Action 3 again starts the clip, whose hit is FistFight.
+                var fists = (PropertiesWeaponFists)fight.handler.ctrl.character.CombatControl.Weapon;
+                fists.StopFire();
+                fists.Fire();
             }
         }
     }

@@ -171,6 +171,8 @@ public class ControlsSceneTests : GameTest
         }
         Release();
         Assert.Equal(95f, townsman.CurrentHealth);
+        // The fist hurts no one else: not the player himself.
+        Assert.Equal(100f, Player.Info.LifeControl.CurrentHealth);
     }
 
     [Fact]

@@ -277,4 +277,23 @@ public class VehicleSceneTests : GameTest
         Assert.Equal(AI_NPC_States.FightingState, townsman.currState);
         Assert.Same(Player.Info.TF, townsman.FightTarget);
     }
+
+    [Fact]
+    public void AnUnarmedTownsmanInAFightPunchesThePlayer()
+    {
+        LoadGameScene();
+        EngineLoop.Run(5);
+        // A townsman without a gun (as GiveRandWeapon leaves most), 3 m off, takes the player as his
+        // fight target: he closes in and punches with his fists.
+        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Controller>().First(c => c.gameObject.activeInHierarchy
+            && !c.GetComponent<NPC_HumanAI_Townspeople>().IsCop);
+        townsman.haveWeapon = false;
+        townsman.transform.position = Player.Info.TF.position + new Vector3(0f, 0f, 3f);
+        townsman.FightTarget = Player.CurrentObjectPlayerControl;
+        EngineLoop.Run(30 * 3);
+        Assert.Equal(AI_NPC_States.FightingState, townsman.currState);
+        Assert.True(Player.Info.LifeControl.CurrentHealth < 100f);
+        // His fists hurt only the player.
+        Assert.Equal(100f, townsman.GetComponent<LifeControl>().CurrentHealth);
+    }
 }
