@@ -41,6 +41,7 @@ public static partial class GameScene
             WeaponCategory(WeaponsSubTypes.AssaultRifles, new ShopWeapon { Kind = WeaponsKinds.M_2004, PriceGems = 20, AmmoPriceMoney = 200,
                 AddCountAmmo = 30, CurrentCurrency = CurrencyType.GEMS, Available = 1, Visible = 1 }),
             WeaponCategory(WeaponsSubTypes.Minigun, Weapon(WeaponsKinds.M134, 0, 20000)),
+            WeaponCategory(WeaponsSubTypes.RocketLaunchers, Weapon(WeaponsKinds.Grenade, 0, 2500)),
         });
         Door(shops, "WeaponShopDoor", ObjectType.WEAPON_SHOP, WeaponShopDoor, "W_GRANDPA");
 

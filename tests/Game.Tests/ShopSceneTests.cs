@@ -39,6 +39,42 @@ public class ShopSceneTests : GameTest
     }
 
     [Fact]
+    public void AGrenadeBoughtAtTheWeaponShopIsThrownAndItsBlastHurtsATownsmanBy()
+    {
+        LoadGameScene();
+        StaticData.PD.Money = 3000;
+        var shop = Enter("WeaponShopDoor");
+        // The grenade (2500) in its catalogue category, the rocket launchers.
+        Press(Category(shop, 5));
+        Press(Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton"), 0);
+        Assert.Equal(500, StaticData.PD.Money);
+        Press(Find<UIPointerDownUpElements>(shop, "ShopOther/CloseButton"), 0);
+        EngineLoop.Run(5);
+
+        // The HUD's arrow takes it in hand; held and let go, the attack button throws it.
+        var weapons = PlayerController.I.ControlWeapon;
+        Press(UIGamePanel.I.transform.Find("Char/ChooseWeapon/ButtonsChooseWeapon/Button1").gameObject);
+        EngineLoop.Run(20);
+        Assert.Equal(WeaponsKinds.Grenade, weapons.CurrentTypeWeapon);
+        var attack = UIGamePanel.I.transform.Find("Char/AttackButton/Areas/Button0").position;
+        Touch(attack.x, attack.y, TouchPhase.Began);
+        EngineLoop.Run(50);
+        Input.SetTouches();
+        EngineLoop.Run(30);
+        var grenade = Object.FindObjectOfType<Grenade>();
+
+        // A townsman stands where it lies; its blast, when its 4 s are over, hurts him.
+        var townsman = GameObject.Find("Townsman(Clone)").GetComponent<LifeControl>();
+        for (int frame = 0; frame < 120 && grenade.gameObject.activeSelf; frame++)
+        {
+            townsman.transform.position = new Vector3(grenade.transform.position.x + 1f, 0f, grenade.transform.position.z);
+            EngineLoop.Step();
+        }
+        Assert.False(grenade.gameObject.activeSelf);
+        Assert.True(townsman.CurrentHealth < 100f);
+    }
+
+    [Fact]
     public void AtTheClothesAndCarShopsTheUserBuysACostumeAndACarAndIsSentForGems()
     {
         LoadGameScene();
