@@ -41,6 +41,9 @@ public static partial class GameScene
         var chest = character.transform.Find("Hips/Spine/Chest").gameObject;
         var left = chest.transform.Find("LeftHand").gameObject;
         var right = chest.transform.Find("RightHand").gameObject;
+        // The bone a motorbike's seat takes the rider by.
+        var getIn = character.GetComponent<VisualGetInCar>();
+        if (getIn != null) getIn.Hips = character.transform.Find("Hips");
         character.AddComponent<CharacterInventory>();
         var combat = character.AddComponent<CharacterCombat>();
         Set(combat, "Chest", chest);

@@ -14,8 +14,9 @@ public class EngineSceneTests : GameTest
     public void TownsmenWalkTheirLanesOnTheGround()
     {
         LoadGameScene();
-        // Cops stop to watch the player; the townsmen keep walking.
-        var walkers = Object.FindObjectsOfType<WalkerController>().Where(w => w.name.StartsWith("Townsman")).ToArray();
+        // Cops stop to watch the player; the townsmen keep walking (not those riding traffic bikes).
+        var walkers = Object.FindObjectsOfType<WalkerController>().Where(w => w.name.StartsWith("Townsman")
+            && !w.GetComponent<CharacterInfo>().GetCarControl.CharInVehicle).ToArray();
         Assert.NotEmpty(walkers);
         var start = walkers.Select(w => w.transform.position).ToArray();
         EngineLoop.Run(60);

@@ -266,13 +266,16 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
 
-        // The cutscenes skipped, the player gets on the bike (its seat and exit buttons are the
-        // vehicles' job), rides to grandma and on to the zombies round her.
+        // The cutscenes skipped, the player, set beside the bike, gets on it by the car button,
+        // rides to grandma and on to the zombies round her.
         Press(skip);
         EngineLoop.Run(5);
         var moto = GameObject.Find("Story/StoryMission2/Moto").GetComponentInChildren<VehicleInfo>();
-        Player.Info.GetCarControl.ForceSeatInVehicle(moto);
-        EngineLoop.Run(30);
+        Player.Info.TF.position = moto.transform.position + moto.transform.right * 1.5f;
+        EngineLoop.Run(15);
+        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+        EngineLoop.Run(90);
+        Assert.Same(moto, Player.Info.GetCarControl.GetCurrentVehicle());
         moto.transform.position = new Vector3(-50f, 0f, 40f);
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_2>());

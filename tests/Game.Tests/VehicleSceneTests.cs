@@ -65,6 +65,42 @@ public class VehicleSceneTests : GameTest
     }
 
     [Fact]
+    public void ThePlayerStopsATrafficMotorbikeRidesItAndGetsOff()
+    {
+        LoadGameScene();
+        EngineLoop.Run(2);
+        var bike = Object.FindObjectsOfType<MotoInfo>().First(b => b.gameObject.activeInHierarchy);
+        var rider = bike.DetailsVehicle.GetDriver();
+
+        // He stands in its lane ahead of it: it stops short of him; he steps up to it.
+        Player.Info.TF.position = bike.transform.position + new Vector3(0f, 0f, 12f);
+        EngineLoop.Run(60);
+        WalkTo(bike.transform.position + new Vector3(0f, 0f, 2.6f));
+        EngineLoop.Run(15);
+
+        // The car button: he takes the rider's seat; the HUD shows the car controls.
+        PressCarButton();
+        EngineLoop.Run(120);
+        Assert.Same(bike, PlayerController.I.VehicleControl.GetVehicle());
+        Assert.Same(Player.Info.GO, bike.DetailsVehicle.GetDriver());
+        Assert.NotSame(rider, bike.DetailsVehicle.GetDriver());
+        Assert.True(UIGamePanel.I.Car.activeSelf);
+        float at = bike.transform.position.z;
+        CarButton(1, 0, true);
+        EngineLoop.Run(30);
+        CarButton(1, 0, false);
+        Assert.True(bike.transform.position.z > at + 2f, "at " + bike.transform.position);
+
+        // The same button lets him off; he walks again.
+        EngineLoop.Run(60);
+        PressCarButton();
+        EngineLoop.Run(60);
+        Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
+        Assert.True(Player.Info.TF.parent == null && !Player.Info.RB.isKinematic);
+        Assert.True(UIGamePanel.I.Char.activeSelf && !UIGamePanel.I.Car.activeSelf);
+    }
+
+    [Fact]
     public void ThePlayerWalksToACarWaitingAtTheRedLightAndPullsItsDriverOut()
     {
         LoadGameScene();
@@ -245,8 +281,9 @@ public class VehicleSceneTests : GameTest
         LoadGameScene();
         CharacterHelper.GiveCharacterWeapon(Player.Info.Inventory, WeaponsKinds.G_17, true);
         EngineLoop.Run(20);
-        var townsmen = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => !t.IsCop && t.gameObject.activeInHierarchy)
-            .Select(t => t.GetComponent<NPC_HumanAI_Controller>()).ToArray();
+        // The townsmen in the streets (not the riders of traffic bikes).
+        var townsmen = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().Where(t => !t.IsCop && t.gameObject.activeInHierarchy
+            && !t.GetComponent<CharacterInfo>().GetCarControl.CharInVehicle).Select(t => t.GetComponent<NPC_HumanAI_Controller>()).ToArray();
         Assert.All(townsmen, t => Assert.Equal(AI_NPC_States.FreedomState, t.currState));
 
         // A finger on the attack button fires the gun.

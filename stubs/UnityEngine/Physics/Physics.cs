@@ -251,8 +251,8 @@ namespace UnityEngine
 
         // Moves each non-kinematic body by its velocity (less its drag) and turns it by its angular
         // velocity. With gravity it falls until its colliders rest on a collider below: the highest
-        // solid one under it, of no moving body, whose top is below the body's middle (the ground;
-        // higher ones are walls, which nothing stops).
+        // solid one under it, of no moving body and not ignored by it, whose top is below the body's
+        // middle (the ground; higher ones are walls, which nothing stops).
         static void MoveBodies()
         {
             float dt = Time.fixedDeltaTime;
@@ -294,6 +294,8 @@ namespace UnityEngine
             foreach (var (c, b, cb) in solid)
             {
                 if (cb != null && !cb.isKinematic) continue;
+                // A collider the body ignores (its pair or the layers' matrix) holds nothing up.
+                if (own.Exists(o => s_Ignored.Contains(Key(o, c)) || LayersIgnored(o, c))) continue;
                 if (b.max.y <= middle && b.max.y > top && b.min.x <= body.max.x && b.max.x >= body.min.x && b.min.z <= body.max.z && b.max.z >= body.min.z)
                     top = b.max.y;
             }
