@@ -320,8 +320,8 @@ public class VehicleSceneTests : GameTest
     {
         LoadGameScene();
         EngineLoop.Run(5);
-        // A townsman without a gun (as GiveRandWeapon leaves most), 3 m off, takes the player as his
-        // fight target: he closes in and punches with his fists.
+        // A townsman without a gun (the scene's all carry one: nothing sets GiveRandWeapon), 3 m off,
+        // takes the player as his fight target: he closes in and punches with his fists.
         var townsman = Object.FindObjectsOfType<NPC_HumanAI_Controller>().First(c => c.gameObject.activeInHierarchy
             && !c.GetComponent<NPC_HumanAI_Townspeople>().IsCop);
         townsman.haveWeapon = false;
