@@ -392,8 +392,9 @@ public static partial class GameScene
         var table = new List<ControllerStartMission.StartMissionParameters>(
             SerializedFields.Get<ControllerStartMission.StartMissionParameters[]>(start, "m_StartMissionParameters")
             ?? new ControllerStartMission.StartMissionParameters[0]);
-        // The first pays the gun and the five clips the weapon shop's tutorial buys.
-        foreach (var (name, reward) in new[] { ("Tutorial1", 6000), ("Tutorial2", 200), ("Tutorial3", 300) })
+        // The first pays the gun and the five clips the weapon shop's tutorial buys, the second the
+        // first aid kit the aid shop's tutorial sells next.
+        foreach (var (name, reward) in new[] { ("Tutorial1", 6000), ("Tutorial2", 300), ("Tutorial3", 300) })
             table.Add(new ControllerStartMission.StartMissionParameters
             {
                 MissionName = name,

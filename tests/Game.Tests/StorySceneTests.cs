@@ -229,18 +229,17 @@ public class StorySceneTests : GameTest
         int money = PlayerController.I.ControlCurrency.Money;
         TakeTheReward();
         EngineLoop.Run(30);
-        Assert.Equal(money + 200, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(money + 300, PlayerController.I.ControlCurrency.Money);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.AfterScene10>());
 
-        // Hurt by the Ents, he is sent to the aid shop, whose tutorial sells him a kit.
+        // Hurt by the Ents, he is sent to the aid shop, whose tutorial sells him a kit for the reward.
         EngineLoop.Run(13 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene11>());
-        PlayerController.I.ControlCurrency.Money = 1000;
         Player.Info.TF.position = new Vector3(6f, 0f, -10f);
         EngineLoop.Run(30);
         Press(GameObject.Find("Tutor").GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
         EngineLoop.Run(30);
-        Assert.Equal(700, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
         Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
     }
 
