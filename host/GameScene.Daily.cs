@@ -157,6 +157,7 @@ public static partial class GameScene
         var whole = (steps.Length > 0 && steps[0].transform.parent ? steps[0].transform.parent.gameObject : new GameObject(d.Path)).AddComponent<WholeMissionControllerSpawner>();
         Set(whole, "m_SubMissions", new List<SubMission>(steps));
         Set(whole, "m_IsRestarting", false);
+        foreach (var step in steps) Music(step);
         Resources.Register(d.Path, whole.gameObject);
         return whole;
     }

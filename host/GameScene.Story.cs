@@ -55,7 +55,19 @@ public static partial class GameScene
     {
         var chain = go.AddComponent<WholeMissionControllerSpawner>();
         Set(chain, "m_SubMissions", steps);
+        steps.ForEach(Music);
         return chain;
+    }
+
+    // The music a step's scripts play (their m_AudioClip, the opening's m_IntroSound): the clips
+    // are art, so each empty one gets a blank placeholder named after the step.
+    private static void Music(SubMission step)
+    {
+        foreach (var script in step.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (var field in new[] { "m_AudioClip", "m_IntroSound" })
+                if (script.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.FieldType == typeof(AudioClip)
+                    && SerializedFields.Get(script, field) == null)
+                    Set(script, field, Resources.Load<AudioClip>("Music/" + step.name));
     }
 
     // ---- the tutorial ----

@@ -43,6 +43,9 @@ public class StorySceneTests : GameTest
         Assert.Equal(new[] { "Start Tutorial" }, m_Events);
         Assert.True(GameObject.Find("CutscenePanel").activeInHierarchy);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene1>());
+        var music = SerializedFields.Get<AudioSource>(MusicController.I, "m_AS");
+        Assert.Equal("Scene1", music.clip.name);
+        Assert.True(music.isPlaying);
 
         Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
         EngineLoop.Run(5);
@@ -57,6 +60,19 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(GameObject.Find("AttackHint"));
+
+        // The fight's music fades in; the settings' music switch mutes it and turns it up again.
+        EngineLoop.Run(40);
+        Assert.Equal("GameScene1", music.clip.name);
+        Assert.Equal(0.3f, music.volume, 3);
+        Press(GameObject.Find("ButtonMiniMap").transform.Find("Button0").gameObject);
+        var menu = Object.FindObjectOfType<TabButtonsControl>().transform;
+        Press(menu.Find("SettingsTab").gameObject);
+        EngineLoop.Step();
+        Press(menu.Find("Settings/MusicOn").gameObject);
+        Assert.Equal(0f, music.volume);
+        Press(menu.Find("Settings/MusicOff").gameObject);
+        Assert.Equal(0.3f, music.volume, 3);
     }
 
     [Fact]
