@@ -6,7 +6,8 @@ namespace PrilaVan
     /// <summary>
     /// Spawns m_Prefab as a child at this transform in Awake (or when Spawn is called) and hands
     /// it out through Get. Spawn does nothing while the instance lives; after Despawn it spawns
-    /// anew. A subclass whose Awake is empty spawns only on call.
+    /// anew, and Get spawns anew for a held vehicle that is dead or gone. A subclass whose Awake is
+    /// empty spawns only on call.
     /// </summary>
     public class SpawnerForWaypoint : IObjectForWaypoint
     {
@@ -24,6 +25,12 @@ namespace PrilaVan
 
         public override GameObject Get()
         {
+            // A vehicle held here that burnt out or was destroyed is replaced by a new one.
+            if (!ReferenceEquals(go, null) && m_Prefab.GetComponent<VehicleLifeControl>() != null && (go == null || !go.GetComponent<VehicleLifeControl>().Lived))
+            {
+                go = null;
+                Spawn();
+            }
             return go;
         }
 

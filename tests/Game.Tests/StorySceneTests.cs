@@ -183,6 +183,27 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
+    public void ACarBurntOnTheDriveToTheOldManIsReplacedWhenTheStepRestarts()
+    {
+        SkipToTutorialStep("GameScene4");
+        EngineLoop.Run(70);
+        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
+        EngineLoop.Run(5);
+        var car = Player.Info.GetCarControl.GetCurrentVehicle();
+
+        // Half way to the old man the car burns out with him in it; the step restarts with him in
+        // a new one where the first stood.
+        car.transform.position = new Vector3(-8f, 0f, 110f);
+        EngineLoop.Step();
+        car.LifeControlVehicle.Kill(null, true);
+        EngineLoop.Run(5);
+        Assert.Equal("Restart Tutorial", m_Events[m_Events.Count - 1]);
+        var again = Player.Info.GetCarControl.GetCurrentVehicle();
+        Assert.NotSame(car, again);
+        Assert.True(again.LifeControlVehicle.Lived);
+    }
+
+    [Fact]
     public void AtTheGunShopTheShopsTutorialLeadsThePlayerToBuyASubmachineGun()
     {
         // From the opening straight to the gun shop: the steps between are played above.
