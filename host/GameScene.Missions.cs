@@ -76,7 +76,9 @@ public static partial class GameScene
         texts.Add("Main", SystemLanguage.English, "You died.\n Continue?");
         texts.Add("Restart", SystemLanguage.English, "Restart");
         texts.Add("Accept", SystemLanguage.English, "Free");
-        Set(respawn, "m_PlayerRespawnPlace", Child(missions, "PlayerRespawnPlace"));
+        // The death dialog's restart puts the player south of the shops, away from the street's
+        // monsters and the missions' places (a story mission's step puts him at its own point).
+        Set(respawn, "m_PlayerRespawnPlace", Point(missions, "PlayerRespawnPlace", new Vector3(0f, 0f, -30f)));
         Set(respawn, "m_VisualDamagePanel", damage);
     }
 

@@ -101,7 +101,8 @@ public class DefaultRespawnPlayer : MonoSingleton<DefaultRespawnPlayer>
     }
 
     private void SetOnRespawn() {
-        if (m_PlayerRespawnPlace != null) {
+        // A running story mission has put the player at its step's respawn point already.
+        if (m_PlayerRespawnPlace != null && !(MiniKostilMissionController.Can && MiniKostilMissionController.I.HaveMission)) {
             Player.Info.TF.position = m_PlayerRespawnPlace.position;
             Player.Info.TF.rotation = m_PlayerRespawnPlace.rotation;
         }

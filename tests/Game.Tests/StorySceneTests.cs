@@ -113,6 +113,14 @@ public class StorySceneTests : GameTest
         Assert.True(step == null);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
         Assert.Equal(new Vector3(0f, 0f, -15f), Player.Info.TF.position);
+
+        // The death dialog's restart brings him back where the step put him.
+        EngineLoop.Run(30 * 4);
+        var dialog = SerializedFields.Get<UserMessages.UIUserDialogMessage>(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
+        Press(SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons").transform.GetChild(0).gameObject);
+        EngineLoop.Run(30 * 2);
+        Assert.True(Player.Info.LifeControl.Lived);
+        Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -15f), Player.Info.TF.position), 0f, 0.01f);
     }
 
     [Fact]
