@@ -34,9 +34,12 @@ public static partial class GameScene
         var creeper = Monster("Creeper", McLife.Creeper);
         var gold = Monster("ZombieGold", McLife.Zombie);
         // The street keeps up to 8 monsters alive: a creeper, 3 zombies and a gold zombie, in turn.
-        var street = MonsterSpawner("ZombieSpawner", new Vector3(0f, 0f, 45f), false,
+        // It is the east street, past the road, away from the tutorial's and the missions' places:
+        // they come once the player has walked into it.
+        var street = MonsterSpawner("ZombieSpawner", new Vector3(50f, 0f, 0f), false,
             new[] { "Creeper", "Zombie", "ZombieGold" }, new[] { creeper, zombie, gold }, new[] { 1, 3, 1 }, new[] { 30f, 40f, 80f });
         Set(street.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "MaxZombieCount", 8);
+        Set(street.AddComponent<ZombieSpawner.ZombieBoxSpawnerTrigger>(), "m_Zone", Zone(street, "Street", Vector3.zero, new Vector3(40f, 4f, 200f)));
         BuildCitySpawner(zombie);
         BuildBonuses();
     }

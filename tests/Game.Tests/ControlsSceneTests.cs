@@ -92,8 +92,11 @@ public class ControlsSceneTests : GameTest
     {
         LoadGameScene();
         var gun = Take(WeaponsKinds.G_17, 34);
-        // The spawner's first zombie, 20 m ahead in the aim: it walks up into the shots, which
-        // climb from its legs to its head.
+        // The street spawner's first zombie (it spawns once the player has been in the street), 20 m
+        // ahead in the aim: it walks up into the shots, which climb from its legs to its head.
+        Player.Info.TF.position = new Vector3(31f, 0f, 45f);
+        EngineLoop.Step();
+        Player.Info.TF.position = Vector3.zero;
         LifeControl zombie = null;
         while (zombie == null) { EngineLoop.Step(); zombie = Object.FindObjectOfType<McLifeInfo>()?.GetComponent<LifeControl>(); }
         zombie.transform.position = new Vector3(0f, 0f, 20f);

@@ -8,17 +8,42 @@ using ZombieSpawner;
 public class MonstersSceneTests : GameTest
 {
     [Fact]
-    public void ZombiesAndCreepersKeepComingWhileThePlayerLives()
+    public void ZombiesAndCreepersKeepComingOnceThePlayerWalksIntoTheStreetAndADeathThereRestartsHimAwayFromThem()
     {
         LoadGameScene();
         var spawner = GameObject.Find("ZombieSpawner").GetComponent<ZombieMainSpawner>();
+        // None come to the start, where the tutorial and the shops are.
+        EngineLoop.Run(30 * 21);
+        Assert.Empty(spawner.GetEnemies);
 
         // The first comes after 5 s, then one every 3 s: more than the 3 that once capped the game.
+        WalkTo(Street);
         EngineLoop.Run(30 * 21);
         Assert.True(Player.Info.LifeControl.Lived);
         Assert.Equal(6, spawner.GetEnemies.Count);
         Assert.Equal(new[] { "Creeper", "Zombie", "Zombie", "Zombie", "ZombieGold", "Creeper" },
             spawner.GetEnemies.Select(e => e.name.Replace("(Clone)", "")));
+
+        // Killed among them, he takes the death dialog's restart: he comes back far from them.
+        Player.Info.LifeControl.Kill(null, true);
+        EngineLoop.Run(30 * 4);
+        var dialog = SerializedFields.Get<UserMessages.UIUserDialogMessage>(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
+        Press(SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons").transform.GetChild(0).gameObject);
+        EngineLoop.Run(30 * 3);
+        Assert.True(Player.Info.LifeControl.Lived);
+        Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -30f), Player.Info.TF.position), 0f, 0.01f);
+        Assert.All(spawner.GetEnemies, monster => Assert.True(GroundDistance(monster.transform, Player.Info.TF) > 30f));
+    }
+
+    // A place at the edge of the east street, whose monsters come once the player has been there.
+    private static readonly Vector3 Street = new Vector3(31f, 0f, 45f);
+
+    // The player steps into the street for a frame, so its monsters start coming, and back.
+    private static void IntoTheStreetAndBack()
+    {
+        var at = Player.Info.TF.position;
+        StepOnto(Street);
+        Player.Info.TF.position = at;
     }
 
     [Fact]
@@ -55,6 +80,7 @@ public class MonstersSceneTests : GameTest
     public void ACreeperReachesThePlayerAndBlowsUp()
     {
         LoadGameScene();
+        IntoTheStreetAndBack();
         var life = Player.Info.LifeControl;
 
         int frames = 0;
@@ -132,6 +158,7 @@ public class MonstersSceneTests : GameTest
     public void AKilledMonsterDropsAPickupThePlayerTakes()
     {
         LoadGameScene();
+        IntoTheStreetAndBack();
         EngineLoop.Run(30 * 9);
         var monster = GameObject.Find("ZombieSpawner").GetComponent<ZombieMainSpawner>().GetEnemies[1];
         Assert.Equal(McLife.Zombie, monster.GetComponent<McLifeInfo>().lifeform);
