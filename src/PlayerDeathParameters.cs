@@ -34,7 +34,9 @@ public class PlayerDeathParameters : DeathParameters
 
         if (TimerNextAction > 0f) {
             m_IDTimer = m_TimerModule.StopTimer(m_IDTimer);
-            m_IDTimer = m_TimerModule.AddTimer(TimerNextAction, NextAction, true);
+            // The id is let go when the timer fires: the controller hands it out again, and a
+            // later Stop must not stop the timer that then holds it.
+            m_IDTimer = m_TimerModule.AddTimer(TimerNextAction, () => { m_IDTimer = m_TimerModule.GetNullID; NextAction?.Invoke(); }, true);
         }
         else
             NextAction?.Invoke();

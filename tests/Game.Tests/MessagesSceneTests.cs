@@ -222,6 +222,23 @@ public class MessagesSceneTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         EngineLoop.Run(5 * 30);
         Assert.False(completed.IsActive);
+
+        // After a death and the death dialog's restart, a failure shows and the player dies again
+        // meanwhile: the panel waits out his death's slow time and dialog (the game's time stands),
+        // then hides.
+        AwayFromZombies();
+        PlayerLife.Kill(null, true);
+        EngineLoop.Run(4 * 30);
+        var dialog = (UIUserDialogMessage)SerializedFields.Get(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
+        Tap(SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons"), 0);
+        EngineLoop.Run(2 * 30);
+        var failed = Object.FindObjectOfType<ControllerMissionUI>().Failed;
+        failed.Set(null);
+        PlayerLife.Kill(null, true);
+        EngineLoop.Run(4 * 30);
+        Tap(SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons"), 0);
+        EngineLoop.Run(5 * 30);
+        Assert.False(failed.IsActive);
     }
 
     // The player taken for a long wait to a corner of the city, where the zombies take minutes to come.
