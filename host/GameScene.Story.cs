@@ -65,7 +65,19 @@ public static partial class GameScene
     {
         var chain = go.AddComponent<WholeMissionControllerSpawner>();
         Set(chain, "m_SubMissions", steps);
+        steps.ForEach(Music);
         return chain;
+    }
+
+    // The music a step's scripts play (their m_AudioClip, the opening's m_IntroSound): the clips
+    // are art, so each empty one gets a blank placeholder named after the step.
+    private static void Music(SubMission step)
+    {
+        foreach (var script in step.GetComponentsInChildren<MonoBehaviour>(true))
+            foreach (var field in new[] { "m_AudioClip", "m_IntroSound" })
+                if (script.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)?.FieldType == typeof(AudioClip)
+                    && SerializedFields.Get(script, field) == null)
+                    Set(script, field, Resources.Load<AudioClip>("Music/" + step.name));
     }
 
     // ---- the tutorial ----
@@ -441,8 +453,9 @@ public static partial class GameScene
         var table = new List<ControllerStartMission.StartMissionParameters>(
             SerializedFields.Get<ControllerStartMission.StartMissionParameters[]>(start, "m_StartMissionParameters")
             ?? new ControllerStartMission.StartMissionParameters[0]);
-        // The first pays the gun and the five clips the weapon shop's tutorial buys.
-        foreach (var (name, reward) in new[] { ("Tutorial1", 6000), ("Tutorial2", 200), ("Tutorial3", 300) })
+        // The first pays the gun and the five clips the weapon shop's tutorial buys, the second the
+        // first aid kit the aid shop's tutorial sells next.
+        foreach (var (name, reward) in new[] { ("Tutorial1", 6000), ("Tutorial2", 300), ("Tutorial3", 300) })
             table.Add(new ControllerStartMission.StartMissionParameters
             {
                 MissionName = name,

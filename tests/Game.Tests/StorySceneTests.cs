@@ -43,6 +43,9 @@ public class StorySceneTests : GameTest
         Assert.Equal(new[] { "Start Tutorial" }, m_Events);
         Assert.True(GameObject.Find("CutscenePanel").activeInHierarchy);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene1>());
+        var music = SerializedFields.Get<AudioSource>(MusicController.I, "m_AS");
+        Assert.Equal("Scene1", music.clip.name);
+        Assert.True(music.isPlaying);
 
         Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
         EngineLoop.Run(5);
@@ -57,6 +60,19 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         Assert.Equal(1f, Time.timeScale);
         Assert.Null(GameObject.Find("AttackHint"));
+
+        // The fight's music fades in; the settings' music switch mutes it and turns it up again.
+        EngineLoop.Run(40);
+        Assert.Equal("GameScene1", music.clip.name);
+        Assert.Equal(0.3f, music.volume, 3);
+        Press(GameObject.Find("ButtonMiniMap").transform.Find("Button0").gameObject);
+        var menu = Object.FindObjectOfType<TabButtonsControl>().transform;
+        Press(menu.Find("SettingsTab").gameObject);
+        EngineLoop.Step();
+        Press(menu.Find("Settings/MusicOn").gameObject);
+        Assert.Equal(0f, music.volume);
+        Press(menu.Find("Settings/MusicOff").gameObject);
+        Assert.Equal(0.3f, music.volume, 3);
     }
 
     [Fact]
@@ -97,6 +113,14 @@ public class StorySceneTests : GameTest
         Assert.True(step == null);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
         Assert.Equal(new Vector3(0f, 0f, -15f), Player.Info.TF.position);
+
+        // The death dialog's restart brings him back where the step put him.
+        EngineLoop.Run(30 * 4);
+        var dialog = SerializedFields.Get<UserMessages.UIUserDialogMessage>(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
+        Press(SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons").transform.GetChild(0).gameObject);
+        EngineLoop.Run(30 * 2);
+        Assert.True(Player.Info.LifeControl.Lived);
+        Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -15f), Player.Info.TF.position), 0f, 0.01f);
     }
 
     [Fact]
@@ -167,6 +191,27 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
+    public void ACarBurntOnTheDriveToTheOldManIsReplacedWhenTheStepRestarts()
+    {
+        SkipToTutorialStep("GameScene4");
+        EngineLoop.Run(70);
+        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
+        EngineLoop.Run(5);
+        var car = Player.Info.GetCarControl.GetCurrentVehicle();
+
+        // Half way to the old man the car burns out with him in it; the step restarts with him in
+        // a new one where the first stood.
+        car.transform.position = new Vector3(-8f, 0f, 110f);
+        EngineLoop.Step();
+        car.LifeControlVehicle.Kill(null, true);
+        EngineLoop.Run(5);
+        Assert.Equal("Restart Tutorial", m_Events[m_Events.Count - 1]);
+        var again = Player.Info.GetCarControl.GetCurrentVehicle();
+        Assert.NotSame(car, again);
+        Assert.True(again.LifeControlVehicle.Lived);
+    }
+
+    [Fact]
     public void AtTheGunShopTheShopsTutorialLeadsThePlayerToBuyASubmachineGun()
     {
         // From the opening straight to the gun shop: the steps between are played above.
@@ -233,18 +278,17 @@ public class StorySceneTests : GameTest
         int money = PlayerController.I.ControlCurrency.Money;
         TakeTheReward();
         EngineLoop.Run(30);
-        Assert.Equal(money + 200, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(money + 300, PlayerController.I.ControlCurrency.Money);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.AfterScene10>());
 
-        // Hurt by the Ents, he is sent to the aid shop, whose tutorial sells him a kit.
+        // Hurt by the Ents, he is sent to the aid shop, whose tutorial sells him a kit for the reward.
         EngineLoop.Run(13 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene11>());
-        PlayerController.I.ControlCurrency.Money = 1000;
         Player.Info.TF.position = new Vector3(6f, 0f, -10f);
         EngineLoop.Run(30);
         Press(GameObject.Find("Tutor").GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
         EngineLoop.Run(30);
-        Assert.Equal(700, PlayerController.I.ControlCurrency.Money);
+        Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
         Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
     }
 
