@@ -31,13 +31,13 @@ public static partial class GameScene
     // The daily missions' spawn points are cleared (ProcessingObjectsOnMission) of all that stands
     // there but what is on layer 12 (which holds the point) or 27 (left as it is). An Ent stays
     // where it comes while it can throw: its colliders are on 27, so neither a living Ent nor a
-    // dead one is put away, and a dead one holds no point. As the limbs' layer, it touches no layer
-    // (the Ent's clod flies off through its limbs).
+    // dead one is put away, and a dead one holds no point. The layer doesn't touch itself (the Ent's
+    // clod flies off through its limbs).
     private const int EntLayer = 27;
 
     private static void BuildMonsters()
     {
-        for (int layer = 0; layer < 32; layer++) Physics.IgnoreLayerCollision(EntLayer, layer);
+        Physics.IgnoreLayerCollision(EntLayer, EntLayer);
         var zombie = Monster("Zombie", McLife.Zombie);
         var creeper = Monster("Creeper", McLife.Creeper);
         var gold = Monster("ZombieGold", McLife.Zombie);

@@ -170,13 +170,18 @@ public class DailySceneTests : GameTest
         int golden = 0;
         UnitStaticEvents.Death += (sender, args) =>
             golden += ((Component)sender).GetComponent<PrilaVan.RenderersContainer>()?.Renderers[0].material.GetColor("_AddColor") == gold ? 1 : 0;
-        // Every 13th zombie the city spawner sends is a gold one; the mission ends at 50 deaths.
-        Assert.InRange(KillUntilTheReward(McLife.Zombie, 1800), 13, 50);
+        // Every 13th zombie the city spawner sends is a gold one; the mission ends at 50 deaths. He
+        // drives to and fro in the west, leaving the bodies behind for the spawner to clear.
+        var ways = new[] { new Vector3(-120f, 0f, 100f), new Vector3(-120f, 0f, -60f) };
+        int frame = 0;
+        Assert.InRange(KillUntilTheReward(McLife.Zombie, 30 * 180, () => Steer(ways[frame++ / 600 % 2]) < 0f), 13, 50);
         Assert.True(golden >= 1);
         Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
+        // Each gold zombie paid its 50 (and the cash he drove over its own), the reward its 250.
+        Assert.True(Money >= paid + 50 * golden);
+        paid = Money;
         TakeReward();
-        // Each gold zombie paid its 50.
-        Assert.Equal(paid + 250 + 50 * golden, Money);
+        Assert.Equal(paid + 250, Money);
     }
 
     [Fact]

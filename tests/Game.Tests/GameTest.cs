@@ -114,6 +114,22 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The player's car steered for a frame by the HUD's car buttons as a user steers it: the gas
+    /// held up to 20 km/h, left or right while the target is off to that side. Returns the distance
+    /// left.
+    /// </summary>
+    protected static float Steer(Vector3 target)
+    {
+        var car = PlayerController.I.VehicleControl.GetVehicle();
+        var way = new Vector3(target.x - car.transform.position.x, 0f, target.z - car.transform.position.z);
+        float side = Vector3.Cross(car.transform.forward, way.normalized).y;
+        CarButton(1, 0, car.GetComponent<GroundVehicle>().linkToController.GetOutput().speed < 20f);
+        CarButton(2, 2, side < -0.05f);
+        CarButton(3, 3, side > 0.05f);
+        return way.magnitude;
+    }
+
+    /// <summary>
     /// A tap on a UI object: pointer down, up and click at its centre, each to the nearest handler
     /// of the object and its parents, as the event system sends them.
     /// </summary>

@@ -209,22 +209,11 @@ public class ShopSceneTests : GameTest
         Press(Find<UIPointerDownUpElements>(GameObject.Find("DialogMessage").GetComponent<UserMessages.UIUserDialogMessage>(), "Buttons"), 1);
     }
 
-    // The player's car driven by the HUD's car buttons as a user steers it: the gas held up to
-    // 20 km/h, left or right while the target is off to that side, until the car is there or gone.
+    // The player's car driven by the HUD's car buttons until it is there or gone.
     private static void DriveTo(Vector3 target)
     {
-        for (int frame = 0; frame < 600; frame++)
-        {
-            var car = PlayerController.I.VehicleControl.GetVehicle();
-            if (car == null) break;
-            var way = new Vector3(target.x - car.transform.position.x, 0f, target.z - car.transform.position.z);
-            if (way.magnitude < 1f) break;
-            float side = Vector3.Cross(car.transform.forward, way.normalized).y;
-            CarButton(1, 0, car.GetComponent<GroundVehicle>().linkToController.GetOutput().speed < 20f);
-            CarButton(2, 2, side < -0.05f);
-            CarButton(3, 3, side > 0.05f);
+        for (int frame = 0; frame < 600 && PlayerController.I.VehicleControl.GetVehicle() != null && Steer(target) >= 1f; frame++)
             EngineLoop.Step();
-        }
         CarButton(1, 0, false);
         CarButton(2, 2, false);
         CarButton(3, 3, false);
