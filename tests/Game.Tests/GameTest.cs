@@ -130,6 +130,16 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The user waits for the death dialog (4 s) and presses its restart.
+    /// </summary>
+    protected static void RestartFromTheDeathDialog()
+    {
+        EngineLoop.Run(30 * 4);
+        var dialog = SerializedFields.Get<UserMessages.UIUserDialogMessage>(UnityEngine.Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
+        Press(SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons").transform.GetChild(0).gameObject);
+    }
+
+    /// <summary>
     /// A tap on a UI object: pointer down, up and click at its centre, each to the nearest handler
     /// of the object and its parents, as the event system sends them.
     /// </summary>

@@ -26,9 +26,7 @@ public class MonstersSceneTests : GameTest
 
         // Killed among them, he takes the death dialog's restart: he comes back far from them.
         Player.Info.LifeControl.Kill(null, true);
-        EngineLoop.Run(30 * 4);
-        var dialog = SerializedFields.Get<UserMessages.UIUserDialogMessage>(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
-        Press(SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons").transform.GetChild(0).gameObject);
+        RestartFromTheDeathDialog();
         EngineLoop.Run(30 * 3);
         Assert.True(Player.Info.LifeControl.Lived);
         Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -30f), Player.Info.TF.position), 0f, 0.01f);

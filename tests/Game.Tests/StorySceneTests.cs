@@ -115,9 +115,7 @@ public class StorySceneTests : GameTest
         Assert.Equal(new Vector3(0f, 0f, -15f), Player.Info.TF.position);
 
         // The death dialog's restart brings him back where the step put him.
-        EngineLoop.Run(30 * 4);
-        var dialog = SerializedFields.Get<UserMessages.UIUserDialogMessage>(Object.FindObjectOfType<ManagerUserMessages>(), "m_UIUserDialogMessagePanel");
-        Press(SerializedFields.Get<UIPointerDownUpElements>(dialog, "Buttons").transform.GetChild(0).gameObject);
+        RestartFromTheDeathDialog();
         EngineLoop.Run(30 * 2);
         Assert.True(Player.Info.LifeControl.Lived);
         Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -15f), Player.Info.TF.position), 0f, 0.01f);

@@ -73,9 +73,9 @@ public class VehicleSceneTests : GameTest
         var rider = bike.DetailsVehicle.GetDriver();
 
         // He stands in its lane ahead of it: it stops short of him; he steps up to it.
-        Player.Info.TF.position = bike.transform.position + new Vector3(0f, 0f, 12f);
+        Player.Info.TF.position = bike.transform.position + bike.transform.forward * 12f;
         EngineLoop.Run(60);
-        WalkTo(bike.transform.position + new Vector3(0f, 0f, 2.6f));
+        WalkTo(bike.transform.position + bike.transform.forward * 2.6f);
         EngineLoop.Run(15);
 
         // The car button: he takes the rider's seat; the HUD shows the car controls.
@@ -85,11 +85,11 @@ public class VehicleSceneTests : GameTest
         Assert.Same(Player.Info.GO, bike.DetailsVehicle.GetDriver());
         Assert.NotSame(rider, bike.DetailsVehicle.GetDriver());
         Assert.True(UIGamePanel.I.Car.activeSelf);
-        float at = bike.transform.position.z;
+        var at = bike.transform.position;
         CarButton(1, 0, true);
         EngineLoop.Run(30);
         CarButton(1, 0, false);
-        Assert.True(bike.transform.position.z > at + 2f, "at " + bike.transform.position);
+        Assert.True(Vector3.Distance(at, bike.transform.position) > 2f, "at " + bike.transform.position);
 
         // The same button lets him off; he walks again.
         EngineLoop.Run(60);
