@@ -87,7 +87,9 @@ public static partial class GameScene
     private const int LimbLayer = 10;
 
     // The rig: bones named as the Animator looks them up, at body height (metres above the feet),
-    // those that take hits with a limb; and the trigger an aim takes a living target through.
+    // those that take hits with a limb; and the trigger an aim takes a living target through, on the
+    // root with the body, as a shooter's line of fire takes its target by the root's colliders
+    // (NPC_AI_FightShooting.CheckObstacles).
     private static void Limbs(GameObject character)
     {
         character.layer = BodyLayer;
@@ -105,7 +107,7 @@ public static partial class GameScene
         Limb(hips, "LeftFoot", TypeCharacterLimb.Foot, -0.15f, -0.9f);
         Limb(hips, "RightFoot", TypeCharacterLimb.Foot, 0.15f, -0.9f);
         Child(character, "Mesh").AddComponent<SkinnedMeshRenderer>();
-        var aim = Child(character, "AimTarget").AddComponent<CapsuleCollider>();
+        var aim = character.AddComponent<CapsuleCollider>();
         aim.center = new Vector3(0f, 0.9f, 0f);
         aim.height = 1.8f;
         aim.isTrigger = true;

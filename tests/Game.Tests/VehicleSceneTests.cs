@@ -313,6 +313,13 @@ public class VehicleSceneTests : GameTest
         }
         Assert.Equal(AI_NPC_States.FightingState, townsman.currState);
         Assert.Same(Player.Info.TF, townsman.FightTarget);
+
+        // He shoots the player with the gun every townsman carries. Where the player steps back lies
+        // an armour pickup: that armour spent, each shot takes health, well before the city's
+        // zombies come.
+        Player.Info.LifeControl.SetArmor(0f);
+        EngineLoop.Run(30 * 2);
+        Assert.True(Player.Info.LifeControl.CurrentHealth < 100f);
     }
 
     [Fact]
