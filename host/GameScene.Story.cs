@@ -368,7 +368,7 @@ public static partial class GameScene
 
         // GameScene2_4_GoToMoto: walk to the bike and get on it.
         var bike = grandma2 + new Vector3(8f, 0f, -6f);
-        var bikeSpawner = VehicleAt(chain, "Bike", bike);
+        var bikeSpawner = VehicleAt(chain, "Bike", bike, Resources.Load<GameObject>("Vehicles/Bikes/Game/" + (int)MotoKinds.AngryAndy));
         var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
         Set(toBike, "motoSpawner", bikeSpawner);
         Tasks(toBike, Task<GetIn>(step, "SeatOnBike", bike, toBike, null));
@@ -564,12 +564,13 @@ public static partial class GameScene
         Set(mission, "m_Tasks", new List<SimpleWaypoint>(tasks));
     }
 
-    // A spawner of a vehicle the step names (a car stands for the bike too).
-    private static SpawnerForWaypoint VehicleAt(GameObject parent, string name, Vector3 position)
+    // A spawner of a vehicle the step names: the given prefab, else a car (which stands for mission
+    // 2's first bike: GameScene2_3_KillZombies reads CarDetails off it).
+    private static SpawnerForWaypoint VehicleAt(GameObject parent, string name, Vector3 position, GameObject prefab = null)
     {
         var spawner = Child(parent, name).AddComponent<SpawnerForWaypoint>();
         spawner.transform.position = position;
-        Set(spawner, "m_Prefab", Resources.AsPrefab(Car(CarsKinds.AlfaTown)));
+        Set(spawner, "m_Prefab", prefab != null ? prefab : Resources.AsPrefab(Car(CarsKinds.AlfaTown)));
         return spawner;
     }
 

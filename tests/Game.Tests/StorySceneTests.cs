@@ -370,12 +370,15 @@ public class StorySceneTests : GameTest
             foreach (var zombie in horde.GetActiveEnemiesNonOrdered())
                 if (zombie != null && zombie.GetComponent<LifeControl>().Lived) zombie.GetComponent<LifeControl>().Kill(Player.Info, true);
 
-        // Grandma asks to be taken home: he gets back on the bike and drives her there.
+        // Grandma asks to be taken home: he walks to her motorbike, gets on it by the car button
+        // and takes her there.
         Press(skip);
         EngineLoop.Run(5);
-        var bike = GameObject.Find("Story/StoryMission2/Bike").GetComponentInChildren<VehicleInfo>();
-        Player.Info.GetCarControl.ForceSeatInVehicle(bike);
-        EngineLoop.Run(30);
+        var bike = GameObject.Find("Story/StoryMission2/Bike").GetComponentInChildren<MotoInfo>();
+        WalkTo(bike.transform.position + bike.transform.right * 1.5f);
+        EngineLoop.Run(15);
+        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+        EngineLoop.Run(90);
         Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_5>());
         Press(skip);
         EngineLoop.Run(30);
@@ -383,11 +386,13 @@ public class StorySceneTests : GameTest
         bike.transform.position = new Vector3(-30f, 0f, 85f);
         EngineLoop.Run(30);
 
+        // Grandma thanks him; the last cutscene takes him off the bike.
         Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_6>());
         Press(skip);
         EngineLoop.Run(5);
         Press(skip);
         EngineLoop.Run(5);
+        Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
         int money = PlayerController.I.ControlCurrency.Money;
         TakeTheReward();
         EngineLoop.Run(30);

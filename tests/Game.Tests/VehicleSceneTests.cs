@@ -300,7 +300,7 @@ public class VehicleSceneTests : GameTest
     {
         LoadGameScene();
         EngineLoop.Run(5);
-        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Controller>().First(c => c.gameObject.activeInHierarchy
+        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Controller>().First(c => c.gameObject.activeInHierarchy && c.transform.parent == null
             && !c.GetComponent<NPC_HumanAI_Townspeople>().IsCop && c.npc_main.npc_AI_Behavior != NPC_AI_MBehavior.Cowardly);
 
         // The player bumps into him, steps back, and bumps into him again.
@@ -329,7 +329,7 @@ public class VehicleSceneTests : GameTest
         EngineLoop.Run(5);
         // A townsman without a gun (the scene's all carry one: nothing sets GiveRandWeapon), 3 m off,
         // takes the player as his fight target: he closes in and punches with his fists.
-        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Controller>().First(c => c.gameObject.activeInHierarchy
+        var townsman = Object.FindObjectsOfType<NPC_HumanAI_Controller>().First(c => c.gameObject.activeInHierarchy && c.transform.parent == null
             && !c.GetComponent<NPC_HumanAI_Townspeople>().IsCop);
         townsman.haveWeapon = false;
         townsman.transform.position = Player.Info.TF.position + new Vector3(0f, 0f, 3f);
