@@ -69,6 +69,12 @@ public class CutSceneMission_TutorialBuyMission : AbstractCutscene
         
 	}
 
+	// TurnToOwl gave the player to his AI; the cutscene's end, played or skipped, gives him back to the user.
+	protected override void EndSettings()
+	{
+		MonoSingleton<PlayerController>.I.SetUserControl();
+	}
+
 	public void TurnToOwl()
 	{
 		// The player's AI must be active before the rotate target is set.

@@ -7,13 +7,12 @@ public class GtaStyleCarController : InputDrivenVehicle
     public bool EngineRunning = true;
     /// <summary>Kept for the callers; nothing is deformed here.</summary>
     public bool useDamage = true;
-    /// <summary>While set, the steering input does not turn the car.</summary>
+    /// <summary>Kept for the callers (the asset's own steering angle); the input steers either way.</summary>
     public bool DontTouchCurSteerAngle;
     /// <summary>m/s² at full brake.</summary>
     public float accelarationBrake = 12f;
 
     protected override bool Drivable { get { return EngineRunning; } }
-    protected override bool Steers { get { return !DontTouchCurSteerAngle; } }
     protected override float BrakeDeceleration { get { return accelarationBrake; } }
 
     public void StopCar()

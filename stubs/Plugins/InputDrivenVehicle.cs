@@ -30,7 +30,6 @@ public abstract class InputDrivenVehicle : MonoBehaviour, ILinkToController<CarI
     protected bool aiController = true;
 
     protected virtual bool Drivable { get { return true; } }
-    protected virtual bool Steers { get { return true; } }
     /// <summary>m/s² at full brake.</summary>
     protected virtual float BrakeDeceleration { get { return 12f; } }
 
@@ -40,7 +39,7 @@ public abstract class InputDrivenVehicle : MonoBehaviour, ILinkToController<CarI
         bool drive = io.canControl && Drivable;
         float gas = drive ? Mathf.Clamp(io.gasInput, -1f, 1f) : 0f;
         float brake = drive ? Mathf.Clamp01(io.brakeInput) : 0f;
-        float steer = drive && Steers ? Mathf.Clamp(io.steerInput, -1f, 1f) : 0f;
+        float steer = drive ? Mathf.Clamp(io.steerInput, -1f, 1f) : 0f;
 
         if (gas != 0f && Mathf.Abs(velocity) < 0.05f)
             io.reverseGear = gas < 0f;

@@ -130,6 +130,19 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The player's car driven by the HUD's car buttons until it is there or gone.
+    /// </summary>
+    protected static void DriveTo(Vector3 target)
+    {
+        for (int frame = 0; frame < 600 && PlayerController.I.VehicleControl.GetVehicle() != null && Steer(target) >= 1f; frame++)
+            EngineLoop.Step();
+        CarButton(1, 0, false);
+        CarButton(2, 2, false);
+        CarButton(3, 3, false);
+        EngineLoop.Run(3);
+    }
+
+    /// <summary>
     /// The user waits for the death dialog (4 s) and presses its restart.
     /// </summary>
     protected static void RestartFromTheDeathDialog()

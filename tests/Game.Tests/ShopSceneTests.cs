@@ -209,17 +209,6 @@ public class ShopSceneTests : GameTest
         Press(Find<UIPointerDownUpElements>(GameObject.Find("DialogMessage").GetComponent<UserMessages.UIUserDialogMessage>(), "Buttons"), 1);
     }
 
-    // The player's car driven by the HUD's car buttons until it is there or gone.
-    private static void DriveTo(Vector3 target)
-    {
-        for (int frame = 0; frame < 600 && PlayerController.I.VehicleControl.GetVehicle() != null && Steer(target) >= 1f; frame++)
-            EngineLoop.Step();
-        CarButton(1, 0, false);
-        CarButton(2, 2, false);
-        CarButton(3, 3, false);
-        EngineLoop.Run(3);
-    }
-
     // Walks into the door and answers yes; the window that opens.
     private static UIShopAndHouse Enter(string door)
     {

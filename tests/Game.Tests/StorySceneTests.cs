@@ -136,10 +136,16 @@ public class StorySceneTests : GameTest
             EngineLoop.Run(20);
         }
         EngineLoop.Run(20);
+        // Each of his kills was a crime to the police (EventsHandlerPolice); their chase is the
+        // police's own job, so here his stars are let go.
+        ControllerMiscPolice.I.Stars = 0;
         Assert.NotNull(GameObject.Find("MoveHint"));
         EngineLoop.Run(70);
         Press(hint);
-        Player.Info.TF.position = new Vector3(0f, 0f, 25f);
+        // He walks round the car shop's door, which stands on his way.
+        WalkTo(new Vector3(3f, 0f, -13f));
+        WalkTo(new Vector3(3f, 0f, -6f));
+        WalkTo(new Vector3(0f, 0f, 25f));
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene2>());
         Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
@@ -153,12 +159,10 @@ public class StorySceneTests : GameTest
         Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
         EngineLoop.Run(5);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene3>());
-        // Each of his kills was a crime to the police (EventsHandlerPolice); their chase is the
-        // police's own job, so here his stars are let go.
         ControllerMiscPolice.I.Stars = 0;
 
         // At the car the seat hint shows; pressed, the cop's cutscene hands the car over.
-        Player.Info.TF.position = new Vector3(-6f, 0f, 62f);
+        WalkTo(new Vector3(-6f, 0f, 62f));
         EngineLoop.Run(100);
         Assert.NotNull(GameObject.Find("SeatVehicleHint"));
         Press(hint);
@@ -173,7 +177,7 @@ public class StorySceneTests : GameTest
 
         // He parks a few metres from the old man, out of reach of the car's blast should a zombie
         // have set it on fire.
-        car.transform.position = new Vector3(-13f, 0f, 153f);
+        DriveTo(new Vector3(-13f, 0f, 153f));
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene5>());
         Assert.Null(Player.Info.GetCarControl.GetCurrentVehicle());
@@ -218,7 +222,7 @@ public class StorySceneTests : GameTest
         // The first reward's money.
         PlayerController.I.ControlCurrency.Money = 6000;
 
-        Player.Info.TF.position = new Vector3(-12f, 0f, -10f);
+        WalkTo(new Vector3(-12f, 0f, -10f));
         EngineLoop.Run(5);
         var tutor = GameObject.Find("WeaponShopTutorial").transform.Find("Buttons");
         foreach (int button in new[] { 0, 1, 2, 3, 3, 3, 3, 3, 4 })
@@ -243,7 +247,7 @@ public class StorySceneTests : GameTest
         SkipToTutorialStep("Scene7");
         EngineLoop.Run(8 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene7>());
-        Player.Info.TF.position = new Vector3(-60f, 0f, 170f);
+        WalkTo(new Vector3(-60f, 0f, 170f));
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene8>());
         EngineLoop.Run(7 * 30);
@@ -267,7 +271,7 @@ public class StorySceneTests : GameTest
         SkipToTutorialStep("Scene9");
         EngineLoop.Run(10 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene9>());
-        Player.Info.TF.position = new Vector3(-10f, 0f, 148f);
+        WalkTo(new Vector3(-10f, 0f, 148f));
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene10>());
 
@@ -282,7 +286,7 @@ public class StorySceneTests : GameTest
         // Hurt by the Ents, he is sent to the aid shop, whose tutorial sells him a kit for the reward.
         EngineLoop.Run(13 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene11>());
-        Player.Info.TF.position = new Vector3(6f, 0f, -10f);
+        WalkTo(new Vector3(6f, 0f, -10f));
         EngineLoop.Run(30);
         Press(GameObject.Find("Tutor").GetComponentInChildren<UIPointerDownUpElements>().transform.GetChild(0).gameObject);
         EngineLoop.Run(30);
@@ -341,32 +345,39 @@ public class StorySceneTests : GameTest
         Assert.False(list.gameObject.activeSelf);
         Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_1>());
 
-        // The cutscenes skipped, the player, set beside the bike, gets on it by the car button,
-        // rides to grandma and on to the zombies round her.
+        // The cutscenes skipped, the player walks past the shops to the bike, gets on it by the car
+        // button, rides to grandma and on to the zombies round her.
         Press(skip);
         EngineLoop.Run(5);
         var moto = GameObject.Find("Story/StoryMission2/Moto").GetComponentInChildren<VehicleInfo>();
-        Player.Info.TF.position = moto.transform.position + moto.transform.right * 1.5f;
+        WalkTo(new Vector3(3f, 0f, -13f));
+        WalkTo(new Vector3(3f, 0f, -6f));
+        WalkTo(new Vector3(-6f, 0f, 40f));
+        WalkTo(moto.transform.position + moto.transform.right * 1.5f);
         EngineLoop.Run(15);
         Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
         EngineLoop.Run(90);
         Assert.Same(moto, Player.Info.GetCarControl.GetCurrentVehicle());
-        moto.transform.position = new Vector3(-50f, 0f, 40f);
+        DriveTo(new Vector3(-50f, 0f, 40f));
         EngineLoop.Run(30);
         Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_2>());
         Press(skip);
         EngineLoop.Run(5);
-        moto.transform.position = new Vector3(-60f, 0f, 105f);
+        DriveTo(new Vector3(-60f, 0f, 105f));
         EngineLoop.Run(30);
         Press(skip);
         EngineLoop.Run(5);
 
-        // He gets off and kills the thirty zombies.
-        Player.Info.GetCarControl.GetOutOfVehicle(MotoVisualRemove.Standart, true);
+        // He gets off by the car button and kills the thirty zombies; the police's chase for them
+        // is let go.
+        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+        EngineLoop.Run(30);
         var horde = GameObject.Find("GameScene2_3_KillZombies(Clone)").GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>();
         for (int frame = 0; frame < 90 * 30 && Object.FindObjectOfType<GameScene2_3_KillZombies>() != null; frame += 15, EngineLoop.Run(15))
             foreach (var zombie in horde.GetActiveEnemiesNonOrdered())
                 if (zombie != null && zombie.GetComponent<LifeControl>().Lived) zombie.GetComponent<LifeControl>().Kill(Player.Info, true);
+
+        ControllerMiscPolice.I.Stars = 0;
 
         // Grandma asks to be taken home: he walks to her motorbike, gets on it by the car button
         // and takes her there.
@@ -381,7 +392,8 @@ public class StorySceneTests : GameTest
         Press(skip);
         EngineLoop.Run(30);
         Assert.Same(bike, Player.Info.GetCarControl.GetCurrentVehicle());
-        bike.transform.position = new Vector3(-30f, 0f, 85f);
+        DriveTo(new Vector3(-30f, 0f, 85f));
+        ControllerMiscPolice.I.Stars = 0;
         EngineLoop.Run(30);
 
         // Grandma thanks him; the last cutscene takes him off the bike.
