@@ -308,6 +308,9 @@ public class StorySceneTests : GameTest
     public void TheTutorialsEndStartsStoryMission2WhichIsPlayedToItsEnd()
     {
         LoadGameScene(tutorial: true);
+        // Each kill is a crime to the police (EventsHandlerPolice), whose shots would throw him off
+        // the ride; their chase is the police's own job, so here his crimes are not counted.
+        ControllerMiscPolice.I.IsTakeRating = false;
         // The tutorial from its opening straight to its end: its steps are played above.
         var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("TutorialMission").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
         steps.RemoveRange(1, steps.Count - 1);
@@ -368,16 +371,15 @@ public class StorySceneTests : GameTest
         Press(skip);
         EngineLoop.Run(5);
 
-        // He gets off by the car button and kills the thirty zombies; the police's chase for them
-        // is let go.
+        // He gets off by the car button, steps back out of reach of the car's blast should the
+        // zombies set it on fire, and kills the thirty zombies.
         Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
         EngineLoop.Run(30);
+        WalkTo(moto.transform.position - moto.transform.forward * 10f);
         var horde = GameObject.Find("GameScene2_3_KillZombies(Clone)").GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>();
         for (int frame = 0; frame < 90 * 30 && Object.FindObjectOfType<GameScene2_3_KillZombies>() != null; frame += 15, EngineLoop.Run(15))
             foreach (var zombie in horde.GetActiveEnemiesNonOrdered())
                 if (zombie != null && zombie.GetComponent<LifeControl>().Lived) zombie.GetComponent<LifeControl>().Kill(Player.Info, true);
-
-        ControllerMiscPolice.I.Stars = 0;
 
         // Grandma asks to be taken home: he walks to her motorbike, gets on it by the car button
         // and takes her there.
@@ -393,7 +395,6 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.Same(bike, Player.Info.GetCarControl.GetCurrentVehicle());
         DriveTo(new Vector3(-30f, 0f, 85f));
-        ControllerMiscPolice.I.Stars = 0;
         EngineLoop.Run(30);
 
         // Grandma thanks him; the last cutscene takes him off the bike.
