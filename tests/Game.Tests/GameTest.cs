@@ -114,6 +114,14 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// A tap on the HUD's car button: in or out of the car at hand.
+    /// </summary>
+    protected static void PressCarButton()
+    {
+        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+    }
+
+    /// <summary>
     /// The player's car steered for a frame by the HUD's car buttons as a user steers it: the gas
     /// held up to 20 km/h, left or right while the target is off to that side. Returns the distance
     /// left.

@@ -358,7 +358,7 @@ public class StorySceneTests : GameTest
         WalkTo(new Vector3(-6f, 0f, 40f));
         WalkTo(moto.transform.position + moto.transform.right * 1.5f);
         EngineLoop.Run(15);
-        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+        PressCarButton();
         EngineLoop.Run(90);
         Assert.Same(moto, Player.Info.GetCarControl.GetCurrentVehicle());
         DriveTo(new Vector3(-50f, 0f, 40f));
@@ -373,7 +373,7 @@ public class StorySceneTests : GameTest
 
         // He gets off by the car button, steps back out of reach of the car's blast should the
         // zombies set it on fire, and kills the thirty zombies.
-        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+        PressCarButton();
         EngineLoop.Run(30);
         WalkTo(moto.transform.position - moto.transform.forward * 10f);
         var horde = GameObject.Find("GameScene2_3_KillZombies(Clone)").GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>();
@@ -388,7 +388,7 @@ public class StorySceneTests : GameTest
         var bike = GameObject.Find("Story/StoryMission2/Bike").GetComponentInChildren<MotoInfo>();
         WalkTo(bike.transform.position + bike.transform.right * 1.5f);
         EngineLoop.Run(15);
-        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
+        PressCarButton();
         EngineLoop.Run(90);
         Assert.NotNull(Object.FindObjectOfType<PreSceneMission_2_5>());
         Press(skip);

@@ -136,12 +136,6 @@ public class VehicleSceneTests : GameTest
         Assert.Equal(at, car.transform.position.z, 3);
     }
 
-    // A tap on the HUD's car button: in or out of the car at hand.
-    private static void PressCarButton()
-    {
-        Press(UIGamePanel.I.ButtonCar.transform.GetChild(0).gameObject);
-    }
-
     [Fact]
     public void ALockedCarIsNotTakenAndACarDestroyedUnderThePlayerKillsHim()
     {
