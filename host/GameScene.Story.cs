@@ -123,15 +123,18 @@ public static partial class GameScene
         var scene2 = Cutscene<Scene2>("Scene2", 15f, out step, Call(0.5f, "StopCopShooting"), Call(2f, "Dialog1", "player"),
             Call(5f, "Dialog2", "cop"), Call(8f, "Dialog3"), Call(9f, "Dialog4", "cop"), Call(12f, "Dialog5", "player"), Call(15f, "EndScene2"));
         Set(scene2, "PlayerPosition", Point(step, "PlayerPosition", cops));
-        Set(scene2, "m_Cop", Cops(step, cops, cop));
-        Set(scene2, "m_Zombie", ZombieAt(step, "Zombie", cops + new Vector3(0f, 0f, 12f)));
-        var next = ZombieAt(step, "NextZombie", cops + new Vector3(4f, 0f, 18f));
+        var scene2Cops = Cops(step, cops, cop);
+        Set(scene2, "m_Cop", scene2Cops);
+        // Its zombies are the cops' fight: each goes for the cop facing it, not for the player,
+        // who has no control in the cutscene.
+        Set(scene2, "m_Zombie", ZombieFor(ZombieAt(step, "Zombie", cops + new Vector3(0f, 0f, 12f)), scene2Cops[1]));
+        var next = ZombieFor(ZombieAt(step, "NextZombie", cops + new Vector3(4f, 0f, 18f)), scene2Cops[2]);
         next.gameObject.SetActive(false);
         Set(scene2, "m_NextZombie", next);
         var nextTask = Child(step, "NextZombieWaypoint").AddComponent<Destination>();
         nextTask.gameObject.SetActive(false);
         Set(scene2, "m_NextZombieWaypoint", nextTask);
-        Set(scene2, "m_ImmortalZombie", new IObjectForWaypoint[] { ZombieAt(step, "ImmortalZombie", cops + new Vector3(-4f, 0f, 18f)) });
+        Set(scene2, "m_ImmortalZombie", new IObjectForWaypoint[] { ZombieFor(ZombieAt(step, "ImmortalZombie", cops + new Vector3(-4f, 0f, 18f)), scene2Cops[0]) });
         steps.Add(Step(step, cops));
 
         var mission2 = Mission<GameScene2>("GameScene2", out step);
@@ -604,6 +607,15 @@ public static partial class GameScene
             Set(cops[i], "m_Prefab", cop);
         }
         return cops;
+    }
+
+    // A zombie spawner's zombie set to go for what another spawner holds.
+    private static SpawnerForWaypoint ZombieFor(SpawnerForWaypoint zombie, IObjectForWaypoint target)
+    {
+        var overrider = zombie.gameObject.AddComponent<OverrideMcLifeMover>();
+        Set(overrider, "overrideTarget", true);
+        Set(overrider, "targetSpawner", target);
+        return zombie;
     }
 
     // A spawner of a zombie at a place, as a task's target.

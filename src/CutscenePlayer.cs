@@ -91,7 +91,8 @@ public class CutscenePlayer : MonoBehaviour, ICutsceneEvents
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
         foreach (MonoBehaviour script in GetComponents<MonoBehaviour>())
         {
-            MethodInfo method = script == this ? null : script.GetType().GetMethod(call.Method, flags);
+            MethodInfo[] methods = script == this ? new MethodInfo[0] : Array.FindAll(script.GetType().GetMethods(flags), m => m.Name == call.Method);
+            MethodInfo method = methods.Length == 1 ? methods[0] : Array.Find(methods, m => Fits(m, call));
             if (method == null)
                 continue;
 
@@ -101,5 +102,19 @@ public class CutscenePlayer : MonoBehaviour, ICutsceneEvents
                 args = new[] { parameters[0].ParameterType == typeof(float) ? (object)call.FloatParameter : call.StringParameter };
             method.Invoke(script, args);
         }
+    }
+
+    /// <summary>
+    /// Of a method's overloads, the one the call's parameter fits: a string where it gives one, else
+    /// a float where it gives one, else none.
+    /// </summary>
+    private static bool Fits(MethodInfo method, TimedCall call)
+    {
+        ParameterInfo[] parameters = method.GetParameters();
+        if (call.StringParameter != null)
+            return parameters.Length == 1 && parameters[0].ParameterType == typeof(string);
+        if (call.FloatParameter != 0f)
+            return parameters.Length == 1 && parameters[0].ParameterType == typeof(float);
+        return parameters.Length == 0;
     }
 }

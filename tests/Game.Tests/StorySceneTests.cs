@@ -193,6 +193,24 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
+    public void TheCopsCutsceneZombiesGoForTheCopsAndThePlayerLivesThroughIt()
+    {
+        SkipToTutorialStep("Scene2");
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene2>());
+        var health = Player.Info.LifeControl.CurrentHealth;
+        var cops = Array.ConvertAll(new[] { "Cop0", "Cop1", "Cop2" }, cop => GameObject.Find("Scene2(Clone)").transform.Find(cop).GetComponent<PrilaVan.IObjectForWaypoint>().Get().transform);
+        EngineLoop.Run(13 * 30);
+        // The immortal zombie is at the first cop's side, the next one on its way to the third.
+        var zombies = Array.FindAll(GameObject.Find("Scene2(Clone)").GetComponentsInChildren<McLifeMover>(), zombie => zombie.GetComponent<LifeControl>().Lived);
+        Assert.Equal(2, zombies.Length);
+        Assert.Contains(zombies, zombie => zombie.GetTarget() == cops[0] && Vector3.Distance(zombie.transform.position, cops[0].position) < 2f);
+        Assert.Contains(zombies, zombie => zombie.GetTarget() == cops[2]);
+        EngineLoop.Run(3 * 30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene2>());
+        Assert.Equal(health, Player.Info.LifeControl.CurrentHealth);
+    }
+
+    [Fact]
     public void ACarBurntOnTheDriveToTheOldManIsReplacedWhenTheStepRestarts()
     {
         SkipToTutorialStep("GameScene4");
@@ -300,6 +318,35 @@ public class StorySceneTests : GameTest
         LoadGameScene(tutorial: true);
         var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
         steps.RemoveRange(1, steps.FindIndex(step => step.name == name) - 1);
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
+    }
+
+    [Fact]
+    public void OnTheWayToGrandmaTheOwlHoldsOverTheBarrelsAndThenFliesOff()
+    {
+        SkipToMission2Step("PreSceneMission_2_2");
+        var owl = GameObject.Find("Story/Owl").transform;
+        var place = SerializedFields.Get<Transform>(Object.FindObjectOfType<PreSceneMission_2_2>(), "owlPlace");
+        // At 2.5 s the owl cools down from its flight: it holds at its place.
+        EngineLoop.Run(3 * 30);
+        Assert.Same(place, owl.parent);
+        Assert.Equal(place.position, owl.position);
+        // At 12.5 s it flies off to the sky.
+        EngineLoop.Run(10 * 30);
+        Assert.True(Vector3.Distance(place.position, owl.position) > 5f);
+        Assert.DoesNotContain("Exception", m_Log.ToString());
+    }
+
+    // A new game whose tutorial, its opening skipped, ends at once, and whose mission 2 goes
+    // straight to the named step.
+    private void SkipToMission2Step(string name)
+    {
+        LoadGameScene(tutorial: true);
+        var tutorial = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("TutorialMission").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        tutorial.RemoveRange(1, tutorial.Count - 1);
+        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("Story").transform.Find("StoryMission2").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        steps.RemoveRange(0, steps.FindIndex(step => step.name == name));
         Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
         EngineLoop.Run(5);
     }
