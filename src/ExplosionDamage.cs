@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Deals Damage once to every LifeControl within CastData.Radius, on the first Update after each
-/// enable (so a component added in code can be set up first, and a re-enabled one hits again).
+/// Deals Damage once to every LifeControl within CastData.Radius after each enable, on its Start and
+/// then on the first Update (so a component added in code can be set up first, and a re-enabled one
+/// hits again). Start comes before that of anything made after the explosion in the same frame, as a
+/// vehicle that a restart spawns where the burnt one blew up.
 /// </summary>
 public class ExplosionDamage : MonoBehaviour
 {
@@ -19,6 +21,11 @@ public class ExplosionDamage : MonoBehaviour
     private void OnEnable()
     {
         m_Pending = true;
+    }
+
+    private void Start()
+    {
+        Update();
     }
 
     private void Update()

@@ -338,6 +338,33 @@ public class StorySceneTests : GameTest
         Assert.DoesNotContain("Exception", m_Log.ToString());
     }
 
+    [Fact]
+    public void ABikeBurntOnTheRideHomeFailsTheStepOnceAndTheRestartRidesOnANewOne()
+    {
+        SkipToMission2Step("GameScene2_5_GoToGrandmaHouse");
+        EngineLoop.Run(5);
+        var bike = Player.Info.GetCarControl.GetCurrentVehicle();
+
+        // Shot where it stands, the bike blows up and its rider dies with it; the restart's new
+        // bike, where the first stood, is out of the blast that came with the explosion.
+        bike.LifeControlVehicle.SetDamage(1000f);
+        EngineLoop.Run(30);
+        Assert.Equal(new[] { "Fail Mission_2", "Restart Mission_2" }, m_Events.GetRange(3, m_Events.Count - 3));
+        Assert.False(Player.Info.LifeControl.Lived);
+        var again = Player.Info.GetCarControl.GetCurrentVehicle();
+        Assert.NotSame(bike, again);
+        Assert.True(again.LifeControlVehicle.Lived);
+
+        // The death dialog's restart brings him back on it, and he rides on home.
+        RestartFromTheDeathDialog();
+        EngineLoop.Run(30 * 2);
+        Assert.True(Player.Info.LifeControl.Lived);
+        Assert.Same(again, Player.Info.GetCarControl.GetCurrentVehicle());
+        var from = again.transform.position;
+        DriveTo(new Vector3(-30f, 0f, 85f));
+        Assert.True(Vector3.Distance(from, again.transform.position) > 10f);
+    }
+
     // A new game whose tutorial, its opening skipped, ends at once, and whose mission 2 goes
     // straight to the named step.
     private void SkipToMission2Step(string name)
