@@ -382,9 +382,6 @@ public class StorySceneTests : GameTest
     public void TheTutorialsEndStartsStoryMission2WhichIsPlayedToItsEnd()
     {
         LoadGameScene(tutorial: true);
-        // Each kill is a crime to the police (EventsHandlerPolice), whose shots would throw him off
-        // the ride; their chase is the police's own job, so here his crimes are not counted.
-        ControllerMiscPolice.I.IsTakeRating = false;
         // The tutorial from its opening straight to its end: its steps are played above.
         var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("TutorialMission").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
         steps.RemoveRange(1, steps.Count - 1);
