@@ -2,10 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Deals Damage once to every LifeControl within CastData.Radius after each enable, on its Start and
-/// then on the first Update (so a component added in code can be set up first, and a re-enabled one
-/// hits again). Start comes before that of anything made after the explosion in the same frame, as a
-/// vehicle that a restart spawns where the burnt one blew up.
+/// Deals Damage once to every LifeControl within CastData.Radius each time it is enabled, at once:
+/// added by VisualEffectController.AddExplosion, it hits what stands there as the vehicle blows up,
+/// not a vehicle that a restart spawns there after; the Ent's punch, switched on again, hits again.
 /// </summary>
 public class ExplosionDamage : MonoBehaviour
 {
@@ -16,25 +15,11 @@ public class ExplosionDamage : MonoBehaviour
     public float RadiusDamage = 5f;
     public float Damage = 100f;
 
-    private bool m_Pending;
-
     private void OnEnable()
     {
-        m_Pending = true;
-    }
-
-    private void Start()
-    {
-        Update();
-    }
-
-    private void Update()
-    {
-        if (!m_Pending)
-            return;
-
-        m_Pending = false;
-        DamageInRadius(transform.position, CastData.Radius, CastData.QueryTrigger,
+        // AddExplosion enables the component before it copies RadiusDamage into CastData.
+        float radius = CastData.Radius > 0f ? CastData.Radius : RadiusDamage;
+        DamageInRadius(transform.position, radius, CastData.QueryTrigger,
             new IncomeDamageInfo { InDmg = Damage, ReceivedDmg = Damage, Source = gameObject });
     }
 

@@ -219,16 +219,31 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         var car = Player.Info.GetCarControl.GetCurrentVehicle();
 
-        // Half way to the old man the car burns out with him in it; the step restarts with him in
-        // a new one where the first stood.
-        car.transform.position = new Vector3(-8f, 0f, 110f);
-        EngineLoop.Step();
+        // A second on from the start, gas and right held, the car burns out with him in it; the
+        // step restarts with him in a new one where the first stood, which the blast of the cop's
+        // car beside it, set off by the first, came before.
+        CarButton(1, 0, true);
+        CarButton(3, 3, true);
+        EngineLoop.Run(30);
         car.LifeControlVehicle.Kill(null, true);
         EngineLoop.Run(5);
+        CarButton(1, 0, false);
+        CarButton(3, 3, false);
         Assert.Equal("Restart Tutorial", m_Events[m_Events.Count - 1]);
         var again = Player.Info.GetCarControl.GetCurrentVehicle();
         Assert.NotSame(car, again);
         Assert.True(again.LifeControlVehicle.Lived);
+
+        // The death dialog's restart, the driving hint again, and he drives it to the old man.
+        RestartFromTheDeathDialog();
+        EngineLoop.Run(70);
+        var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
+        if (hint.activeInHierarchy) Press(hint);
+        EngineLoop.Run(5);
+        DriveTo(new Vector3(-13f, 0f, 153f));
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene5>());
+        Assert.True(Vector3.Distance(new Vector3(-13f, 0f, 153f), again.transform.position) < 10f);
     }
 
     [Fact]
