@@ -20,7 +20,10 @@ public static partial class GameScene
         Set(Child(missions, "StartMission").AddComponent<ControllerStartMission>(), "m_UI", Wire(UiChild<UIStartMissionWindow>(menu, "StartMissionWindow")));
 
         var daily = Child(missions, "DailyMissions").AddComponent<DailyMissionController>();
-        Set(daily, "MissionTriggersContainerForManualDisable", Child(missions, "DailyMissionTriggers"));
+        // The portals' container: hidden while a mission runs, shown again at its end.
+        var triggers = Child(missions, "DailyMissionTriggers");
+        triggers.AddComponent<DailyMission.DailyMissionMessageReceiver>();
+        Set(daily, "MissionTriggersContainerForManualDisable", triggers);
         var list = UiChild<UIDailyMissions>(menu, "DailyMissions");
         Set(list, "m_TemplateCell", Wire(UiChild<SelectableMissionCell>(list.gameObject, "Cell")));
         Set(daily, "missionListUI", Wire(list));

@@ -42,7 +42,7 @@ public class DailySceneTests : GameTest
 
         Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
         Assert.False(List.gameObject.activeSelf);
-        Assert.True(Field<GameObject>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_StartWindow").activeInHierarchy);
+        Assert.True(StartWindowShown);
         Tap(Field<UIPointerDownUpElements>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_Buttons"), 3);
         Assert.False(GameController.Paused);
     }
@@ -81,7 +81,7 @@ public class DailySceneTests : GameTest
         Assert.Matches(@"^00:29:\d\d$", Field<UnityEngine.UI.Text>(portal.GetComponent<DailyMissionPortalInfo>(), "m_TimerText").text);
         Player.CurrentObjectPlayerControl.position = portal.transform.position;
         EngineLoop.Run(3);
-        Assert.False(Field<GameObject>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_StartWindow").activeInHierarchy);
+        Assert.False(StartWindowShown);
 
         // He comes back to the game when the half hour has passed (the saved unlock time moved
         // back by it): the portal and the cell are open again.
@@ -106,6 +106,8 @@ public class DailySceneTests : GameTest
         Money = 1500;
         Buy(0, 1, 2, 3);
         var portal = GameObject.Find("Portal_RescueNPC1Daily").transform;
+        var grandma = GameObject.Find("Portal_GrandmaDaily").transform;
+        var unbought = portal.parent.Find("Portal_RescueNPC2Daily").gameObject;
         EngineLoop.Run(2);
         Assert.True(portal.Find("Active").gameObject.activeSelf);
         // The player steps into the portal.
@@ -113,6 +115,15 @@ public class DailySceneTests : GameTest
         EngineLoop.Run(3);
         Confirm();
         WatchCutscenes();
+        // While the mission runs, the portals are gone: neither another bought one nor its own
+        // takes him in.
+        foreach (var other in new[] { grandma, portal })
+        {
+            Player.CurrentObjectPlayerControl.position = other.position;
+            EngineLoop.Run(3);
+            Assert.False(StartWindowShown);
+            Assert.False(GameController.Paused);
+        }
         // The zombies wait for him at the policeman.
         Assert.Empty(Object.FindObjectOfType<GameScene_D_RNPC1_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>().GetEnemies);
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 37f);
@@ -120,6 +131,11 @@ public class DailySceneTests : GameTest
         Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 130));
         Assert.InRange(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
+        // At its end the bought portals are back and take him in; the one not bought stays away.
+        Assert.False(unbought.activeInHierarchy);
+        Player.CurrentObjectPlayerControl.position = grandma.position;
+        EngineLoop.Run(3);
+        Assert.True(StartWindowShown);
     }
 
     [Fact]
@@ -323,6 +339,8 @@ public class DailySceneTests : GameTest
     }
 
     private static RewardWindowUI RewardUi => Field<RewardWindowUI>(RewardWindowController.I, "m_UI");
+
+    private static bool StartWindowShown => Field<GameObject>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_StartWindow").activeInHierarchy;
 
     private static bool RewardShown => Field<GameObject>(RewardUi, "m_RewardWindow").activeInHierarchy;
 
