@@ -19,7 +19,10 @@ public static partial class GameScene
         var projectiles = Child(managers, "Projectiles").AddComponent<ManagerProjectile>();
         var bullet = Prefab("Bullet", typeof(Projectile));
         Set(bullet.GetComponent<Projectile>(), "m_HitMask", (LayerMask)(Physics.DefaultRaycastLayers & ~(1 << BodyLayer)));
-        Set(projectiles, "m_Prefabs", new[] { bullet, Prefab("Grenade", typeof(Rigidbody), typeof(SphereCollider), typeof(Grenade)) });
+        // The grenade's body's drag brings it to rest on the ground within its fuse.
+        var grenade = Prefab("Grenade", typeof(Rigidbody), typeof(SphereCollider), typeof(Grenade));
+        grenade.GetComponent<Rigidbody>().drag = 1f;
+        Set(projectiles, "m_Prefabs", new[] { bullet, grenade });
 
         var audio = Child(managers, "Audio");
         audio.AddComponent<AudioController>();

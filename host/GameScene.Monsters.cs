@@ -162,11 +162,12 @@ public static partial class GameScene
     // The Ent boss (the Ents missions spawn it as "Ent_Usual" and "Ent_Big"): its brain with the
     // eyes it looks from and the point it throws from, the punch (an ExplosionDamage child it
     // switches on), the clod it takes in its hands and throws, and the spikes it raises from the
-    // ground in rage.
+    // ground in rage. Its body's drag brings it to rest soon after a shot pushes it (a pistol's
+    // hit, under a metre).
     public static GameObject EntBoss(string name)
     {
         var ent = new GameObject(name);
-        ent.AddComponent<Rigidbody>();
+        ent.AddComponent<Rigidbody>().drag = 10f;
         ent.AddComponent<Animator>();
         var body = ent.AddComponent<CapsuleCollider>();
         body.radius = 1f;

@@ -71,11 +71,15 @@ public static partial class GameScene
     // The character's animator controller. Its clips are missing art; the placeholder gives what
     // the game reads from them: the locomotion's root motion (Z forward, X sideways, 5 m/s at 1)
     // and the punch (on a layer of its own), entered when Action becomes 3, whose hit is a FistFight of the right hand
-    // (power 0) at 0.4 of the clip.
+    // (power 0) at 0.4 of the clip; the falls and the getting up, which the scripts play by name,
+    // each telling its end (OnAnimationEnd: 1 a fall, 2 the getting up).
     private static RuntimeAnimatorController CharacterAnimations()
     {
         var controller = new RuntimeAnimatorController { forwardParameter = "Z", sidewaysParameter = "X", metresPerSecond = 5f };
         controller.AddState("Punch", 2, "Action", 3, new AnimationEvent { functionName = "FistFight", intParameter = 0, time = 0.4f });
+        foreach (var fall in new[] { CharacterFallState.Fall, CharacterFallState.FallBack, CharacterFallState.GetUp })
+            controller.AddState(fall.ToString(), 0, null, 0, new AnimationEvent { functionName = "OnAnimationEnd",
+                intParameter = (int)(fall == CharacterFallState.GetUp ? CharacterEventAnimator.GetUp : CharacterEventAnimator.FallState), time = 1f });
         return controller;
     }
 

@@ -123,6 +123,10 @@ public class ControlsSceneTests : GameTest
         EngineLoop.Run(30 * 2);
         Release();
         Assert.True(ent.GetComponent<LifeControl>().CurrentHealth < 100f);
+        // Each hit pushes it along the shot, and it comes to rest within a few metres.
+        EngineLoop.Run(30);
+        Assert.InRange(ent.transform.position.z, 10f, 14f);
+        Assert.True(ent.GetComponent<Rigidbody>().velocity.magnitude < 0.1f);
     }
 
     [Fact]
@@ -166,7 +170,7 @@ public class ControlsSceneTests : GameTest
         Assert.Equal(0, grenade.Ammo.CurCountAmmoInCage);
         var thrown = Object.FindObjectOfType<Grenade>();
         EngineLoop.Run(30);
-        Assert.InRange(thrown.transform.position.z, 10f, 40f);
+        Assert.InRange(thrown.transform.position.z, 5f, 15f);
         // It explodes when its 4 s are over.
         EngineLoop.Run(120);
         Assert.False(thrown.gameObject.activeSelf);

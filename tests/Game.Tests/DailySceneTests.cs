@@ -201,8 +201,15 @@ public class DailySceneTests : GameTest
         var life = Player.Info.LifeControl;
         for (int i = 0; i < 30 * 30 && life.CurrentHealth == life.HealthPoints.Max; i++) EngineLoop.Step();
         Assert.True(life.CurrentHealth < life.HealthPoints.Max);
-        // Three Ents, then four, then the boss comes with his two.
-        Assert.InRange(KillUntilTheReward(McLife.Ent, 600, () => Object.FindObjectOfType<EDMGameScene2>() != null), 7, 7);
+        // Healed, he shoots them with the shop's pistol: three Ents, then four, then the boss comes
+        // with his two. Pushed by the shots, none leaves the arena.
+        life.SetMaxHealth();
+        var weapons = PlayerController.I.ControlWeapon;
+        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, true);
+        weapons.SetCurrentWeapon(WeaponsKinds.Stack_1798);
+        var at = Object.FindObjectOfType<EDMGameScene1>().transform.Find("PlayerPos").position;
+        Assert.Equal(7, ShootEnts(30 * 120, () => Object.FindObjectOfType<EDMGameScene2>() != null));
+        Assert.All(Object.FindObjectsOfType<MonsterEntBossBrain>(), e => Assert.InRange(Vector3.Distance(e.transform.position, at), 0f, 30f));
         var boss = Object.FindObjectsOfType<MonsterEntBossBrain>().Single(e => e.name.StartsWith("Ent_Big"));
         // Healed, he walks up to the boss from the arena; the boss turns to him and punches.
         life.SetMaxHealth();
@@ -211,8 +218,11 @@ public class DailySceneTests : GameTest
         bool punched = false;
         for (int i = 0; i < 30 * 10 && !punched; i++, EngineLoop.Step()) punched = boss.transform.Find("Punch").gameObject.activeSelf;
         Assert.True(punched);
-        // The boss and his two (those that came before he fell).
-        Assert.InRange(KillUntilTheReward(McLife.Ent, 600), 1, 3);
+        // Healed again and his stock filled, he shoots the boss and his two (those that came
+        // before he fell).
+        life.SetMaxHealth();
+        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, true);
+        Assert.InRange(ShootEnts(30 * 120, () => RewardShown), 1, 3);
         TakeReward();
         Assert.Equal(paid + 750, Money);
     }

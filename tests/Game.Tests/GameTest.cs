@@ -92,6 +92,90 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The user shoots the Ents about him for the frames given or until `until`, circling them to
+    /// dodge their clods: his left thumb holds the stick to the right; while the nearest living Ent
+    /// is more than 45 degrees off his aim, his right thumb turns the camera on the look pad, lifted
+    /// and put down again at its edges; then it holds the HUD's attack area (which lies in the look
+    /// pad), which fires, and drags on to keep the aim on the Ent. Returns the Ents that died
+    /// meanwhile.
+    /// </summary>
+    protected static int ShootEnts(int frames, Func<bool> until)
+    {
+        var attack = UIGamePanel.I.transform.Find("Char/AttackButton/Areas/Button0").position;
+        var stick = MobileJoystick.I.transform.position;
+        var camera = FreeLookCam.I.transform;
+        var player = PlayerController.I.PlayerTarget.TF;
+        var alive = new System.Collections.Generic.HashSet<LifeControl>();
+        int killed = 0;
+        bool down = false, firing = false;
+        var thumb = new Touch { fingerId = 2, position = new Vector2(stick.x, stick.y), phase = TouchPhase.Began };
+        var aim = new Touch { fingerId = 1 };
+        for (int frame = 0; frame < frames && !until(); frame++)
+        {
+            killed += alive.RemoveWhere(life => life == null || !life.Lived);
+            LifeControl nearest = null;
+            foreach (var mob in UnityEngine.Object.FindObjectsOfType<McLifeInfo>())
+            {
+                var life = mob.GetComponent<LifeControl>();
+                if (mob.lifeform != McLife.Ent || !life.Lived) continue;
+                alive.Add(life);
+                if (nearest == null || (life.transform.position - player.position).sqrMagnitude < (nearest.transform.position - player.position).sqrMagnitude)
+                    nearest = life;
+            }
+            float turn = 0f;
+            if (nearest != null)
+            {
+                var way = nearest.transform.position - player.position;
+                turn = Mathf.DeltaAngle(camera.eulerAngles.y, Mathf.Atan2(way.x, way.z) * Mathf.Rad2Deg);
+            }
+            bool fire = nearest != null && Mathf.Abs(turn) <= 45f;
+            if (down && (fire != firing || nearest == null))
+            {
+                aim.phase = TouchPhase.Ended;
+                down = false;
+            }
+            else if (!down && nearest != null)
+            {
+                // The attack area, or the look pad's top clear of the HUD's buttons, at the side
+                // the drag goes from.
+                aim.position = fire ? new Vector2(attack.x, attack.y) : new Vector2(turn > 0f ? 600f : 1240f, 580f);
+                aim.phase = TouchPhase.Began;
+                down = true;
+                firing = fire;
+            }
+            else if (down)
+            {
+                // The pad turns the camera by its turn speed a screen's width, times its sensitivity.
+                float sensitivity = TouchPad.I.SensitivityX;
+                float drag = sensitivity > 0f ? Mathf.Clamp(turn / (FreeLookCam.I.TurnSpeed * sensitivity) * Screen.width, -150f, 150f) : 0f;
+                float x = aim.position.x;
+                if (drag < 0f && x <= 560f || drag > 0f && x >= Screen.width - 1f)
+                {
+                    aim.phase = TouchPhase.Ended;
+                    down = false;
+                }
+                else
+                {
+                    aim.position = new Vector2(Mathf.Clamp(x + drag, 560f, Screen.width - 1f), aim.position.y);
+                    aim.phase = TouchPhase.Moved;
+                }
+            }
+            if (down || aim.phase == TouchPhase.Ended) Input.SetTouches(thumb, aim);
+            else Input.SetTouches(thumb);
+            if (aim.phase == TouchPhase.Ended) aim.phase = TouchPhase.Canceled;
+            EngineLoop.Step();
+            thumb.position = new Vector2(stick.x + 100f, stick.y);
+            thumb.phase = TouchPhase.Moved;
+        }
+        thumb.phase = aim.phase = TouchPhase.Ended;
+        if (down) Input.SetTouches(thumb, aim);
+        else Input.SetTouches(thumb);
+        EngineLoop.Step();
+        Input.SetTouches();
+        return killed + alive.RemoveWhere(life => life == null || !life.Lived);
+    }
+
+    /// <summary>
     /// A press on the reward window's take button.
     /// </summary>
     protected static void TakeTheReward()

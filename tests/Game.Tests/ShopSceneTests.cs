@@ -39,7 +39,7 @@ public class ShopSceneTests : GameTest
     }
 
     [Fact]
-    public void AGrenadeBoughtAtTheWeaponShopIsThrownAndItsBlastHurtsATownsmanBy()
+    public void AGrenadeBoughtAtTheWeaponShopIsThrownAtATownsmanAndItsBlastHurtsHim()
     {
         LoadGameScene();
         StaticData.PD.Money = 3000;
@@ -56,21 +56,22 @@ public class ShopSceneTests : GameTest
         Press(UIGamePanel.I.transform.Find("Char/ChooseWeapon/ButtonsChooseWeapon/Button1").gameObject);
         EngineLoop.Run(20);
         Assert.Equal(WeaponsKinds.Grenade, weapons.CurrentTypeWeapon);
+        // A townsman stands 12 m ahead; thrown at him, it lands and comes to rest by him, and its
+        // blast, when its 4 s are over, hurts him.
+        var townsman = GameObject.Find("Townsman(Clone)").GetComponent<LifeControl>();
+        var ahead = Player.Info.transform.position + 12f * Player.Info.transform.forward;
         var attack = UIGamePanel.I.transform.Find("Char/AttackButton/Areas/Button0").position;
         Touch(attack.x, attack.y, TouchPhase.Began);
-        EngineLoop.Run(50);
-        Input.SetTouches();
-        EngineLoop.Run(30);
-        var grenade = Object.FindObjectOfType<Grenade>();
-
-        // A townsman stands where it lies; its blast, when its 4 s are over, hurts him.
-        var townsman = GameObject.Find("Townsman(Clone)").GetComponent<LifeControl>();
-        for (int frame = 0; frame < 120 && grenade.gameObject.activeSelf; frame++)
+        Grenade grenade = null;
+        for (int frame = 0; frame < 50 + 150 && (grenade == null || grenade.gameObject.activeSelf); frame++)
         {
-            townsman.transform.position = new Vector3(grenade.transform.position.x + 1f, 0f, grenade.transform.position.z);
+            if (frame == 50) Input.SetTouches();
+            townsman.transform.position = ahead;
             EngineLoop.Step();
+            grenade = grenade ?? Object.FindObjectOfType<Grenade>();
         }
         Assert.False(grenade.gameObject.activeSelf);
+        Assert.InRange(Vector3.Distance(grenade.transform.position, ahead), 0f, 3f);
         Assert.True(townsman.CurrentHealth < 100f);
     }
 

@@ -252,15 +252,22 @@ public class StorySceneTests : GameTest
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene8>());
         EngineLoop.Run(7 * 30);
         Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
-        // Each Ent is killed in the frame after it came.
-        var seen = new HashSet<LifeControl>();
-        int kills = 0;
-        for (int frame = 0; frame < 900 && Object.FindObjectOfType<Tutorial.Scene9>() == null; frame++, EngineLoop.Step())
-            foreach (var ent in Object.FindObjectsOfType<McLifeInfo>())
-                if (ent.lifeform == McLife.Ent && ent.GetComponent<LifeControl>().Lived && !seen.Add(ent.GetComponent<LifeControl>()) && ++kills > 0)
-                    ent.GetComponent<LifeControl>().Kill(Player.Info, true);
-        // Three Ents, then four, then the boss and those of his two that came before he fell.
-        Assert.InRange(kills, 8, 10);
+        // The old man's shotgun in his hands has no shells: he takes the submachine gun the gun
+        // shop's tutorial sold him (played above) by the HUD's arrow and shoots them: three Ents,
+        // then four, then the boss and those of his two that came before he fell.
+        var weapons = PlayerController.I.ControlWeapon;
+        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, false);
+        for (int i = 0; i < 6 && weapons.CurrentTypeWeapon != WeaponsKinds.Stack_1798; i++)
+        {
+            Press(UIGamePanel.I.transform.Find("Char/ChooseWeapon/ButtonsChooseWeapon/Button1").gameObject);
+            EngineLoop.Run(20);
+        }
+        int kills = ShootEnts(30 * 120, () => Object.FindObjectOfType<EDMGameScene2>() != null);
+        // Healed, with a second stock, for the boss.
+        Player.Info.LifeControl.SetMaxHealth();
+        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, false);
+        kills += ShootEnts(30 * 120, () => Object.FindObjectOfType<Tutorial.Scene9>() != null);
+        Assert.True(kills >= 8, kills + " Ents");
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
     }
 

@@ -196,6 +196,26 @@ public class VehicleSceneTests : GameTest
     }
 
     [Fact]
+    public void APlayerRunOverByATrafficCarFallsGetsUpAndWalksOnByTheStick()
+    {
+        LoadGameScene();
+        EngineLoop.Run(30 * 3);
+        // A traffic car on its way finds him on the road before it.
+        var car = Object.FindObjectsOfType<TSTrafficAI>().First(c => c.Rigid.velocity.magnitude > 3f);
+        var player = Player.Info;
+        player.TF.position = car.transform.position + car.Rigid.velocity.normalized * 2.5f;
+        EngineLoop.Step();
+        Assert.True(player.LifeControl.CurrentHealth < 100f);
+        Assert.True(player.MoveControl.IsFallState);
+        // He lies for his fall and gets up (a second each), and the stick walks him off the road.
+        EngineLoop.Run(30 * 2 + 5);
+        Assert.False(player.MoveControl.IsFallState);
+        var from = player.TF.position;
+        WalkTo(from + new Vector3(-5f, 0f, 0f));
+        Assert.InRange(Vector3.Distance(player.TF.position, from + new Vector3(-5f, 0f, 0f)), 0f, 0.6f);
+    }
+
+    [Fact]
     public void TrafficStopsAtTheCrossingsRedLightAndGoesOnGreen()
     {
         LoadGameScene();

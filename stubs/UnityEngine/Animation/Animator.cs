@@ -76,12 +76,13 @@ namespace UnityEngine
         internal readonly List<(int parameter, int value, int state, int layer)> entries = new List<(int, int, int, int)>();
 
         // Stand-in only: a state that the controller's transitions enter on a layer when an int
-        // parameter takes a value, and its clip's events (time normalized: a placeholder clip lasts
-        // 1 s), sent to the animator's scripts as the state passes them.
+        // parameter takes a value (none: the scripts play it by name), and its clip's events (time
+        // normalized: a placeholder clip lasts 1 s), sent to the animator's scripts as the state
+        // passes them.
         public void AddState(string state, int layer, string intParameter, int value, params AnimationEvent[] events)
         {
             int hash = Animator.StringToHash(state);
-            entries.Add((Animator.StringToHash(intParameter), value, hash, layer));
+            if (intParameter != null) entries.Add((Animator.StringToHash(intParameter), value, hash, layer));
             stateEvents[hash] = events;
         }
     }
