@@ -182,7 +182,7 @@ public class ControlsSceneTests : GameTest
     {
         LoadGameScene();
         var hand = Player.Info.transform.Find("Hips/Spine/Chest/RightHand").position;
-        var townsman = GameObject.Find("Townsman(Clone)").GetComponent<LifeControl>();
+        var townsman = ATownsmanOnFoot();
         // The townsman stands at the fist until the punch's hit, 0.4 s in.
         HoldAttack();
         for (int frame = 1; frame <= 16; frame++)
@@ -230,7 +230,7 @@ public class ControlsSceneTests : GameTest
         EngineLoop.Run(20);
         Assert.False(bar.activeInHierarchy);
         // A townsman stands in the aim (checked twice a second).
-        var townsman = GameObject.Find("Townsman(Clone)").transform;
+        var townsman = ATownsmanOnFoot().transform;
         for (int frame = 0; frame < 20; frame++)
         {
             townsman.position = new Vector3(0f, 0f, 8f);

@@ -176,6 +176,16 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// A townsman walking the streets (the first found may be a traffic bike's rider, or one with
+    /// no body to hit).
+    /// </summary>
+    protected static LifeControl ATownsmanOnFoot()
+    {
+        return System.Linq.Enumerable.First(UnityEngine.Object.FindObjectsOfType<NPC_HumanAI_Townspeople>(), t => !t.IsCop && t.gameObject.activeInHierarchy
+            && !t.GetComponent<CharacterInfo>().GetCarControl.CharInVehicle && t.GetComponentInChildren<Collider>() != null).GetComponent<LifeControl>();
+    }
+
+    /// <summary>
     /// A press on the reward window's take button.
     /// </summary>
     protected static void TakeTheReward()

@@ -58,7 +58,7 @@ public class ShopSceneTests : GameTest
         Assert.Equal(WeaponsKinds.Grenade, weapons.CurrentTypeWeapon);
         // A townsman stands 12 m ahead; thrown at him, it lands and comes to rest by him, and its
         // blast, when its 4 s are over, hurts him.
-        var townsman = GameObject.Find("Townsman(Clone)").GetComponent<LifeControl>();
+        var townsman = ATownsmanOnFoot();
         var ahead = Player.Info.transform.position + 12f * Player.Info.transform.forward;
         var attack = UIGamePanel.I.transform.Find("Char/AttackButton/Areas/Button0").position;
         Touch(attack.x, attack.y, TouchPhase.Began);

@@ -91,10 +91,12 @@ namespace UnityEngine
         public static void Quit() => Lifecycle.SendToAll("OnApplicationQuit", null);
 
         // Destroys every object (OnDisable and OnDestroy are sent) and clears loop, time, scene,
-        // Resources and random state. RuntimeInitializeOnLoadMethod methods do not run again.
+        // Resources and random state, and the order in which objects are found. RuntimeInitializeOnLoadMethod
+        // methods do not run again.
         public static void Reset()
         {
             Lifecycle.DestroyEverything();
+            Registry.Reset();
             Scheduler.Clear();
             SceneManager.ResetState();
             Resources.ResetState();

@@ -189,6 +189,17 @@ namespace UnityEngine
             return sets;
         }
 
+        // Stand-in only: the objects left after a reset, in the order they were made, in new sets,
+        // so what is found next is found in the order it is made, whatever came before.
+        internal static void Reset()
+        {
+            var live = All();
+            live.Sort((a, b) => a.m_InstanceID.CompareTo(b.m_InstanceID));
+            s_ByType.Clear();
+            s_Assignable.Clear();
+            foreach (var o in live) Add(o);
+        }
+
         // A snapshot, so callers may create and destroy objects while they walk it.
         internal static List<T> Live<T>() where T : class
         {
