@@ -399,6 +399,8 @@ public static partial class GameScene
         Set(mission, "m_UIPrefab", EntsUi());
         var player = Child(go, "PlayerPos").transform;
         player.position = at;
+        // He stands facing the spawn points, whence the Ents come.
+        player.rotation = Quaternion.LookRotation(Vector3.back);
         Set(mission, playerField, player);
         var points = Child(go, "SpawnPoints");
         // South of the player's place: the spawner turns an Ent to no side, so it comes facing north.

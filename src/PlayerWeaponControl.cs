@@ -109,7 +109,9 @@ public class PlayerWeaponControl : IChooseWeapon
 
         if (character.CombatControl != null)
         {
-            // The combat clears its input each frame after reading it.
+            // The combat clears its input each frame after reading it. The player always aims
+            // (at FakeAimPoint): a gun leaves its attack for the aim when the button is let go.
+            character.CombatControl.InputData.Aim = 1;
             character.CombatControl.InputData.Attack |= attack ? 1 : 0;
             character.CombatControl.InputData.Reload |= reload ? 1 : 0;
         }

@@ -160,6 +160,24 @@ public class ControlsSceneTests : GameTest
     }
 
     [Fact]
+    public void TheMinigunStopsWhenLetGoAndReloadsItsEmptyCageFromTheStock()
+    {
+        LoadGameScene();
+        var minigun = Take(WeaponsKinds.M134, 400);
+        // A second's spin-up, then its 200 rounds.
+        HoldAttack();
+        EngineLoop.Run(30 * 10);
+        Assert.Equal(0, minigun.Ammo.CurCountAmmoInCage);
+        // Let go, it reloads on its own: 3 s.
+        Release();
+        EngineLoop.Run(30 * 4);
+        Assert.Equal(200, minigun.Ammo.CurCountAmmoInCage);
+        Assert.Equal(0, minigun.Ammo.CountAmmo);
+        EngineLoop.Run(30);
+        Assert.Equal(200, minigun.Ammo.CurCountAmmoInCage);
+    }
+
+    [Fact]
     public void AGrenadeFliesAheadAndExplodes()
     {
         LoadGameScene();
