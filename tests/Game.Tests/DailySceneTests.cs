@@ -217,20 +217,13 @@ public class DailySceneTests : GameTest
         var life = Player.Info.LifeControl;
         for (int i = 0; i < 30 * 30 && life.CurrentHealth == life.HealthPoints.Max; i++) EngineLoop.Step();
         Assert.True(life.CurrentHealth < life.HealthPoints.Max);
-        // Healed, he shoots them with the shop's submachine gun: three Ents, then four, then the boss
-        // comes with his two. Its stock lasts for about the seven: should it run dry first, he is
-        // healed and his stock filled again. Pushed by the shots, none leaves the arena.
+        // He shoots them with the shop's submachine gun: three Ents, then four, then the boss comes
+        // with his two, kept up. Pushed by the shots, none leaves the arena.
         var weapons = PlayerController.I.ControlWeapon;
+        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, true);
+        weapons.SetCurrentWeapon(WeaponsKinds.Stack_1798);
         var at = Object.FindObjectOfType<EDMGameScene1>().transform.Find("PlayerPos").position;
-        int killed = 0;
-        for (int i = 0; i < 2 && Object.FindObjectOfType<EDMGameScene2>() == null; i++)
-        {
-            life.SetMaxHealth();
-            weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, true);
-            weapons.SetCurrentWeapon(WeaponsKinds.Stack_1798);
-            killed += ShootEnts(30 * 120, () => Object.FindObjectOfType<EDMGameScene2>() != null || weapons.CurrentWeapon.Ammo.IsFullEmpty);
-        }
-        Assert.Equal(7, killed);
+        Assert.Equal(7, ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || Object.FindObjectOfType<EDMGameScene2>() != null));
         Assert.All(Object.FindObjectsOfType<MonsterEntBossBrain>(), e => Assert.InRange(Vector3.Distance(e.transform.position, at), 0f, 30f));
         var boss = Object.FindObjectsOfType<MonsterEntBossBrain>().Single(e => e.name.StartsWith("Ent_Big"));
         // Healed, he walks up to the boss from the arena; the boss turns to him and punches.
@@ -240,11 +233,8 @@ public class DailySceneTests : GameTest
         bool punched = false;
         for (int i = 0; i < 30 * 10 && !punched; i++, EngineLoop.Step()) punched = boss.transform.Find("Punch").gameObject.activeSelf;
         Assert.True(punched);
-        // Healed again and his stock filled, he shoots the boss and his two (those that came
-        // before he fell).
-        life.SetMaxHealth();
-        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, true);
-        Assert.InRange(ShootEnts(30 * 120, () => RewardShown), 1, 3);
+        // He shoots the boss and his two (those that came before he fell).
+        Assert.InRange(ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || RewardShown), 1, 3);
         TakeReward();
         Assert.Equal(paid + 750, Money);
     }

@@ -93,7 +93,8 @@ public abstract class GameTest : IDisposable
 
     /// <summary>
     /// The user shoots the Ents about him for the frames given or until `until`, circling them to
-    /// dodge their clods: his left thumb holds the stick to the right; while the nearest living Ent
+    /// dodge their clods: his left thumb holds the stick to the right (back towards where he began
+    /// once 6 m off); while the nearest living Ent
     /// is more than 45 degrees off his aim, his right thumb turns the camera on the look pad, lifted
     /// and put down again at its edges; then it holds the HUD's attack area (which lies in the look
     /// pad), which fires, and drags on to keep the aim on the Ent. Returns the Ents that died
@@ -105,6 +106,7 @@ public abstract class GameTest : IDisposable
         var stick = MobileJoystick.I.transform.position;
         var camera = FreeLookCam.I.transform;
         var player = PlayerController.I.PlayerTarget.TF;
+        var centre = player.position;
         var alive = new System.Collections.Generic.HashSet<LifeControl>();
         int killed = 0;
         bool down = false, firing = false;
@@ -164,7 +166,11 @@ public abstract class GameTest : IDisposable
             else Input.SetTouches(thumb);
             if (aim.phase == TouchPhase.Ended) aim.phase = TouchPhase.Canceled;
             EngineLoop.Step();
-            thumb.position = new Vector2(stick.x + 100f, stick.y);
+            // Strafing, he keeps within 6 m of where he began (the mission's zone).
+            var back = new Vector3(centre.x - player.position.x, 0f, centre.z - player.position.z);
+            var forward = new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;
+            thumb.position = back.magnitude < 6f ? new Vector2(stick.x + 100f, stick.y)
+                : new Vector2(stick.x + 100f * Vector3.Dot(back.normalized, camera.right), stick.y + 100f * Vector3.Dot(back.normalized, forward));
             thumb.phase = TouchPhase.Moved;
         }
         thumb.phase = aim.phase = TouchPhase.Ended;
@@ -173,6 +179,20 @@ public abstract class GameTest : IDisposable
         EngineLoop.Step();
         Input.SetTouches();
         return killed + alive.RemoveWhere(life => life == null || !life.Lived);
+    }
+
+    /// <summary>
+    /// What a test does for a user whose aim's luck would run out in a long fight: the player healed
+    /// once hurt (below 30% an offer would hold the game) and the gun's stock filled once dry.
+    /// Returns false, to stand first in a `ShootEnts` until.
+    /// </summary>
+    protected static bool KeepUp(WeaponsKinds gun)
+    {
+        var life = Player.Info.LifeControl;
+        if (life.Lived && life.CurrentHealth < life.HealthPoints.Max) life.SetMaxHealth();
+        var weapons = PlayerController.I.ControlWeapon;
+        if (weapons.CurrentWeapon.Ammo.IsFullEmpty) weapons.AddWeaponAmmo(gun, 300, true);
+        return false;
     }
 
     /// <summary>

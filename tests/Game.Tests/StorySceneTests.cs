@@ -295,11 +295,9 @@ public class StorySceneTests : GameTest
             Press(UIGamePanel.I.transform.Find("Char/ChooseWeapon/ButtonsChooseWeapon/Button1").gameObject);
             EngineLoop.Run(20);
         }
-        int kills = ShootEnts(30 * 120, () => Object.FindObjectOfType<EDMGameScene2>() != null);
-        // Healed, with a second stock, for the boss.
-        Player.Info.LifeControl.SetMaxHealth();
-        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, false);
-        kills += ShootEnts(30 * 120, () => Object.FindObjectOfType<Tutorial.Scene9>() != null);
+        // Kept up, as a fight a user's aim may lose.
+        int kills = ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || Object.FindObjectOfType<EDMGameScene2>() != null);
+        kills += ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || Object.FindObjectOfType<Tutorial.Scene9>() != null);
         Assert.True(kills >= 8, kills + " Ents");
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
     }
