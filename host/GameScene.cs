@@ -43,6 +43,8 @@ public static partial class GameScene
         var rig = new GameObject("FreeLookCameraRig");
         var pivot = Child(rig, "Pivot");
         pivot.transform.localPosition = new Vector3(0f, 1.5f, 0f);
+        // The pivot's rest tilt, 15° down, as FreeLookCam puts it back (pivotRot): the tilt a drag starts from.
+        pivot.transform.localRotation = Quaternion.Euler(15f, 0f, 0f);
         var camera = Child(pivot, "Main Camera");
         // Behind and above the player, looking nearly level past its head (the pivot tilts 15° down).
         camera.transform.localPosition = new Vector3(0f, 0f, -3f);
@@ -53,6 +55,11 @@ public static partial class GameScene
         var look = rig.AddComponent<FreeLookCam>();
         // The rig catches up with a look drag within a fraction of a second.
         Set(look, "m_TurnSmoothing", 10f);
+        // A look drag tilts the pivot too, from 45° down (the view's line 33° down: a zombie at the
+        // player's feet) to 20° up (the camera still above the ground).
+        Set(look, "UseX", true);
+        Set(look, "m_TiltMin", 45f);
+        Set(look, "m_TiltMax", 20f);
         return look;
     }
 

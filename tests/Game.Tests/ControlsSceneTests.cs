@@ -112,6 +112,46 @@ public class ControlsSceneTests : GameTest
     }
 
     [Fact]
+    public void AZombieBitingThePlayerIsHitOnceLookSwipesTiltTheViewDownOntoIt()
+    {
+        LoadGameScene();
+        Take(WeaponsKinds.G_17, 34);
+        GameObject zombie = null;
+        EngineLoop.Build(() => zombie = Object.Instantiate(GameScene.Monster("Zombie", McLife.Zombie), new Vector3(0f, 0f, 8f), Quaternion.Euler(0f, 180f, 0f)));
+        var mover = zombie.GetComponent<McLifeMover>();
+        var life = zombie.GetComponent<LifeControl>();
+        for (int frame = 0; frame < 150 && mover.State != McLifeMove.Attack; frame++) EngineLoop.Step();
+        Assert.Equal(McLifeMove.Attack, mover.State);
+        // It stays where it bites from (the stand-in's bodies do not push each other apart).
+        var bite = zombie.transform.position;
+        System.Action step = () => { zombie.transform.position = bite; EngineLoop.Step(); };
+
+        // It is under the view's line: a finger swipes down the look pad until the middle of its body
+        // is in the middle of the view (two swipes), then holds the attack button.
+        var middle = zombie.transform.Find("Hips/Spine");
+        bool low = true;
+        for (int swipe = 0; swipe < 3 && low; swipe++)
+        {
+            Touch(900f, 600f, TouchPhase.Began);
+            step();
+            for (float y = 590f; y > 0f && (low = Camera.main.WorldToScreenPoint(middle.position).y < Screen.height / 2f); y -= 10f)
+            {
+                Touch(900f, y, TouchPhase.Moved);
+                step();
+            }
+            Release();
+            step();
+        }
+        HoldAttack();
+        for (int frame = 0; frame < 150; frame++) step();
+        Release();
+
+        // Its body takes shot after shot.
+        Assert.InRange(life.CurrentHealth, 1f, 50f);
+        Assert.True(Player.Info.LifeControl.Lived);
+    }
+
+    [Fact]
     public void ShotsHurtAnEnt()
     {
         LoadGameScene();
