@@ -188,7 +188,9 @@ public static partial class GameScene
     {
         var loose = Child(character, "Detached" + name);
         loose.AddComponent<Rigidbody>();
-        loose.AddComponent<BoxCollider>();
+        // A limb's copy is the size of the limb (its hit sphere's 0.3 m), not a 1 m box.
+        var box = loose.AddComponent<BoxCollider>();
+        if (name != "Body") box.size = new Vector3(0.3f, 0.3f, 0.3f);
         loose.SetActive(false);
         return loose;
     }

@@ -122,10 +122,6 @@ public class ControlsSceneTests : GameTest
         var life = zombie.GetComponent<LifeControl>();
         for (int frame = 0; frame < 150 && mover.State != McLifeMove.Attack; frame++) EngineLoop.Step();
         Assert.Equal(McLifeMove.Attack, mover.State);
-        // It stays where it bites from (the stand-in's bodies do not push each other apart).
-        var bite = zombie.transform.position;
-        System.Action step = () => { zombie.transform.position = bite; EngineLoop.Step(); };
-
         // It is under the view's line: a finger swipes down the look pad until the middle of its body
         // is in the middle of the view (two swipes), then holds the attack button.
         var middle = zombie.transform.Find("Hips/Spine");
@@ -133,17 +129,17 @@ public class ControlsSceneTests : GameTest
         for (int swipe = 0; swipe < 3 && low; swipe++)
         {
             Touch(900f, 600f, TouchPhase.Began);
-            step();
+            EngineLoop.Step();
             for (float y = 590f; y > 0f && (low = Camera.main.WorldToScreenPoint(middle.position).y < Screen.height / 2f); y -= 10f)
             {
                 Touch(900f, y, TouchPhase.Moved);
-                step();
+                EngineLoop.Step();
             }
             Release();
-            step();
+            EngineLoop.Step();
         }
         HoldAttack();
-        for (int frame = 0; frame < 150; frame++) step();
+        for (int frame = 0; frame < 150; frame++) EngineLoop.Step();
         Release();
 
         // Its body takes shot after shot.

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: NavMeshAgent, which walks straight along its path at its speed. Not Unity's code.
+// Stand-in for the Unity engine: NavMeshAgent, which walks straight along its path, speeding up to its speed by its acceleration (from rest, and at once to rest when stopped). Not Unity's code.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -7,6 +7,7 @@ namespace UnityEngine.AI
     {
         readonly List<Vector3> m_Corners = new List<Vector3>();
         Vector3 m_Pos;
+        float m_Speed;
         bool m_UpdatePosition = true;
 
         public float speed { get; set; } = 3.5f;
@@ -81,20 +82,21 @@ namespace UnityEngine.AI
 
         public bool Warp(Vector3 newPosition)
         {
-            m_Pos = newPosition; transform.position = newPosition;
+            m_Pos = newPosition; transform.position = newPosition; m_Speed = 0f;
             return true;
         }
 
         private void OnEnable() => m_Pos = transform.position;
 
-        private void OnDisable() => m_Corners.Clear();
+        private void OnDisable() { m_Corners.Clear(); m_Speed = 0f; }
 
         private void Update()
         {
             // An agent with no acceleration never gets going (the game uses this to plan only).
-            if (!hasPath || isStopped || acceleration <= 0f) return;
+            if (!hasPath || isStopped || acceleration <= 0f) { m_Speed = 0f; return; }
+            m_Speed = Mathf.Min(m_Speed + acceleration * Time.deltaTime, speed);
             Vector3 p = nextPosition, start = p;
-            float step = Mathf.Min(speed * Time.deltaTime, remainingDistance - stoppingDistance);
+            float step = Mathf.Min(m_Speed * Time.deltaTime, remainingDistance - stoppingDistance);
             while (step > 0f)
             {
                 Vector3 to = m_Corners[0] - p; float d = to.magnitude;
