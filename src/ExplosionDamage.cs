@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Deals Damage once to every LifeControl within CastData.Radius, on the first Update after each
-/// enable (so a component added in code can be set up first, and a re-enabled one hits again).
+/// Deals Damage once to every LifeControl within CastData.Radius each time it is enabled, at once:
+/// added by VisualEffectController.AddExplosion, it hits what stands there as the vehicle blows up,
+/// not a vehicle that a restart spawns there after; the Ent's punch, switched on again, hits again.
 /// </summary>
 public class ExplosionDamage : MonoBehaviour
 {
@@ -14,20 +15,11 @@ public class ExplosionDamage : MonoBehaviour
     public float RadiusDamage = 5f;
     public float Damage = 100f;
 
-    private bool m_Pending;
-
     private void OnEnable()
     {
-        m_Pending = true;
-    }
-
-    private void Update()
-    {
-        if (!m_Pending)
-            return;
-
-        m_Pending = false;
-        DamageInRadius(transform.position, CastData.Radius, CastData.QueryTrigger,
+        // AddExplosion enables the component before it copies RadiusDamage into CastData.
+        float radius = CastData.Radius > 0f ? CastData.Radius : RadiusDamage;
+        DamageInRadius(transform.position, radius, CastData.QueryTrigger,
             new IncomeDamageInfo { InDmg = Damage, ReceivedDmg = Damage, Source = gameObject });
     }
 

@@ -193,6 +193,24 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
+    public void TheCopsCutsceneZombiesGoForTheCopsAndThePlayerLivesThroughIt()
+    {
+        SkipToTutorialStep("Scene2");
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene2>());
+        var health = Player.Info.LifeControl.CurrentHealth;
+        var cops = Array.ConvertAll(new[] { "Cop0", "Cop1", "Cop2" }, cop => GameObject.Find("Scene2(Clone)").transform.Find(cop).GetComponent<PrilaVan.IObjectForWaypoint>().Get().transform);
+        EngineLoop.Run(13 * 30);
+        // The immortal zombie is at the first cop's side, the next one on its way to the third.
+        var zombies = Array.FindAll(GameObject.Find("Scene2(Clone)").GetComponentsInChildren<McLifeMover>(), zombie => zombie.GetComponent<LifeControl>().Lived);
+        Assert.Equal(2, zombies.Length);
+        Assert.Contains(zombies, zombie => zombie.GetTarget() == cops[0] && Vector3.Distance(zombie.transform.position, cops[0].position) < 2f);
+        Assert.Contains(zombies, zombie => zombie.GetTarget() == cops[2]);
+        EngineLoop.Run(3 * 30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene2>());
+        Assert.Equal(health, Player.Info.LifeControl.CurrentHealth);
+    }
+
+    [Fact]
     public void ACarBurntOnTheDriveToTheOldManIsReplacedWhenTheStepRestarts()
     {
         SkipToTutorialStep("GameScene4");
@@ -201,16 +219,31 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         var car = Player.Info.GetCarControl.GetCurrentVehicle();
 
-        // Half way to the old man the car burns out with him in it; the step restarts with him in
-        // a new one where the first stood.
-        car.transform.position = new Vector3(-8f, 0f, 110f);
-        EngineLoop.Step();
+        // A second on from the start, gas and right held, the car burns out with him in it; the
+        // step restarts with him in a new one where the first stood, which the blast of the cop's
+        // car beside it, set off by the first, came before.
+        CarButton(1, 0, true);
+        CarButton(3, 3, true);
+        EngineLoop.Run(30);
         car.LifeControlVehicle.Kill(null, true);
         EngineLoop.Run(5);
+        CarButton(1, 0, false);
+        CarButton(3, 3, false);
         Assert.Equal("Restart Tutorial", m_Events[m_Events.Count - 1]);
         var again = Player.Info.GetCarControl.GetCurrentVehicle();
         Assert.NotSame(car, again);
         Assert.True(again.LifeControlVehicle.Lived);
+
+        // The death dialog's restart, the driving hint again, and he drives it to the old man.
+        RestartFromTheDeathDialog();
+        EngineLoop.Run(70);
+        var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
+        if (hint.activeInHierarchy) Press(hint);
+        EngineLoop.Run(5);
+        DriveTo(new Vector3(-13f, 0f, 153f));
+        EngineLoop.Run(30);
+        Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene5>());
+        Assert.True(Vector3.Distance(new Vector3(-13f, 0f, 153f), again.transform.position) < 10f);
     }
 
     [Fact]
@@ -312,12 +345,65 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
+    public void OnTheWayToGrandmaTheOwlHoldsOverTheBarrelsAndThenFliesOff()
+    {
+        SkipToMission2Step("PreSceneMission_2_2");
+        var owl = GameObject.Find("Story/Owl").transform;
+        var place = SerializedFields.Get<Transform>(Object.FindObjectOfType<PreSceneMission_2_2>(), "owlPlace");
+        // At 2.5 s the owl cools down from its flight: it holds at its place.
+        EngineLoop.Run(3 * 30);
+        Assert.Same(place, owl.parent);
+        Assert.Equal(place.position, owl.position);
+        // At 12.5 s it flies off to the sky.
+        EngineLoop.Run(10 * 30);
+        Assert.True(Vector3.Distance(place.position, owl.position) > 5f);
+        Assert.DoesNotContain("Exception", m_Log.ToString());
+    }
+
+    [Fact]
+    public void ABikeBurntOnTheRideHomeFailsTheStepOnceAndTheRestartRidesOnANewOne()
+    {
+        SkipToMission2Step("GameScene2_5_GoToGrandmaHouse");
+        EngineLoop.Run(5);
+        var bike = Player.Info.GetCarControl.GetCurrentVehicle();
+
+        // Shot where it stands, the bike blows up and its rider dies with it; the restart's new
+        // bike, where the first stood, is out of the blast that came with the explosion.
+        bike.LifeControlVehicle.SetDamage(1000f);
+        EngineLoop.Run(30);
+        Assert.Equal(new[] { "Fail Mission_2", "Restart Mission_2" }, m_Events.GetRange(3, m_Events.Count - 3));
+        Assert.False(Player.Info.LifeControl.Lived);
+        var again = Player.Info.GetCarControl.GetCurrentVehicle();
+        Assert.NotSame(bike, again);
+        Assert.True(again.LifeControlVehicle.Lived);
+
+        // The death dialog's restart brings him back on it, and he rides on home.
+        RestartFromTheDeathDialog();
+        EngineLoop.Run(30 * 2);
+        Assert.True(Player.Info.LifeControl.Lived);
+        Assert.Same(again, Player.Info.GetCarControl.GetCurrentVehicle());
+        var from = again.transform.position;
+        DriveTo(new Vector3(-30f, 0f, 85f));
+        Assert.True(Vector3.Distance(from, again.transform.position) > 10f);
+    }
+
+    // A new game whose tutorial, its opening skipped, ends at once, and whose mission 2 goes
+    // straight to the named step.
+    private void SkipToMission2Step(string name)
+    {
+        LoadGameScene(tutorial: true);
+        var tutorial = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("TutorialMission").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        tutorial.RemoveRange(1, tutorial.Count - 1);
+        var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("Story").transform.Find("StoryMission2").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
+        steps.RemoveRange(0, steps.FindIndex(step => step.name == name));
+        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
+        EngineLoop.Run(5);
+    }
+
+    [Fact]
     public void TheTutorialsEndStartsStoryMission2WhichIsPlayedToItsEnd()
     {
         LoadGameScene(tutorial: true);
-        // Each kill is a crime to the police (EventsHandlerPolice), whose shots would throw him off
-        // the ride; their chase is the police's own job, so here his crimes are not counted.
-        ControllerMiscPolice.I.IsTakeRating = false;
         // The tutorial from its opening straight to its end: its steps are played above.
         var steps = SerializedFields.Get<List<PrilaVan.SubMission>>(GameObject.Find("TutorialMission").GetComponent<PrilaVan.WholeMissionControllerSpawner>(), "m_SubMissions");
         steps.RemoveRange(1, steps.Count - 1);
