@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator and its state, clip, parameter and controller types. Keeps parameters and the state last played; the host's placeholders for the missing clips give root motion and clip events, and hold the rig's pose as built. Not Unity's code.
+// Stand-in for the Unity engine: Animator and its state, clip, parameter and controller types. Keeps parameters and the state last played; nothing is animated, but the host's placeholders for the missing clips give root motion and clip events. Not Unity's code.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -228,28 +228,7 @@ namespace UnityEngine
         // After the Update calls of each frame, as Unity evaluates animators: each placeholder
         // clip event that a playing state has passed since the last frame goes to the scripts.
         [System.Runtime.CompilerServices.ModuleInitializer]
-        internal static void Init() { EngineLoop.AfterUpdate += SendEvents; EngineLoop.AfterUpdate += WritePoses; }
-
-        List<(Transform bone, Vector3 position, Quaternion rotation)> pose;
-
-        // Each frame the placeholder clip writes the bones under the hips back to the pose the rig
-        // was built in (taken at its first evaluation), so what IK turns after it lasts one frame.
-        static void WritePoses()
-        {
-            foreach (var a in Object.LiveObjects<Animator>())
-            {
-                Transform hips = a.runtimeAnimatorController != null && a.isActiveAndEnabled ? a.GetBoneTransform(HumanBodyBones.Hips) : null;
-                if (hips == null) continue;
-                if (a.pose == null)
-                {
-                    a.pose = new List<(Transform, Vector3, Quaternion)>();
-                    foreach (var bone in hips.GetComponentsInChildren<Transform>(true))
-                        if (bone != hips) a.pose.Add((bone, bone.localPosition, bone.localRotation));
-                }
-                foreach (var (bone, position, rotation) in a.pose)
-                    if (bone != null) { bone.localPosition = position; bone.localRotation = rotation; }
-            }
-        }
+        internal static void Init() { EngineLoop.AfterUpdate += SendEvents; }
 
         static void SendEvents()
         {
