@@ -98,8 +98,7 @@ public static partial class GameScene
     {
         character.layer = BodyLayer;
         var hips = Limb(character, "Hips", TypeCharacterLimb.Lap, 0f, 1f);
-        var spine = Child(hips, "Spine");
-        spine.transform.localPosition = new Vector3(0f, 0.2f, 0f);
+        var spine = Limb(hips, "Spine", TypeCharacterLimb.Chest, 0f, 0.2f);
         var chest = Limb(spine, "Chest", TypeCharacterLimb.Chest, 0f, 0.25f);
         var neck = Child(chest, "Neck");
         neck.transform.localPosition = new Vector3(0f, 0.15f, 0f);

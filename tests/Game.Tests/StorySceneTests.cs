@@ -485,6 +485,10 @@ public class StorySceneTests : GameTest
         Press(skip);
         EngineLoop.Run(30);
         Assert.Same(bike, Player.Info.GetCarControl.GetCurrentVehicle());
+        // His thirty kills were crimes to the police (EventsHandlerPolice), whose chase on the way
+        // (shots that crash the bike or kill him, an arrest) is the police's own job: here his
+        // stars are let go.
+        ControllerMiscPolice.I.Stars = 0;
         DriveTo(new Vector3(-30f, 0f, 85f));
         EngineLoop.Run(30);
 
