@@ -17,15 +17,6 @@ public class ControlsSceneTests : GameTest
 
     static void Release() => Input.SetTouches();
 
-    // The weapon of this kind with its ammo, taken into the hand.
-    static GlobalWeapon Take(WeaponsKinds kind, int ammo)
-    {
-        Weapons.AddWeaponAmmo(kind, ammo, true);
-        Weapons.SetCurrentWeapon(kind);
-        EngineLoop.Run(20);
-        return Weapons.CurrentWeapon;
-    }
-
     [Fact]
     public void TheLookPadTurnsTheCameraWithTheLookSensitivities()
     {

@@ -63,7 +63,22 @@ public class DailySceneTests : GameTest
         WalkTo(new Vector3(-40f, 0f, 27f));
         EngineLoop.Run(30);
         Assert.NotEmpty(zombies.GetEnemies);
-        Assert.True(KillUntilTheReward(McLife.Zombie, 250) >= 2);
+        // He shoots them on the policeman with the gun a user has (the shop's pistol), aiming at the
+        // middle of the nearest, until the reward: the policeman lives.
+        var policeman = Object.FindObjectOfType<GameScene_D_RNPC0_1_RescueNPC>().GetComponentInChildren<ImprovedAICharacterControl>().GetComponent<LifeControl>();
+        Take(WeaponsKinds.G_17, 51);
+        var aim = new Aim();
+        for (int frame = 0; frame < 30 * 60 && !RewardShown; frame++)
+        {
+            var zombie = Object.FindObjectsOfType<McLifeInfo>().Where(m => m.GetComponent<LifeControl>().Lived)
+                .OrderBy(m => Vector3.Distance(m.transform.position, Player.Info.TF.position)).FirstOrDefault();
+            if (zombie != null) aim.Step(zombie.transform.Find("Hips/Spine"));
+            else aim.Stop();
+            EngineLoop.Step();
+        }
+        aim.Stop();
+        Assert.True(RewardShown);
+        Assert.True(policeman.Lived);
         TakeReward();
         Assert.Equal(paid + 350, Money);
 

@@ -182,6 +182,75 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
+    /// The weapon of this kind with its ammo, taken into the hand.
+    /// </summary>
+    protected static GlobalWeapon Take(WeaponsKinds kind, int ammo)
+    {
+        var weapons = PlayerController.I.ControlWeapon;
+        weapons.AddWeaponAmmo(kind, ammo, true);
+        weapons.SetCurrentWeapon(kind);
+        EngineLoop.Run(20);
+        return weapons.CurrentWeapon;
+    }
+
+    /// <summary>
+    /// The user's right thumb keeps his aim on a body, one frame a call: while the body is off the
+    /// view's middle (1.5 degrees, 3 once firing) it turns and tilts the view on the look pad; on it,
+    /// it holds the HUD's attack area, which fires, and drags on to keep the aim there (the area
+    /// drags at half the pad's rate). Stop lifts it.
+    /// </summary>
+    protected sealed class Aim
+    {
+        private Touch m_Thumb = new Touch { fingerId = 1 };
+        private bool m_Down, m_Firing;
+
+        public void Step(Transform body)
+        {
+            var attack = UIGamePanel.I.transform.Find("Char/AttackButton/Areas/Button0").position;
+            var local = Camera.main.transform.InverseTransformPoint(body.position);
+            float yaw = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
+            float pitch = Mathf.Atan2(local.y, new Vector2(local.x, local.z).magnitude) * Mathf.Rad2Deg;
+            float off = Mathf.Max(Mathf.Abs(yaw), Mathf.Abs(pitch));
+            bool fire = off < (m_Firing ? 3f : 1.5f);
+            if (m_Down && fire != m_Firing)
+            {
+                m_Thumb.phase = TouchPhase.Ended;
+                m_Down = false;
+            }
+            else if (!m_Down)
+            {
+                m_Thumb.position = fire ? new Vector2(attack.x, attack.y) : new Vector2(900f, pitch < 0f ? 600f : 60f);
+                m_Thumb.phase = TouchPhase.Began;
+                m_Down = true;
+                m_Firing = fire;
+            }
+            else
+            {
+                float degreesPerPixel = FreeLookCam.I.TurnSpeed * (m_Firing ? 0.5f : 1f) / Screen.width;
+                var to = m_Thumb.position + new Vector2(Mathf.Clamp(0.25f * yaw / degreesPerPixel, -100f, 100f), Mathf.Clamp(0.25f * pitch / degreesPerPixel, -100f, 100f));
+                m_Down = to.x >= 560f && to.x < Screen.width && to.y >= 0f && to.y < Screen.height;
+                if (m_Down) m_Thumb.position = to;
+                m_Thumb.phase = m_Down ? TouchPhase.Moved : TouchPhase.Ended;
+            }
+            if (m_Down || m_Thumb.phase == TouchPhase.Ended) Input.SetTouches(m_Thumb);
+            else Input.SetTouches();
+            if (m_Thumb.phase == TouchPhase.Ended) m_Thumb.phase = TouchPhase.Canceled;
+        }
+
+        public void Stop()
+        {
+            if (m_Down)
+            {
+                m_Thumb.phase = TouchPhase.Ended;
+                Input.SetTouches(m_Thumb);
+                EngineLoop.Step();
+            }
+            Input.SetTouches();
+            m_Down = false;
+        }
+    }
+
+    /// <summary>
     /// What a test does for a user whose aim's luck would run out in a long fight: the player healed
     /// once hurt (below 30% an offer would hold the game) and the gun's stock filled once dry.
     /// Returns false, to stand first in a `ShootEnts` until.
