@@ -94,8 +94,8 @@ public abstract class GameTest : IDisposable
     /// <summary>
     /// The user shoots the Ents about him for the frames given or until `until`, circling them to
     /// dodge their clods: his left thumb holds the stick to the right (back towards where he began
-    /// once 6 m off); while the nearest living Ent
-    /// is more than 45 degrees off his aim, his right thumb turns the camera on the look pad, lifted
+    /// once 6 m off); while the nearest living Ent is more than 45 degrees off his aim, his right
+    /// thumb turns the camera on the look pad, lifted
     /// and put down again at its edges; then it holds the HUD's attack area (which lies in the look
     /// pad), which fires, and drags on to keep the aim on the Ent. Returns the Ents that died
     /// meanwhile.
@@ -166,7 +166,8 @@ public abstract class GameTest : IDisposable
             else Input.SetTouches(thumb);
             if (aim.phase == TouchPhase.Ended) aim.phase = TouchPhase.Canceled;
             EngineLoop.Step();
-            // Strafing, he keeps within 6 m of where he began (the mission's zone).
+            // Strafing, he keeps within 6 m of where he began, off the street and its cars, which his
+            // shots may blow up (once out there he only steps back).
             var back = new Vector3(centre.x - player.position.x, 0f, centre.z - player.position.z);
             var forward = new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;
             thumb.position = back.magnitude < 6f ? new Vector2(stick.x + 100f, stick.y)
