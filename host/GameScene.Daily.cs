@@ -389,7 +389,9 @@ public static partial class GameScene
         return (first, second);
     }
 
-    private static readonly Vector3 EntsArenaAt = new Vector3(-40f, 0f, 90f);
+    // In the forest, where the story's Ents come too: off the streets, no sidewalk or road within
+    // the 40 m that the police and the townsmen come from.
+    private static readonly Vector3 EntsArenaAt = new Vector3(-60f, 0f, 170f);
 
     // An Ents step's arena: where the player stands, the Ents' spawn points and spawner, the HUD,
     // and the task: hold out until the step's condition says so.

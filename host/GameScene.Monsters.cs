@@ -184,7 +184,8 @@ public static partial class GameScene
         var brain = ent.AddComponent<MonsterEntBossBrain>();
         Set(brain, "eyesPointTR", Point(ent, "Eyes", new Vector3(0f, 4f, 1.2f)));
         Set(brain, "clodPointTR", Point(ent, "ClodPoint", new Vector3(0f, 3f, 1.5f)));
-        Set(brain, "m_UseRageState", true);
+        // Only the boss rages, raising spikes at half health; the others keep the brain's default.
+        Set(brain, "m_UseRageState", name == "Ent_Big");
 
         var punch = Point(ent, "Punch", new Vector3(0f, 1f, 3.5f)).gameObject;
         var blow = punch.AddComponent<ExplosionDamage>();

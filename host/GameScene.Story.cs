@@ -231,7 +231,7 @@ public static partial class GameScene
 
         // Scene7, GameScene7 and Scene8: the old man's farm in the forest is taken by evil spirits;
         // the player goes there, and the monsters rush at him.
-        var forest = OldMan + new Vector3(-50f, 0f, 20f);
+        var forest = EntsArenaAt;
         var farm = forest + new Vector3(0f, 0f, 15f);
         var scene7 = Cutscene<Scene7>("Scene7", 7f, out step, Call(0.5f, "Dialog1", "old1"), Call(2.5f, "Dialog2", "old1"), Call(4.5f, "Dialog3", "old1"), Call(7f, "EndScene"));
         Set(scene7, "m_Submission", Inactive(step, "Submission"));

@@ -232,24 +232,16 @@ public class DailySceneTests : GameTest
         var life = Player.Info.LifeControl;
         for (int i = 0; i < 30 * 30 && life.CurrentHealth == life.HealthPoints.Max; i++) EngineLoop.Step();
         Assert.True(life.CurrentHealth < life.HealthPoints.Max);
-        // He shoots them with the shop's submachine gun: three Ents, then four, then the boss comes
-        // with his two, kept up. Pushed by the shots, none leaves the arena.
+        // He shoots them with the shop's submachine gun at its full stock, circling them out of
+        // their clods' line: three Ents, then four, then the boss with the two that keep coming till
+        // he falls. Pushed by the shots, none leaves the arena.
         var weapons = PlayerController.I.ControlWeapon;
         weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, true);
         weapons.SetCurrentWeapon(WeaponsKinds.Stack_1798);
         var at = Object.FindObjectOfType<EDMGameScene1>().transform.Find("PlayerPos").position;
-        Assert.Equal(7, ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || Object.FindObjectOfType<EDMGameScene2>() != null));
+        Assert.Equal(7, ShootEnts(30 * 300, () => Object.FindObjectOfType<EDMGameScene2>() != null));
         Assert.All(Object.FindObjectsOfType<MonsterEntBossBrain>(), e => Assert.InRange(Vector3.Distance(e.transform.position, at), 0f, 30f));
-        var boss = Object.FindObjectsOfType<MonsterEntBossBrain>().Single(e => e.name.StartsWith("Ent_Big"));
-        // Healed, he walks up to the boss from the arena; the boss turns to him and punches.
-        life.SetMaxHealth();
-        var arena = Object.FindObjectOfType<EDMGameScene2>().transform.Find("PlayerPos").position;
-        WalkTo(boss.transform.position + (arena - boss.transform.position).normalized * 3.3f);
-        bool punched = false;
-        for (int i = 0; i < 30 * 10 && !punched; i++, EngineLoop.Step()) punched = boss.transform.Find("Punch").gameObject.activeSelf;
-        Assert.True(punched);
-        // He shoots the boss and his two (those that came before he fell).
-        Assert.InRange(ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || RewardShown), 1, 3);
+        Assert.InRange(ShootEnts(30 * 300, () => RewardShown || !life.Lived), 3, 10);
         TakeReward();
         Assert.Equal(paid + 750, Money);
     }

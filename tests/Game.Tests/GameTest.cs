@@ -92,26 +92,19 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// The user shoots the Ents about him for the frames given or until `until`, circling them to
-    /// dodge their clods: his left thumb holds the stick to the right (back towards where he began
-    /// once 6 m off); while the nearest living Ent is more than 45 degrees off his aim, his right
-    /// thumb turns the camera on the look pad, lifted
-    /// and put down again at its edges; then it holds the HUD's attack area (which lies in the look
-    /// pad), which fires, and drags on to keep the aim on the Ent. Returns the Ents that died
-    /// meanwhile.
+    /// The user shoots the Ents about him for the frames given or until `until`: his left thumb holds
+    /// the stick to the right, circling the Ent he aims at out of its clods' line (and back, out of
+    /// its punch's reach, once within 8 m); his right thumb keeps the aim on the nearest living Ent's
+    /// chest and fires (Aim). Returns the Ents that died meanwhile.
     /// </summary>
     protected static int ShootEnts(int frames, Func<bool> until)
     {
-        var attack = UIGamePanel.I.transform.Find("Char/AttackButton/Areas/Button0").position;
         var stick = MobileJoystick.I.transform.position;
-        var camera = FreeLookCam.I.transform;
         var player = PlayerController.I.PlayerTarget.TF;
-        var centre = player.position;
         var alive = new System.Collections.Generic.HashSet<LifeControl>();
         int killed = 0;
-        bool down = false, firing = false;
-        var thumb = new Touch { fingerId = 2, position = new Vector2(stick.x, stick.y), phase = TouchPhase.Began };
-        var aim = new Touch { fingerId = 1 };
+        var aim = new Aim();
+        aim.Also = new Touch { fingerId = 2, position = new Vector2(stick.x, stick.y), phase = TouchPhase.Began };
         for (int frame = 0; frame < frames && !until(); frame++)
         {
             killed += alive.RemoveWhere(life => life == null || !life.Lived);
@@ -124,59 +117,14 @@ public abstract class GameTest : IDisposable
                 if (nearest == null || (life.transform.position - player.position).sqrMagnitude < (nearest.transform.position - player.position).sqrMagnitude)
                     nearest = life;
             }
-            float turn = 0f;
-            if (nearest != null)
-            {
-                var way = nearest.transform.position - player.position;
-                turn = Mathf.DeltaAngle(camera.eulerAngles.y, Mathf.Atan2(way.x, way.z) * Mathf.Rad2Deg);
-            }
-            bool fire = nearest != null && Mathf.Abs(turn) <= 45f;
-            if (down && (fire != firing || nearest == null))
-            {
-                aim.phase = TouchPhase.Ended;
-                down = false;
-            }
-            else if (!down && nearest != null)
-            {
-                // The attack area, or the look pad's top clear of the HUD's buttons, at the side
-                // the drag goes from.
-                aim.position = fire ? new Vector2(attack.x, attack.y) : new Vector2(turn > 0f ? 600f : 1240f, 580f);
-                aim.phase = TouchPhase.Began;
-                down = true;
-                firing = fire;
-            }
-            else if (down)
-            {
-                // The pad turns the camera by its turn speed a screen's width, times its sensitivity.
-                float sensitivity = TouchPad.I.SensitivityX;
-                float drag = sensitivity > 0f ? Mathf.Clamp(turn / (FreeLookCam.I.TurnSpeed * sensitivity) * Screen.width, -150f, 150f) : 0f;
-                float x = aim.position.x;
-                if (drag < 0f && x <= 560f || drag > 0f && x >= Screen.width - 1f)
-                {
-                    aim.phase = TouchPhase.Ended;
-                    down = false;
-                }
-                else
-                {
-                    aim.position = new Vector2(Mathf.Clamp(x + drag, 560f, Screen.width - 1f), aim.position.y);
-                    aim.phase = TouchPhase.Moved;
-                }
-            }
-            if (down || aim.phase == TouchPhase.Ended) Input.SetTouches(thumb, aim);
-            else Input.SetTouches(thumb);
-            if (aim.phase == TouchPhase.Ended) aim.phase = TouchPhase.Canceled;
+            if (nearest != null) aim.Step(nearest.transform.Find("Hips/Spine/Chest"));
+            else aim.Lift();
             EngineLoop.Step();
-            // Strafing, he keeps within 6 m of where he began, off the street and its cars, which his
-            // shots may blow up (once out there he only steps back).
-            var back = new Vector3(centre.x - player.position.x, 0f, centre.z - player.position.z);
-            var forward = new Vector3(camera.forward.x, 0f, camera.forward.z).normalized;
-            thumb.position = back.magnitude < 6f ? new Vector2(stick.x + 100f, stick.y)
-                : new Vector2(stick.x + 100f * Vector3.Dot(back.normalized, camera.right), stick.y + 100f * Vector3.Dot(back.normalized, forward));
-            thumb.phase = TouchPhase.Moved;
+            bool near = nearest != null && (nearest.transform.position - player.position).magnitude < 8f;
+            aim.Also = new Touch { fingerId = 2, position = new Vector2(stick.x + 100f, stick.y - (near ? 100f : 0f)), phase = TouchPhase.Moved };
         }
-        thumb.phase = aim.phase = TouchPhase.Ended;
-        if (down) Input.SetTouches(thumb, aim);
-        else Input.SetTouches(thumb);
+        aim.Also = new Touch { fingerId = 2, position = new Vector2(stick.x + 100f, stick.y), phase = TouchPhase.Ended };
+        aim.Lift();
         EngineLoop.Step();
         Input.SetTouches();
         return killed + alive.RemoveWhere(life => life == null || !life.Lived);
@@ -204,6 +152,9 @@ public abstract class GameTest : IDisposable
     {
         private Touch m_Thumb = new Touch { fingerId = 1 };
         private bool m_Down, m_Firing;
+
+        // Another finger held meanwhile (the stick's thumb), sent with this one each frame.
+        public Touch? Also;
 
         public void Step(Transform body)
         {
@@ -233,21 +184,35 @@ public abstract class GameTest : IDisposable
                 if (m_Down) m_Thumb.position = to;
                 m_Thumb.phase = m_Down ? TouchPhase.Moved : TouchPhase.Ended;
             }
-            if (m_Down || m_Thumb.phase == TouchPhase.Ended) Input.SetTouches(m_Thumb);
-            else Input.SetTouches();
+            Send(m_Down || m_Thumb.phase == TouchPhase.Ended);
             if (m_Thumb.phase == TouchPhase.Ended) m_Thumb.phase = TouchPhase.Canceled;
+        }
+
+        // Lifts the thumb, if down, this frame.
+        public void Lift()
+        {
+            bool down = m_Down;
+            m_Thumb.phase = TouchPhase.Ended;
+            m_Down = false;
+            Send(down);
         }
 
         public void Stop()
         {
             if (m_Down)
             {
-                m_Thumb.phase = TouchPhase.Ended;
-                Input.SetTouches(m_Thumb);
+                Lift();
                 EngineLoop.Step();
             }
             Input.SetTouches();
-            m_Down = false;
+        }
+
+        private void Send(bool thumb)
+        {
+            var touches = new System.Collections.Generic.List<Touch>();
+            if (Also != null) touches.Add(Also.Value);
+            if (thumb) touches.Add(m_Thumb);
+            Input.SetTouches(touches.ToArray());
         }
     }
 

@@ -101,7 +101,7 @@ public class MonstersSceneTests : GameTest
     {
         LoadGameScene();
         var life = Player.Info.LifeControl;
-        var ent = EntAhead(4f);
+        var ent = EntAhead(4f, "Ent_Big");
 
         // A punch of 20 (a new player has no armour).
         EngineLoop.Run(30 * 3);
@@ -246,10 +246,10 @@ public class MonstersSceneTests : GameTest
     {
         LoadGameScene();
         var life = Player.Info.LifeControl;
-        var ent = EntAhead(12f);
+        var ent = EntAhead(12f, "Ent_Big");
         ent.GetComponent<LifeControl>().SetDamage(PlayersHit);
 
-        // In rage it stays and raises its spikes: the first right under the player, rising within
+        // In rage (the boss's alone) it stays and raises its spikes: the first right under the player, rising within
         // 1 + 3 + 5 s and hurting 30.
         EngineLoop.Run(30 * 5);
         Assert.Equal(100f, life.CurrentHealth);
@@ -259,10 +259,10 @@ public class MonstersSceneTests : GameTest
     }
 
     // An Ent as the Ents missions spawn it, z metres north of the player and facing it.
-    private static GameObject EntAhead(float z)
+    private static GameObject EntAhead(float z, string name = "Ent_Usual")
     {
         GameObject ent = null;
-        EngineLoop.Build(() => ent = Object.Instantiate(GameScene.EntBoss("Ent_Usual"), new Vector3(0f, 0f, z), Quaternion.Euler(0f, 180f, 0f)));
+        EngineLoop.Build(() => ent = Object.Instantiate(GameScene.EntBoss(name), new Vector3(0f, 0f, z), Quaternion.Euler(0f, 180f, 0f)));
         return ent;
     }
 
