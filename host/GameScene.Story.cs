@@ -269,7 +269,9 @@ public static partial class GameScene
         handsUp.SetActive(false);
         Set(scene9, "m_PlayerHands", handsUp.AddComponent<Animator>());
         Set(scene9, "m_OwlInCutScene", owl);
-        Set(scene9, "m_HandsUp_FlyTarget", Point(step, "OwlHandsUp", forest + new Vector3(0f, 2f, 2f)));
+        // The owl holds as this point's child (FlyFast): it lies beside the owl, not in the step,
+        // whose copy goes with the owl in it when the step ends.
+        Set(scene9, "m_HandsUp_FlyTarget", Point(owl.transform.parent.gameObject, "OwlHandsUp", forest + new Vector3(0f, 2f, 2f)));
         Set(scene9, "m_HandsUp_LookTarget", Point(step, "OwlLook", forest + new Vector3(0f, 1.7f, 0f)));
         Set(scene9, "m_OwlFlyOut_FlyAtMoon", Point(step, "Moon", forest + new Vector3(0f, 60f, 100f)));
         steps.Add(Step(step, forest));
@@ -340,7 +342,8 @@ public static partial class GameScene
         var hands = Child(step, "Hands").AddComponent<Animator>();
         Set(pre2, "handsAnim", hands);
         Set(pre2, "owl", owl);
-        Set(pre2, "owlPlace", Point(step, "OwlPlace", grandmaPlace + new Vector3(0f, 2f, 2f)));
+        // Beside the owl, as Scene9's hold point.
+        Set(pre2, "owlPlace", Point(owl.transform.parent.gameObject, "OwlPlace", grandmaPlace + new Vector3(0f, 2f, 2f)));
         Set(pre2, "owlSpace", Point(step, "OwlSpace", grandmaPlace + new Vector3(0f, 60f, 100f)));
         steps.Add(Step(step, grandmaPlace));
         var toGrandma2 = Mission<GameScene2_2_KillBarrelsAndGoToGrandma2>("GameScene2_2_KillBarrelsAndGoToGrandma2", out step);

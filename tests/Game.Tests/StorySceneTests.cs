@@ -307,6 +307,7 @@ public class StorySceneTests : GameTest
     {
         // From the opening straight to the owl in the forest: the steps between are played above.
         SkipToTutorialStep("Scene9");
+        var owl = Object.FindObjectOfType<Tutorial.OwlInCutScene>();
         EngineLoop.Run(10 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene9>());
         WalkTo(new Vector3(-10f, 0f, 148f));
@@ -330,6 +331,8 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.Equal(money, PlayerController.I.ControlCurrency.Money);
         Assert.Equal(new[] { "Start Tutorial", "Complete Tutorial", "Start Mission_2" }, m_Events);
+        // The owl, held in the forest, is still there to tell him of the missions to buy.
+        Assert.True(owl != null);
     }
 
     // A new game whose tutorial goes from its opening, skipped, straight to the named step.
