@@ -31,6 +31,18 @@ public class ManagerProjectile : MonoSingleton<ManagerProjectile>
 		return manager.m_Pools[index];
 	}
 
+	/// <summary>
+	/// The layers a projectile of this type hits (every raycast layer when the scene has no prefab for it).
+	/// </summary>
+	public static LayerMask HitMask(ProjectileType type)
+	{
+		ManagerProjectile manager = I;
+		int index = (int)type;
+		if (manager == null || index >= manager.m_Prefabs.Length || manager.m_Prefabs[index] == null)
+			return Physics.DefaultRaycastLayers;
+		return manager.m_Prefabs[index].HitMask;
+	}
+
 	private class Pool : IGetObject<IProjectile>
 	{
 		private readonly Projectile m_Prefab;

@@ -100,7 +100,8 @@ public class PlayerWeaponControl : IChooseWeapon
 
     /// <summary>
     /// Aims from the main camera (from the character when there is none) at the nearest solid
-    /// collider that is not the character's, or at a point far ahead.
+    /// collider that is not the character's and that a bullet hits (a body's capsule is passed, its
+    /// limbs are hit), or at a point far ahead.
     /// </summary>
     public void ManualUpdate()
     {
@@ -124,7 +125,7 @@ public class PlayerWeaponControl : IChooseWeapon
 
         fakeAimPoint = origin + dir * AimDistance;
         float nearest = AimDistance;
-        RaycastHit[] hits = Physics.RaycastAll(origin, dir, AimDistance, Physics.DefaultRaycastLayers, QueryTriggerInteraction.Ignore);
+        RaycastHit[] hits = Physics.RaycastAll(origin, dir, AimDistance, ManagerProjectile.HitMask(ProjectileType.Bullet), QueryTriggerInteraction.Ignore);
         for (int i = 0; i < hits.Length; i++)
         {
             if (hits[i].distance < nearest && !character.CheckIgnoreObject(hits[i].collider.transform))

@@ -52,6 +52,11 @@ public class Projectile : MonoBehaviour, IProjectile, IEffectDealer
 	private readonly DamageEffect m_Damage = new DamageEffect();
 	private MyEffect[] m_Effects;
 
+	public LayerMask HitMask
+	{
+		get { return m_HitMask; }
+	}
+
 	public ProjectileData Data
 	{
 		get { return m_Data; }
