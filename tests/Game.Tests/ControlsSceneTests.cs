@@ -103,38 +103,30 @@ public class ControlsSceneTests : GameTest
     }
 
     [Fact]
-    public void AZombieBitingThePlayerIsHitOnceLookSwipesTiltTheViewDownOntoIt()
+    public void AZombieWalkingUpFromTheSideIsShotAtItsBite()
     {
         LoadGameScene();
-        Take(WeaponsKinds.G_17, 34);
+        var gun = Take(WeaponsKinds.G_17, 51);
+        // A zombie 15 m off to the front right walks up to the player standing still; once it bites,
+        // the user turns and tilts the view onto its chest and fires (GameTest.Aim).
         GameObject zombie = null;
-        EngineLoop.Build(() => zombie = Object.Instantiate(GameScene.Monster("Zombie", McLife.Zombie), new Vector3(0f, 0f, 8f), Quaternion.Euler(0f, 180f, 0f)));
+        EngineLoop.Build(() => zombie = Object.Instantiate(GameScene.Monster("Zombie", McLife.Zombie), new Vector3(10.6f, 0f, 10.6f), Quaternion.Euler(0f, 225f, 0f)));
         var mover = zombie.GetComponent<McLifeMover>();
         var life = zombie.GetComponent<LifeControl>();
-        for (int frame = 0; frame < 150 && mover.State != McLifeMove.Attack; frame++) EngineLoop.Step();
+        for (int frame = 0; frame < 300 && mover.State != McLifeMove.Attack; frame++) EngineLoop.Step();
         Assert.Equal(McLifeMove.Attack, mover.State);
-        // It is under the view's line: a finger swipes down the look pad until the middle of its body
-        // is in the middle of the view (two swipes), then holds the attack button.
-        var middle = zombie.transform.Find("Hips/Spine");
-        bool low = true;
-        for (int swipe = 0; swipe < 3 && low; swipe++)
+
+        var aim = new Aim();
+        for (int frame = 0; frame < 120 && life.Lived; frame++)
         {
-            Touch(900f, 600f, TouchPhase.Began);
-            EngineLoop.Step();
-            for (float y = 590f; y > 0f && (low = Camera.main.WorldToScreenPoint(middle.position).y < Screen.height / 2f); y -= 10f)
-            {
-                Touch(900f, y, TouchPhase.Moved);
-                EngineLoop.Step();
-            }
-            Release();
+            aim.Step(zombie.transform.Find("Hips/Spine/Chest"));
             EngineLoop.Step();
         }
-        HoldAttack();
-        for (int frame = 0; frame < 150; frame++) EngineLoop.Step();
-        Release();
-
-        // Its body takes shot after shot.
-        Assert.InRange(life.CurrentHealth, 1f, 50f);
+        aim.Stop();
+        // Most shots hit it (a chest hit takes 5).
+        int fired = 51 - gun.Ammo.FullAmmo;
+        Assert.InRange(fired, 5, 17);
+        Assert.True(100f - life.CurrentHealth >= 4f * fired, fired + " shots, health " + life.CurrentHealth);
         Assert.True(Player.Info.LifeControl.Lived);
     }
 

@@ -33,6 +33,35 @@ public class MonstersSceneTests : GameTest
         Assert.All(spawner.GetEnemies, monster => Assert.True(GroundDistance(monster.transform, Player.Info.TF) > 30f));
     }
 
+    [Fact]
+    public void AStreetMonsterKilledComesBackOnTheGroundAndGoesForThePlayer()
+    {
+        LoadGameScene();
+        var spawner = GameObject.Find("ZombieSpawner").GetComponent<ZombieMainSpawner>();
+        WalkTo(Street);
+        // Each monster is killed as it comes within 30 m, until the spawner sends one of them again.
+        var killed = new System.Collections.Generic.HashSet<GameObject>();
+        GameObject again = null;
+        for (int frame = 0; frame < 30 * 90 && again == null; frame++)
+        {
+            EngineLoop.Step();
+            foreach (var monster in spawner.GetEnemies.Where(m => m.GetComponent<LifeControl>().Lived).Distinct().ToList())
+            {
+                if (killed.Contains(monster)) again = monster;
+                else if (GroundDistance(monster.transform, Player.Info.TF) < 30f)
+                {
+                    killed.Add(monster);
+                    monster.GetComponent<LifeControl>().Kill(null, true);
+                }
+            }
+        }
+        Assert.NotNull(again);
+        float from = GroundDistance(again.transform, Player.Info.TF);
+        EngineLoop.Run(30 * 3);
+        Assert.InRange(again.transform.position.y, -0.01f, 0.01f);
+        Assert.True(GroundDistance(again.transform, Player.Info.TF) < from - 5f);
+    }
+
     // A place at the edge of the east street, whose monsters come once the player has been there.
     private static readonly Vector3 Street = new Vector3(31f, 0f, 45f);
 

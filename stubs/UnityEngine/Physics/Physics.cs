@@ -250,9 +250,10 @@ namespace UnityEngine
         // ---- Bodies: each fixed step, before the contacts are found, as Unity simulates ----
 
         // Moves each non-kinematic body by its velocity (less its drag) and turns it by its angular
-        // velocity. With gravity it falls until its colliders rest on a collider below: the highest
-        // solid one under it, of no moving body and not ignored by it, whose top is below the body's
-        // middle (the ground; higher ones are walls, which nothing stops).
+        // velocity. With gravity it falls, unless a NavMesh agent holds it, until its colliders rest
+        // on a collider below: the highest solid one under it, of no moving body and not ignored by
+        // it, whose top is below the body's middle (the ground; higher ones are walls, which nothing
+        // stops).
         static void MoveBodies()
         {
             float dt = Time.fixedDeltaTime;
@@ -264,7 +265,11 @@ namespace UnityEngine
                 if (rb.isKinematic || !rb.gameObject.activeInHierarchy) continue;
                 var t = rb.transform;
                 Vector3 v = rb.velocity * Mathf.Clamp01(1f - rb.drag * dt);
-                if (rb.useGravity) v += gravity * dt;
+                // An agent on the NavMesh keeps its body on it, whatever its colliders.
+                var agent = rb.GetComponent<AI.NavMeshAgent>();
+                bool held = agent != null && agent.isOnNavMesh && agent.updatePosition;
+                if (held) v.y = 0f;
+                else if (rb.useGravity) v += gravity * dt;
                 t.position += v * dt;
                 Vector3 w = rb.angularVelocity;
                 int frozen = (int)rb.constraints;
