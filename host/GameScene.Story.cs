@@ -15,6 +15,8 @@ public static partial class GameScene
     // vehicles stand off the road, beyond the traffic's lights.
     private static readonly Vector3 TutorialStart = new Vector3(0f, 0f, -15f);
     private static readonly Vector3 OldMan = new Vector3(-10f, 0f, 150f);
+    // The health of the story's zombies, spawned in waves or one at a place.
+    private const float StoryZombieHealth = 30f;
 
     // The bubble layout (screen pixels of a full HD screen) every cutscene's bubbles use.
     private const string BubbleLayout = "{\"MainPosition\":{\"x\":960,\"y\":860,\"z\":0},\"MainRotation\":{\"x\":0,\"y\":0,\"z\":0,\"w\":1}," +
@@ -139,7 +141,7 @@ public static partial class GameScene
 
         var mission2 = Mission<GameScene2>("GameScene2", out step);
         Set(mission2, "StartPlayer", Point(step, "StartPlayer", cops));
-        var wave = MonsterSpawner("Zombies", cops + new Vector3(0f, 0f, 20f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 10 }, new[] { 30f });
+        var wave = MonsterSpawner("Zombies", cops + new Vector3(0f, 0f, 20f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 10 }, new[] { StoryZombieHealth });
         wave.transform.SetParent(step.transform, true);
         Set(wave.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 0.5f);
         Set(mission2, "spawner", wave.GetComponent<ZombieSpawner.ZombieMainSpawner>());
@@ -361,7 +363,7 @@ public static partial class GameScene
         var save = Mission<GameScene2_3_KillZombies>("GameScene2_3_KillZombies", out step);
         Set(save, "m_GrandmaPosition", Point(step, "GrandmaPoint", grandma2));
         Set(save, "motoSpawner", moto);
-        var horde = MonsterSpawner("Zombies", grandma2 + new Vector3(0f, 0f, 12f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 30 }, new[] { 30f });
+        var horde = MonsterSpawner("Zombies", grandma2 + new Vector3(0f, 0f, 12f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 30 }, new[] { StoryZombieHealth });
         horde.transform.SetParent(step.transform, true);
         Set(horde.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 0.5f);
         Set(save, "zombieMainSpawner", horde.GetComponent<ZombieSpawner.ZombieMainSpawner>());
@@ -621,12 +623,16 @@ public static partial class GameScene
         return zombie;
     }
 
-    // A spawner of a zombie at a place, as a task's target.
+    // A spawner of a zombie at a place, as a task's target; the game's override gives the zombie
+    // it spawns the story zombies' health.
     private static SpawnerForWaypoint ZombieAt(GameObject parent, string name, Vector3 position)
     {
         var spawner = Child(parent, name).AddComponent<SpawnerForWaypoint>();
         spawner.transform.position = position;
         Set(spawner, "m_Prefab", Zombie("StoryZombie"));
+        var health = spawner.gameObject.AddComponent<OverrideLifeControlOnSpawn>();
+        Set(health, "CurrentHP", StoryZombieHealth);
+        Set(health, "MaxHP", StoryZombieHealth);
         return spawner;
     }
 }

@@ -121,6 +121,24 @@ public class StorySceneTests : GameTest
         Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -15f), Player.Info.TF.position), 0f, 0.01f);
     }
 
+    // The user, standing (the step hides the stick), shoots the first fight's three zombies with
+    // the G-17 the step gives him, aiming at the nearest one's chest, until the move hint shows.
+    private static void ShootTheFirstFightsZombies()
+    {
+        var zombies = GameObject.Find("GameScene1(Clone)").GetComponentsInChildren<LifeControl>();
+        var aim = new Aim();
+        for (int frame = 0; frame < 30 * 30 && GameObject.Find("MoveHint") == null; frame++)
+        {
+            var nearest = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OrderBy(System.Array.FindAll(zombies, zombie => zombie.Lived),
+                zombie => Vector3.Distance(zombie.transform.position, Player.Info.TF.position)));
+            if (nearest != null) aim.Step(nearest.transform.Find("Hips/Spine/Chest"));
+            else aim.Lift();
+            EngineLoop.Step();
+        }
+        aim.Stop();
+        Assert.NotNull(GameObject.Find("MoveHint"));
+    }
+
     [Fact]
     public void TheTutorialGoesFromTheFightThroughTheSeatAndDriveHintsToItsFirstReward()
     {
@@ -128,14 +146,7 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
         SkipTheTutorialsOpening();
-        // The HUD's shots and stick are the HUD's own: the zombies fall to the player, who then
-        // stands by the cops.
-        foreach (var zombie in GameObject.Find("GameScene1(Clone)").GetComponentsInChildren<LifeControl>())
-        {
-            zombie.Kill(Player.Info, true);
-            EngineLoop.Run(20);
-        }
-        EngineLoop.Run(20);
+        ShootTheFirstFightsZombies();
         // Each of his kills was a crime to the police (EventsHandlerPolice); their chase is the
         // police's own job, so here his stars are let go.
         ControllerMiscPolice.I.Stars = 0;
