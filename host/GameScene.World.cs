@@ -140,10 +140,12 @@ public static partial class GameScene
     }
 
     // A zombie: the character root, its hit limbs, and the mob's brain, mover and animator shell.
+    // Its body's drag brings it to rest soon after a car's blast pushes it, as the Ent's does: the
+    // stand-in's ground holds no friction, and a pushed zombie would slide off for good.
     private static GameObject Zombie(string name)
     {
         var zombie = new GameObject(name);
-        zombie.AddComponent<Rigidbody>();
+        zombie.AddComponent<Rigidbody>().drag = 10f;
         zombie.AddComponent<Animator>();
         zombie.AddComponent<CapsuleCollider>();
         zombie.AddComponent<NavMeshAgent>();

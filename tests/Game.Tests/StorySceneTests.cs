@@ -94,18 +94,30 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
-    public void DyingInATutorialStepFailsItAndRestartsItAtItsRespawnPoint()
+    public void DyingAfterTheFirstFightFailsTheStepWhoseRestartAtItsRespawnPointPlaysItAgainToTheWalk()
     {
         LoadGameScene(tutorial: true);
         EngineLoop.Run(5);
-        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
-        EngineLoop.Run(75);
-        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
+        SkipTheTutorialsOpening();
         EngineLoop.Run(5);
+        var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
+        ShootTheFirstFightsZombies();
+        EngineLoop.Run(70);
+        Press(hint);
         var step = Object.FindObjectOfType<Tutorial.GameScene1>();
 
-        Player.Info.TF.position = new Vector3(30f, 0f, 0f);
-        Player.Info.LifeControl.Kill(null, true);
+        // His kills were crimes to the police (EventsHandlerPolice), whose chase is the police's
+        // own job: his stars are let go. On his way to the cops, between the places the step's
+        // zombies come from, a car beside him burns out: its blast kills him and pushes the
+        // zombies that the restarted step brings there.
+        ControllerMiscPolice.I.Stars = 0;
+        WalkTo(new Vector3(3f, 0f, -13f));
+        WalkTo(new Vector3(3f, 0f, -6f));
+        WalkTo(new Vector3(0f, 0f, 1f));
+        var car = System.Linq.Enumerable.First(System.Linq.Enumerable.OrderBy(Object.FindObjectsOfType<VehicleInfo>(),
+            vehicle => Vector3.Distance(vehicle.transform.position, Player.Info.TF.position)));
+        car.transform.position = Player.Info.TF.position + new Vector3(2f, 0f, 0f);
+        car.LifeControlVehicle.Kill(null, true);
         EngineLoop.Run(5);
         Assert.Equal(new[] { "Start Tutorial", "Fail Tutorial", "Restart Tutorial" }, m_Events);
         Assert.Contains("<Story><Tutorial><Common><Fail><Tutorial>", m_Log.ToString());
@@ -114,11 +126,19 @@ public class StorySceneTests : GameTest
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
         Assert.Equal(new Vector3(0f, 0f, -15f), Player.Info.TF.position);
 
-        // The death dialog's restart brings him back where the step put him.
+        // The death dialog's restart brings him back where the step put him; the step's attack
+        // hint, its three zombies shot, and its move hint give him the stick again.
         RestartFromTheDeathDialog();
         EngineLoop.Run(30 * 2);
         Assert.True(Player.Info.LifeControl.Lived);
         Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -15f), Player.Info.TF.position), 0f, 0.01f);
+        Press(hint);
+        EngineLoop.Run(5);
+        ShootTheFirstFightsZombies();
+        EngineLoop.Run(70);
+        Press(hint);
+        WalkTo(new Vector3(3f, 0f, -13f));
+        Assert.InRange(Vector3.Distance(new Vector3(3f, 0f, -13f), Player.Info.TF.position), 0f, 0.5f);
     }
 
     // The user, standing (the step hides the stick), shoots the first fight's three zombies with
