@@ -393,6 +393,11 @@ public static partial class GameScene
     // the 40 m that the police and the townsmen come from.
     private static readonly Vector3 EntsArenaAt = new Vector3(-60f, 0f, 170f);
 
+    // The health of the Ents the waves bring and those that come with the boss (he keeps
+    // LifeControl's 100): the submachine gun's 180 rounds of the gun shop's tutorial kill them and
+    // the boss with rounds to spare for a user's misses.
+    private const float EntHealth = 50f;
+
     // An Ents step's arena: where the player stands, the Ents' spawn points and spawner, the HUD,
     // and the task: hold out until the step's condition says so.
     private static void EntsArena(IMission mission, string playerField, Vector3 at)
@@ -408,7 +413,16 @@ public static partial class GameScene
         // South of the player's place: the spawner turns an Ent to no side, so it comes facing north.
         for (int i = 0; i < 3; i++) Child(points, "Spawn" + i).transform.position = at + new Vector3(-10f + 10f * i, 0f, -12f);
         Set(mission, "m_SpawnPosParent", points.transform);
-        Set(mission, "m_SpawnController", DailySpawns(go, ("Ent_Usual", EntBoss("Ent_Usual"))));
+        var spawns = DailySpawns(go, ("Ent_Usual", EntBoss("Ent_Usual")));
+        // Each Ent the batch spawns takes its health from the game's override command.
+        var batch = spawns.GetComponentInChildren<BatchSpawnerWithPositions>(true);
+        var health = new OverrideLifeControlCommand();
+        Set(health, "CurrentHP", EntHealth);
+        Set(health, "MaxHP", EntHealth);
+        var command = batch.gameObject.AddComponent<OverrideLifeControlCommandMono>();
+        Set(command, "m_Command", health);
+        Set(batch, "m_Commands", new[] { SerializedFields.Get<IICommand[]>(batch, "m_Commands")[0], command });
+        Set(mission, "m_SpawnController", spawns);
         Tasks(mission, Task(mission, null, 0f, "PlayerTaskAlive_Condition"));
     }
 

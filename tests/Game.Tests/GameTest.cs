@@ -95,13 +95,15 @@ public abstract class GameTest : IDisposable
     /// The user shoots the Ents about him for the frames given or until `until`: his left thumb holds
     /// the stick to the right, circling the Ent he aims at out of its clods' line (and back, out of
     /// its punch's reach, once within 8 m); his right thumb keeps the aim on the nearest living Ent's
-    /// chest and fires (Aim). Returns the Ents that died meanwhile.
+    /// chest (with bossFirst, the boss's while he lives) and fires (Aim). Returns the Ents that died
+    /// meanwhile.
     /// </summary>
-    protected static int ShootEnts(int frames, Func<bool> until)
+    protected static int ShootEnts(int frames, Func<bool> until, bool bossFirst = false)
     {
         var stick = MobileJoystick.I.transform.position;
         var player = PlayerController.I.PlayerTarget.TF;
         var alive = new System.Collections.Generic.HashSet<LifeControl>();
+        float Rank(LifeControl life) => (life.transform.position - player.position).sqrMagnitude - (bossFirst && life.name.StartsWith("Ent_Big") ? 1e6f : 0f);
         int killed = 0;
         var aim = new Aim();
         aim.Also = new Touch { fingerId = 2, position = new Vector2(stick.x, stick.y), phase = TouchPhase.Began };
@@ -114,7 +116,7 @@ public abstract class GameTest : IDisposable
                 var life = mob.GetComponent<LifeControl>();
                 if (mob.lifeform != McLife.Ent || !life.Lived) continue;
                 alive.Add(life);
-                if (nearest == null || (life.transform.position - player.position).sqrMagnitude < (nearest.transform.position - player.position).sqrMagnitude)
+                if (nearest == null || Rank(life) < Rank(nearest))
                     nearest = life;
             }
             if (nearest != null) aim.Step(nearest.transform.Find("Hips/Spine/Chest"));

@@ -278,7 +278,7 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
-    public void AtTheGunShopTheShopsTutorialLeadsThePlayerToBuyASubmachineGun()
+    public void TheGunShopsTutorialSellsHimASubmachineGunWhoseRoundsKillTheEntsWavesAndTheirBossOnTheFarm()
     {
         // From the opening straight to the gun shop: the steps between are played above.
         SkipToTutorialStep("GameScene6");
@@ -302,13 +302,8 @@ public class StorySceneTests : GameTest
         var gate = GameObject.Find("Story/GrandpaGate").transform;
         Assert.Equal(270f, gate.Find("LeftLeaf").localEulerAngles.y, 1);
         Assert.Equal(90f, gate.Find("RightLeaf").localEulerAngles.y, 1);
-    }
 
-    [Fact]
-    public void TheOldManSendsThePlayerToHisFarmWhereTheEntsWavesAndTheirBossFallBeforeTheOwlComes()
-    {
-        // From the opening straight to the old man's story: the steps between are played above.
-        SkipToTutorialStep("Scene7");
+        // The old man sends him to his farm, where the Ents come.
         EngineLoop.Run(8 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene7>());
         WalkTo(new Vector3(-60f, 0f, 170f));
@@ -316,19 +311,18 @@ public class StorySceneTests : GameTest
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene8>());
         EngineLoop.Run(7 * 30);
         Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
-        // The old man's shotgun in his hands has no shells: he takes the submachine gun the gun
-        // shop's tutorial sold him (played above) by the HUD's arrow and shoots them: three Ents,
-        // then four, then the boss and those of his two that came before he fell.
+        // The old man's shotgun in his hands has no shells: he takes the submachine gun by the
+        // HUD's arrow and shoots them on the rounds he bought: three Ents, then four, then the
+        // boss, first, and those that came with him.
         var weapons = PlayerController.I.ControlWeapon;
-        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, false);
         for (int i = 0; i < 6 && weapons.CurrentTypeWeapon != WeaponsKinds.Stack_1798; i++)
         {
             Press(UIGamePanel.I.transform.Find("Char/ChooseWeapon/ButtonsChooseWeapon/Button1").gameObject);
             EngineLoop.Run(20);
         }
-        // Kept up, as a fight a user's aim may lose.
-        int kills = ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || Object.FindObjectOfType<EDMGameScene2>() != null);
-        kills += ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || Object.FindObjectOfType<Tutorial.Scene9>() != null);
+        Assert.Equal(180, weapons.CurrentWeapon.Ammo.FullAmmo);
+        int kills = ShootEnts(30 * 120, () => Object.FindObjectOfType<EDMGameScene2>() != null, bossFirst: true);
+        kills += ShootEnts(30 * 120, () => Object.FindObjectOfType<Tutorial.Scene9>() != null, bossFirst: true);
         Assert.True(kills >= 8, kills + " Ents");
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
     }
