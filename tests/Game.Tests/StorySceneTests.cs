@@ -94,18 +94,30 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
-    public void DyingInATutorialStepFailsItAndRestartsItAtItsRespawnPoint()
+    public void DyingAfterTheFirstFightFailsTheStepWhoseRestartAtItsRespawnPointPlaysItAgainToTheWalk()
     {
         LoadGameScene(tutorial: true);
         EngineLoop.Run(5);
-        Press(GameObject.Find("CutscenePanel").transform.Find("m_SkipCutscene/Button0").gameObject);
-        EngineLoop.Run(75);
-        Press(GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject);
+        SkipTheTutorialsOpening();
         EngineLoop.Run(5);
+        var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
+        ShootTheFirstFightsZombies();
+        EngineLoop.Run(70);
+        Press(hint);
         var step = Object.FindObjectOfType<Tutorial.GameScene1>();
 
-        Player.Info.TF.position = new Vector3(30f, 0f, 0f);
-        Player.Info.LifeControl.Kill(null, true);
+        // His kills were crimes to the police (EventsHandlerPolice), whose chase is the police's
+        // own job: his stars are let go. On his way to the cops, between the places the step's
+        // zombies come from, a car beside him burns out: its blast kills him and pushes the
+        // zombies that the restarted step brings there.
+        ControllerMiscPolice.I.Stars = 0;
+        WalkTo(new Vector3(3f, 0f, -13f));
+        WalkTo(new Vector3(3f, 0f, -6f));
+        WalkTo(new Vector3(0f, 0f, 1f));
+        var car = System.Linq.Enumerable.First(System.Linq.Enumerable.OrderBy(Object.FindObjectsOfType<VehicleInfo>(),
+            vehicle => Vector3.Distance(vehicle.transform.position, Player.Info.TF.position)));
+        car.transform.position = Player.Info.TF.position + new Vector3(2f, 0f, 0f);
+        car.LifeControlVehicle.Kill(null, true);
         EngineLoop.Run(5);
         Assert.Equal(new[] { "Start Tutorial", "Fail Tutorial", "Restart Tutorial" }, m_Events);
         Assert.Contains("<Story><Tutorial><Common><Fail><Tutorial>", m_Log.ToString());
@@ -114,11 +126,37 @@ public class StorySceneTests : GameTest
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene1>());
         Assert.Equal(new Vector3(0f, 0f, -15f), Player.Info.TF.position);
 
-        // The death dialog's restart brings him back where the step put him.
+        // The death dialog's restart brings him back where the step put him; the step's attack
+        // hint, its three zombies shot, and its move hint give him the stick again.
         RestartFromTheDeathDialog();
         EngineLoop.Run(30 * 2);
         Assert.True(Player.Info.LifeControl.Lived);
         Assert.InRange(Vector3.Distance(new Vector3(0f, 0f, -15f), Player.Info.TF.position), 0f, 0.01f);
+        Press(hint);
+        EngineLoop.Run(5);
+        ShootTheFirstFightsZombies();
+        EngineLoop.Run(70);
+        Press(hint);
+        WalkTo(new Vector3(3f, 0f, -13f));
+        Assert.InRange(Vector3.Distance(new Vector3(3f, 0f, -13f), Player.Info.TF.position), 0f, 0.5f);
+    }
+
+    // The user, standing (the step hides the stick), shoots the first fight's three zombies with
+    // the G-17 the step gives him, aiming at the nearest one's chest, until the move hint shows.
+    private static void ShootTheFirstFightsZombies()
+    {
+        var zombies = GameObject.Find("GameScene1(Clone)").GetComponentsInChildren<LifeControl>();
+        var aim = new Aim();
+        for (int frame = 0; frame < 30 * 30 && GameObject.Find("MoveHint") == null; frame++)
+        {
+            var nearest = System.Linq.Enumerable.FirstOrDefault(System.Linq.Enumerable.OrderBy(System.Array.FindAll(zombies, zombie => zombie.Lived),
+                zombie => Vector3.Distance(zombie.transform.position, Player.Info.TF.position)));
+            if (nearest != null) aim.Step(nearest.transform.Find("Hips/Spine/Chest"));
+            else aim.Lift();
+            EngineLoop.Step();
+        }
+        aim.Stop();
+        Assert.NotNull(GameObject.Find("MoveHint"));
     }
 
     [Fact]
@@ -128,14 +166,7 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         var hint = GameObject.Find("TutorialPanel").transform.Find("Hint").gameObject;
         SkipTheTutorialsOpening();
-        // The HUD's shots and stick are the HUD's own: the zombies fall to the player, who then
-        // stands by the cops.
-        foreach (var zombie in GameObject.Find("GameScene1(Clone)").GetComponentsInChildren<LifeControl>())
-        {
-            zombie.Kill(Player.Info, true);
-            EngineLoop.Run(20);
-        }
-        EngineLoop.Run(20);
+        ShootTheFirstFightsZombies();
         // Each of his kills was a crime to the police (EventsHandlerPolice); their chase is the
         // police's own job, so here his stars are let go.
         ControllerMiscPolice.I.Stars = 0;
@@ -247,7 +278,7 @@ public class StorySceneTests : GameTest
     }
 
     [Fact]
-    public void AtTheGunShopTheShopsTutorialLeadsThePlayerToBuyASubmachineGun()
+    public void TheGunShopsTutorialSellsHimASubmachineGunWhoseRoundsKillTheEntsWavesAndTheirBossOnTheFarm()
     {
         // From the opening straight to the gun shop: the steps between are played above.
         SkipToTutorialStep("GameScene6");
@@ -271,13 +302,8 @@ public class StorySceneTests : GameTest
         var gate = GameObject.Find("Story/GrandpaGate").transform;
         Assert.Equal(270f, gate.Find("LeftLeaf").localEulerAngles.y, 1);
         Assert.Equal(90f, gate.Find("RightLeaf").localEulerAngles.y, 1);
-    }
 
-    [Fact]
-    public void TheOldManSendsThePlayerToHisFarmWhereTheEntsWavesAndTheirBossFallBeforeTheOwlComes()
-    {
-        // From the opening straight to the old man's story: the steps between are played above.
-        SkipToTutorialStep("Scene7");
+        // The old man sends him to his farm, where the Ents come.
         EngineLoop.Run(8 * 30);
         Assert.NotNull(Object.FindObjectOfType<Tutorial.GameScene7>());
         WalkTo(new Vector3(-60f, 0f, 170f));
@@ -285,19 +311,18 @@ public class StorySceneTests : GameTest
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene8>());
         EngineLoop.Run(7 * 30);
         Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
-        // The old man's shotgun in his hands has no shells: he takes the submachine gun the gun
-        // shop's tutorial sold him (played above) by the HUD's arrow and shoots them: three Ents,
-        // then four, then the boss and those of his two that came before he fell.
+        // The old man's shotgun in his hands has no shells: he takes the submachine gun by the
+        // HUD's arrow and shoots them on the rounds he bought: three Ents, then four, then the
+        // boss, first, and those that came with him.
         var weapons = PlayerController.I.ControlWeapon;
-        weapons.AddWeaponAmmo(WeaponsKinds.Stack_1798, 300, false);
         for (int i = 0; i < 6 && weapons.CurrentTypeWeapon != WeaponsKinds.Stack_1798; i++)
         {
             Press(UIGamePanel.I.transform.Find("Char/ChooseWeapon/ButtonsChooseWeapon/Button1").gameObject);
             EngineLoop.Run(20);
         }
-        // Kept up, as a fight a user's aim may lose.
-        int kills = ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || Object.FindObjectOfType<EDMGameScene2>() != null);
-        kills += ShootEnts(30 * 120, () => KeepUp(WeaponsKinds.Stack_1798) || Object.FindObjectOfType<Tutorial.Scene9>() != null);
+        Assert.Equal(180, weapons.CurrentWeapon.Ammo.FullAmmo);
+        int kills = ShootEnts(30 * 120, () => Object.FindObjectOfType<EDMGameScene2>() != null, bossFirst: true);
+        kills += ShootEnts(30 * 120, () => Object.FindObjectOfType<Tutorial.Scene9>() != null, bossFirst: true);
         Assert.True(kills >= 8, kills + " Ents");
         Assert.NotNull(Object.FindObjectOfType<Tutorial.Scene9>());
     }
