@@ -146,7 +146,7 @@ public static partial class GameScene
     {
         var zombie = new GameObject(name);
         zombie.AddComponent<Rigidbody>().drag = 10f;
-        zombie.AddComponent<Animator>();
+        zombie.AddComponent<Animator>().runtimeAnimatorController = ZombieAnimations();
         zombie.AddComponent<CapsuleCollider>();
         zombie.AddComponent<NavMeshAgent>();
         Body(zombie);
@@ -160,6 +160,17 @@ public static partial class GameScene
         zombie.AddComponent<ZombieAnimatorShell>();
         zombie.AddComponent<Pomoika.SpawnKey>();
         return Resources.AsPrefab(zombie);
+    }
+
+    // The zombie's animator controller. Its clips are missing art; the placeholder gives the pose
+    // the death clips (which the animator shell plays by name) end in: the body face down on the
+    // ground, so its limbs no longer stand in the way of shots at those behind it.
+    private static RuntimeAnimatorController ZombieAnimations()
+    {
+        var controller = new RuntimeAnimatorController();
+        foreach (var death in new[] { "DeathNormal", "DeathCrowl" })
+            controller.AddPose(death, "Hips", new Vector3(0f, 0.15f, 0f), Quaternion.Euler(90f, 0f, 0f));
+        return controller;
     }
 
     // The limbs a hit can tear off: each shown part, its hit limbs and its loose copy (with a body).

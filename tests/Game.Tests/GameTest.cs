@@ -219,20 +219,6 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// What a test does for a user whose aim's luck would run out in a long fight: the player healed
-    /// once hurt (below 30% an offer would hold the game) and the gun's stock filled once dry.
-    /// Returns false, to stand first in a `ShootEnts` until.
-    /// </summary>
-    protected static bool KeepUp(WeaponsKinds gun)
-    {
-        var life = Player.Info.LifeControl;
-        if (life.Lived && life.CurrentHealth < life.HealthPoints.Max) life.SetMaxHealth();
-        var weapons = PlayerController.I.ControlWeapon;
-        if (weapons.CurrentWeapon.Ammo.IsFullEmpty) weapons.AddWeaponAmmo(gun, 300, true);
-        return false;
-    }
-
-    /// <summary>
     /// A townsman walking the streets (the first found may be a traffic bike's rider, or one with
     /// no body to hit).
     /// </summary>

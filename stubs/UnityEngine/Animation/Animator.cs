@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animator and its state, clip, parameter and controller types. Keeps parameters and the state last played; nothing is animated, but the host's placeholders for the missing clips give root motion and clip events. Not Unity's code.
+// Stand-in for the Unity engine: Animator and its state, clip, parameter and controller types. Keeps parameters and the state last played; nothing is animated, but the host's placeholders for the missing clips give root motion, clip events and poses. Not Unity's code.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -84,6 +84,15 @@ namespace UnityEngine
             int hash = Animator.StringToHash(state);
             if (intParameter != null) entries.Add((Animator.StringToHash(intParameter), value, hash, layer));
             stateEvents[hash] = events;
+        }
+
+        // Stand-in only: the pose a state's clip holds a bone in (its local position and rotation),
+        // from the state's start until another state is played or the animator is enabled again.
+        internal readonly Dictionary<int, (string bone, Vector3 position, Quaternion rotation)> statePoses = new Dictionary<int, (string, Vector3, Quaternion)>();
+
+        public void AddPose(string state, string bone, Vector3 localPosition, Quaternion localRotation)
+        {
+            statePoses[Animator.StringToHash(state)] = (bone, localPosition, localRotation);
         }
     }
 
@@ -223,7 +232,32 @@ namespace UnityEngine
                 normalizedTime = 0f;
             }
             states[layer] = new State { hash = hash, startTime = Now, startNormalized = normalizedTime, sent = normalizedTime };
+            Pose(hash);
         }
+
+        // The bone a state's pose holds, and its own pose, given back when that state ends.
+        Transform posed;
+        Vector3 posedPosition;
+        Quaternion posedRotation;
+
+        void Pose(int hash)
+        {
+            if (posed != null)
+            {
+                posed.localPosition = posedPosition;
+                posed.localRotation = posedRotation;
+                posed = null;
+            }
+            var c = runtimeAnimatorController;
+            if (c == null || !c.statePoses.TryGetValue(hash, out var pose) || (posed = FindBone(transform, pose.bone)) == null) return;
+            posedPosition = posed.localPosition;
+            posedRotation = posed.localRotation;
+            posed.localPosition = pose.position;
+            posed.localRotation = pose.rotation;
+        }
+
+        // Unity's animator starts again from its default state when enabled.
+        void OnEnable() => Pose(0);
 
         // After the Update calls of each frame, as Unity evaluates animators: each placeholder
         // clip event that a playing state has passed since the last frame goes to the scripts.
