@@ -30,6 +30,13 @@ public static partial class GameScene
         var dailyButton = UiChild<UIDailyMissionButtonPanel>(hud.gameObject, "DailyMissionButton");
         Set(dailyButton, "m_btn", ClickButton(dailyButton.gameObject, "m_btn", dailyButton.ShowList));
         Set(daily, "m_ButtonPanel", Wire(dailyButton));
+        // The button is the object of the kind the controller shows and hides; it is hidden while a
+        // daily mission runs (no list, no second start) and shown again at its end. A story
+        // mission leaves it: mission 2's buy step opens the list.
+        Set(dailyButton.gameObject.AddComponent<ObjectSetActiveController>(), "m_Kind", "DailyMissionButton");
+        var hiddenInDaily = dailyButton.gameObject.AddComponent<ObjectSetActiveMessageReceiver>();
+        Set(hiddenInDaily, "m_ActivatingKind", "DailyMissionButton");
+        Set(hiddenInDaily, "m_DailyAndStoryMissions", false);
         Child(missions, "DailyMissionPositions").AddComponent<DailyMission.DailyMissionPositions>();
 
         Set(Child(missions, "RewardWindow").AddComponent<RewardWindowController>(), "m_UI", RewardWindow(menu));

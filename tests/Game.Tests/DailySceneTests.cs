@@ -130,8 +130,9 @@ public class DailySceneTests : GameTest
         EngineLoop.Run(3);
         Confirm();
         WatchCutscenes();
-        // While the mission runs, the portals are gone: neither another bought one nor its own
-        // takes him in.
+        // While the mission runs, the HUD's daily button and the portals are gone: neither another
+        // bought portal nor its own takes him in.
+        Assert.False(DailyButton.activeSelf);
         foreach (var other in new[] { grandma, portal })
         {
             Player.CurrentObjectPlayerControl.position = other.position;
@@ -146,7 +147,9 @@ public class DailySceneTests : GameTest
         Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 130));
         Assert.InRange(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
-        // At its end the bought portals are back and take him in; the one not bought stays away.
+        // At its end the button and the bought portals are back, and they take him in; the one not
+        // bought stays away.
+        Assert.True(DailyButton.activeInHierarchy);
         Assert.False(unbought.activeInHierarchy);
         Player.CurrentObjectPlayerControl.position = grandma.position;
         EngineLoop.Run(3);
@@ -164,6 +167,8 @@ public class DailySceneTests : GameTest
         DailyMissionController.I.OnFail += (name, index) => failed = name;
         StartFromList(4);
         WatchCutscenes();
+        // The HUD's daily button is gone while it runs, and back once it has failed (OpenList).
+        Assert.False(DailyButton.activeSelf);
         var zombies = Object.FindObjectOfType<GameScene_D_RNPC2_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>();
         Assert.Empty(zombies.GetEnemies);
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 47f);
@@ -313,10 +318,14 @@ public class DailySceneTests : GameTest
 
     private static T Field<T>(object owner, string name) => SerializedFields.Get<T>(owner, name);
 
-    // Opens the list from the HUD's daily missions button.
+    // The HUD's daily missions button.
+    private static GameObject DailyButton => Field<UIDailyMissionButtonPanel>(DailyMissionController.I, "m_ButtonPanel").gameObject;
+
+    // Opens the list from the HUD's daily missions button, there to be pressed.
     private static void OpenList()
     {
-        Press(Object.FindObjectOfType<UIDailyMissionButtonPanel>().transform.Find("m_btn").gameObject);
+        Assert.True(DailyButton.activeInHierarchy);
+        Press(DailyButton.transform.Find("m_btn").gameObject);
         EngineLoop.Step();
         Assert.True(List.gameObject.activeSelf);
     }
