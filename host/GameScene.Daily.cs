@@ -94,13 +94,13 @@ public static partial class GameScene
         TutorialMark(SerializedFields.Get<UIPointerDownUpElements>(cell, "m_Buttons"), SerializedFields.Get<GameObject>(cell, "m_TutorialButtons"));
         TutorialMark(SerializedFields.Get<UIPointerDownUpElements>(list, "m_BuyButton"), SerializedFields.Get<GameObject>(list, "m_MoreInfoTutorial"));
 
-        // One packet of points per mission type: grandma's trash, car and spawns; the creeper's
-        // car, teleport in and out, and spawns.
+        // The packets of points per mission type: grandma's trash, car and spawns, one packet per
+        // place of hers; the creeper's car, teleport in and out, and spawns.
         var packets = new ArrayPackets[System.Enum.GetValues(typeof(MissionType)).Length];
-        packets[(int)MissionType.Grandma] = Packets(new PacketGrandma(), (new Vector3(-40f, 0f, 10f), 1), (new Vector3(-40f, 0f, 16f), 2), (new Vector3(-50f, 0f, 10f), 0));
-        packets[(int)MissionType.Mechanic] = Packets(new PacketMechanic(), (new Vector3(-40f, 0f, 30f), 1), (new Vector3(-50f, 0f, 30f), 0));
-        packets[(int)MissionType.Bomber] = Packets(new PacketCreeper(), (new Vector3(-40f, 0f, 60f), 1), (new Vector3(-40f, 0f, 66f), 2),
-            (new Vector3(-60f, 0f, 66f), 3), (new Vector3(-70f, 0f, 62f), 0), (new Vector3(-70f, 0f, 70f), 0));
+        packets[(int)MissionType.Grandma] = Packets(System.Array.ConvertAll(GrandmaPlaces, p => Points(new PacketGrandma(), (p.Trash, 1), (p.Car, 2), (p.Spawn, 0))));
+        packets[(int)MissionType.Mechanic] = Packets(Points(new PacketMechanic(), (new Vector3(-40f, 0f, 30f), 1), (new Vector3(-50f, 0f, 30f), 0)));
+        packets[(int)MissionType.Bomber] = Packets(Points(new PacketCreeper(), (new Vector3(-40f, 0f, 60f), 1), (new Vector3(-40f, 0f, 66f), 2),
+            (new Vector3(-60f, 0f, 66f), 3), (new Vector3(-70f, 0f, 62f), 0), (new Vector3(-70f, 0f, 70f), 0)));
         Set(missions.GetComponentInChildren<DailyMissionPositions>(), "m_PacketsAllTypes", packets);
         // Counts the daily missions running and tells when the last ends; it starts the count
         // again when the scene goes.
@@ -237,8 +237,17 @@ public static partial class GameScene
 
     // Grandma: the player drives grandma's car to the trash; she walks to it and searches it while
     // he holds off the zombies, walks back, and he drives her home. The root holds her positions
-    // (from the packet) and the car all the steps use.
+    // (from a packet) and the car all the steps use.
     private static readonly Vector3 GrandmaHome = new Vector3(-35f, 0f, 0f);
+
+    // Her places, each a packet of points and a defence preset: the trash, the car's stop by it
+    // and where the zombies come from. The plays take them in turn, then at random; there are two
+    // at least, as GrandmaDailyMissionPositions needs (with one, the second play throws).
+    private static readonly (Vector3 Trash, Vector3 Car, Vector3 Spawn)[] GrandmaPlaces =
+    {
+        (new Vector3(-40f, 0f, 10f), new Vector3(-40f, 0f, 16f), new Vector3(-50f, 0f, 10f)),
+        (new Vector3(-40f, 0f, -10f), new Vector3(-40f, 0f, -16f), new Vector3(-50f, 0f, -10f)),
+    };
 
     private static void Grandma()
     {
@@ -284,8 +293,8 @@ public static partial class GameScene
         var targets = Child(go, "TargetManager");
         targets.SetActive(false);
         Set(defend, "m_TargetManager", targets.AddComponent<DynamicTargetManager_OnlyForMcLife>());
-        Set(defend, "m_MissionPresets", One(Nested(typeof(SubMission2_Defend_Mission), "MissionPresets",
-            "DefendTime", 2f, "SmallZombieCount", 2, "BigZombieCount", 0, "BarrelZombieCount", 0)));
+        Set(defend, "m_MissionPresets", Items(System.Array.ConvertAll(GrandmaPlaces, p => Nested(typeof(SubMission2_Defend_Mission), "MissionPresets",
+            "DefendTime", 2f, "SmallZombieCount", 2, "BigZombieCount", 0, "BarrelZombieCount", 0))));
         var ui = Prefab("GrandmaDailyUI", typeof(RectTransform));
         var view = ui.AddComponent<GrandmaDailyUI>();
         Set(view, "m_HPSpawner", Bar<UIUniversalSliderBar>(ui, "HP"));
@@ -581,19 +590,24 @@ public static partial class GameScene
         return main;
     }
 
-    private static ArrayPackets Packets(Packet packet, params (Vector3 At, int Type)[] points)
+    private static ArrayPackets Packets(params Packet[] packets)
+    {
+        return new ArrayPackets { Packets = packets };
+    }
+
+    private static Packet Points(Packet packet, params (Vector3 At, int Type)[] points)
     {
         var elements = new PacketElement[points.Length];
         for (int i = 0; i < points.Length; i++) elements[i] = new PacketElement(points[i].At, points[i].Type);
         Set(packet, "m_Packet", elements);
-        return new ArrayPackets { Packets = new[] { packet } };
+        return packet;
     }
 
-    // An array of one item of a type the game keeps private.
-    private static System.Array One(object item)
+    // An array of items of a type the game keeps private.
+    private static System.Array Items(object[] items)
     {
-        var array = System.Array.CreateInstance(item.GetType(), 1);
-        array.SetValue(item, 0);
+        var array = System.Array.CreateInstance(items[0].GetType(), items.Length);
+        System.Array.Copy(items, array, items.Length);
         return array;
     }
 }

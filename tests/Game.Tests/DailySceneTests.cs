@@ -98,16 +98,9 @@ public class DailySceneTests : GameTest
         EngineLoop.Run(3);
         Assert.False(StartWindowShown);
 
-        // He comes back to the game when the half hour has passed (the saved unlock time moved
-        // back by it): the portal and the cell are open again.
-        EngineLoop.Quit();
-        const string key = "RescueNPC0Daily_LastCompletion";
-        var unlock = System.DateTime.Parse(PlayerPrefs.GetString(key), null, System.Globalization.DateTimeStyles.RoundtripKind);
-        PlayerPrefs.SetString(key, unlock.AddMinutes(-30).ToString("o"));
-        EngineLoop.Reset();
-        StaticData.LoadPlayerData();
-        LoadGameScene();
-        EngineLoop.Run(2);
+        // He comes back to the game when the half hour has passed: the portal and the cell are
+        // open again.
+        ComeBackAfterTheCooldown("RescueNPC0Daily");
         Assert.True(GameObject.Find("Portal_RescueNPC0Daily").transform.Find("Active").gameObject.activeSelf);
         OpenList();
         Assert.Equal(SelectableMissionCell.Opened, Cell(2).State);
@@ -252,38 +245,48 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
-    public void GrandmaIsDrivenToTheTrashDefendedAndDrivenHomeToTheReward()
+    public void GrandmaIsDrivenToTheTrashDefendedAndDrivenHomeToTheRewardTwiceInARow()
     {
         LoadGameScene();
         Money = 200;
         Buy(0);
-        int paid = Money;
-        StartFromList(0);
-        WatchCutscenes();
-        var car = PlayerController.I.VehicleControl.GetVehicle().transform;
-        // He drives her to the trash (driving stands in: the vehicles issue) and gets out.
-        car.position = new Vector3(-40f, 0f, 16f);
-        EngineLoop.Run(40);
-        Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
-        var carButton = Object.FindObjectOfType<UIGamePanel>().ButtonCar;
-        Tap(carButton, 0);
-        EngineLoop.Run(5);
-        Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
-        // She walks to the trash and searches it while he kills the zombies, then walks back.
-        KillUntilTheReward(McLife.Zombie, 400);
-        Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
-        // He comes up to the car and gets in with the HUD's car button: he walks to its door.
-        Player.CurrentObjectPlayerControl.position = car.position + new Vector3(2.5f, 0f, 0f);
-        EngineLoop.Run(5);
-        Tap(carButton, 0);
-        EngineLoop.Run(60);
-        Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
-        // He drives her home.
-        car.position = new Vector3(-35f, 0f, 0f);
-        EngineLoop.Run(20);
-        WatchCutscenes();
-        TakeReward();
-        Assert.Equal(paid + 150, Money);
+        var carPoints = new System.Collections.Generic.List<Vector3>();
+        for (int play = 0; play < 2; play++)
+        {
+            int paid = Money;
+            StartFromList(0);
+            WatchCutscenes();
+            var car = PlayerController.I.VehicleControl.GetVehicle().transform;
+            // He drives her to the trash, to the point the mission marks a drive away (driving
+            // stands in: the vehicles issue), and gets out.
+            carPoints.Add(Field<Transform>(Object.FindObjectOfType<SubMission1_GoToTrash_Mission>(), "m_CarTask").position);
+            Assert.True(Vector3.Distance(car.position, carPoints[play]) > 10f);
+            car.position = carPoints[play];
+            EngineLoop.Run(40);
+            Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
+            var carButton = Object.FindObjectOfType<UIGamePanel>().ButtonCar;
+            Tap(carButton, 0);
+            EngineLoop.Run(5);
+            Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
+            // She walks to the trash and searches it while he kills the zombies, then walks back.
+            KillUntilTheReward(McLife.Zombie, 400);
+            Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
+            // He comes up to the car and gets in with the HUD's car button: he walks to its door.
+            Player.CurrentObjectPlayerControl.position = car.position + new Vector3(2.5f, 0f, 0f);
+            EngineLoop.Run(5);
+            Tap(carButton, 0);
+            EngineLoop.Run(60);
+            Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
+            // He drives her home.
+            car.position = new Vector3(-35f, 0f, 0f);
+            EngineLoop.Run(20);
+            WatchCutscenes();
+            TakeReward();
+            Assert.Equal(paid + 150, Money);
+            // He plays it again once its cooldown has passed: she is at her next place.
+            if (play == 0) ComeBackAfterTheCooldown("GrandmaDaily");
+        }
+        Assert.NotEqual(carPoints[0], carPoints[1]);
     }
 
     [Fact]
@@ -379,6 +382,20 @@ public class DailySceneTests : GameTest
         Tap(Field<PauseTopPanelSettings>(List, "m_PauseTopPanel").m_ExitButton, 0);
         EngineLoop.Step();
         Assert.False(GameController.Paused);
+    }
+
+    // The user leaves the game and comes back when the mission's cooldown has passed (its saved
+    // unlock time moved back by half an hour).
+    private static void ComeBackAfterTheCooldown(string mission)
+    {
+        EngineLoop.Quit();
+        string key = mission + "_LastCompletion";
+        var unlock = System.DateTime.Parse(PlayerPrefs.GetString(key), null, System.Globalization.DateTimeStyles.RoundtripKind);
+        PlayerPrefs.SetString(key, unlock.AddMinutes(-30).ToString("o"));
+        EngineLoop.Reset();
+        StaticData.LoadPlayerData();
+        LoadGameScene();
+        EngineLoop.Run(2);
     }
 
     private static SelectableMissionCell Cell(int index) =>
