@@ -95,12 +95,14 @@ public static partial class GameScene
         TutorialMark(SerializedFields.Get<UIPointerDownUpElements>(list, "m_BuyButton"), SerializedFields.Get<GameObject>(list, "m_MoreInfoTutorial"));
 
         // The packets of points per mission type: grandma's trash, car and spawns, one packet per
-        // place of hers; the creeper's car, teleport in and out, and spawns.
+        // place of hers; the creeper's car, teleport in and out, and spawns, in the west, off the
+        // streets (no sidewalk or road within 100 m: by one, the police his kills called and armed
+        // townsmen shot him down).
         var packets = new ArrayPackets[System.Enum.GetValues(typeof(MissionType)).Length];
         packets[(int)MissionType.Grandma] = Packets(System.Array.ConvertAll(GrandmaPlaces, p => Points(new PacketGrandma(), (p.Trash, 1), (p.Car, 2), (p.Spawn, 0))));
         packets[(int)MissionType.Mechanic] = Packets(Points(new PacketMechanic(), (new Vector3(-40f, 0f, 30f), 1), (new Vector3(-50f, 0f, 30f), 0)));
-        packets[(int)MissionType.Bomber] = Packets(Points(new PacketCreeper(), (new Vector3(-40f, 0f, 60f), 1), (new Vector3(-40f, 0f, 66f), 2),
-            (new Vector3(-60f, 0f, 66f), 3), (new Vector3(-70f, 0f, 62f), 0), (new Vector3(-70f, 0f, 70f), 0)));
+        packets[(int)MissionType.Bomber] = Packets(Points(new PacketCreeper(), (new Vector3(-140f, 0f, 60f), 1), (new Vector3(-140f, 0f, 66f), 2),
+            (new Vector3(-160f, 0f, 66f), 3), (new Vector3(-170f, 0f, 62f), 0), (new Vector3(-170f, 0f, 70f), 0)));
         Set(missions.GetComponentInChildren<DailyMissionPositions>(), "m_PacketsAllTypes", packets);
         // Counts the daily missions running and tells when the last ends; it starts the count
         // again when the scene goes.
@@ -448,14 +450,20 @@ public static partial class GameScene
         return step;
     }
 
-    // Creeper: the player is put in an arena and holds out three waves of creepers.
+    // Creeper: the player is put in an arena and holds out three waves of creepers. A creeper has
+    // the street creeper's health: at the default 100 a pistol's user brought down too few before
+    // they came within their blast, a second apart.
+    private const float CreeperHealth = 30f;
+
     private static SubMission CreeperStep()
     {
         var mission = Step<CDMMission1>("CDMMission1", out var step);
         var go = mission.gameObject;
         Set(mission, "m_UIPrefab", WaveUi<CreepersDailyUI>("CreepersDailyUI"));
         Set(mission, "m_CarPositionTask", Child(go, "CarPosition").transform);
-        Set(mission, "m_SpawnController", DailySpawns(go, ("Creeper", Monster("Creeper", McLife.Creeper))));
+        var creeper = Monster("Creeper", McLife.Creeper);
+        Set(creeper.GetComponent<LifeControl>(), "_health", new FloatValue { Max = CreeperHealth, Value = CreeperHealth });
+        Set(mission, "m_SpawnController", DailySpawns(go, ("Creeper", creeper)));
         var alive = Task(mission, null, 0f, "Alive_Condition");
         UnityEditor.Events.UnityEventTools.AddPersistentListener(alive.m_OnActivation, mission.AliveTrigger_OnEnd);
         Tasks(mission, alive);

@@ -21,7 +21,7 @@ public class McEffectCtrl : MonoSingleton<McEffectCtrl>
     [SerializeField]
     private float m_Radius = 5f;
     [SerializeField]
-    private float m_DefaultDamage = 40f;
+    private float m_DefaultDamage = 25f;
 
     public void InitExlosion(Transform point, ExplosionType type)
     {

@@ -67,16 +67,7 @@ public class DailySceneTests : GameTest
         // middle of the nearest, until the reward: the policeman lives.
         var policeman = Object.FindObjectOfType<GameScene_D_RNPC0_1_RescueNPC>().GetComponentInChildren<ImprovedAICharacterControl>().GetComponent<LifeControl>();
         Take(WeaponsKinds.G_17, 51);
-        var aim = new Aim();
-        for (int frame = 0; frame < 30 * 60 && !RewardShown; frame++)
-        {
-            var zombie = Object.FindObjectsOfType<McLifeInfo>().Where(m => m.GetComponent<LifeControl>().Lived)
-                .OrderBy(m => Vector3.Distance(m.transform.position, Player.Info.TF.position)).FirstOrDefault();
-            if (zombie != null) aim.Step(zombie.transform.Find("Hips/Spine"));
-            else aim.Stop();
-            EngineLoop.Step();
-        }
-        aim.Stop();
+        ShootUntilTheReward(McLife.Zombie, 30 * 60);
         Assert.True(RewardShown);
         Assert.True(policeman.Lived);
         TakeReward();
@@ -304,11 +295,13 @@ public class DailySceneTests : GameTest
         Assert.Null(scene.Find("Creeper"));
         Assert.True(scene.Find("CreeperJoke").gameObject.activeSelf);
         WatchCutscenes();
-        Assert.True(Vector3.Distance(new Vector3(-40f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
+        Assert.True(Vector3.Distance(new Vector3(-140f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
         var bar = Object.FindObjectOfType<MissionUI.UIWaveBar>();
         Assert.Equal(4, bar.transform.Find("Layout").childCount);
-        int kills = KillUntilTheReward(McLife.Creeper, 1500);
-        Assert.True(kills >= 25);
+        // He shoots the creepers as they come with the shop's pistol, aiming at the middle of the
+        // nearest: each blows up where it dies, away from him.
+        Take(WeaponsKinds.G_17, 170);
+        Assert.True(ShootUntilTheReward(McLife.Creeper, 30 * 300) >= 25);
         // Back where he started from the list.
         Assert.InRange(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
@@ -361,6 +354,28 @@ public class DailySceneTests : GameTest
             EngineLoop.Step();
         }
         return kills;
+    }
+
+    // The user shoots the monsters about him, the city's too, each time the nearest living one
+    // (GameTest.Aim at its middle), until the reward window shows; returns how many of the kind died.
+    private static int ShootUntilTheReward(McLife kind, int frames)
+    {
+        var alive = new System.Collections.Generic.HashSet<LifeControl>();
+        int kills = 0;
+        var aim = new Aim();
+        var player = Player.Info.TF;
+        for (int frame = 0; frame < frames && !RewardShown; frame++)
+        {
+            kills += alive.RemoveWhere(life => life == null || !life.Lived);
+            var living = Object.FindObjectsOfType<McLifeInfo>().Where(m => m.GetComponent<LifeControl>().Lived).ToArray();
+            foreach (var m in living.Where(m => m.lifeform == kind)) alive.Add(m.GetComponent<LifeControl>());
+            var monster = living.OrderBy(m => Vector3.Distance(m.transform.position, player.position)).FirstOrDefault();
+            if (monster != null) aim.Step(monster.transform.Find("Hips/Spine"));
+            else aim.Stop();
+            EngineLoop.Step();
+        }
+        aim.Stop();
+        return kills + alive.RemoveWhere(life => life == null || !life.Lived);
     }
 
     private static RewardWindowUI RewardUi => Field<RewardWindowUI>(RewardWindowController.I, "m_UI");

@@ -92,8 +92,8 @@ public class MonstersSceneTests : GameTest
         }
         Assert.False(creeper.Lived);
         Assert.InRange(GroundDistance(creeper.transform, life.transform), 1.5f, 3f);
-        // The blast takes 40 (a new player has no armour), whatever the zombies took before.
-        Assert.Equal(before - 40f, life.CurrentHealth);
+        // The blast takes 25 (a new player has no armour), whatever the zombies took before.
+        Assert.Equal(before - 25f, life.CurrentHealth);
     }
 
     [Fact]
