@@ -67,16 +67,7 @@ public class DailySceneTests : GameTest
         // middle of the nearest, until the reward: the policeman lives.
         var policeman = Object.FindObjectOfType<GameScene_D_RNPC0_1_RescueNPC>().GetComponentInChildren<ImprovedAICharacterControl>().GetComponent<LifeControl>();
         Take(WeaponsKinds.G_17, 51);
-        var aim = new Aim();
-        for (int frame = 0; frame < 30 * 60 && !RewardShown; frame++)
-        {
-            var zombie = Object.FindObjectsOfType<McLifeInfo>().Where(m => m.GetComponent<LifeControl>().Lived)
-                .OrderBy(m => Vector3.Distance(m.transform.position, Player.Info.TF.position)).FirstOrDefault();
-            if (zombie != null) aim.Step(zombie.transform.Find("Hips/Spine"));
-            else aim.Stop();
-            EngineLoop.Step();
-        }
-        aim.Stop();
+        ShootUntilTheReward(McLife.Zombie, 30 * 60);
         Assert.True(RewardShown);
         Assert.True(policeman.Lived);
         TakeReward();
@@ -98,16 +89,9 @@ public class DailySceneTests : GameTest
         EngineLoop.Run(3);
         Assert.False(StartWindowShown);
 
-        // He comes back to the game when the half hour has passed (the saved unlock time moved
-        // back by it): the portal and the cell are open again.
-        EngineLoop.Quit();
-        const string key = "RescueNPC0Daily_LastCompletion";
-        var unlock = System.DateTime.Parse(PlayerPrefs.GetString(key), null, System.Globalization.DateTimeStyles.RoundtripKind);
-        PlayerPrefs.SetString(key, unlock.AddMinutes(-30).ToString("o"));
-        EngineLoop.Reset();
-        StaticData.LoadPlayerData();
-        LoadGameScene();
-        EngineLoop.Run(2);
+        // He comes back to the game when the half hour has passed: the portal and the cell are
+        // open again.
+        ComeBackAfterTheCooldown("RescueNPC0Daily");
         Assert.True(GameObject.Find("Portal_RescueNPC0Daily").transform.Find("Active").gameObject.activeSelf);
         OpenList();
         Assert.Equal(SelectableMissionCell.Opened, Cell(2).State);
@@ -130,8 +114,9 @@ public class DailySceneTests : GameTest
         EngineLoop.Run(3);
         Confirm();
         WatchCutscenes();
-        // While the mission runs, the portals are gone: neither another bought one nor its own
-        // takes him in.
+        // While the mission runs, the HUD's daily button and the portals are gone: neither another
+        // bought portal nor its own takes him in.
+        Assert.False(DailyButton.activeSelf);
         foreach (var other in new[] { grandma, portal })
         {
             Player.CurrentObjectPlayerControl.position = other.position;
@@ -146,7 +131,9 @@ public class DailySceneTests : GameTest
         Assert.Equal(2, KillUntilTheReward(McLife.Zombie, 130));
         Assert.InRange(Vector3.Distance(portal.Find("Back").position, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
-        // At its end the bought portals are back and take him in; the one not bought stays away.
+        // At its end the button and the bought portals are back, and they take him in; the one not
+        // bought stays away.
+        Assert.True(DailyButton.activeInHierarchy);
         Assert.False(unbought.activeInHierarchy);
         Player.CurrentObjectPlayerControl.position = grandma.position;
         EngineLoop.Run(3);
@@ -164,6 +151,8 @@ public class DailySceneTests : GameTest
         DailyMissionController.I.OnFail += (name, index) => failed = name;
         StartFromList(4);
         WatchCutscenes();
+        // The HUD's daily button is gone while it runs, and back once it has failed (OpenList).
+        Assert.False(DailyButton.activeSelf);
         var zombies = Object.FindObjectOfType<GameScene_D_RNPC2_1_RescueNPC>().GetComponentInChildren<ZombieSpawner.ZombieMainSpawner>();
         Assert.Empty(zombies.GetEnemies);
         Player.CurrentObjectPlayerControl.position = new Vector3(-40f, 0f, 47f);
@@ -247,38 +236,48 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
-    public void GrandmaIsDrivenToTheTrashDefendedAndDrivenHomeToTheReward()
+    public void GrandmaIsDrivenToTheTrashDefendedAndDrivenHomeToTheRewardTwiceInARow()
     {
         LoadGameScene();
         Money = 200;
         Buy(0);
-        int paid = Money;
-        StartFromList(0);
-        WatchCutscenes();
-        var car = PlayerController.I.VehicleControl.GetVehicle().transform;
-        // He drives her to the trash (driving stands in: the vehicles issue) and gets out.
-        car.position = new Vector3(-40f, 0f, 16f);
-        EngineLoop.Run(40);
-        Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
-        var carButton = Object.FindObjectOfType<UIGamePanel>().ButtonCar;
-        Tap(carButton, 0);
-        EngineLoop.Run(5);
-        Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
-        // She walks to the trash and searches it while he kills the zombies, then walks back.
-        KillUntilTheReward(McLife.Zombie, 400);
-        Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
-        // He comes up to the car and gets in with the HUD's car button: he walks to its door.
-        Player.CurrentObjectPlayerControl.position = car.position + new Vector3(2.5f, 0f, 0f);
-        EngineLoop.Run(5);
-        Tap(carButton, 0);
-        EngineLoop.Run(60);
-        Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
-        // He drives her home.
-        car.position = new Vector3(-35f, 0f, 0f);
-        EngineLoop.Run(20);
-        WatchCutscenes();
-        TakeReward();
-        Assert.Equal(paid + 150, Money);
+        var carPoints = new System.Collections.Generic.List<Vector3>();
+        for (int play = 0; play < 2; play++)
+        {
+            int paid = Money;
+            StartFromList(0);
+            WatchCutscenes();
+            var car = PlayerController.I.VehicleControl.GetVehicle().transform;
+            // He drives her to the trash, to the point the mission marks a drive away (driving
+            // stands in: the vehicles issue), and gets out.
+            carPoints.Add(Field<Transform>(Object.FindObjectOfType<SubMission1_GoToTrash_Mission>(), "m_CarTask").position);
+            Assert.True(Vector3.Distance(car.position, carPoints[play]) > 10f);
+            car.position = carPoints[play];
+            EngineLoop.Run(40);
+            Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
+            var carButton = Object.FindObjectOfType<UIGamePanel>().ButtonCar;
+            Tap(carButton, 0);
+            EngineLoop.Run(5);
+            Assert.Null(PlayerController.I.VehicleControl.GetVehicle());
+            // She walks to the trash and searches it while he kills the zombies, then walks back.
+            KillUntilTheReward(McLife.Zombie, 400);
+            Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
+            // He comes up to the car and gets in with the HUD's car button: he walks to its door.
+            Player.CurrentObjectPlayerControl.position = car.position + new Vector3(2.5f, 0f, 0f);
+            EngineLoop.Run(5);
+            Tap(carButton, 0);
+            EngineLoop.Run(60);
+            Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
+            // He drives her home.
+            car.position = new Vector3(-35f, 0f, 0f);
+            EngineLoop.Run(20);
+            WatchCutscenes();
+            TakeReward();
+            Assert.Equal(paid + 150, Money);
+            // He plays it again once its cooldown has passed: she is at her next place.
+            if (play == 0) ComeBackAfterTheCooldown("GrandmaDaily");
+        }
+        Assert.NotEqual(carPoints[0], carPoints[1]);
     }
 
     [Fact]
@@ -296,11 +295,13 @@ public class DailySceneTests : GameTest
         Assert.Null(scene.Find("Creeper"));
         Assert.True(scene.Find("CreeperJoke").gameObject.activeSelf);
         WatchCutscenes();
-        Assert.True(Vector3.Distance(new Vector3(-40f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
+        Assert.True(Vector3.Distance(new Vector3(-140f, 0f, 66f), Player.CurrentObjectPlayerControl.position) < 0.5f);
         var bar = Object.FindObjectOfType<MissionUI.UIWaveBar>();
         Assert.Equal(4, bar.transform.Find("Layout").childCount);
-        int kills = KillUntilTheReward(McLife.Creeper, 1500);
-        Assert.True(kills >= 25);
+        // He shoots the creepers as they come with the shop's pistol, aiming at the middle of the
+        // nearest: each blows up where it dies, away from him.
+        Take(WeaponsKinds.G_17, 170);
+        Assert.True(ShootUntilTheReward(McLife.Creeper, 30 * 300) >= 25);
         // Back where he started from the list.
         Assert.InRange(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
         TakeReward();
@@ -313,10 +314,14 @@ public class DailySceneTests : GameTest
 
     private static T Field<T>(object owner, string name) => SerializedFields.Get<T>(owner, name);
 
-    // Opens the list from the HUD's daily missions button.
+    // The HUD's daily missions button.
+    private static GameObject DailyButton => Field<UIDailyMissionButtonPanel>(DailyMissionController.I, "m_ButtonPanel").gameObject;
+
+    // Opens the list from the HUD's daily missions button, there to be pressed.
     private static void OpenList()
     {
-        Press(Object.FindObjectOfType<UIDailyMissionButtonPanel>().transform.Find("m_btn").gameObject);
+        Assert.True(DailyButton.activeInHierarchy);
+        Press(DailyButton.transform.Find("m_btn").gameObject);
         EngineLoop.Step();
         Assert.True(List.gameObject.activeSelf);
     }
@@ -351,6 +356,28 @@ public class DailySceneTests : GameTest
         return kills;
     }
 
+    // The user shoots the monsters about him, the city's too, each time the nearest living one
+    // (GameTest.Aim at its middle), until the reward window shows; returns how many of the kind died.
+    private static int ShootUntilTheReward(McLife kind, int frames)
+    {
+        var alive = new System.Collections.Generic.HashSet<LifeControl>();
+        int kills = 0;
+        var aim = new Aim();
+        var player = Player.Info.TF;
+        for (int frame = 0; frame < frames && !RewardShown; frame++)
+        {
+            kills += alive.RemoveWhere(life => life == null || !life.Lived);
+            var living = Object.FindObjectsOfType<McLifeInfo>().Where(m => m.GetComponent<LifeControl>().Lived).ToArray();
+            foreach (var m in living.Where(m => m.lifeform == kind)) alive.Add(m.GetComponent<LifeControl>());
+            var monster = living.OrderBy(m => Vector3.Distance(m.transform.position, player.position)).FirstOrDefault();
+            if (monster != null) aim.Step(monster.transform.Find("Hips/Spine"));
+            else aim.Stop();
+            EngineLoop.Step();
+        }
+        aim.Stop();
+        return kills + alive.RemoveWhere(life => life == null || !life.Lived);
+    }
+
     private static RewardWindowUI RewardUi => Field<RewardWindowUI>(RewardWindowController.I, "m_UI");
 
     private static bool StartWindowShown => Field<GameObject>(Field<UIStartMissionWindow>(ControllerStartMission.I, "m_UI"), "m_StartWindow").activeInHierarchy;
@@ -370,6 +397,20 @@ public class DailySceneTests : GameTest
         Tap(Field<PauseTopPanelSettings>(List, "m_PauseTopPanel").m_ExitButton, 0);
         EngineLoop.Step();
         Assert.False(GameController.Paused);
+    }
+
+    // The user leaves the game and comes back when the mission's cooldown has passed (its saved
+    // unlock time moved back by half an hour).
+    private static void ComeBackAfterTheCooldown(string mission)
+    {
+        EngineLoop.Quit();
+        string key = mission + "_LastCompletion";
+        var unlock = System.DateTime.Parse(PlayerPrefs.GetString(key), null, System.Globalization.DateTimeStyles.RoundtripKind);
+        PlayerPrefs.SetString(key, unlock.AddMinutes(-30).ToString("o"));
+        EngineLoop.Reset();
+        StaticData.LoadPlayerData();
+        LoadGameScene();
+        EngineLoop.Run(2);
     }
 
     private static SelectableMissionCell Cell(int index) =>
