@@ -304,6 +304,8 @@ public class DailySceneTests : GameTest
         Assert.True(ShootUntilTheReward(McLife.Creeper, 30 * 300) >= 25);
         // Back where he started from the list.
         Assert.InRange(Vector3.Distance(start, Player.CurrentObjectPlayerControl.position), 0f, 0.5f);
+        // (the creepers' drops he picked up are his too)
+        paid = Money;
         TakeReward();
         Assert.Equal(paid + 650, Money);
     }
