@@ -355,8 +355,8 @@ public static partial class GameScene
         Tasks(toGrandma2, Task<Trigger>(step, "Last", grandma2, toGrandma2, "LastTrigger"));
         steps.Add(Step(step, grandmaPlace));
 
-        // PreSceneMission_2_3 and GameScene2_3_KillZombies: the zombies attack grandma; the player
-        // kills thirty of them, or holds them off a minute.
+        // PreSceneMission_2_3 and GameScene2_3_KillZombies: the zombies attack grandma, one every
+        // 2 s; the player kills thirty of them, or holds them off a minute.
         var pre3 = Cutscene<PreSceneMission_2_3>("PreSceneMission_2_3", 4f, out step, Call(0.5f, "PLAYER_OnEnd", "player"), Call(4f, "EndCutScene"));
         Set(pre3, "grandmaPoint", Point(step, "GrandmaPoint", grandma2));
         steps.Add(Step(step, grandma2));
@@ -365,7 +365,7 @@ public static partial class GameScene
         Set(save, "motoSpawner", moto);
         var horde = MonsterSpawner("Zombies", grandma2 + new Vector3(0f, 0f, 12f), false, new[] { "Zombie" }, new[] { Zombie("StoryZombie") }, new[] { 30 }, new[] { StoryZombieHealth });
         horde.transform.SetParent(step.transform, true);
-        Set(horde.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 0.5f);
+        Set(horde.GetComponent<ZombieSpawner.ZombieMainSpawner>(), "m_TimerBetweenSpawn", 2f);
         Set(save, "zombieMainSpawner", horde.GetComponent<ZombieSpawner.ZombieMainSpawner>());
         Tasks(save, Task<Trigger>(step, "Kills", grandma2, save, "KillsTrigger"));
         steps.Add(Step(step, grandma2));

@@ -491,14 +491,19 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
 
         // He gets off by the car button, steps back out of reach of the car's blast should the
-        // zombies set it on fire, and kills the thirty zombies.
+        // zombies set it on fire, and kills the zombies as they come, until the step ends. His
+        // kills are crimes to the police (EventsHandlerPolice), whose chase is the police's own
+        // job: his stars are let go.
         PressCarButton();
         EngineLoop.Run(30);
         WalkTo(moto.transform.position - moto.transform.forward * 10f);
         var horde = GameObject.Find("GameScene2_3_KillZombies(Clone)").GetComponentInChildren<ZombieSpawner.ZombieBoxSpawner>();
         for (int frame = 0; frame < 90 * 30 && Object.FindObjectOfType<GameScene2_3_KillZombies>() != null; frame += 15, EngineLoop.Run(15))
+        {
             foreach (var zombie in horde.GetActiveEnemiesNonOrdered())
                 if (zombie != null && zombie.GetComponent<LifeControl>().Lived) zombie.GetComponent<LifeControl>().Kill(Player.Info, true);
+            ControllerMiscPolice.I.Stars = 0;
+        }
 
         // Grandma asks to be taken home: he walks to her motorbike, gets on it by the car button
         // and takes her there.
