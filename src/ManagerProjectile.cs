@@ -19,10 +19,10 @@ public class ManagerProjectile : MonoSingleton<ManagerProjectile>
 	/// </summary>
 	public static IGetObject<IProjectile> GetIPoolElement(ProjectileType type)
 	{
+		if (Prefab(type) == null)
+			return null;
 		ManagerProjectile manager = I;
 		int index = (int)type;
-		if (manager == null || index < 0 || index >= manager.m_Prefabs.Length || manager.m_Prefabs[index] == null)
-			return null;
 
 		if (manager.m_Pools == null || manager.m_Pools.Length != manager.m_Prefabs.Length)
 			manager.m_Pools = new Pool[manager.m_Prefabs.Length];
@@ -36,11 +36,16 @@ public class ManagerProjectile : MonoSingleton<ManagerProjectile>
 	/// </summary>
 	public static LayerMask HitMask(ProjectileType type)
 	{
+		Projectile prefab = Prefab(type);
+		return prefab == null ? (LayerMask)Physics.DefaultRaycastLayers : prefab.HitMask;
+	}
+
+	// The prefab of this type; null when the scene has no manager or it has none for the type.
+	private static Projectile Prefab(ProjectileType type)
+	{
 		ManagerProjectile manager = I;
 		int index = (int)type;
-		if (manager == null || index >= manager.m_Prefabs.Length || manager.m_Prefabs[index] == null)
-			return Physics.DefaultRaycastLayers;
-		return manager.m_Prefabs[index].HitMask;
+		return manager == null || index < 0 || index >= manager.m_Prefabs.Length ? null : manager.m_Prefabs[index];
 	}
 
 	private class Pool : IGetObject<IProjectile>
