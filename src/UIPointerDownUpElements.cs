@@ -168,6 +168,19 @@ public class UIPointerDownUpElements : MonoBehaviour, IPointerDownHandler, IPoin
         }
     }
 
+    /// <summary>
+    /// A hidden control gets no release from the fingers that hold it, so it lets go of its presses
+    /// and reports each release, as Unity's own controls do when disabled.
+    /// </summary>
+    void OnDisable()
+    {
+        m_PointerElements.Clear();
+        for (int i = 0; i < m_Elements.Length; i++)
+        {
+            if (m_Elements[i].Pressed) Click(i, false);
+        }
+    }
+
     public void SetActive(bool state)
     {
         gameObject.SetActive(state);

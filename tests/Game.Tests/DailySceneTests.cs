@@ -248,11 +248,19 @@ public class DailySceneTests : GameTest
             StartFromList(0);
             WatchCutscenes();
             var car = PlayerController.I.VehicleControl.GetVehicle().transform;
-            // He drives her to the trash, to the point the mission marks a drive away (driving
-            // stands in: the vehicles issue), and gets out.
+            // The car stands till he presses a button.
+            var from = car.position;
+            EngineLoop.Run(30);
+            Assert.InRange(Vector3.Distance(from, car.position), 0f, 0.01f);
+            // He drives her by the car buttons to the trash, to the point the mission marks a drive
+            // away, brakes there with the back button till the car stands, and gets out.
             carPoints.Add(Field<Transform>(Object.FindObjectOfType<SubMission1_GoToTrash_Mission>(), "m_CarTask").position);
             Assert.True(Vector3.Distance(car.position, carPoints[play]) > 10f);
-            car.position = carPoints[play];
+            DriveTo(carPoints[play]);
+            CarButton(4, 1, true);
+            for (int frame = 0; frame < 90 && car.GetComponent<GroundVehicle>().linkToController.GetOutput().speed > 1f; frame++)
+                EngineLoop.Step();
+            CarButton(4, 1, false);
             EngineLoop.Run(40);
             Assert.NotNull(Object.FindObjectOfType<SubMission2_Defend_Mission>());
             var carButton = Object.FindObjectOfType<UIGamePanel>().ButtonCar;
@@ -262,20 +270,31 @@ public class DailySceneTests : GameTest
             // She walks to the trash and searches it while he kills the zombies, then walks back.
             KillUntilTheReward(McLife.Zombie, 400);
             Assert.NotNull(Object.FindObjectOfType<SubMission3_GoToHome_Mission>());
-            // He comes up to the car and gets in with the HUD's car button: he walks to its door.
-            Player.CurrentObjectPlayerControl.position = car.position + new Vector3(2.5f, 0f, 0f);
+            // He walks up to the car's door and gets in with the HUD's car button.
+            WalkTo(car.position + car.right * 2.5f);
             EngineLoop.Run(5);
             Tap(carButton, 0);
             EngineLoop.Run(60);
             Assert.Same(car.GetComponent<VehicleInfo>(), PlayerController.I.VehicleControl.GetVehicle());
-            // He drives her home.
-            car.position = new Vector3(-35f, 0f, 0f);
-            EngineLoop.Run(20);
+            // He drives her home and, near it, holds the back button too, as her cutscene hides the
+            // buttons: his fingers' lifts go to nothing.
+            for (int frame = 0; frame < 600 && UIGamePanel.I.ButtonsCarControl.isActiveAndEnabled; frame++, EngineLoop.Step())
+                CarButton(4, 1, Steer(new Vector3(-35f, 0f, 0f)) < 8f);
+            CarButton(1, 0, false);
+            CarButton(4, 1, false);
             WatchCutscenes();
+            // (the zombies' drops he drove over are his too)
+            paid = Money;
             TakeReward();
             Assert.Equal(paid + 150, Money);
-            // He plays it again once its cooldown has passed: she is at her next place.
-            if (play == 0) ComeBackAfterTheCooldown("GrandmaDaily");
+            // He plays it again once its cooldown has passed, the game still running: she is at her
+            // next place, and the new car goes by the buttons he holds.
+            if (play == 0)
+            {
+                var pair = ((System.Array)Field<object>(DailyMissionController.I, "sortedMissionAndTriggerPairs")).GetValue(0);
+                pair.GetType().GetProperty("TimeToUnlock").SetValue(pair, System.DateTime.UtcNow);
+                EngineLoop.Run(2);
+            }
         }
         Assert.NotEqual(carPoints[0], carPoints[1]);
     }

@@ -275,11 +275,12 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// The player's car driven by the HUD's car buttons until it is there or gone.
+    /// The player's car driven by the HUD's car buttons until it is there or gone, or the buttons are
+    /// hidden (a cutscene).
     /// </summary>
     protected static void DriveTo(Vector3 target)
     {
-        for (int frame = 0; frame < 600 && PlayerController.I.VehicleControl.GetVehicle() != null && Steer(target) >= 1f; frame++)
+        for (int frame = 0; frame < 600 && PlayerController.I.VehicleControl.GetVehicle() != null && UIGamePanel.I.ButtonsCarControl.isActiveAndEnabled && Steer(target) >= 1f; frame++)
             EngineLoop.Step();
         CarButton(1, 0, false);
         CarButton(2, 2, false);

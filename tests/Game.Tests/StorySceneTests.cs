@@ -393,22 +393,29 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(5);
         var bike = Player.Info.GetCarControl.GetCurrentVehicle();
 
-        // Shot where it stands, the bike blows up and its rider dies with it; the restart's new
-        // bike, where the first stood, is out of the blast that came with the explosion.
+        // Shot as he sets off, the gas held, the bike blows up and its rider dies with it (his
+        // finger's lift goes to the hidden buttons); the restart's new bike, where the first stood,
+        // is out of the blast that came with the explosion.
+        CarButton(1, 0, true);
+        EngineLoop.Run(5);
         bike.LifeControlVehicle.SetDamage(1000f);
         EngineLoop.Run(30);
+        CarButton(1, 0, false);
         Assert.Equal(new[] { "Fail Mission_2", "Restart Mission_2" }, m_Events.GetRange(3, m_Events.Count - 3));
         Assert.False(Player.Info.LifeControl.Lived);
         var again = Player.Info.GetCarControl.GetCurrentVehicle();
         Assert.NotSame(bike, again);
         Assert.True(again.LifeControlVehicle.Lived);
 
-        // The death dialog's restart brings him back on it, and he rides on home.
+        // The death dialog's restart brings him back on it, standing till he presses, and he rides
+        // on home.
         RestartFromTheDeathDialog();
         EngineLoop.Run(30 * 2);
         Assert.True(Player.Info.LifeControl.Lived);
         Assert.Same(again, Player.Info.GetCarControl.GetCurrentVehicle());
         var from = again.transform.position;
+        EngineLoop.Run(30);
+        Assert.InRange(Vector3.Distance(from, again.transform.position), 0f, 0.01f);
         DriveTo(new Vector3(-30f, 0f, 85f));
         Assert.True(Vector3.Distance(from, again.transform.position) > 10f);
     }
