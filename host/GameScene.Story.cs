@@ -376,7 +376,11 @@ public static partial class GameScene
 
         // GameScene2_4_GoToMoto: walk to the bike and get on it.
         var bike = grandma2 + new Vector3(8f, 0f, -6f);
-        var bikeSpawner = VehicleAt(chain, "Bike", bike, Resources.Load<GameObject>("Vehicles/Bikes/Game/" + (int)MotoKinds.AngryAndy));
+        // Her bike does not fall when hit (BlockMotoFall): the ride home gives the rider no way off
+        // and on again, which is what sets a fallen bike upright.
+        var grandmasBike = Resources.AsPrefab(Bike(MotoKinds.AngryAndy));
+        grandmasBike.GetComponent<MotoDetails>().BlockMotoFall = true;
+        var bikeSpawner = VehicleAt(chain, "Bike", bike, grandmasBike);
         var toBike = Mission<GameScene2_4_GoToMoto>("GameScene2_4_GoToMoto", out step);
         Set(toBike, "motoSpawner", bikeSpawner);
         Tasks(toBike, Task<GetIn>(step, "SeatOnBike", bike, toBike, null));

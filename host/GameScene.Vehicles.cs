@@ -63,10 +63,10 @@ public static partial class GameScene
     }
 
     // A motorbike: a vehicle with two seats, the rider's seat and grips and the pillion's, and the
-    // motorcycle controller.
+    // motorcycle controller. Its body lies below the seat, so that a shot at a rider hits him.
     private static GameObject Bike(MotoKinds kind)
     {
-        var bike = Vehicle<MotoInfo, MotoDetails, RMCRealisticMotorcycleController>("Bike_" + kind, 200f, new Vector3(0.8f, 1.2f, 2.2f), 2);
+        var bike = Vehicle<MotoInfo, MotoDetails, RMCRealisticMotorcycleController>("Bike_" + kind, 200f, new Vector3(0.8f, 0.7f, 2.2f), 2);
         var info = bike.GetComponent<MotoInfo>();
         info.Kind = kind;
         info.VehicleType = CategoryVehicle.MOTORCYCLE;

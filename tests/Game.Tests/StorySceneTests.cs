@@ -529,6 +529,9 @@ public class StorySceneTests : GameTest
         // (shots that crash the bike or kill him, an arrest) is the police's own job: here his
         // stars are let go.
         ControllerMiscPolice.I.Stars = 0;
+        // Half way, a police bullet (10) hits the bike: her bike does not fall, and he rides on.
+        DriveTo(new Vector3(-40f, 0f, 95f));
+        bike.LifeControl.SetDamage(10f);
         DriveTo(new Vector3(-30f, 0f, 85f));
         EngineLoop.Run(30);
 

@@ -65,6 +65,33 @@ public class VehicleSceneTests : GameTest
     }
 
     [Fact]
+    public void ACopsShotsAtARiderOnAMotorbikeHitTheRider()
+    {
+        LoadGameScene();
+        var bike = TakeOut(CategoryVehicle.MOTORCYCLE, (int)MotoKinds.FlashA);
+        var cop = Object.FindObjectsOfType<NPC_HumanAI_Townspeople>().First(t => t.IsCop && t.gameObject.activeInHierarchy).GetComponent<CharacterInfo>();
+        int rider = 0, onBike = 0;
+        Player.Info.LifeControl.TakenDamage += (sender, args) => rider++;
+        bike.LifeControl.TakenDamage += (sender, args) => onBike++;
+        // A cop 12 m off fires at the rider's aim point for a second, as his fight's shooting does,
+        // from every side in turn.
+        for (int side = 0; side < 360; side += 15)
+        {
+            for (int frame = 0; frame < 30; frame++)
+            {
+                cop.TF.position = bike.transform.position + Quaternion.Euler(0f, side, 0f) * Vector3.forward * 12f;
+                cop.TF.LookAt(new Vector3(bike.transform.position.x, cop.TF.position.y, bike.transform.position.z));
+                cop.CombatControl.Target = Player.Info.TF.FindAimTF("AimPoint");
+                cop.CombatControl.InputData.Attack = 1;
+                EngineLoop.Step();
+            }
+            Player.Info.LifeControl.SetHealth(100f);
+        }
+        // Nearly every hit is the rider's: the bike's body lies below him.
+        Assert.True(rider > 5 * onBike, rider + " hits on the rider, " + onBike + " on the bike");
+    }
+
+    [Fact]
     public void ThePlayerStopsATrafficMotorbikeRidesItAndGetsOff()
     {
         LoadGameScene();
