@@ -170,15 +170,16 @@ public class UIPointerDownUpElements : MonoBehaviour, IPointerDownHandler, IPoin
 
     /// <summary>
     /// A hidden control gets no release from the fingers that hold it, so it lets go of its presses
-    /// and reports each release, as Unity's own controls do when disabled.
+    /// and reports each to Callback, as Unity's own controls do when disabled; a release that no
+    /// finger made is no CallbackOnUp.
     /// </summary>
     void OnDisable()
     {
-        m_PointerElements.Clear();
         for (int i = 0; i < m_Elements.Length; i++)
         {
-            if (m_Elements[i].Pressed) Click(i, false);
+            if (m_Elements[i].Pressed && Callback != null) Callback(i, false);
         }
+        SetDefault();
     }
 
     public void SetActive(bool state)
