@@ -526,8 +526,7 @@ public class StorySceneTests : GameTest
         EngineLoop.Run(30);
         Assert.Same(bike, Player.Info.GetCarControl.GetCurrentVehicle());
         // His thirty kills were crimes to the police (EventsHandlerPolice), whose chase on the way
-        // (shots that crash the bike or kill him, an arrest) is the police's own job: here his
-        // stars are let go.
+        // (shots that kill him, an arrest) is the police's own job: here his stars are let go.
         ControllerMiscPolice.I.Stars = 0;
         // Half way, a police bullet (10) hits the bike: her bike does not fall, and he rides on.
         DriveTo(new Vector3(-40f, 0f, 95f));
