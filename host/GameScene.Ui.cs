@@ -42,6 +42,7 @@ public static partial class GameScene
         panel.CEB = UiChild<Image>(go, "CarEnterButton").gameObject.AddComponent<CarEnterButton>();
         var attack = UiChild<ButtonAttack>(panel.Char, "AttackButton");
         attack.Button = Buttons(attack.gameObject, "Areas", 2);
+        Set(attack.Button, "m_ReportReleaseOnHide", true);
         Set(attack, "IDs", new[] { 0, 1 });
         panel.AttackButton = attack;
         panel.LookTouchPad = pad;

@@ -22,7 +22,10 @@ public static partial class GameScene
         Child(Object.FindObjectOfType<PlayerController>().gameObject, "VehicleControl").AddComponent<VehicleControlMediator>();
         // The car controls, each in its own place: gas over back on the right, left and right
         // steering at the bottom left.
-        var buttons = SerializedFields.Get<UIPointerDownUpElements.Element[]>(Object.FindObjectOfType<UIGamePanel>().ButtonsCarControl, "m_Elements");
+        // Each held when the panel hides is reported let go (VehicleControlMediator reads it so).
+        var control = Object.FindObjectOfType<UIGamePanel>().ButtonsCarControl;
+        Set(control, "m_ReportReleaseOnHide", true);
+        var buttons = SerializedFields.Get<UIPointerDownUpElements.Element[]>(control, "m_Elements");
         var places = new[] { new Vector2(1150f, 260f), new Vector2(1150f, 100f), new Vector2(100f, 120f), new Vector2(280f, 120f) };
         for (int i = 0; i < buttons.Length; i++)
         {

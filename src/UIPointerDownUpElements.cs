@@ -28,6 +28,12 @@ public class UIPointerDownUpElements : MonoBehaviour, IPointerDownHandler, IPoin
     private Element[] m_Elements = new Element[0];
 
     /// <summary>
+    /// Set where the listener reads (id, false) as a let-go rather than as a tap; see OnDisable.
+    /// </summary>
+    [SerializeField]
+    private bool m_ReportReleaseOnHide;
+
+    /// <summary>
     /// The element each pointer (finger) went down on; its release goes to that element wherever
     /// the pointer is lifted, as the event system sends the up to the object that took the down.
     /// </summary>
@@ -170,16 +176,16 @@ public class UIPointerDownUpElements : MonoBehaviour, IPointerDownHandler, IPoin
 
     /// <summary>
     /// A hidden control gets no release from the fingers that hold it, so it lets go of its presses
-    /// and reports each to Callback, as Unity's own controls do when disabled; a release that no
-    /// finger made is no CallbackOnUp.
+    /// without acting on them. Where the listener reads a release as a let-go (the car controls, the
+    /// attack areas), m_ReportReleaseOnHide has each let-go reported to Callback, after the press is
+    /// cleared; a release that no finger made is no CallbackOnUp.
     /// </summary>
     void OnDisable()
     {
-        for (int i = 0; i < m_Elements.Length; i++)
-        {
-            if (m_Elements[i].Pressed && Callback != null) Callback(i, false);
-        }
+        var held = Array.FindAll(m_Elements, e => e.Pressed);
         SetDefault();
+        if (!m_ReportReleaseOnHide || Callback == null) return;
+        foreach (var elem in held) Callback(Array.IndexOf(m_Elements, elem), false);
     }
 
     public void SetActive(bool state)

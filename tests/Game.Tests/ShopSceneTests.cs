@@ -39,6 +39,24 @@ public class ShopSceneTests : GameTest
     }
 
     [Fact]
+    public void ABuyHeldWhileTheShopIsClosedBuysNothing()
+    {
+        LoadGameScene();
+        StaticData.PD.Money = 1500;
+        var shop = Enter("WeaponShopDoor");
+        var buy = Find<UIPointerDownUpElements>(shop, "ItemWindowNew/BuyButton");
+
+        // One finger on BUY, a second taps CLOSE, then the first lifts.
+        var data = new PointerEventData(EventSystem.current) { pointerId = 2, position = buy.transform.GetChild(0).position };
+        ExecuteEvents.Execute(buy.gameObject, data, ExecuteEvents.pointerDownHandler);
+        Press(Find<UIPointerDownUpElements>(shop, "ShopOther/CloseButton"), 0);
+        ExecuteEvents.Execute(buy.gameObject, data, ExecuteEvents.pointerUpHandler);
+        Assert.False(shop.IsActive);
+        Assert.Equal(1500, StaticData.PD.Money);
+        Assert.False(PlayerController.I.PlayerTarget.Inventory.Weapons.Check(WeaponsKinds.G_17));
+    }
+
+    [Fact]
     public void AGrenadeBoughtAtTheWeaponShopIsThrownAtATownsmanAndItsBlastHurtsHim()
     {
         LoadGameScene();
