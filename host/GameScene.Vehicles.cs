@@ -20,11 +20,11 @@ public static partial class GameScene
     {
         // Beside the PlayerController, whose vehicle control it follows while both live.
         Child(Object.FindObjectOfType<PlayerController>().gameObject, "VehicleControl").AddComponent<VehicleControlMediator>();
-        // The car controls, each in its own place: gas over back on the right, left and right
-        // steering at the bottom left.
-        // Each held when the panel hides is reported let go (VehicleControlMediator reads it so).
+        // A car control held when the panel hides is reported let go (VehicleControlMediator reads it so).
         var control = Object.FindObjectOfType<UIGamePanel>().ButtonsCarControl;
         Set(control, "m_ReportReleaseOnHide", true);
+        // The car controls, each in its own place: gas over back on the right, left and right
+        // steering at the bottom left.
         var buttons = SerializedFields.Get<UIPointerDownUpElements.Element[]>(control, "m_Elements");
         var places = new[] { new Vector2(1150f, 260f), new Vector2(1150f, 100f), new Vector2(100f, 120f), new Vector2(280f, 120f) };
         for (int i = 0; i < buttons.Length; i++)
