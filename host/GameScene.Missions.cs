@@ -27,6 +27,12 @@ public static partial class GameScene
         var list = UiChild<UIDailyMissions>(menu, "DailyMissions");
         Set(list, "m_TemplateCell", Wire(UiChild<SelectableMissionCell>(list.gameObject, "Cell")));
         Set(daily, "missionListUI", Wire(list));
+        // The info window holds what it shows of a cell's mission and its BUY; it is hidden till a
+        // cell opens it, as the list's own state has it.
+        var info = SerializedFields.Get<GameObject>(list, "m_MoreInfoWindow");
+        foreach (var field in new[] { "m_ScreenShot", "m_Icon", "m_Coin", "m_NameText", "m_Description", "m_Cost", "m_TutorialCost", "m_BuyButton" })
+            SerializedFields.Get<Component>(list, field).transform.SetParent(info.transform, false);
+        info.SetActive(false);
         var dailyButton = UiChild<UIDailyMissionButtonPanel>(hud.gameObject, "DailyMissionButton");
         Set(dailyButton, "m_btn", ClickButton(dailyButton.gameObject, "m_btn", dailyButton.ShowList));
         Set(daily, "m_ButtonPanel", Wire(dailyButton));

@@ -26,15 +26,26 @@ public class DailySceneTests : GameTest
         Assert.Equal(SelectableMissionCell.CanBuy, cells[0].State);
         Assert.Equal(SelectableMissionCell.Closed, cells[1].State);
 
+        var buy = Field<UIPointerDownUpElements>(List, "m_BuyButton");
+        var exit = Field<PauseTopPanelSettings>(List, "m_PauseTopPanel").m_ExitButton;
+        Assert.False(buy.gameObject.activeInHierarchy);
+
         Money = 50;
         Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
-        Tap(Field<UIPointerDownUpElements>(List, "m_BuyButton"), 0);
+        Tap(buy, 0);
         Assert.False(DailyMissionController.I.MissionIsBuyed("GrandmaDaily"));
 
+        // The exit's first tap hides the info window with its BUY: a press there buys nothing.
         Money = 150;
-        Tap(Field<PauseTopPanelSettings>(List, "m_PauseTopPanel").m_ExitButton, 0);
+        Tap(exit, 0);
         Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
-        Tap(Field<UIPointerDownUpElements>(List, "m_BuyButton"), 0);
+        Tap(exit, 0);
+        Assert.True(List.gameObject.activeSelf);
+        Assert.False(buy.gameObject.activeInHierarchy);
+        Tap(buy, 0);
+        Assert.False(DailyMissionController.I.MissionIsBuyed("GrandmaDaily"));
+        Tap(Field<UIPointerDownUpElements>(cells[0], "m_Buttons"), 0);
+        Tap(buy, 0);
         Assert.True(DailyMissionController.I.MissionIsBuyed("GrandmaDaily"));
         Assert.Equal(50, Money);
         Assert.Equal(SelectableMissionCell.Opened, cells[0].State);
