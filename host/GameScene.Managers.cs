@@ -18,7 +18,7 @@ public static partial class GameScene
 
         var projectiles = Child(managers, "Projectiles").AddComponent<ManagerProjectile>();
         var bullet = Prefab("Bullet", typeof(Projectile));
-        Set(bullet.GetComponent<Projectile>(), "m_HitMask", (LayerMask)(Physics.DefaultRaycastLayers & ~(1 << BodyLayer)));
+        Set(bullet.GetComponent<Projectile>(), "m_HitMask", (LayerMask)(Physics.DefaultRaycastLayers & ~(1 << BodyLayer | 1 << PlayerBodyLayer)));
         // The grenade's body's drag brings it to rest on the ground within its fuse.
         var grenade = Prefab("Grenade", typeof(Rigidbody), typeof(SphereCollider), typeof(Grenade));
         grenade.GetComponent<Rigidbody>().drag = 1f;

@@ -24,6 +24,7 @@ public static partial class GameScene
         player.AddComponent<VisualGetInCar>();
         player.AddComponent<Player>();
         Humanoid(player);
+        player.layer = PlayerBodyLayer;
 
         var controller = new GameObject("PlayerController").AddComponent<PlayerController>();
         Set(controller, "PlayerTarget", info);
@@ -85,6 +86,11 @@ public static partial class GameScene
 
     // The body's own collider sits on this layer, which bullets pass, so they strike the limbs.
     private const int BodyLayer = 9;
+
+    // The player's body stands on this layer instead: one that bullets pass and all else meets as
+    // the body's, and that the daily missions' spawn clearing (ProcessingObjectsOnMission) reads as
+    // holding the point, so no monster comes where he stands and he isn't put away as a body is.
+    private const int PlayerBodyLayer = 12;
 
     // The limbs' layer: they take hits (casts), but touch nothing, as the project's collision
     // matrix has it; the body's capsule is what vehicles and others collide with.

@@ -340,6 +340,41 @@ public class DailySceneTests : GameTest
         Assert.Equal(paid + 650, Money);
     }
 
+    [Fact]
+    public void ThePlayerStandingOnASpawnPointHoldsItAndWalksOn()
+    {
+        LoadGameScene();
+        Money = 3000;
+        Buy(0, 1, 2, 3, 4, 5);
+        StartFromList(5);
+        WatchCutscenes();
+        // He stands on one of the creepers' spawn points as they come, each killed as it comes (the
+        // first, come before him, too): none comes where he stands, and no part of him is put away
+        // as a body lying there.
+        var point = Field<Vector3[]>(Object.FindObjectOfType<CDMMission1>(), "m_SpawnPoints")[0];
+        var parts = Player.Info.TF.GetComponentsInChildren<Collider>(true);
+        int spawned = 0;
+        foreach (var creeper in LivingCreepers()) creeper.GetComponent<LifeControl>().Kill(null, true);
+        for (int i = 0; i < 30 * 60 && spawned < 8; i++)
+        {
+            Player.CurrentObjectPlayerControl.position = point;
+            EngineLoop.Step();
+            foreach (var creeper in LivingCreepers())
+            {
+                Assert.True(Vector3.Distance(creeper.transform.position, point) > 1f);
+                creeper.GetComponent<LifeControl>().Kill(null, true);
+                spawned++;
+            }
+        }
+        Assert.Equal(8, spawned);
+        Assert.All(parts, part => Assert.True(part.gameObject.activeInHierarchy));
+        WalkTo(point + new Vector3(0f, 0f, -5f));
+        Assert.True(Vector3.Distance(point + new Vector3(0f, 0f, -5f), Player.CurrentObjectPlayerControl.position) < 0.5f);
+    }
+
+    private static System.Collections.Generic.IEnumerable<McLifeInfo> LivingCreepers() =>
+        Object.FindObjectsOfType<McLifeInfo>().Where(m => m.lifeform == McLife.Creeper && m.GetComponent<LifeControl>().Lived);
+
     // ---- the user's part ----
 
     private static UIDailyMissions List => Field<UIDailyMissions>(DailyMissionController.I, "missionListUI");

@@ -203,6 +203,8 @@ namespace UnityEngine
         {
             Candidates(mask, q, s_Cols);
             s_Cols.RemoveAll(c => !test(c.WorldBox()));
+            // Stand-in choice: in the order the colliders were made, whatever their kind.
+            s_Cols.Sort((a, b) => a.GetInstanceID().CompareTo(b.GetInstanceID()));
             return s_Cols;
         }
 
