@@ -23,8 +23,15 @@ public static partial class GameScene
         Set(player.AddComponent<LifeControl>(), "_armor", new FloatValue { Max = StaticData.MaxPlayerArmor, Value = StaticData.MaxPlayerArmor });
         player.AddComponent<VisualGetInCar>();
         player.AddComponent<Player>();
+        // A trigger round both fists (held out past the body, see Limbs) on the body's layer, made
+        // before them, so that the spawn clearing meets it first and refuses the point there too.
+        var hands = new GameObject("HandsReach") { layer = PlayerBodyLayer }.AddComponent<BoxCollider>();
+        hands.isTrigger = true;
+        hands.center = new Vector3(0f, -0.3f, 0.85f);
+        hands.size = new Vector3(0.7f, 0.3f, 0.3f);
         Humanoid(player);
         player.layer = PlayerBodyLayer;
+        hands.transform.SetParent(player.transform.Find("Hips/Spine/Chest"), false);
 
         var controller = new GameObject("PlayerController").AddComponent<PlayerController>();
         Set(controller, "PlayerTarget", info);

@@ -341,33 +341,54 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
-    public void ThePlayerStandingOnASpawnPointHoldsItAndWalksOn()
+    public void ThePlayerOnOrJustShortOfASpawnPointHoldsItAndGoesOn()
     {
         LoadGameScene();
         Money = 3000;
         Buy(0, 1, 2, 3, 4, 5);
         StartFromList(5);
         WatchCutscenes();
-        // He stands on one of the creepers' spawn points as they come, each killed as it comes (the
-        // first, come before him, too): none comes where he stands, and no part of him is put away
-        // as a body lying there.
+        // With a gun in hand, he stands on one of the creepers' spawn points, then 1.2 m short of it
+        // facing it (his fists held out into its box), as eight creepers come each time, each killed
+        // as it comes (the first, come before him, too): none comes there, and no part of him is put
+        // away as a body lying there.
         var point = Field<Vector3[]>(Object.FindObjectOfType<CDMMission1>(), "m_SpawnPoints")[0];
         var parts = Player.Info.TF.GetComponentsInChildren<Collider>(true);
-        int spawned = 0;
+        Take(WeaponsKinds.Stack_1798, 300);
         foreach (var creeper in LivingCreepers()) creeper.GetComponent<LifeControl>().Kill(null, true);
-        for (int i = 0; i < 30 * 60 && spawned < 8; i++)
+        foreach (float shortOf in new[] { 0f, 1.2f })
         {
-            Player.CurrentObjectPlayerControl.position = point;
-            EngineLoop.Step();
-            foreach (var creeper in LivingCreepers())
+            int spawned = 0;
+            for (int i = 0; i < 30 * 60 && spawned < 8; i++)
             {
-                Assert.True(Vector3.Distance(creeper.transform.position, point) > 1f);
-                creeper.GetComponent<LifeControl>().Kill(null, true);
-                spawned++;
+                Player.CurrentObjectPlayerControl.position = point + new Vector3(0f, 0f, -shortOf);
+                Player.CurrentObjectPlayerControl.rotation = Quaternion.identity;
+                EngineLoop.Step();
+                foreach (var creeper in LivingCreepers())
+                {
+                    Assert.True(Vector3.Distance(creeper.transform.position, point) > 1f);
+                    creeper.GetComponent<LifeControl>().Kill(null, true);
+                    spawned++;
+                }
             }
+            Assert.Equal(8, spawned);
+            Assert.All(parts, part => Assert.True(part.gameObject.activeInHierarchy));
         }
-        Assert.Equal(8, spawned);
-        Assert.All(parts, part => Assert.True(part.gameObject.activeInHierarchy));
+        // He still shoots: the next creeper is hit. Then he walks on by the stick.
+        LifeControl next = null;
+        for (int i = 0; i < 30 * 60 && next == null; i++)
+        {
+            EngineLoop.Step();
+            next = LivingCreepers().FirstOrDefault()?.GetComponent<LifeControl>();
+        }
+        var aim = new Aim();
+        for (int i = 0; i < 30 * 10 && next.CurrentHealth == next.HealthPoints.Max; i++)
+        {
+            aim.Step(next.transform.Find("Hips/Spine/Chest"));
+            EngineLoop.Step();
+        }
+        aim.Stop();
+        Assert.True(next.CurrentHealth < next.HealthPoints.Max);
         WalkTo(point + new Vector3(0f, 0f, -5f));
         Assert.True(Vector3.Distance(point + new Vector3(0f, 0f, -5f), Player.CurrentObjectPlayerControl.position) < 0.5f);
     }
