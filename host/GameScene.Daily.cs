@@ -424,6 +424,13 @@ public static partial class GameScene
         // South of the player's place: the spawner turns an Ent to no side, so it comes facing north.
         for (int i = 0; i < 3; i++) Child(points, "Spawn" + i).transform.position = at + new Vector3(-10f + 10f * i, 0f, -12f);
         Set(mission, "m_SpawnPosParent", points.transform);
+        // The arena, round his place, the spawn points and the boss's place: out of it 10 s, the
+        // step fails. It holds the 30 m a user goes from his place circling the Ents as he shoots,
+        // and their eyes, whose look at him would stop at its top. It is on their layer, which the
+        // spawn points' clearing leaves as it is.
+        var arena = Zone(go, "Arena", at, 80f * Vector3.one);
+        arena.gameObject.layer = EntLayer;
+        Set(mission, "m_TriggerZone", arena);
         var spawns = DailySpawns(go, ("Ent_Usual", EntBoss("Ent_Usual")));
         // Each Ent the batch spawns takes its health from the game's override command.
         var batch = spawns.GetComponentInChildren<BatchSpawnerWithPositions>(true);

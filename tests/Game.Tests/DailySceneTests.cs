@@ -247,6 +247,47 @@ public class DailySceneTests : GameTest
     }
 
     [Fact]
+    public void EntsFailAfter10SOutOfTheArenaWhenHeWalksOutOrDiesInTheWaves()
+    {
+        LoadGameScene();
+        Money = 3000;
+        Buy(0, 1, 2, 3, 4, 5, 6);
+        string failed = null;
+        DailyMissionController.I.OnFail += (name, index) => failed = name;
+        StartFromList(6);
+        var ui = Object.FindObjectOfType<MissionUI.EntsDailyUI>();
+        var warning = Field<UnityEngine.UI.Text>(Field<MissionUI.UIUniversalTextBox>(ui, "m_AttentionText"), "m_Text");
+        // He walks north out of the arena by the stick, away from the Ents coming from the south,
+        // and then along it, out of their clods' line: the warning shows and the red screen rises
+        // for 10 s, then the daily fails; its music stops.
+        var at = Object.FindObjectOfType<EDMGameScene1>().transform.Find("PlayerPos").position;
+        WalkTo(at + new Vector3(0f, 0f, 45f));
+        Assert.Equal("RETURN IN AREA!", warning.text);
+        Assert.True(warning.color.a > 0.5f);
+        WalkTo(at + new Vector3(20f, 0f, 45f));
+        Assert.Null(failed);
+        Assert.InRange(ui.RedScreenColor.a, 0.3f, 0.45f);
+        EngineLoop.Run(30 * 2);
+        Assert.Equal("EntsDaily", failed);
+        EngineLoop.Run(30 * 2);
+        Assert.False(MusicController.IsPlaying());
+        // Started again from the list (its HUD button is back), he dies in the waves: the Restart
+        // puts him at the respawn place, out of the arena, and 10 s after he is back on his feet
+        // the daily fails.
+        failed = null;
+        StartFromList(6);
+        Assert.NotNull(Object.FindObjectOfType<EDMGameScene1>());
+        EngineLoop.Run(30 * 4);
+        Player.Info.LifeControl.Kill(null, true);
+        RestartFromTheDeathDialog();
+        EngineLoop.Run(30 * 9);
+        Assert.Null(failed);
+        EngineLoop.Run(30 * 3);
+        Assert.Equal("EntsDaily", failed);
+        Assert.Null(Object.FindObjectOfType<PrilaVan.WholeMissionControllerSpawner>());
+    }
+
+    [Fact]
     public void GrandmaIsDrivenToTheTrashDefendedAndDrivenHomeToTheRewardTwiceInARow()
     {
         LoadGameScene();
