@@ -108,7 +108,8 @@ public static partial class GameScene
         var zone = Child(atm, "Zone");
         var box = zone.AddComponent<BoxCollider>();
         box.isTrigger = true;
-        box.size = new Vector3(2f, 2f, 2f);
+        // As tall as the doors' zones: the fists' trigger (see BuildPlayer), whose bottom is at 1 m, stays inside.
+        box.size = new Vector3(2f, 3f, 2f);
         Set(receiver, "m_TriggerZone", zone.AddComponent<TriggerZone>());
         Set(receiver, "m_ScreenAvailable", Child(atm, "ScreenAvailable"));
         Set(receiver, "m_ScreenUnavailable", Child(atm, "ScreenUnavailable"));

@@ -52,6 +52,25 @@ public class MessagesSceneTests : GameTest
     }
 
     [Fact]
+    public void FacingTheAtmOneWindowOpensAndCloseKeepsItShutWhileHeStandsThere()
+    {
+        AdGenerator.SetNextResultForTest(AdStateResult.Finish);
+        LoadGameScene();
+        var ui = SerializedFields.Get<ATMsUI>(Object.FindObjectOfType<ATMsController>(), "m_UI");
+        EngineLoop.Run(35);
+
+        WalkAheadTo(12f);
+        Assert.True(ui.IsActive);
+        Tap(SerializedFields.Get<UIPointerDownUpElements>(ui, "m_CloseButton"), 0);
+        for (int frame = 0; frame < 90; frame++)
+        {
+            EngineLoop.Step();
+            Assert.False(ui.IsActive);
+            Assert.Equal(1f, Time.timeScale);
+        }
+    }
+
+    [Fact]
     public void ASkippedAdAtTheAtmPaysNothingAndKeepsItOpen()
     {
         AdGenerator.SetNextResultForTest(AdStateResult.Skip);
