@@ -105,12 +105,8 @@ public static partial class GameScene
         map.Sprite = new Sprite();
         var receiver = atm.AddComponent<ATMsReceiver>();
         Set(register, "m_ExternalRegistration", receiver);
-        var zone = Child(atm, "Zone");
-        var box = zone.AddComponent<BoxCollider>();
-        box.isTrigger = true;
         // As tall as the doors' zones: the fists' trigger (see BuildPlayer), whose bottom is at 1 m, stays inside.
-        box.size = new Vector3(2f, 3f, 2f);
-        Set(receiver, "m_TriggerZone", zone.AddComponent<TriggerZone>());
+        Set(receiver, "m_TriggerZone", Zone(atm, "Zone", Vector3.zero, new Vector3(2f, 3f, 2f)));
         Set(receiver, "m_ScreenAvailable", Child(atm, "ScreenAvailable"));
         Set(receiver, "m_ScreenUnavailable", Child(atm, "ScreenUnavailable"));
         Set(receiver, "m_ActiveIcon", new Sprite());
