@@ -23,6 +23,7 @@ public class AI_Ctrl_TasksFreedom {
     /// </summary>
     public void DefaultModule() {
         handler.ctrl.StopAllCoroutines();
+        randFight = null;
         InnerExit();
     }
 
@@ -220,7 +221,7 @@ public class AI_Ctrl_TasksFreedom {
     }
 
     /// <summary>
-    /// Only aggressive NPCs, and only one loop per instance, since randFight is never cleared here.
+    /// Only aggressive NPCs, and only one loop at a time; randFight is cleared when the module resets.
     /// </summary>
     public void RandomAttack() {
         if (handler.ctrl.npc_main.npc_AI_Behavior == NPC_AI_MBehavior.Aggresive && randFight == null) {
