@@ -173,6 +173,8 @@ public class CheckPointArrow : MonoSingleton<CheckPointArrow>
             node = targets[i];
             if (!node.IsValid)
             {
+                if (node.Arrow.Obj != null)
+                    pullArrow.Return(node.Arrow.Obj);
                 targets.RemoveAt(i);
                 continue;
             }
