@@ -230,7 +230,7 @@ public class ChooseWeaponController : MonoSingleton<ChooseWeaponController>
     {
         ChooseWeaponData data = new ChooseWeaponData(){SubType = (WeaponsSubTypes)weapon.Info.Type};
 
-        data.Set(weapon, (int)chooseWeaponControl.CurrentTypeWeapon);
+        data.Set(weapon, (int)chooseWeaponControl.CurrentSubTypeWeapon);
 
         return data;
     }
