@@ -38,8 +38,8 @@ public static class ConstantObjects
             }
         }
         GameObject find;
-        // Nothing is ever added to the cache here, so each call searches again.
-        if (!cache.TryGetValue(name, out find))
+        // Resolved objects are cached; a destroyed cached object is looked up again.
+        if (!cache.TryGetValue(name, out find) || find == null)
         {
             var splitName = name.Split('/');
             find = GameObject.Find(name);
@@ -63,6 +63,7 @@ public static class ConstantObjects
             {
                 find = new GameObject(name);
             }
+            cache[name] = find;
         }
         return find.transform;
     }
