@@ -148,8 +148,12 @@ public class ControllerFocusApplication : MonoBehaviour
 
     void OnDestroy()
     {
-        // Clearing the static event drops every subscriber, including those from other objects.
-        ChangeFocus = null;
+        // The live instance's clearing of the static event drops every subscriber, including those
+        // from other objects; a destroyed duplicate leaves it.
+        if (I == this)
+        {
+            ChangeFocus = null;
+        }
         InitAdCernel.GetAdvertCernel.ChangeState -= OnShowAd;
         GameController.SetPause -= OnSetPause;
     }
