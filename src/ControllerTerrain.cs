@@ -144,12 +144,12 @@ public class ControllerTerrain : MonoSingleton<ControllerTerrain>
                 if (pos.x < ExtremePoints.x && pos.x > ExtremePoints.y && pos.z < ExtremePoints.z && pos.z > ExtremePoints.w)
                 {
 
-                    // The ray starts 1 unit above the collider top and is 2 units long, so it
-                    // reaches at most 1 unit below that top. Example: top at 10 gives a search
-                    // from y 11 down to y 9.
+                    // The ray starts 1 unit above the collider top and has no length limit, so it
+                    // reaches any surface below that top. Example: top at 10 gives a search
+                    // from y 11 downwards.
                     pos.y = c.MaxHeight + 1f;
                     r.origin = pos;
-                    if (c.Collider.Raycast(r, out rHit, 2f))
+                    if (c.Collider.Raycast(r, out rHit, Mathf.Infinity))
                     {
                         height = rHit.point.y;
                     }
