@@ -243,8 +243,7 @@ public static partial class GameScene
     private static readonly Vector3 GrandmaHome = new Vector3(-35f, 0f, 0f);
 
     // Her places, each a packet of points and a defence preset: the trash, the car's stop by it
-    // and where the zombies come from. The plays take them in turn, then at random; there are two
-    // at least, as GrandmaDailyMissionPositions needs (with one, the second play throws).
+    // and where the zombies come from. The plays take them in turn, then at random.
     private static readonly (Vector3 Trash, Vector3 Car, Vector3 Spawn)[] GrandmaPlaces =
     {
         (new Vector3(-40f, 0f, 10f), new Vector3(-40f, 0f, 16f), new Vector3(-50f, 0f, 10f)),

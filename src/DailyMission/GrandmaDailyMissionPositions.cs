@@ -42,13 +42,12 @@ namespace DailyMission
 				// 2 is excluded.
 				PresetNumber = max - 1;
 				int notSaved = m_SavedPoint - max;
-				// With max of 1 the clean list is empty and Next(0,0) returns 0, so clean[0]
-				// throws.
+				// With max of 1 the only point is kept, so the clean list is never empty.
 				List<int> clean = new List<int>(max);
 
 				for (int i = 0; i < max; i++)
 				{
-					if (i != notSaved)
+					if (i != notSaved || max == 1)
 					{
 						clean.Add(i);
 					}
