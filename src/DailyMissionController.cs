@@ -684,7 +684,12 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
                 if (isPortal)
                     MissionTriggerEnter(key2, pathID);
                 else
+                {
+                    IsPortal = false;
+                    posTemp = Player.CurrentObjectPlayerControl.position;
+                    rotTemp = Player.CurrentObjectPlayerControl.rotation;
                     StartMission(key2, pathID);
+                }
 
                 return true;
             }
