@@ -39,6 +39,8 @@ public class DailyMissionPortalInfo : MonoBehaviour
 
     private void OnEnable()
     {
+        if (needTimer)
+            timer = (float)(m_UnlockPoint.Subtract(DateTime.UtcNow)).TotalSeconds;
         if (m_TimerText != null)
             m_TimerText.gameObject.SetActive(m_InactivePortal.activeSelf);
     }
