@@ -98,8 +98,8 @@ public class DoorLerped : MonoBehaviour
 		bool chSca = doorObj.localScale != enSca;
 		float timePassed = 0f;
 		// Duration is shortened by progress already made, so reversing a door halfway takes about
-		// half of doorTime; rotation is not counted in that progress.
-		float timeCap = doorTime - doorTime * ((!open) ? Mathf.Min(chPos ? InverseLerp(doorOpened.position, doorClosed.position, doorObj.position) : 1f, 1f, chSca ? InverseLerp(doorOpened.localScale, doorClosed.localScale, doorObj.localScale) : 1f, 1f) : Mathf.Min(chPos ? InverseLerp(doorClosed.position, doorOpened.position, doorObj.position) : 1f, 1f, chSca ? InverseLerp(doorClosed.localScale, doorOpened.localScale, doorObj.localScale) : 1f, 1f));
+		// half of doorTime; rotation is counted in that progress by angle.
+		float timeCap = doorTime - doorTime * ((!open) ? Mathf.Min(chPos ? InverseLerp(doorOpened.position, doorClosed.position, doorObj.position) : 1f, chRot ? RotationProgress(doorOpened.rotation, doorClosed.rotation, doorObj.rotation) : 1f, chSca ? InverseLerp(doorOpened.localScale, doorClosed.localScale, doorObj.localScale) : 1f, 1f) : Mathf.Min(chPos ? InverseLerp(doorClosed.position, doorOpened.position, doorObj.position) : 1f, chRot ? RotationProgress(doorClosed.rotation, doorOpened.rotation, doorObj.rotation) : 1f, chSca ? InverseLerp(doorClosed.localScale, doorOpened.localScale, doorObj.localScale) : 1f, 1f));
 		// A progress of 1 or more gives a non-positive timeCap, so the loop is skipped and the
 		// door snaps to the end pose.
 		while (timePassed < timeCap)
@@ -125,6 +125,12 @@ public class DoorLerped : MonoBehaviour
 		doorObj.rotation = enRot;
 		doorObj.localScale = enSca;
 		state = (open ? State.Open : State.Close);
+	}
+
+	private float RotationProgress(Quaternion from, Quaternion to, Quaternion value)
+	{
+		float total = Quaternion.Angle(from, to);
+		return (total == 0f) ? 0f : (1f - Quaternion.Angle(value, to) / total);
 	}
 
 	private float InverseLerp(Vector3 a, Vector3 b, Vector3 value)
