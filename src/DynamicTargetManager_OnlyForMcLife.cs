@@ -196,7 +196,17 @@ public class DynamicTargetManager_OnlyForMcLife : MonoBehaviour
 
 		if (!m_Movers[m_CurrentMover].gameObject.activeSelf)
 		{
+			var inactiveMover = m_Movers[m_CurrentMover];
+			RemoveCountInTarget(inactiveMover.GetTarget());
+
+			var inactiveLc = inactiveMover.GetComponent<LifeControl>();
+			if (inactiveLc != null)
+			{
+				inactiveLc.AfterDeath -= OnDeathMover;
+			}
+
 			m_Movers.RemoveAt(m_CurrentMover);
+			RecalculateMaxCount();
 			return;
 		}
 
