@@ -245,12 +245,20 @@ public class EDMGameScene1 : PrilaVan.IMission
 
         bool _inList = false;
 
+        for (int j = m_ParametersList.Count - 1; j >= 0; j--)
+        {
+            m_ParametersList[j].WaveCount = 0;
+            m_ParametersList[j].MaxWaveCount = 0;
+            m_ParametersList[j].CurrentSpawnCount = 0;
+            m_ParametersList[j].KilledCount = 0;
+        }
+
         for (int i = 0; i < _monsterCountAndMaxCount.Length; i++)
         {
             _inList = false;
 
             // Existing entries are reset in place, so the list holds one entry per monster type
-            // across all waves. Types absent from the new wave keep their old counts.
+            // across all waves. Types absent from the new wave get zero counts.
             for (int j = m_ParametersList.Count - 1; j >= 0; j--)
             {
                 // Проверка на то, если мы нашли ранее созданные параметры, содержащие данного мстителя
