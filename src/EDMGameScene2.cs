@@ -38,8 +38,8 @@ public class EDMGameScene2 : IMission
 	private Vector3[] m_SpawnPoints;
 
 	/// <summary>
-	/// Count of zones the player is inside; with no first zone it starts at 1, so the player counts
-	/// as inside and leaving zone 2 alone drives it to 0.
+	/// Count of zones the player is inside; with no zones at all it starts at 1, so the player counts
+	/// as inside; with only zone 2 it starts at 0 and leaving zone 2 drives it to 0.
 	/// </summary>
 	private int m_TriggerZones;
 	private bool m_AliveCondition;
@@ -95,7 +95,7 @@ public class EDMGameScene2 : IMission
 		}
 		else
 		{
-			m_TriggerZones = 1;
+			m_TriggerZones = m_TriggerZone2 == null ? 1 : 0;
 		}
 
 		if (m_TriggerZone2 != null)
