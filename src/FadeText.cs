@@ -35,6 +35,9 @@ public class FadeText : MonoBehaviour {
 	{
 		gameObject.SetActive(true);
 
+		// Stops earlier fades and pending Hide calls so each Show restarts the timing.
+		StopAllCoroutines();
+		CancelInvoke();
 		StartCoroutine(ShowFade(10));
 	}
 
@@ -42,6 +45,8 @@ public class FadeText : MonoBehaviour {
 	{
 		gameObject.SetActive(true);
 
+		StopAllCoroutines();
+		CancelInvoke();
 		StartCoroutine(ShowFade(time));
 	}
 
@@ -52,14 +57,10 @@ public class FadeText : MonoBehaviour {
 
 	IEnumerator ShowFade(float time)
 	{
-        // Stops earlier fades and pending Hide calls so each Show restarts the timing.
-        StopAllCoroutines();
-		CancelInvoke();
-
 		tmpColor.a = 0;
 		_text.color = tmpColor;
 
-		while (tmpColor.a >= 1)
+		while (tmpColor.a < 1)
 		{
 			tmpColor.a += Time.deltaTime * 2f;
 
