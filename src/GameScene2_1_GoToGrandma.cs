@@ -16,6 +16,7 @@ public class GameScene2_1_GoToGrandma : IMission
 
     DestinationData dest = new DestinationData(new Vector3(0, 0, 0));
     private PlayerVehicleInOutControl m_PlayerVehicleInOut;
+    private VehicleLifeControl m_MotoLife;
 
     [SerializeField] private IObjectForWaypoint motoSpawner;
 
@@ -95,7 +96,8 @@ public class GameScene2_1_GoToGrandma : IMission
         // StartMission runs one frame later, after the other objects' Start has run.
         StartCoroutine(InitKostyl());
         // Subscribing to BeforeDeath means a destroyed bike fails the mission with success false.
-        motoSpawner.Get().GetComponent<VehicleLifeControl>().BeforeDeath += OnMotoDeath;
+        m_MotoLife = motoSpawner.Get().GetComponent<VehicleLifeControl>();
+        m_MotoLife.BeforeDeath += OnMotoDeath;
     }
 
     private System.Collections.IEnumerator InitKostyl()
@@ -125,11 +127,13 @@ public class GameScene2_1_GoToGrandma : IMission
         // Unsubscribes the handlers so a destroyed mission is not called by the character's car
         // control.
         m_PlayerVehicleInOut.Active(false);
+        if (m_MotoLife != null) m_MotoLife.BeforeDeath -= OnMotoDeath;
     }
 
     void MissionComplete(bool success)
     {
         m_PlayerVehicleInOut.Active(false);
+        if (m_MotoLife != null) m_MotoLife.BeforeDeath -= OnMotoDeath;
     }
 
     public void StopPlayer()
