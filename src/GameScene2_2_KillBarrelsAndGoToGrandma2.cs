@@ -128,10 +128,10 @@ public class GameScene2_2_KillBarrelsAndGoToGrandma2 : IMission
             zombiesLifesList.Add(lc1);
         }
 
-        // Turns each spawned zombie toward the grandmother point; the Y component is replaced by
-        // the zombie's own height.
+        // Turns each spawned zombie toward the grandmother point; the Y component is zeroed so
+        // the turn stays flat.
         Vector3 vecStart = (grandmaPoint.position - zombieGO.transform.position);
-        vecStart.y = zombieGO.transform.position.y;
+        vecStart.y = 0f;
         zombieGO.transform.rotation = Quaternion.LookRotation(vecStart, zombieGO.transform.up);
     }
 
