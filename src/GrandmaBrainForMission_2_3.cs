@@ -268,14 +268,14 @@ public class GrandmaBrainForMission_2_3 : MonoBehaviour {
                     if (moveTargetTR == throwPoint) {
                         // Throws only within 30 units; otherwise she stays in Action and retries
                         // every frame.
-                        if ((zombieTargetLC.transform.position - transform.position).magnitude < 30f) {
-                            grandmaTR.rotation = Quaternion.LookRotation(TransUtil.V3N_x0z(zombieTargetLC.transform.position - transform.position));
+                        if ((zombieTargetLC.transform.position - grandmaTR.position).magnitude < 30f) {
+                            grandmaTR.rotation = Quaternion.LookRotation(TransUtil.V3N_x0z(zombieTargetLC.transform.position - grandmaTR.position));
 
                             RaycastHit rh;
                             // Cast starts one unit up so it does not begin in the ground. If the
                             // first hit has no LifeControl, the line is blocked and another zombie
                             // is tried.
-                            if (Physics.SphereCast(transform.position + TransUtil.V3Up, 0.25f, (zombieTargetLC.transform.position - transform.position).normalized, out rh)) {
+                            if (Physics.SphereCast(grandmaTR.position + TransUtil.V3Up, 0.25f, (zombieTargetLC.transform.position - grandmaTR.position).normalized, out rh)) {
                                 if (rh.transform.GetComponent<LifeControl>() != null) {
                                     if (grandmaController) {
                                         grandmaController.Throw();
