@@ -298,6 +298,10 @@ public abstract class GroundVehDetails : VehicleDetails
         for (int i = Passengers.Count - 1; i >= 0; i--)
         {
             charInfo = Passengers[i].CharInfo;
+            if (charInfo == null)
+            {
+                continue;
+            }
             var mvr = toPoolPassengers ? MotoVisualRemove.Default : MotoVisualRemove.Force;
             if (charInfo == null || charInfo.GetCarControl == null)
             {
