@@ -427,6 +427,7 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
 			m_Target = Target;
 		}
 		m_TargPos = Target.position;
+		isSetDestinationForStaticTarget = Agent.isOnNavMesh;
 		if (Agent.isOnNavMesh)
 		{
 			Agent.SetDestination(m_TargPos);
@@ -792,7 +793,10 @@ public sealed class ImprovedAICharacterControl : MonoBehaviour
 
 	void OnValidate()
 	{
-		StoppingDistance = m_StoppingDistance;
+		if (Agent != null)
+		{
+			StoppingDistance = m_StoppingDistance;
+		}
 	}
 	#endregion
 }
