@@ -235,6 +235,7 @@ public class InformationPanel : MonoBehaviour {
 	{
 		RightEdgeRect.localPosition = rightStartPosition;
 		LeftEdgeRect.localPosition = leftStartPosition;
+		AchievmentMessageRect.Translate(-dx / 2, 0.0f, 0.0f);
 		state = PanelState.WIDENING;
 		dx = 0;
 	}
