@@ -39,6 +39,8 @@ public class InteractiveVehicleStore : MonoBehaviour
     void Awake()
     {
         arrayCLD = new Collider[5];
+        foreach (InteractiveCreateZone z in InteractiveZones)
+            z.SetQua();
         CreateTriggerZones();
     }
 
