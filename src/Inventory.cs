@@ -304,6 +304,7 @@ public class ClothInventory {
             Vector3 ConstLocalPos = mdp.Cap.localPosition;
             mdp.Cap.SetParent(anchors.GetAnchor((int)ClothesSlotType.NECK), true);
             mdp.Cap.localPosition = ConstLocalPos;
+            capAnchor = mdp.Cap;
         }
         Object.Destroy(mdp.gameObject, 0);
     }
@@ -311,6 +312,10 @@ public class ClothInventory {
     void ClothCostumeOFF(ClothKinds kind) {
         Renderer.sharedMesh = charMesh;
         Renderer.material = charMaterial;
+        if (capAnchor != null) {
+            Object.Destroy(capAnchor.gameObject);
+            capAnchor = null;
+        }
     }
 
     void ClothOtherON(ClothKinds kind, ClothesSlotType slotType) {
