@@ -89,12 +89,13 @@ namespace MissionUI
         }
 
         /// <summary>
-        /// Stopping coroutines here leaves m_Coroutine non-null when force is true, so later Show
-        /// calls return early until a fade finishes.
+        /// Stopping coroutines here also clears m_Coroutine, so later Show calls are not blocked
+        /// when force is true.
         /// </summary>
         public void PrematurelyHide(bool force = false, float fadeTime = -1)
         {
             StopAllCoroutines();
+            m_Coroutine = null;
             if (force)
             {
                 if (m_Text != null)
