@@ -76,6 +76,7 @@ public class MobileJoystick : MonoBehaviour {
 	public void SetDynamicJoystick() {
 		TJ=TypeJoystick.Dynamic;
 		EndTouch();
+		ShowHideImages(false);
 		checkArea=TouchArea;
 	}
 	
@@ -92,8 +93,10 @@ public class MobileJoystick : MonoBehaviour {
 			TJ=value;
 			EndTouch();
 			if(TJ == TypeJoystick.Static) {
+				ShowHideImages(true);
 				checkArea=RectOuterStick;
 			} else {
+				ShowHideImages(false);
 				checkArea=TouchArea;
 			}
 			
