@@ -63,6 +63,8 @@ public class MobilePhoneControl : MonoBehaviour
         ClearCallers();
         RejectCallEvent -= RejectAction;
         AnswerToCallEvent -= CallerAction;
+        GlobalEventInGame.PlayerIsDeath -= PlayerDeath;
+        GlobalEventInGame.PlayerRespawn -= RestartQueue;
     }
 
     void OnEnable()
@@ -136,11 +138,12 @@ public class MobilePhoneControl : MonoBehaviour
             if (currentCaller.EndTalkingEvent != null)
                 currentCaller.EndTalkingEvent();
 
-            // After the removal, currentCaller is not moved on, so the next ring needs
-            // RestartQueue or a new caller.
+            // After the removal, the head of the queue becomes current and rings after 30 s.
             int i = CallersList.IndexOf(currentCaller);
             if (i != -1)
                 CallersList.RemoveAt(i);
+            currentCaller = CallersList.Count > 0 ? CallersList[0] : null;
+            ResetTimer(30f);
         }
     }
 

@@ -180,6 +180,12 @@ public class MessagesSceneTests : GameTest
         Tap(phone.Buttons, 0);
         Assert.False(phone.MobilePhonePanel.activeSelf);
         Assert.Equal(1, answered);
+
+        // A caller who came during the talk rings 30 s after it ends.
+        MobilePhoneControl.I.AddCallerToList(new Caller("Boss"));
+        EngineLoop.Run(31 * 30);
+        Assert.True(phone.MobilePhonePanel.activeSelf);
+        Assert.Equal("Boss", phone.CallerNameText.text);
     }
 
     [Fact]
