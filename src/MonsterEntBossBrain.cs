@@ -176,8 +176,8 @@ public class MonsterEntBossBrain : MonoBehaviour, IMonster {
     /// </summary>
     private void PsstItsPlayerBro(GameObject sender, DamageArgs args)
     {
-        // Assumes a special attack component exists; this is not checked.
-        if (specialAttackInterface.IsAttacked)
+        // The special attack component may be absent.
+        if (specialAttackInterface != null && specialAttackInterface.IsAttacked)
         {
             return;
         }
@@ -658,14 +658,14 @@ public class MonsterEntBossBrain : MonoBehaviour, IMonster {
         }
         else
         {
+            ResumeAgent();
+
             NavMeshPath path = new NavMeshPath();
             agent.SetDestination(newTarget);
             // The path is computed explicitly and overrides the SetDestination request; both run
-            // before ResumeAgent enables the agent.
+            // after ResumeAgent enables the agent.
             NavMesh.CalculatePath(transform.position, newTarget, NavMesh.AllAreas, path);
             agent.SetPath(path);
-
-            ResumeAgent();
         }
     }
 }
