@@ -161,7 +161,7 @@ public class MonsterEntBossSpikesAttack : MonoBehaviour, ISpecialAttack
         yield return startAttackDelayYield;
 
         //Атакуем несколько раз, сколько нам нужно (в соответствии с AttackWavesCount)
-        for (int j = 0; j < attackWavesCount; j++)
+        for (int j = 0; j < attackWavesCount && currentTarget; j++)
         {
             for (int i = 0; i < spikeControllersPool.Length; i++)
             {
