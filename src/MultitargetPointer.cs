@@ -117,12 +117,18 @@ public class MultitargetPointer : MonoBehaviour
 	private void LateUpdate()
 	{
 		// Walks backwards so removing a destroyed target does not skip the next index.
+		bool removedAny = false;
 		for (int k = targets.Count - 1; k >= 0; k--)
 		{
 			if (targets[k] == null)
 			{
-				RemoveTarget(targets[k]);
+				targets.RemoveAt(k);
+				removedAny = true;
 			}
+		}
+		if (removedAny)
+		{
+			UpdateDisplacement();
 		}
 		for (int i = 0; i < targets.Count; i++)
 		{
