@@ -112,6 +112,7 @@ public class MusicController : MonoSingleton<MusicController>
 
         if (!fade)
         {
+            StopFade();
             m_AS.clip = clip;
             m_AS.loop = loop;
             m_AS.volume = m_InnerVolume;
@@ -182,6 +183,7 @@ public class MusicController : MonoSingleton<MusicController>
         m_NextMusic.Clip = default;
         if(!fade)
         {
+            StopFade();
             m_AS.volume = 0;
             m_AS.Stop();
             m_CurrentState = State.Stop;
