@@ -62,6 +62,7 @@ public class AI_Ctrl_TasksFearHandler
             ctrl.StopCoroutine(updCor);
         }
         updCor = ctrl.StartCoroutine(UpdTask());
+        npc_ai_currentZone = 0;
         // 4 - Метод вызова корутины. GetRandomTask вызывает другой метод из несколько таких, согласно вероятности.
         switch (ctrl.setFearTask)
         {
@@ -294,6 +295,7 @@ public class AI_Ctrl_TasksFear
 {
     private AI_Ctrl_TasksFearHandler handler;
     private WalkerController walker;
+    private Coroutine inverseCor;
 
     public void InitTaskModule(AI_Ctrl_TasksFearHandler set)
     {
@@ -374,12 +376,12 @@ public class AI_Ctrl_TasksFear
         CheckTargetAngle();
         ChangeTypeMove(TypeLinearMove.Run);
         walker.AI.Move();
-        handler.ctrl.StartCoroutine(UPDFearInverse());
+        inverseCor = handler.ctrl.StartCoroutine(UPDFearInverse());
         RegisterTask(type);
     }
     public void LineMoveRunaway_EXIT()
     {
-        handler.ctrl.StopCoroutine(UPDFearInverse());
+        if (inverseCor != null) { handler.ctrl.StopCoroutine(inverseCor); inverseCor = null; }
         walker.AI.Stop();
     }
 
