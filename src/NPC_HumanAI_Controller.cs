@@ -24,13 +24,16 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base {
     {
         get=> fightHandler.targetTF;
         // Setting always unsubscribes from the previous target's death event first, so switching
-        // targets never leaves a stale handler; a null value just clears the subscription.
+        // targets never leaves a stale handler; a null value also clears the target.
         set
         {
             ChangeTarget();
 
             if (value == null)
-                return;          
+            {
+                fightHandler.targetTF = null;
+                return;
+            }
 
             // Only a living ILifeControl is accepted; any other transform, or a dead one, leaves
             // targetTF unchanged.
@@ -99,6 +102,7 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base {
     private bool exitCar;
     [HideInInspector] public bool pushCar;
     private float count;
+    private float pushCount;
 
     private bool startRelevant;
 
@@ -422,10 +426,11 @@ public class NPC_HumanAI_Controller : NPC_HumanAI_Base {
     {
         // Push cooldown: after 2.5 s the interrupted task resumes, but only if the forced
         // interruption is active and the pedestrian is alive.
-        count += TimeManager.TimeDeltaTime;
-        if (count >= 2.5f)
+        pushCount += TimeManager.TimeDeltaTime;
+        if (pushCount >= 2.5f)
         {
             pushCar = false;
+            pushCount = 0;
             if (irresistibleForceActive && character.LifeControl.Lived)
             {
                 irresistibleForceActive = false;
