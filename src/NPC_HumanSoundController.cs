@@ -65,6 +65,7 @@ public class NPC_HumanSoundController : MonoBehaviour {
         AudioController.RegisterSource(npc_audioSource, false);
         fearScreamTimeLimit = false;
         hurtScreamTimeLimit = false;
+        soundNowPlaying = false;
     }
 
     protected virtual void onDisable()
