@@ -51,6 +51,7 @@ public class NpcHpBar : MonoBehaviour {
 			{
 				curNpcLifeCon.ChangeHealth-=ChangeNpcHealth;
 			}
+			StopAllCoroutines();
 			curNpcLifeCon = npcLifeCon;
 		    curNpcLifeCon.ChangeHealth += ChangeNpcHealth;
 		    // Shows the current health right away instead of waiting for the first change event.
