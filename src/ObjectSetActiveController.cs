@@ -53,6 +53,7 @@ public class ObjectSetActiveController : MonoBehaviour
 	static Dictionary<string, ObjectLock> m_Ojects = new Dictionary<string, ObjectLock>();
 
 	[SerializeField] string m_Kind;
+	bool m_Registered;
 
 	public static void SetActiveObject(bool state, string key, string kind)
 	{
@@ -81,13 +82,14 @@ public class ObjectSetActiveController : MonoBehaviour
 		if (!m_Ojects.ContainsKey(m_Kind))
 		{
 			m_Ojects.Add(m_Kind, new ObjectLock(gameObject));
+			m_Registered = true;
 		}
 	}
 
 	void OnDestroy()
 	{
-		// Removes the entry even when this object was not the one registered, which drops another
-		// object's entry.
-		m_Ojects.Remove(m_Kind);
+		// Removes the entry only when this object was the one registered.
+		if (m_Registered)
+			m_Ojects.Remove(m_Kind);
 	}
 }
