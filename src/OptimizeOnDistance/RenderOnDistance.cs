@@ -118,12 +118,12 @@ namespace OptimizeOnDistance {
 		}
 
 		/// <summary>
-		/// Registration runs only when DontRegister is true; with it false the component removes
+		/// Registration runs only when DontRegister is false; with it true the component removes
 		/// itself without registering anything.
 		/// </summary>
 		private void Init() {
 			
-			if (!DontRegister) {
+			if (DontRegister) {
 				Destroy( this );
 				return;
 			}
