@@ -46,9 +46,17 @@ public class OverrideTransform : MonoBehaviour
             {
                 OverrideRB(thisSpawner.Get().transform);
             }
+            else
+                StartCoroutine(OverrideWhenSpawned());
         }
         else
             OverrideRB(transform);
+    }
+
+    private System.Collections.IEnumerator OverrideWhenSpawned()
+    {
+        yield return new WaitUntil(() => thisSpawner.Get() != null);
+        OverrideRB(thisSpawner.Get().transform);
     }
 
     bool OverrideRB(Transform patient)

@@ -45,6 +45,16 @@ namespace UnityEngine
         public WaitForSecondsRealtime(float time) { waitTime = time; }
     }
 
+    // Waits a frame at a time until the predicate holds: a nested routine that yields null meanwhile.
+    public sealed class WaitUntil : IEnumerator
+    {
+        readonly Func<bool> m_Predicate;
+        public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+        public object Current => null;
+        public bool MoveNext() => !m_Predicate();
+        public void Reset() { }
+    }
+
     public sealed class WaitForEndOfFrame : YieldInstruction
     {
     }
