@@ -27,11 +27,12 @@ public class OverrideVehicleColor : MonoBehaviour
 
     private IEnumerator ColorCostyl()
     {
-        // Waits one frame so the spawner has its object before Get is called.
+        // Waits one frame, then keeps waiting until the spawner has its object.
         yield return null;
         thisSpawner = GetComponent<IObjectForWaypoint>();
         if (thisSpawner != null)
         {
+            while (thisSpawner.Get() == null) yield return null;
             OverrideColor(thisSpawner.Get().GetComponent<GroundVehDetails>());
         }
     }
