@@ -28,6 +28,7 @@ public class MainParticleSettings : ParticleSettings
     }
 }
 
+[System.Serializable]
 public class ShapeParticleSettings : ParticleSettings
 {
     [SerializeField]
@@ -46,6 +47,7 @@ public class ShapeParticleSettings : ParticleSettings
     }
 }
 
+[System.Serializable]
 public class RendererParticleSettings : ParticleSettings
 {
     [SerializeField]
