@@ -170,6 +170,7 @@ namespace PrilaVan
                 for (int ip = 1; ip < lane.CountPoints - 3; ip++)
                 {
                     cur = lane.points[ip];
+                    int curIndex = ip;
 
                     bool ReserK1 = cur.reservationID != 0;
 
@@ -189,8 +190,8 @@ namespace PrilaVan
                     {
                         min = ip + 1;
                     }
-                    // Moving ip here also moves the loop variable, so the stored index below may
-                    // differ from the point in cur.
+                    // Moving ip here also moves the loop variable; curIndex keeps the index of the
+                    // point in cur.
                     ip = min;
 
                     // The look-ahead jump must happen before this skip, or a reserved point would
@@ -206,7 +207,7 @@ namespace PrilaVan
                         indexPoint.point2 = cur;
 
                         indexPoint.lane = i;
-                        indexPoint.point = ip;
+                        indexPoint.point = curIndex;
 
                         possiblePoints.Add(indexPoint);
                     }
