@@ -35,6 +35,12 @@ namespace PrilaVan
             IsMissionEnd = false;
         }
 
+        private IEnumerator WaitForSpawn()
+        {
+            while (m_PrefabCharacter.Get() == null) yield return null;
+            Start();
+        }
+
         protected void Start()
         {
             // Holds Update idle until the delayed start completes.
@@ -43,7 +49,13 @@ namespace PrilaVan
             // A prefab-spawned character overrides any character set in the inspector.
             if (m_PrefabCharacter != null)
             {
-                m_Character = m_PrefabCharacter.Get().GetComponent<CharacterInfo>();
+                var spawned = m_PrefabCharacter.Get();
+                if (spawned == null)
+                {
+                    StartCoroutine(WaitForSpawn());
+                    return;
+                }
+                m_Character = spawned.GetComponent<CharacterInfo>();
             }
 
             if (m_Character != null)
@@ -117,12 +129,12 @@ namespace PrilaVan
 
         protected void Update()
         {
-            // чтобы персонаж не оживал по неатице)
-            if (!m_Character.LifeControl.Lived)
-                return;
-
             // если мисия закончена то сразу выйти
             if (IsMissionEnd)
+                return;
+
+            // чтобы персонаж не оживал по неатице)
+            if (!m_Character.LifeControl.Lived)
                 return;
 
             // проверяем таймер чтобы не срабатывать каждый кадр
