@@ -50,7 +50,7 @@ namespace PrilaVan
 
         public void Init()
         {
-            Canvas canvas = GetComponentInParent<Canvas>();
+            Canvas canvas = GetComponentsInParent<Canvas>(true)[0];
             RectTransform rect = canvas.GetComponent<RectTransform>();
             // Scales layout widths from a 1280-wide reference; a 1920-wide canvas gives a ratio of
             // 1.5 and a layout width of 981.
@@ -61,7 +61,7 @@ namespace PrilaVan
             m_BossIconWidth = m_BossIcon.GetComponent<LayoutElement>().minWidth;
             m_WaveIconWidth = m_TemplateWaveIcon.GetComponent<LayoutElement>().minWidth;
             m_LayoutTf = m_Layout.transform;
-            m_CounterText = m_Counter.GetComponentInChildren<Text>();
+            m_CounterText = m_Counter.GetComponentInChildren<Text>(true);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace PrilaVan
             {
                 GameObject waveIcon = Instantiate(m_TemplateWaveIcon);
                 waveIcon.transform.SetParent(m_LayoutTf, false);
-                Text number = waveIcon.GetComponentInChildren<Text>();
+                Text number = waveIcon.GetComponentInChildren<Text>(true);
                 number.text = i.ToString();
                 m_WaveIcons.Add(waveIcon.GetComponent<Image>());
                 waveIcon.name = WAVE_ICON_NAME + " " + i.ToString();
@@ -101,7 +101,7 @@ namespace PrilaVan
             if (!boss)
             {
                 m_LayoutBossImage.enabled = false;
-                var bossNumber = bossIcon.GetComponentInChildren<Text>();
+                var bossNumber = bossIcon.GetComponentInChildren<Text>(true);
                 bossNumber.enabled = false;
             }
             bossIcon.SetActive(true);

@@ -217,6 +217,19 @@ namespace UnityEngine
             return default;
         }
 
+        public T[] GetComponentsInParent<T>(bool includeInactive)
+        {
+            var list = new List<T>();
+            for (var t = m_Transform; t != null; t = t.m_Parent)
+            {
+                var go = t.m_GameObject;
+                if (!includeInactive && !go.activeInHierarchy) continue;
+                foreach (var c in go.m_Components)
+                    if (c is T r && !c.m_Destroyed) list.Add(r);
+            }
+            return list.ToArray();
+        }
+
         // ---- find ----
 
         public static GameObject Find(string name)
