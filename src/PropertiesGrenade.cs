@@ -54,6 +54,11 @@ public class PropertiesGrenade : MonoBehaviour, IRangeWeapon, ITracedWeapon, IWe
 			curAction = null;
 		}
 
+		if (m_lateFireCoroutine != null) {
+			StopCoroutine(m_lateFireCoroutine);
+			m_lateFireCoroutine = null;
+		}
+
 		CurDispersion = 0;
 	}
 
