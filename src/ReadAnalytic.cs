@@ -33,7 +33,7 @@ public class ReadAnalytic : MonoBehaviour {
 			return;
 		}
 
-		string[] whole = fullSTR.Split('\n');
+		string[] whole = fullSTR.Replace("\r", string.Empty).Split('\n');
 		string[] parts;
 		List<Node> nodeList = new List<Node>(10000);
 		foreach(string _ in whole) {
@@ -71,7 +71,7 @@ public class ReadAnalytic : MonoBehaviour {
 
 	void Write(List<Node> list) {
 		string tagsStr = OpenFile(Application.dataPath + RootName + TAGSAnalytic);
-		string[] whole = tagsStr.Split('\n');
+		string[] whole = tagsStr.Replace("\r", string.Empty).Split('\n');
 		StringBuilder sb = new StringBuilder(10000);
 
 		// Truncate requires the output file to exist already.
