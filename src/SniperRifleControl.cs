@@ -134,6 +134,10 @@ public sealed class SniperRifleControl : MonoBehaviour
                 isRotate = false;
             }
         }
+        else
+        {
+            isRotate = false;
+        }
         // Example: a 100 px drag at 400 dpi with Zoom 1 gives 180*100/400 = 45 degrees; at Zoom 3
         // it gives 15.
         motionPoint.x = K * (pointerDelta.x - m_PreviousPos.x) / (scaleRatio.x * Zoom);
