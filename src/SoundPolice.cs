@@ -37,7 +37,7 @@ public class SoundPolice : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        if (misc != null)
+        if (misc != null && source != null)
         {
             misc.Change += OnChange;
         }
