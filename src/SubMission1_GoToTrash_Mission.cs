@@ -37,6 +37,20 @@ public class SubMission1_GoToTrash_Mission : IMission {
 	private void _MissionComplete(bool state)
 	{
 		ShowTooltip(false);
+		UnsubscribeVehicleEvents();
+	}
+
+	private void OnDestroy()
+	{
+		UnsubscribeVehicleEvents();
+	}
+
+	private void UnsubscribeVehicleEvents()
+	{
+		if (!MonoSingleton<PlayerController>.Can)
+			return;
+		MonoSingleton<PlayerController>.I.VehicleControl.OutVeh -= PlayerGetOut;
+		MonoSingleton<PlayerController>.I.VehicleControl.InVeh -= PlayerGetInto;
 	}
 
 	private void InitMission()
