@@ -236,6 +236,8 @@ public class TSTrafficSpawner : MonoBehaviour
 				humanObj.GetComponent<WalkerController>().enabled = false;
 				humanObj.GetComponent<VisualGetInCar>().ForceSeatInVehicle( vehicle.GetComponent<VehicleInfo>() );
 			} else if( !exit ) {
+				vehicle.Navigation.UnreserveAll( true );
+				vehicle.AI.Enable( false );
 				return false;
 			}
 
