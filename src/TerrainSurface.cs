@@ -12,8 +12,8 @@ public class TerrainSurface : MonoBehaviour
         Vector3 terrainPos = terrain.transform.position;
         // Maps a world offset to an alphamap cell, e.g. a 1000-wide terrain with a 512 alphamap
         // and x 250 from its origin gives cell 128.
-        int mapX = (int)(((worldPos.x - terrainPos.x) / terrainData.size.x) * terrainData.alphamapWidth);
-        int mapZ = (int)(((worldPos.z - terrainPos.z) / terrainData.size.z) * terrainData.alphamapHeight);
+        int mapX = Mathf.Clamp((int)(((worldPos.x - terrainPos.x) / terrainData.size.x) * terrainData.alphamapWidth), 0, terrainData.alphamapWidth - 1);
+        int mapZ = Mathf.Clamp((int)(((worldPos.z - terrainPos.z) / terrainData.size.z) * terrainData.alphamapHeight), 0, terrainData.alphamapHeight - 1);
         float[,,] splatmapData = terrainData.GetAlphamaps(mapX, mapZ, 1, 1);
         float[] textureMix = new float[splatmapData.GetUpperBound(2) + 1];
         for (int n = 0; n < textureMix.Length; ++n)
