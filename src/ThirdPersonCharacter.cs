@@ -492,7 +492,7 @@ public class ThirdPersonCharacter : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        if (character.GetCarControl != null && character.GetCarControl.Mode != GetVehicleMode.Seat)
+        if (character.GetCarControl == null || character.GetCarControl.Mode != GetVehicleMode.Seat)
         {
             Vector3 velocity = Input.VelocityMove;
             velocity.y = character.RB.velocity.y;
