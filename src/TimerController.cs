@@ -28,6 +28,7 @@ public class TimerController : MonoBehaviour, ITimer
 
     private bool deepPaused = false;
     private float deepPauseBeginTime = 0f;
+    private int updateIndex = -1;
 
     public void DeepPauseTimers(bool deepPause)
     {
@@ -96,6 +97,10 @@ public class TimerController : MonoBehaviour, ITimer
                     }
 
                     ListOfTimers.RemoveAt(i);
+                    if (i < updateIndex)
+                    {
+                        updateIndex--;
+                    }
                     break;
                 }
             }
@@ -187,7 +192,10 @@ public class TimerController : MonoBehaviour, ITimer
 
                 if (tempNode.ActionOn != null)
                 {
+                    updateIndex = i;
                     tempNode.ActionOn();
+                    i = updateIndex;
+                    updateIndex = -1;
                 }
             }
             else
