@@ -19,7 +19,7 @@ public class TotalBounds : MonoBehaviour,ITotalBounds
 
     private void Awake()
     {
-        m_TF = transform;
+        m_TF = transform.root;
     }
 
     [ContextMenu("Calculate Render Bounds In Childs And Neughbours")]
