@@ -77,6 +77,8 @@ public class UILabelWithIncrementEffect : UILabel
 			}
 			else
 			{
+				current = target;
+				step = 0;
 				base.Set(target);
 			}
 		}
@@ -161,7 +163,7 @@ public class UILabelWithIncrementEffect : UILabel
 		{
 			current += step;
 			base.Set(current);
-			step = CalculateStep(target - current);
+			step = CalculateStep(target - current) * ((target < current) ? (-1) : 1);
 			yield return yi;
 		}
 		current = target;
