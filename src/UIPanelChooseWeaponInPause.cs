@@ -15,7 +15,7 @@ public class UIPanelChooseWeaponInPause : IPanelElementUI
     /// </summary>
     private void Set(UIButtonChooseWeapon but, ChooseWeaponData data)
     {
-        but.ActiveClickable(data.StatusActive || data.StatusAvailable);
+        but.ActiveClickable(data.StatusActive && data.StatusAvailable);
 
         but.Active(data.StatusActive);
 
