@@ -38,11 +38,18 @@ public class UIPoolWrapper : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroying any wrapper clears the whole map, including entries other wrappers registered.
+    /// Destroying a wrapper removes only the map entries that still point at its own nodes.
     /// </summary>
     private void OnDestroy()
     {
-        m_AssociativeMassive.Clear();
+        for (int i = 0; i < m_PrefabsInfo.Count; ++i)
+        {
+            Node node;
+            if (m_AssociativeMassive.TryGetValue(m_PrefabsInfo[i].ID, out node) && node == m_PrefabsInfo[i])
+            {
+                m_AssociativeMassive.Remove(m_PrefabsInfo[i].ID);
+            }
+        }
     }
 
     /// <summary>
