@@ -75,7 +75,7 @@ namespace UserMessages
         public OffersBuilder AddPeriod(float periodTime)
         {
             if (isBuild) return MessageConsole();
-            period = new Period(30f);
+            period = new Period(periodTime);
             return this;
         }
 
