@@ -48,7 +48,7 @@ public class VehicleLifeControl : LifeControl
 
     /// <summary>
     /// Repair machine. 
-    /// Set current lifes value if it is positive, if not - set <see cref="_defaultHealth"/>
+    /// Set current lifes value if it is positive, if not - set <see cref="MaxHealth"/>
     /// </summary>
     public void Repair(float curLifes = -1)
     {
@@ -58,6 +58,10 @@ public class VehicleLifeControl : LifeControl
         if (curLifes > 0)
         {
             _health.Set(curLifes);
+        }
+        else
+        {
+            _health.Set(_health.Max);
         }
     }
 
