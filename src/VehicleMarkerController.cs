@@ -151,9 +151,9 @@ public class VehicleMarkerController : MonoSingleton<VehicleMarkerController>
             {
                 InnerRemove(node);
             }
-            else
+            else if (node.Marker != null)
             {
-                // Assumes the node has a marker; a null one throws here.
+                // Only a node that holds a marker is positioned here.
                 target = node.Marker.transform;
                 position = node.Target.position;
                 position += node.Offset;
