@@ -64,7 +64,7 @@ public class VisibilityChecker
                 RaycastHit hit;
 
                 // Every layer but layerName blocks sight, so any hit there means hidden.
-                if (!Physics.Raycast(ray, out hit, dist, (~(1 << LayerMask.NameToLayer(layerName)))))
+                if (!Physics.Raycast(ray, out hit, direction.magnitude, (~(1 << LayerMask.NameToLayer(layerName)))))
                 {
                     float curAngle = Vector3.Dot(from.forward, direction.normalized);
 
