@@ -537,6 +537,10 @@ public class VisualGetInCar : MonoBehaviour
 		{
 			if (veh != null)
 			{
+				if (this.mode == GetVehicleMode.SeatProcess && veh != this.targetVeh)
+				{
+					this.Mode = GetVehicleMode.None;
+				}
 				this.SetTarget(veh);
 			}
 			if (this.targetVeh == null)
@@ -728,7 +732,7 @@ public class VisualGetInCar : MonoBehaviour
 				if (!parented)
 				{
 					this.characterInfo.TF.rotation = Quaternion.Lerp(startRot, seatRot, elapsed * rate);
-					seatF = (seatN == 0 ? details.SeatF.position : details.SeatR.position) + veh.TF.position - hips.position;
+					seatF = (seatN == 0 ? details.SeatF.position : details.SeatR.position) + this.characterInfo.TF.position - hips.position;
 					this.characterInfo.TF.position = Vector3.Lerp(startPos, seatF, elapsed * rate);
 					this.characterInfo.Anim.Update(0f);
 				}
