@@ -8,8 +8,8 @@ public class WFX_AutoDestructShuriken : MonoBehaviour {
 	void OnEnable() {
 		// Awake runs before the first OnEnable, so ps is assigned here.
 		ps.Play();
-		// Every enable deactivates the object again 0.5 seconds later.
-		StartCoroutine("Kill");
+		// Every enable checks every 0.5 seconds whether the particles are still alive.
+		StartCoroutine("CheckIfAlive");
 	}
 	
 	void Awake() {
