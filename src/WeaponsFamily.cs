@@ -83,7 +83,8 @@ public sealed class WeaponsFamily : ImprovedObjectsFamily<GlobalWeapon>,
         if(allCurrentChoosedInFamilies == null || allCurrentChoosedInFamilies.Length == 0) return 0;
         int max = allCurrentChoosedInFamilies.Length;
         int count = 0;
-        for(int i = Count - 1; i >= 0; --i) {
+        for(int i = lastIndex - 1; i >= 0; --i) {
+            if(Objects[i].Available <= 0) continue;
             if(curCount + count >= max) break;
             allCurrentChoosedInFamilies[curCount + count] = Objects[i];
             ++count;
