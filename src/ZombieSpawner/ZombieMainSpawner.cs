@@ -96,9 +96,9 @@ namespace ZombieSpawner
 
         private GameObject NextSpawn()
         {
-            HpInfo hpInfo = new HpInfo();
-            // When iteration spawning is off, hpInfo stays zeroed and is still passed to
-            // OverrideLifeControl.
+            HpInfo hpInfo = new HpInfo(CurrentHP, MaxHp);
+            // When iteration spawning is off, hpInfo keeps the configured CurrentHP/MaxHp and is
+            // passed to OverrideLifeControl.
             GameObject spawned = m_Spawners[MasterScript.rand.Next(m_Spawners.Length)].NextSpawn(m_useIterCount ? GetNextKey(out hpInfo) : null);
             if (spawned != null)
             {
