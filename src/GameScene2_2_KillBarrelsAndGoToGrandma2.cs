@@ -75,6 +75,7 @@ public class GameScene2_2_KillBarrelsAndGoToGrandma2 : IMission
 
     void MissionComplete(bool success)
     {
+        motoSpawner.Get().GetComponent<VehicleLifeControl>().BeforeDeath -= SomethinkDead;
         if (zombieMainSpawner != null)
         {
             // Unsubscribed here too because PsstItsPlayerBro may not have run before the mission

@@ -103,7 +103,7 @@ public class GameScene2_2_KillBarrelsAndGoToSmashZombies : IMission
 	}
     private void MissionComplete(bool success)
 	{
-	
+		motoSpawner.Get().GetComponent<VehicleLifeControl>().BeforeDeath -= SomethinkDead;
 	}
 
 	private void SomethinkDead(object sender, DeathArgs e)

@@ -139,6 +139,7 @@ public class GameScene2_3_KillZombies : IMission
     void MissionComplete(bool result)
     {
         ShowTooltip(false, null);
+        motoSpawner.Get().GetComponent<VehicleLifeControl>().BeforeDeath -= SomethinkDead;
         UnitStaticEvents.Death -= KillCounter;
     }
 

@@ -65,8 +65,8 @@ public class GameScene2_4_GoToMoto : IMission
 
     void MissionComplete(bool success)
     {
-        // Only the seat handler is removed; the bike BeforeDeath subscription stays.
         MonoSingleton<PlayerController>.I.VehicleControl.InVeh -= OnSeatTarget;
+        motoSpawner.Get().GetComponent<VehicleLifeControl>().BeforeDeath -= SomethinkDead;
     }
 
     void OnDestroy()
