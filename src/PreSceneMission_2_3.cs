@@ -29,9 +29,8 @@ public class PreSceneMission_2_3 : AbstractCutscene
     private void AddZombie(GameObject zombieGO)
     {
         Vector3 direc = grandmaPoint.position - zombieGO.transform.position;
-        // The Y component is set to the zombie's own height rather than being zeroed, so the look
-        // direction is not strictly horizontal.
-        direc.y = zombieGO.transform.position.y;
+        // The Y component is zeroed so the turn stays flat.
+        direc.y = 0f;
 
         zombieGO.transform.rotation = Quaternion.LookRotation(direc, zombieGO.transform.up);
     }
