@@ -334,7 +334,7 @@ public class EDMGameScene1 : PrilaVan.IMission
             m_TriggerZone.Enter += EnterAtZone;
             m_TriggerZone.Exit += ExitAtZone;
         }
-        else
+        else if (m_TriggerZone2 == null)
         {
             // Первый вход
             FirstEnter();
