@@ -21,9 +21,10 @@ namespace Doors
 			if (door == null)
 				return;
 			
-			// Removes by id, so destroying a duplicate whose registration was refused drops the
-			// registered door with the same id.
-			m_Doors.Remove(door.DoorId);
+			// Removes the entry only when it is this door, so a refused duplicate leaves it.
+			DoorBehaviour registered;
+			if (m_Doors.TryGetValue(door.DoorId, out registered) && registered == door)
+				m_Doors.Remove(door.DoorId);
 		}
 		
 		protected override void Destroy()
