@@ -9,9 +9,11 @@ namespace PrilaVan
 	[RequireComponent(typeof(IObjectForWaypoint))]
 	public class CopyScriptsToPrefab : MonoBehaviour, INonCopybleScript
 	{
-		private void Start()
+		private System.Collections.IEnumerator Start()
 		{
 			IObjectForWaypoint prefab = GetComponent<IObjectForWaypoint>();
+			// Waits until the spawner has its object.
+			while (prefab.Get() == null) yield return null;
 			MonoBehaviour[] scripts = GetComponents<MonoBehaviour>();
 
 			for (int i = 0; i < scripts.Length; ++i)
