@@ -58,6 +58,20 @@ public class SubMission3_GoToHome_Mission : IMission
 	private void CompleteMission(bool state)
 	{
 		ShowTooltip(false, null);
+		UnsubscribeVehicleEvents();
+	}
+
+	private void OnDestroy()
+	{
+		UnsubscribeVehicleEvents();
+	}
+
+	private void UnsubscribeVehicleEvents()
+	{
+		if (!MonoSingleton<PlayerController>.Can)
+			return;
+		MonoSingleton<PlayerController>.I.VehicleControl.OutVeh -= PlayerGetOut;
+		MonoSingleton<PlayerController>.I.VehicleControl.InVeh 	-= PlayerGetInto;
 	}
 
 	//Incar task destroy on home waypoint
