@@ -31,7 +31,7 @@ public class EditorFuncTest : MonoBehaviour
         Destroy(gameObject);
         state = GO.activeSelf ? 1 : 0;
 
-        JJ();
+        BindLookSliders();
     }
     public void DeactivePanel()
     {
@@ -61,7 +61,7 @@ public class EditorFuncTest : MonoBehaviour
     /// Listeners are attached before the sliders are seeded, so the seed writes pass straight back
     /// into LookSensitivity.
     /// </summary>
-    private void JJ()
+    private void BindLookSliders()
     {
         X.Slider.onValueChanged.AddListener((float arg) =>
         {

@@ -10,7 +10,7 @@ public class ReplaceChildsByDirection : MonoBehaviour
     /// (5,0,0), each child moves 5 along x.
     /// </summary>
     [ContextMenu("HH")]
-    void HH()
+    void MoveChildrenByDirection()
     {
         Vector3 _dir = B.position - A.position;
         for (int i = 0; i < transform.childCount; ++i)
