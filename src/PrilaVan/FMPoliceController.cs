@@ -80,7 +80,7 @@ namespace PrilaVan
                 if (m_Crime.Level >= m_ActionStar && m_Crime.Level <= m_EndActionStar)
                 {
                     m_LastStars = m_Crime.Level;
-                    Vector3 target = m_MainTarget.position; float num;
+                    Vector3 target = m_MainTarget.position; float sqrDistance;
                     WalkerController wc;
                     Vector3 wcPosition;
                     bool see = false;
@@ -91,13 +91,13 @@ namespace PrilaVan
                             continue;
 
                         wcPosition = wc.Character.TF.position;
-                        num = (target - wcPosition).sqrMagnitude;
+                        sqrDistance = (target - wcPosition).sqrMagnitude;
 
                         var ch = wc.Character;
 
                         // Within 150 units police are pushed to aggro; farther ones return to free
                         // roaming.
-                        if (num < (150f * 150f))
+                        if (sqrDistance < (150f * 150f))
                         {
                             ch.NPC_AI.fightHandler.points.agroSomething = 300;
                             ch.NPC_AI.fightHandler.points.PlusAgroPoint(AI_NPC_AgroPoints.Agro_Something);
@@ -108,7 +108,7 @@ namespace PrilaVan
                         }
 
                         // Any cop within 50 units marks the player as seen for this check.
-                        if (num < 50f*50f)
+                        if (sqrDistance < 50f*50f)
                         {
                             see = true;
                         }
@@ -148,8 +148,8 @@ namespace PrilaVan
             // force skips both the population cap and the need for a spawn point.
             if (!force && m_Pool.ActiveCount >= m_PoliceCount) return null;
 
-            int num = NearPointRing(m_MainTarget.position, ref m_PossiblePoints);
-            if (!force && num == 0) return null;
+            int pointCount = NearPointRing(m_MainTarget.position, ref m_PossiblePoints);
+            if (!force && pointCount == 0) return null;
 
             WalkerController p = m_Pool.Spawn(true);
 
@@ -157,7 +157,7 @@ namespace PrilaVan
             {
                 // A used point is removed so the next spawn picks a different cached point; the
                 // cache is rebuilt only when empty.
-                int rand = UnityEngine.Random.Range(0, num);
+                int rand = UnityEngine.Random.Range(0, pointCount);
                 if (rand >= 0 && rand < m_PossiblePoints.Count)
                 {
                     WalkerDirectionInfo pp = m_PossiblePoints[rand];
@@ -216,29 +216,29 @@ namespace PrilaVan
                 return possiblePoints.Count;
             }
 
-            float num; 
+            float sqrDistance; 
             const int maxNumber = 20;
-            Vector3 vector;
+            Vector3 neighbour;
             LaneController laneController;
-            Vector3 vector2;
+            Vector3 point;
 
-            int num2 = mlc.CountLanes;
+            int laneCount = mlc.CountLanes;
 
             // Squared radii avoid square roots: defaults accept points between 30 and 40 units
             // away (900 to 1600 squared).
             float minRadius = m_MinRadiusSpawn * m_MinRadiusSpawn;
             float maxRadius = m_MaxRadiusSpawn * m_MaxRadiusSpawn;
 
-            for (int i = num2 - 1; i >= 0; i--)
+            for (int i = laneCount - 1; i >= 0; i--)
             {
                 laneController = mlc.lanes[i];
-                int num3 = laneController.CountPoints;
-                for (int j = num3 - 1; j >= 0; j--)
+                int pointCount = laneController.CountPoints;
+                for (int j = pointCount - 1; j >= 0; j--)
                 {
-                    vector2 = laneController.points[j];
-                    num = (pos.x - vector2.x) * (pos.x - vector2.x) + (pos.y - vector2.y) * (pos.y - vector2.y) + (pos.z - vector2.z) * (pos.z - vector2.z);
+                    point = laneController.points[j];
+                    sqrDistance = (pos.x - point.x) * (pos.x - point.x) + (pos.y - point.y) * (pos.y - point.y) + (pos.z - point.z) * (pos.z - point.z);
    
-                    if (num > minRadius && num < maxRadius)
+                    if (sqrDistance > minRadius && sqrDistance < maxRadius)
                     {
                         WalkerDirectionInfo pp;
                         pp.lane = laneController;
@@ -247,12 +247,12 @@ namespace PrilaVan
 
                         // The neighbour point gives the lane direction; at index 0 it is the next
                         // point, so a lane needs at least two points.
-                        vector = j == 0 ? laneController.points[j + 1] : laneController.points[j - 1];
+                        neighbour = j == 0 ? laneController.points[j + 1] : laneController.points[j - 1];
                         pp.inverseDirection = j != 0;
 
                         // A negative dot product means the neighbour lies on the other side of the
                         // player, so the walking direction is flipped.
-                        if ((vector2.x - pos.x) * (vector.x - pos.x) + (vector2.y - pos.y) * (vector.y - pos.y) + (vector2.z - pos.z) * (vector.z - pos.z) < 0f)
+                        if ((point.x - pos.x) * (neighbour.x - pos.x) + (point.y - pos.y) * (neighbour.y - pos.y) + (point.z - pos.z) * (neighbour.z - pos.z) < 0f)
                             pp.inverseDirection = !pp.inverseDirection;
                         possiblePoints.Add(pp);
                     }
@@ -296,9 +296,9 @@ namespace PrilaVan
                 }
                 var pTF = p.Character.transform.position;
 
-                float num = (pTF.x - tPos.x) * (pTF.x - tPos.x) + (pTF.y - tPos.y) * (pTF.y - tPos.y) + (pTF.z - tPos.z) * (pTF.z - tPos.z);
+                float sqrDistance = (pTF.x - tPos.x) * (pTF.x - tPos.x) + (pTF.y - tPos.y) * (pTF.y - tPos.y) + (pTF.z - tPos.z) * (pTF.z - tPos.z);
 
-                if (num > radius)
+                if (sqrDistance > radius)
                 {
                     m_Pool.Despawn(p);
                 }
