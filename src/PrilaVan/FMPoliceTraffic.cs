@@ -103,8 +103,8 @@ namespace PrilaVan
         private void Awake()
         {
             traffics.Add(this);
-            GameObject GO = new GameObject(GetType() + " pool");
-            m_Pool = GO.AddComponent<ObjectPoolGeneric<GroundVehicle>>();
+            GameObject poolObject = new GameObject(GetType() + " pool");
+            m_Pool = poolObject.AddComponent<ObjectPoolGeneric<GroundVehicle>>();
         }
 
         void Start()
@@ -158,8 +158,8 @@ namespace PrilaVan
                 lane = lanes[i];
 
                 Vector3 MTPos = m_MainTarget.position;
-                float setrad = m_MinRadiusSpawn * m_MinRadiusSpawn;
-                float setrad2 = m_MaxRadiusSpawn * m_MaxRadiusSpawn;
+                float minSqrRadius = m_MinRadiusSpawn * m_MinRadiusSpawn;
+                float maxSqrRadius = m_MaxRadiusSpawn * m_MaxRadiusSpawn;
 
                 // Lanes with fewer than four points, or already fuller than their density allows,
                 // are skipped; the loop below reads up to three points ahead.
@@ -172,7 +172,7 @@ namespace PrilaVan
                     cur = lane.points[ip];
                     int curIndex = ip;
 
-                    bool ReserK1 = cur.reservationID != 0;
+                    bool curReserved = cur.reservationID != 0;
 
                     // If any of the next three points is reserved, the index jumps to the farthest
                     // reserved one, so later candidates keep a gap from reserved points.
@@ -196,10 +196,10 @@ namespace PrilaVan
 
                     // The look-ahead jump must happen before this skip, or a reserved point would
                     // be retried one step at a time.
-                    if (ReserK1) { continue; }
+                    if (curReserved) { continue; }
 
                     float distance = (MTPos.x - cur.point.x) * (MTPos.x - cur.point.x) + (MTPos.y - cur.point.y) * (MTPos.y - cur.point.y) + (MTPos.z - cur.point.z) * (MTPos.z - cur.point.z);
-                    if (distance > setrad && distance < setrad2)
+                    if (distance > minSqrRadius && distance < maxSqrRadius)
                     {
                         TSTrafficSpawner.PointsIndex indexPoint;
 
@@ -237,8 +237,6 @@ namespace PrilaVan
         /// </summary>
         void Spawner(ObjectPoolGeneric<GroundVehicle> pool)
         {
-            int pCount = pool.ActiveCount;
-
             CheckLimit();
 
             if (pool.ActiveCount < m_PoliceCount)
@@ -265,7 +263,7 @@ namespace PrilaVan
         void Despawner(ObjectPoolGeneric<GroundVehicle> pool)
         {
             Vector3 MTPos = m_MainTarget.position;
-            float setrad = m_RadiusDespawn * m_RadiusDespawn;
+            float sqrRadius = m_RadiusDespawn * m_RadiusDespawn;
 
             for (int i = pool.ActiveCount - 1; i >= 0; i--)
             {
@@ -278,7 +276,7 @@ namespace PrilaVan
                     continue;
                 if ((Pos.x - MTPos.x) * (Pos.x - MTPos.x) +
                     (Pos.y - MTPos.y) * (Pos.y - MTPos.y) +
-                    (Pos.z - MTPos.z) * (Pos.z - MTPos.z) > setrad)
+                    (Pos.z - MTPos.z) * (Pos.z - MTPos.z) > sqrRadius)
                 {
                     // Reservations, AI and controller are reset and passengers removed before
                     // returning the car, so a reused car starts with no lane claims.
@@ -308,40 +306,40 @@ namespace PrilaVan
                     return false;
                 }
             }
-            int ID = UnityEngine.Random.Range(0, possiblePoints.Count);
-            TSTrafficSpawner.PointsIndex info = possiblePoints[ID];
-            int point1 = info.point;
-            int theLane1 = info.lane;
+            int candidate = UnityEngine.Random.Range(0, possiblePoints.Count);
+            TSTrafficSpawner.PointsIndex info = possiblePoints[candidate];
+            int startPoint = info.point;
+            int laneIndex = info.lane;
 
-            TSLaneInfo lane2 = info.lane2;
+            TSLaneInfo spawnLane = info.lane2;
 
             // Do some checking / Don't spawn on an empty lane / This will cause error when called at spawnVehicle
-            if (lane2.points.Length < 2)
+            if (spawnLane.points.Length < 2)
             {
                 return false;
             }
 
             // Starts from the length of the segment behind the chosen point, or 0 at the first
             // point.
-            float distanceBack = point1 > 0 ? lane2.points[point1 - 1].distanceToNextPoint - lane2.points[point1].distanceToNextPoint : 0;
+            float distanceBack = startPoint > 0 ? spawnLane.points[startPoint - 1].distanceToNextPoint - spawnLane.points[startPoint].distanceToNextPoint : 0;
 
-            int num2 = 0;
+            int coveredPoints = 0;
             AI = vehicle.AI;
             nav = vehicle.Navigation;
 
-            float carDepth1 = AI.carDepth;
+            float carDepth = AI.carDepth;
 
 
-            // Walks forward, summing segment lengths until the car depth fits; num2 counts the
-            // points the car will cover.
-            while (distanceBack < carDepth1)
+            // Walks forward, summing segment lengths until the car depth fits; coveredPoints counts
+            // the points the car will cover.
+            while (distanceBack < carDepth)
             {
-                if (point1 + num2 >= lane2.CountPoints - 1)
+                if (startPoint + coveredPoints >= spawnLane.CountPoints - 1)
                 {
                     return false;
                 }
 
-                TSPoints cur = lane2.points[point1 + num2];
+                TSPoints cur = spawnLane.points[startPoint + coveredPoints];
                 if (cur.reservationID != 0)
                 {
                     return false;
@@ -349,26 +347,26 @@ namespace PrilaVan
 
                 distanceBack += cur.distanceToNextPoint;
 
-                num2++;
+                coveredPoints++;
             }
 
 
             // Rotation
-            int idxNext = point1 + num2 / 2 + 1;
-            int idxCurr = point1 + num2 / 2;
+            int idxNext = startPoint + coveredPoints / 2 + 1;
+            int idxCurr = startPoint + coveredPoints / 2;
 
-            if (idxNext >= lane2.points.Length)
+            if (idxNext >= spawnLane.points.Length)
             {
-                idxNext = lane2.points.Length - 1;
+                idxNext = spawnLane.points.Length - 1;
             }
             else if (idxNext < 0)
             {
                 idxNext = 0;
             }
 
-            if (idxCurr >= lane2.points.Length)
+            if (idxCurr >= spawnLane.points.Length)
             {
-                idxCurr = lane2.points.Length - 1;
+                idxCurr = spawnLane.points.Length - 1;
             }
             else if (idxCurr < 0)
             {
@@ -378,7 +376,7 @@ namespace PrilaVan
             Quaternion rot;
             Vector3 position;
 
-            if (lane2.points.Length == 0)
+            if (spawnLane.points.Length == 0)
             {
                 rot = TransUtil.RotZero;
                 position = TransUtil.V3Zero;
@@ -386,10 +384,10 @@ namespace PrilaVan
             else
             {
                 rot = Quaternion.LookRotation
-                    (lane2.points[idxNext].point - lane2.points[idxCurr].point);
+                    (spawnLane.points[idxNext].point - spawnLane.points[idxCurr].point);
 
                 // Sits 0.1 below the lane point and one unit back along the heading.
-                position = lanes[theLane1].points[idxCurr].point -
+                position = lanes[laneIndex].points[idxCurr].point -
                     TransUtil.V3Up * 0.1f -
                     rot * TransUtil.V3Forward;
             }
@@ -413,31 +411,31 @@ namespace PrilaVan
             vehicle.AI.CarIOData.repairNow = true;
             vehicle.linkToController.SetInput(vehicle.AI.CarIOData);
 
-            // Reserves every covered point, inclusive of point1 + num2, for this car's navigation
-            // ID and queues them so they can be released later.
-            for (int i = 0; i <= num2; i++)
+            // Reserves every covered point, inclusive of startPoint + coveredPoints, for this car's
+            // navigation ID and queues them so they can be released later.
+            for (int i = 0; i <= coveredPoints; i++)
             {
-                TSPoints points = lane2.points[point1 + i];
-                points.reservationID = nav.myID;
-                TSNavigation.TSReservedPoints point =
+                TSPoints lanePoint = spawnLane.points[startPoint + i];
+                lanePoint.reservationID = nav.myID;
+                TSNavigation.TSReservedPoints reserved =
                     new TSNavigation.TSReservedPoints
                     {
-                        point = points,
+                        point = lanePoint,
                         connector = null
                     };
-                nav.reservedPoints.Enqueue(point);
+                nav.reservedPoints.Enqueue(reserved);
             }
-            nav.currentWaypoint = point1 + num2;
-            nav.currentLane = theLane1;
-            nav.currentWaypointOnCar = point1;
-            nav.previousWaypointSteer = point1;
-            nav.waypoints = lane2.points;
+            nav.currentWaypoint = startPoint + coveredPoints;
+            nav.currentLane = laneIndex;
+            nav.currentWaypointOnCar = startPoint;
+            nav.previousWaypointSteer = startPoint;
+            nav.waypoints = spawnLane.points;
             nav.lastWaypoints = nav.waypoints;
-            nav.currentMaxSpeed = lanes[theLane1].maxSpeed;
+            nav.currentMaxSpeed = lanes[laneIndex].maxSpeed;
             AI.brakeSpeeds.Clear();
             AI.currentConnector = null;
             AI.lane = 0;
-            AI.previousWaypointCurve = point1 + num2;
+            AI.previousWaypointCurve = startPoint + coveredPoints;
             AI.currenPoint = nav.lastWaypoints[AI.previousWaypointCurve];
             AI.nextPathIndex = 0;
             AI.segDistance = 0f;
@@ -457,7 +455,7 @@ namespace PrilaVan
             vehicle.Details.ChangeRandomColor();
 
             // Removing the used candidate keeps the next call from picking the same point.
-            possiblePoints.RemoveAt(ID);
+            possiblePoints.RemoveAt(candidate);
 
             if (vehicle.VehicleType == CategoryVehicle.MOTORCYCLE)
             {
