@@ -102,52 +102,52 @@ public class TSTrafficSpawner : MonoBehaviour
 		// Take random point on road
 		int randomIndex = UnityEngine.Random.Range( 0, countPossiblePoints);
 
-		PointsIndex randPP = possiblePoints[randomIndex];
-		int ind = randPP.point;
-		int lane = randPP.lane;
+		PointsIndex candidate = possiblePoints[randomIndex];
+		int startPoint = candidate.point;
+		int lane = candidate.lane;
 
 		// Get lane
-		TSLaneInfo info = randPP.lane2;
+		TSLaneInfo info = candidate.lane2;
         if (info.points.Length < 2)
         {
             return false;
         }
 
 		// Validate length required
-		float validLength = (ind > 0) ? ( (info.points[ind-1].distanceToNextPoint - info.points[ind].distanceToNextPoint) ) : 0f;
-		int NUM = 0;
+		float validLength = (startPoint > 0) ? ( (info.points[startPoint-1].distanceToNextPoint - info.points[startPoint].distanceToNextPoint) ) : 0f;
+		int coveredPoints = 0;
 		AI = vehicle.AI;
 		nav = vehicle.Navigation;
 		float mustDepth = AI.carDepth;
-		TSPoints poi;
+		TSPoints lanePoint;
 
 		// Walks forward until the free length covers the car, failing at the lane end or on any
 		// reserved point.
 		while (( validLength < mustDepth))
 		{
-			if( ind + NUM >= info.CountPoints-1) { return false; } // exit from cycle, go to finish/exit of the function
+			if( startPoint + coveredPoints >= info.CountPoints-1) { return false; } // exit from cycle, go to finish/exit of the function
 
-			poi = info.points[ind + NUM];
-			if( poi.reservationID != 0 ) { return false; } // point which car move to free, but some car block this point now
-			validLength += poi.distanceToNextPoint;
-			NUM++;
+			lanePoint = info.points[startPoint + coveredPoints];
+			if( lanePoint.reservationID != 0 ) { return false; } // point which car move to free, but some car block this point now
+			validLength += lanePoint.distanceToNextPoint;
+			coveredPoints++;
 		}
 
 		// Validate depends Others Colliders
 
-		int ind1 = ind + NUM / 2 + 1;
-		int ind2 = ind + NUM / 2;
+		int nextIndex = startPoint + coveredPoints / 2 + 1;
+		int curIndex = startPoint + coveredPoints / 2;
 
-		if( ind1 >= info.points.Length ) {
-			ind1 = info.points.Length - 1;
-		} else if( ind1 < 0 ) {
-			ind1 = 0;
+		if( nextIndex >= info.points.Length ) {
+			nextIndex = info.points.Length - 1;
+		} else if( nextIndex < 0 ) {
+			nextIndex = 0;
 		}
 
-		if( ind2 >= info.points.Length )
+		if( curIndex >= info.points.Length )
 		{
-			ind2 = info.points.Length - 1;
-		}else if( ind2 < 0) { ind2 = 0; }
+			curIndex = info.points.Length - 1;
+		}else if( curIndex < 0) { curIndex = 0; }
 
 		Quaternion RotForOverlap;
         Vector3 posOverlap;
@@ -156,9 +156,9 @@ public class TSTrafficSpawner : MonoBehaviour
             posOverlap = TransUtil.V3Zero;
         }
         else {
-            RotForOverlap = Quaternion.LookRotation( info.points[ind1].point - info.points[ind2].point );
+            RotForOverlap = Quaternion.LookRotation( info.points[nextIndex].point - info.points[curIndex].point );
 			// try to avoid overlap
-			posOverlap = manager.lanes[lane].points[ind2].point - (TransUtil.V3Up*0.1f) - RotForOverlap*TransUtil.V3Forward;
+			posOverlap = manager.lanes[lane].points[curIndex].point - (TransUtil.V3Up*0.1f) - RotForOverlap*TransUtil.V3Forward;
         }
         // Fails if anything on layer 29 lies within 8 m of the spawn point, so cars are never
         // dropped into each other.
@@ -176,30 +176,30 @@ public class TSTrafficSpawner : MonoBehaviour
 		vehicle.AI.CarIOData.repairNow = true;
 		vehicle.linkToController.SetInput(vehicle.AI.CarIOData);
 
-		// Reserves NUM+1 points, one beyond the walked stretch, and queues them so the navigator
-		// can release them later.
-		for( int i = 0; i <= NUM; i++ )
+		// Reserves coveredPoints+1 points, one beyond the walked stretch, and queues them so the
+		// navigator can release them later.
+		for( int i = 0; i <= coveredPoints; i++ )
 		{
-			poi = info.points[ind + i];
-			poi.reservationID = nav.myID;
-			TSNavigation.TSReservedPoints posiou = new TSNavigation.TSReservedPoints
+			lanePoint = info.points[startPoint + i];
+			lanePoint.reservationID = nav.myID;
+			TSNavigation.TSReservedPoints reserved = new TSNavigation.TSReservedPoints
 			{
-				point = poi, connector=null
+				point = lanePoint, connector=null
 			};
-			nav.reservedPoints.Enqueue( posiou );
+			nav.reservedPoints.Enqueue( reserved );
 		}
 
-		nav.currentWaypoint = ind + NUM;
+		nav.currentWaypoint = startPoint + coveredPoints;
 		nav.currentLane = lane;
-		nav.currentWaypointOnCar = ind;
-		nav.previousWaypointSteer = ind;
+		nav.currentWaypointOnCar = startPoint;
+		nav.previousWaypointSteer = startPoint;
 		nav.waypoints = info.points;
 		nav.lastWaypoints = nav.waypoints;
 		nav.currentMaxSpeed = manager.lanes[lane].maxSpeed;
 		AI.brakeSpeeds.Clear();
 		AI.currentConnector = null;
 		AI.lane = 0;
-		AI.previousWaypointCurve = ind + NUM;
+		AI.previousWaypointCurve = startPoint + coveredPoints;
 		AI.currenPoint = nav.lastWaypoints[AI.previousWaypointCurve];
 		AI.nextPathIndex = 0;
 		AI.segDistance = 0f;
@@ -264,8 +264,8 @@ public class TSTrafficSpawner : MonoBehaviour
 	/// </summary>
 	public void DespawnVehicle( GroundVehicle veh )
 	{
-		bool be = ActiveObjs.Remove( veh );
-		if( be )
+		bool removed = ActiveObjs.Remove( veh );
+		if( removed )
 		{
 			veh.Navigation.UnreserveAll( true );
 			veh.AI.Enable(false);
@@ -274,21 +274,21 @@ public class TSTrafficSpawner : MonoBehaviour
 		}
 	}
 
-	private GroundVehicle CreateVehicle( GameObject go )
+	private GroundVehicle CreateVehicle( GameObject prefab )
 	{
-		GameObject gameObject = GameObject.Instantiate<GameObject>(go);
-		GroundVehicle component = gameObject.GetComponent<GroundVehicle>();
-		component.Navigation.lanes = this.manager.lanes;
-		component.AI.brakeSpeeds = new List<TSTrafficAI.TSBrakeSpeeds>();
-		component.AI.Enable(false);
-		component.LifeControl.AfterDeath += this.DespawnVehicle;
-		return component;
+		GameObject instance = GameObject.Instantiate<GameObject>(prefab);
+		GroundVehicle vehicle = instance.GetComponent<GroundVehicle>();
+		vehicle.Navigation.lanes = this.manager.lanes;
+		vehicle.AI.brakeSpeeds = new List<TSTrafficAI.TSBrakeSpeeds>();
+		vehicle.AI.Enable(false);
+		vehicle.LifeControl.AfterDeath += this.DespawnVehicle;
+		return vehicle;
 	}
 
 	private void Init()
 	{
-		GameObject[] Vehs = VehiclesMiscStaticData.GetPrefabsUsedInTraffic();
-		countTypeVehs = Vehs == null ? 0 : Vehs.Length;
+		GameObject[] prefabs = VehiclesMiscStaticData.GetPrefabsUsedInTraffic();
+		countTypeVehs = prefabs == null ? 0 : prefabs.Length;
 		if( countTypeVehs == 0 )
 		{
 			EditorDebugError.AnyError( GetType(), "CountVehs is null", false );
@@ -304,11 +304,11 @@ public class TSTrafficSpawner : MonoBehaviour
 		// total; at least one per type.
 		int CountEachType = MaxObjects / countTypeVehs;
 		if( CountEachType <= 0 ) { CountEachType = 1; }
-		for( int i = 0; i < Vehs.Length; i++ )
+		for( int i = 0; i < prefabs.Length; i++ )
 		{
 			for( int e = 0; e < CountEachType; e++ )
 			{
-				DeactiveObjs.Add( CreateVehicle(Vehs[i]) );
+				DeactiveObjs.Add( CreateVehicle(prefabs[i]) );
 			}
 		}
 		AllVehs.AddRange( DeactiveObjs );
@@ -320,35 +320,35 @@ public class TSTrafficSpawner : MonoBehaviour
         countPossiblePoints = 0;
 
         TSLaneInfo lane;
-        TSPoints v;
+        TSPoints lanePoint;
 
         for (int i = manager.CountLanes - 1; i >= 0; i--)
         {
             lane = manager.lanes[i];
             // Lanes shorter than 4 points or already at their traffic density are skipped.
             if (lane.CountPoints < 4 || lane.totalOcupation > lane.trafficDensity ) { continue; }
-            for (int num2 = 1; num2 < lane.CountPoints-3; num2++)
+            for (int pointIndex = 1; pointIndex < lane.CountPoints-3; pointIndex++)
             {
-                v = lane.points[num2];
-                bool is_taken = (v.reservationID != 0);
-                int new_num2 = num2;
+                lanePoint = lane.points[pointIndex];
+                bool is_taken = (lanePoint.reservationID != 0);
+                int nextIndex = pointIndex;
                 // Skips ahead to the last reserved point within the next three, so candidates stay
                 // clear of the cars ahead.
-                if ( lane.points[num2 + 3].reservationID != 0) { new_num2 = num2 + 3; }
-                else if ( lane.points[new_num2 + 2].reservationID != 0) { new_num2 = num2 + 2; }
-                else if ( lane.points[new_num2 + 1].reservationID != 0) { new_num2 = num2 + 1; }
+                if ( lane.points[pointIndex + 3].reservationID != 0) { nextIndex = pointIndex + 3; }
+                else if ( lane.points[nextIndex + 2].reservationID != 0) { nextIndex = pointIndex + 2; }
+                else if ( lane.points[nextIndex + 1].reservationID != 0) { nextIndex = pointIndex + 1; }
 
-                num2 = new_num2;
+                pointIndex = nextIndex;
                 if( is_taken ) { continue; }
 
-                float num3 = TransUtil.SqrDistanceVector3( targetPos, v.point );
-                if (num3 > sqrLowDist && num3 < sqrHighDist)
+                float sqrDistance = TransUtil.SqrDistanceVector3( targetPos, lanePoint.point );
+                if (sqrDistance > sqrLowDist && sqrDistance < sqrHighDist)
                 {
-                    PointsIndex PII = new PointsIndex
+                    PointsIndex candidate = new PointsIndex
                     {
-                        lane2 = lane, point2 = v, lane = i, point = num2
+                        lane2 = lane, point2 = lanePoint, lane = i, point = pointIndex
                     };
-                    possiblePoints.Add(PII);
+                    possiblePoints.Add(candidate);
                     countPossiblePoints++;
                 }
             }
@@ -401,8 +401,8 @@ public class TSTrafficSpawner : MonoBehaviour
 		targetPos = MonoSingleton<PlayerController>.I.PlayerTarget.TF.position;
 
 		// Multiplying by 1 keeps the timers unchanged; only the subtraction below advances them.
-		float num = 1f;
-		despawnTimer *= num;
+		float timerScale = 1f;
+		despawnTimer *= timerScale;
 		if (despawnTimer <= 0f)
 		{
             despawnTimer = DespawnTime;
@@ -435,7 +435,7 @@ public class TSTrafficSpawner : MonoBehaviour
 			despawnTimer -= TimeManager.TimeDeltaTime;
 		}
 
-		spawnTimer *= num;
+		spawnTimer *= timerScale;
 		if (spawnTimer <= 0f)
 		{
 			spawnTimer = SpawnTime;
