@@ -107,24 +107,24 @@ public class WalkerController : MonoBehaviour
             next = lc.points[NumPoint + 1];
         }
 
-        float num = UnityEngine.Random.Range(0f, 1f);
+        float fraction = UnityEngine.Random.Range(0f, 1f);
 
-        cur.x += num * (next.x - cur.x);
-        cur.y += num * (next.y - cur.y);
-        cur.z += num * (next.z - cur.z);
+        cur.x += fraction * (next.x - cur.x);
+        cur.y += fraction * (next.y - cur.y);
+        cur.z += fraction * (next.z - cur.z);
 
         return cur;
     }
 
     /// <summary>
-    /// Projects Cur onto the current segment and clamps to its ends; two equal points would divide
-    /// by zero.
+    /// Projects point onto the current segment and clamps to its ends; two equal points would
+    /// divide by zero.
     /// </summary>
-    public Vector3 GetClosestPseudoPoint(Vector3 Cur)
+    public Vector3 GetClosestPseudoPoint(Vector3 point)
     {
         lc = Info.lane;
 
-        Vector3 A, B, C, cur, next;
+        Vector3 segment, offset, closest, cur, next;
 
         int NumPoint = Info.curPoint;
 
@@ -149,34 +149,34 @@ public class WalkerController : MonoBehaviour
             next = lc.points[NumPoint + 1];
         }
 
-        A.x = next.x - cur.x;
-        A.y = next.y - cur.y;
-        A.z = next.z - cur.z;
+        segment.x = next.x - cur.x;
+        segment.y = next.y - cur.y;
+        segment.z = next.z - cur.z;
 
-        B.x = cur.x - Cur.x;
-        B.y = cur.y - Cur.y;
-        B.z = cur.z - Cur.z;
+        offset.x = cur.x - point.x;
+        offset.y = cur.y - point.y;
+        offset.z = cur.z - point.z;
 
-        float num1 = B.x * A.x + B.y * A.y + B.z * A.z;
-        float num2 = -1 / ((A.x * A.x + A.y * A.y + A.z * A.z));
-        float num;
-        num = num1 * num2;
+        float dot = offset.x * segment.x + offset.y * segment.y + offset.z * segment.z;
+        float negInvSqrLength = -1 / ((segment.x * segment.x + segment.y * segment.y + segment.z * segment.z));
+        float fraction;
+        fraction = dot * negInvSqrLength;
 
-        if (num < 0f)
+        if (fraction < 0f)
         {
-            C = cur;
+            closest = cur;
         }
-        else if (num > 1f)
+        else if (fraction > 1f)
         {
-            C = next;
+            closest = next;
         }
         else
         {
-            C.x = cur.x + num * A.x;
-            C.y = cur.y + num * A.y;
-            C.z = cur.z + num * A.z;
+            closest.x = cur.x + fraction * segment.x;
+            closest.y = cur.y + fraction * segment.y;
+            closest.z = cur.z + fraction * segment.z;
         }
-        return C;
+        return closest;
     }
 
     public void MoveNearLane()
@@ -241,10 +241,10 @@ public class WalkerController : MonoBehaviour
 
                 if (numLink > 0)
                 {
-                    LaneController.LaneToLane ltl = lc.lanesFromStart[UnityEngine.Random.Range(0, numLink)];
+                    LaneController.LaneToLane link = lc.lanesFromStart[UnityEngine.Random.Range(0, numLink)];
 
-                    lc = ltl.targetLane;
-                    Info.curPoint = ltl.NumTargetPoint;
+                    lc = link.targetLane;
+                    Info.curPoint = link.NumTargetPoint;
 
                     // Landing on the first point of the new lane flips the walker forward so it
                     // does not leave it again at once.
@@ -272,10 +272,10 @@ public class WalkerController : MonoBehaviour
 
                 if (numLink > 0)
                 {
-                    LaneController.LaneToLane ltl = lc.lanesFromEnd[UnityEngine.Random.Range(0, numLink)];
+                    LaneController.LaneToLane link = lc.lanesFromEnd[UnityEngine.Random.Range(0, numLink)];
 
-                    lc = ltl.targetLane;
-                    Info.curPoint = ltl.NumTargetPoint;
+                    lc = link.targetLane;
+                    Info.curPoint = link.NumTargetPoint;
 
                     if (Info.curPoint == lc.CountPoints - 1)
                     {
