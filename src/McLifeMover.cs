@@ -91,10 +91,10 @@ public class McLifeMover : MonoBehaviour
 				mc_inf.agent.speed = speed;
 				return;
 			}
-			NavMeshAgent component = GetComponent<NavMeshAgent>();
-			if (component != null)
+			NavMeshAgent agent = GetComponent<NavMeshAgent>();
+			if (agent != null)
 			{
-				component.speed = speed;
+				agent.speed = speed;
 			}
 		}
 	}
@@ -166,10 +166,10 @@ public class McLifeMover : MonoBehaviour
 
 	private void SetBehaviourCombat()
 	{
-		MissionAI component = GetComponent<MissionAI>();
-		if (component != null)
+		MissionAI missionAI = GetComponent<MissionAI>();
+		if (missionAI != null)
 		{
-			component.SetBehaviour(MasterAI.GroupBehavior.Combat);
+			missionAI.SetBehaviour(MasterAI.GroupBehavior.Combat);
 		}
 	}
 
@@ -184,7 +184,7 @@ public class McLifeMover : MonoBehaviour
 			return;
 		}
 		// Any visible target puts the MissionAI group into combat, checked every frame.
-		if ((bool)LookHelper.IsVisibleObject(base.transform, m_Target.position, 180f, 50f, -1))
+		if (LookHelper.IsVisibleObject(base.transform, m_Target.position, 180f, 50f, -1))
 		{
 			SetBehaviourCombat();
 		}
@@ -330,10 +330,10 @@ public class McLifeMover : MonoBehaviour
 	{
 		dead = true;
 		mc_inf.charInf.CLD.isTrigger = true;
-		MappedObject component = GetComponent<MappedObject>();
-		if (component != null)
+		MappedObject mappedObject = GetComponent<MappedObject>();
+		if (mappedObject != null)
 		{
-			component.enabled = false;
+			mappedObject.enabled = false;
 		}
 		StopAllCoroutines();
 		CancelInvoke();
@@ -395,14 +395,14 @@ public class McLifeMover : MonoBehaviour
 	/// </summary>
 	private void CheckVehicle()
 	{
-		VisualGetInCar component = m_TargetLifeControl.GetComponent<VisualGetInCar>();
-		if (component != null && component.CharInVehicle)
+		VisualGetInCar getInCar = m_TargetLifeControl.GetComponent<VisualGetInCar>();
+		if (getInCar != null && getInCar.CharInVehicle)
 		{
-			LifeControl component2 = component.GetCurrentVehicle().GetComponent<LifeControl>();
-			if (component2 != null)
+			LifeControl vehicleLife = getInCar.GetCurrentVehicle().GetComponent<LifeControl>();
+			if (vehicleLife != null)
 			{
-				m_Target = component2.transform;
-				m_TargetLifeControl = component2;
+				m_Target = vehicleLife.transform;
+				m_TargetLifeControl = vehicleLife;
 			}
 		}
 	}
@@ -410,8 +410,8 @@ public class McLifeMover : MonoBehaviour
 	private void DelayDamage()
 	{
 		Vector3 position = mc_inf.charInf.TF.position;
-		Vector3 position2 = m_Target.position;
-		distAgentDestination = (position2.x - position.x) * (position2.x - position.x) + (position2.y - position.y) * (position2.y - position.y) + (position2.z - position.z) * (position2.z - position.z);
+		Vector3 targetPosition = m_Target.position;
+		distAgentDestination = (targetPosition.x - position.x) * (targetPosition.x - position.x) + (targetPosition.y - position.y) * (targetPosition.y - position.y) + (targetPosition.z - position.z) * (targetPosition.z - position.z);
 		// Squared distance under 5 (about 2.2 units); a target that stepped away takes no damage.
 		if (distAgentDestination < 5f)
 		{
@@ -478,9 +478,9 @@ public class McLifeMover : MonoBehaviour
 		walkable = false;
 		while (!walkable)
 		{
-			float num = UnityEngine.Random.Range(-12f, 12f) * (InRage ? RageDistanceAdd : 1f);
-			float num2 = UnityEngine.Random.Range(-12f, 12f) * (InRage ? RageDistanceAdd : 1f);
-			movePos = startPos + new Vector3(num, 0f, num2);
+			float offsetX = UnityEngine.Random.Range(-12f, 12f) * (InRage ? RageDistanceAdd : 1f);
+			float offsetZ = UnityEngine.Random.Range(-12f, 12f) * (InRage ? RageDistanceAdd : 1f);
+			movePos = startPos + new Vector3(offsetX, 0f, offsetZ);
 			NavMeshHit hit;
 			walkable = NavMesh.SamplePosition(movePos, out hit, 15f, NavMesh.AllAreas);
 		}
