@@ -35,16 +35,16 @@ public class McStaticRespawner : MonoBehaviour
 		{
 			if (checkPlayerPosition)
 			{
-				float num;
+				float sqrDistance;
 				Vector3 position = unit.transform.position;
 				float x = position.x;
 				float y = position.y;
 				float z = position.z;
-				Vector3 position2 = Player.CurrentObjectPlayerControl.position;
-				num = (position2.x - x) * (position2.x - x) + (position2.y - y) * (position2.y - y) + (position2.z - z) * (position2.z - z);
+				Vector3 playerPosition = Player.CurrentObjectPlayerControl.position;
+				sqrDistance = (playerPosition.x - x) * (playerPosition.x - x) + (playerPosition.y - y) * (playerPosition.y - y) + (playerPosition.z - z) * (playerPosition.z - z);
 				// Squared compare: with DistanceSpawn 50 the player must be over 50 units from the
 				// unit.
-				isLived = num > DistanceSpawn * DistanceSpawn;
+				isLived = sqrDistance > DistanceSpawn * DistanceSpawn;
 			}
 			else
 			{
