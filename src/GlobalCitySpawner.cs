@@ -182,8 +182,8 @@ public class GlobalCitySpawner : MonoBehaviour
             }
 
             // A 1x1x1 box at the sampled height, not at the hit point, must overlap nothing.
-            var test = Physics.OverlapBox(pos, TransUtil.V3One * 0.5f, Quaternion.Euler(0f, randAngle, 0f));
-            if (test.Length != 0)
+            var overlaps = Physics.OverlapBox(pos, TransUtil.V3One * 0.5f, Quaternion.Euler(0f, randAngle, 0f));
+            if (overlaps.Length != 0)
             {
                 continue;
             }
@@ -212,14 +212,14 @@ public class GlobalCitySpawner : MonoBehaviour
                 {
                     if (countSpwnedOneType < referencesForSpawning[curRefId].iterCount) // спавн одного вида объектов заданное количество раз
                     {
-                        GameObject temp = Instantiate(referencesForSpawning[curRefId].reference, pos, Quaternion.Euler(0f, rotAngle, 0f));
-                        temp.transform.parent = transform;
+                        GameObject spawned = Instantiate(referencesForSpawning[curRefId].reference, pos, Quaternion.Euler(0f, rotAngle, 0f));
+                        spawned.transform.parent = transform;
 
                         countSpwnedOneType++;
 
                         secondPass = false;
 
-                        return temp;
+                        return spawned;
                     }
                     else
                     {
@@ -278,15 +278,15 @@ public class GlobalCitySpawner : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite its name vectorMagnitude is squared length, so radii are compared squared; a point
-    /// within 0.1 of the centre never passes.
+    /// The squared length of offset is compared with squared radii; a point within 0.1 of the
+    /// centre never passes.
     /// </summary>
-    bool SphericalSectorCheck(Vector3 vector, Vector3 SectorAxis,
+    bool SphericalSectorCheck(Vector3 offset, Vector3 SectorAxis,
         float sectorHalfAngle = 45f, float minRadius = -1f, float sphereRadius = -1f)
     {
-        float vectorMagnitude = vector.sqrMagnitude;
+        float sqrLength = offset.sqrMagnitude;
 
-        if (vectorMagnitude <= 0.01f)
+        if (sqrLength <= 0.01f)
         {
             return false;
         }
@@ -296,12 +296,12 @@ public class GlobalCitySpawner : MonoBehaviour
         // Angles past 180 are clamped, making the cone a full sphere.
         sectorHalfAngle = Mathf.Clamp(sectorHalfAngle, 0f, 180f);
 
-        bool check = Vector3.Angle(SectorAxis, vector) <= sectorHalfAngle &&
-            vectorMagnitude > minRadius * minRadius;
+        bool check = Vector3.Angle(SectorAxis, offset) <= sectorHalfAngle &&
+            sqrLength > minRadius * minRadius;
 
         // A non-positive sphereRadius means no outer limit.
         bool result = sphereRadius <= 0f ? check : check &&
-            vectorMagnitude <= sphereRadius * sphereRadius;
+            sqrLength <= sphereRadius * sphereRadius;
 
         return result;
     }
