@@ -46,33 +46,33 @@ public class Quat
     /// </summary>
     public static Vector3 GetAxisX(Quaternion Q)
     {
-        float num = Q.x + Q.x;
-        float num2 = Q.y + Q.y;
-        float num3 = Q.z + Q.z;
-        float x = 1f - (Q.y * num2 + Q.z * num3);
-        float y = Q.y * num + Q.w * num3;
-        float z = Q.z * num - Q.w * num2;
+        float twiceX = Q.x + Q.x;
+        float twiceY = Q.y + Q.y;
+        float twiceZ = Q.z + Q.z;
+        float x = 1f - (Q.y * twiceY + Q.z * twiceZ);
+        float y = Q.y * twiceX + Q.w * twiceZ;
+        float z = Q.z * twiceX - Q.w * twiceY;
         return new Vector3(x, y, z);
     }
 
     public static Vector3 GetAxisY(Quaternion Q)
     {
-        float num = Q.x + Q.x;
-        float num2 = Q.y + Q.y;
-        float num3 = Q.z + Q.z;
-        float x = Q.y * num - Q.w * num3;
-        float y = 1f - (Q.x * num + Q.z * num3);
-        float z = Q.z * num2 + Q.w * num;
+        float twiceX = Q.x + Q.x;
+        float twiceY = Q.y + Q.y;
+        float twiceZ = Q.z + Q.z;
+        float x = Q.y * twiceX - Q.w * twiceZ;
+        float y = 1f - (Q.x * twiceX + Q.z * twiceZ);
+        float z = Q.z * twiceY + Q.w * twiceX;
         return new Vector3(x, y, z);
     }
 
     public static Vector3 GetAxisZ(Quaternion Q)
     {
-        float num = Q.x + Q.x;
-        float num2 = Q.y + Q.y;
-        float x = Q.z * num + Q.w * num2;
-        float y = Q.z * num2 - Q.w * num;
-        float z = 1f - (Q.x * num + Q.y * num2);
+        float twiceX = Q.x + Q.x;
+        float twiceY = Q.y + Q.y;
+        float x = Q.z * twiceX + Q.w * twiceY;
+        float y = Q.z * twiceY - Q.w * twiceX;
+        float z = 1f - (Q.x * twiceX + Q.y * twiceY);
         return new Vector3(x, y, z);
     }
 }
