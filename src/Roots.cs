@@ -23,21 +23,21 @@ public class Roots
     {
         if (Mathf.Abs(A) > Roots.ZeroEps)
         {
-            float num = -B / A;
-            float num2 = C / A;
-            float num3 = num * num - 4f * num2;
-            if (num3 > 0f)
+            float rootSum = -B / A;
+            float rootProduct = C / A;
+            float discriminant = rootSum * rootSum - 4f * rootProduct;
+            if (discriminant > 0f)
             {
-                float num4 = Mathf.Sqrt(num3);
-                X[0] = (num - num4) * 0.5f;
-                X[1] = (num + num4) * 0.5f;
+                float sqrtDiscriminant = Mathf.Sqrt(discriminant);
+                X[0] = (rootSum - sqrtDiscriminant) * 0.5f;
+                X[1] = (rootSum + sqrtDiscriminant) * 0.5f;
                 return 2;
             }
-            if (num3 < 0f)
+            if (discriminant < 0f)
             {
                 return 0;
             }
-            X[0] = num * 0.5f;
+            X[0] = rootSum * 0.5f;
         }
         else
         {
