@@ -20,23 +20,23 @@ namespace Bubble
 
         public void SetUp(BubbleSaver saver)
         {
-            var zmg = CameraUtillity.GetCutSceneCamera();
-            Vector3 vector = saver.MainPosition;
+            var cutSceneCamera = CameraUtillity.GetCutSceneCamera();
+            Vector3 position = saver.MainPosition;
 
             // Rescales the saved screen position from the recorded resolution to the cutscene
             // camera's pixels. For example, x of 960 at a width of 1920 on a 1280-wide camera
             // gives 640. An SWidth or SHeight of zero divides by zero.
-            vector.x = vector.x / saver.SWidth * zmg.pixelWidth;
-            vector.y = vector.y / saver.SHeight * zmg.pixelHeight;
+            position.x = position.x / saver.SWidth * cutSceneCamera.pixelWidth;
+            position.y = position.y / saver.SHeight * cutSceneCamera.pixelHeight;
 
-            Main.position = vector;
+            Main.position = position;
             Main.rotation = saver.MainRotation;
             Main.localScale = saver.MainScale;
 
-            vector = saver.TriPosition;
+            position = saver.TriPosition;
             // The triangle's saved position is applied as an anchored offset relative to the
             // bubble, not in screen pixels.
-            Triangle.anchoredPosition = vector;
+            Triangle.anchoredPosition = position;
             Triangle.rotation = saver.TriRotation;
             Triangle.localScale = saver.TriScale;
         }
