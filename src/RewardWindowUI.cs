@@ -186,9 +186,9 @@ public class RewardWindowUI : IPanelElementUI
         public string GetText(BubbleOnScreenParameters param)
         {
             bool personal = param != null && !param.UseUniversalDescription;
-            int num = GetTextElementNumber(personal ? param.Name : m_UniversalKey, personal ? param.Descriptions.Length : m_UniversalDescriptions.Length);
+            int elementNumber = GetTextElementNumber(personal ? param.Name : m_UniversalKey, personal ? param.Descriptions.Length : m_UniversalDescriptions.Length);
 
-            return personal ? param.Descriptions[num].Get : m_UniversalDescriptions[num].Get;
+            return personal ? param.Descriptions[elementNumber].Get : m_UniversalDescriptions[elementNumber].Get;
         }
 
         /// <summary>
@@ -198,36 +198,36 @@ public class RewardWindowUI : IPanelElementUI
         /// </summary>
         private static int GetTextElementNumber(string key, int max)
         {
-            int num = PlayerPrefs.GetInt(m_KeyBase + key, -1);
-            // On the first call num is -1, so it becomes 0.
-            if (num + 1 < max)
+            int elementNumber = PlayerPrefs.GetInt(m_KeyBase + key, -1);
+            // On the first call elementNumber is -1, so it becomes 0.
+            if (elementNumber + 1 < max)
             {
-                num++;
-                PlayerPrefs.SetInt(m_KeyBase + key, num);
+                elementNumber++;
+                PlayerPrefs.SetInt(m_KeyBase + key, elementNumber);
             }
             else
             {
-                if (num - max >= 0)
+                if (elementNumber - max >= 0)
                 {
-                    num -= max;
+                    elementNumber -= max;
                 }
-                List<int> ints = new List<int>(max);
+                List<int> candidates = new List<int>(max);
                 for (int i = 0; i < max; i++)
                 {
-                    if (i != num)
+                    if (i != elementNumber)
                     {
-                        ints.Add(i);
+                        candidates.Add(i);
                     }
                 }
-                // With max 1 the list is empty and num stays as it was; with max 0 it returns -1
-                // and the caller's indexing throws.
-                if (ints.Count > 0)
+                // With max 1 the list is empty and elementNumber stays as it was; with max 0 it
+                // returns -1 and the caller's indexing throws.
+                if (candidates.Count > 0)
                 {
-                    num = ints[MasterScript.rand.Next(0, ints.Count)];
+                    elementNumber = candidates[MasterScript.rand.Next(0, candidates.Count)];
                 }
-                PlayerPrefs.SetInt(m_KeyBase + key, num + max);
+                PlayerPrefs.SetInt(m_KeyBase + key, elementNumber + max);
             }
-            return num;
+            return elementNumber;
         }
 
         [Serializable]
