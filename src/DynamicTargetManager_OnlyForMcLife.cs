@@ -134,10 +134,10 @@ public class DynamicTargetManager_OnlyForMcLife : MonoBehaviour
 
 		if (m_PlayerPartInAll > 0)
 		{
-			TargetContainer tmp = new TargetContainer();
-			tmp.Target = Player.Info.TF;
-			tmp.PartInAll = m_PlayerPartInAll;
-			m_Targets.Add(tmp);
+			TargetContainer playerTarget = new TargetContainer();
+			playerTarget.Target = Player.Info.TF;
+			playerTarget.PartInAll = m_PlayerPartInAll;
+			m_Targets.Add(playerTarget);
 		}
 
 		for (int i = m_Targets.Count - 1; i >= 0; i--)
@@ -312,15 +312,15 @@ public class DynamicTargetManager_OnlyForMcLife : MonoBehaviour
 	/// Returns the index of the smallest non-negative value, or -1 when every entry is negative or
 	/// the array is empty.
 	/// </summary>
-	private int FindMinDistance(float[] array)
+	private int FindMinDistance(float[] lengths)
 	{
-		if (array == null || array.Length == 0)
+		if (lengths == null || lengths.Length == 0)
 		{
 			return -1;
 		}
 		// A single entry is returned even when it is -1, so with one full target the loop keeps
 		// picking it.
-		if (array.Length == 1)
+		if (lengths.Length == 1)
 		{
 			return 0;
 		}
@@ -328,11 +328,11 @@ public class DynamicTargetManager_OnlyForMcLife : MonoBehaviour
 		float min = -1;
 		int minIndex = -1;
 
-		for (int i = array.Length - 1; i >= 0; i--)
+		for (int i = lengths.Length - 1; i >= 0; i--)
 		{
-			if (array[i] >= 0)
+			if (lengths[i] >= 0)
 			{
-				min = array[i];
+				min = lengths[i];
 				minIndex = i;
 				break;
 			}
@@ -345,9 +345,9 @@ public class DynamicTargetManager_OnlyForMcLife : MonoBehaviour
 
 		for (int i = minIndex; i >= 0; i--)
 		{
-			if (min > array[i] && array[i] >= 0)
+			if (min > lengths[i] && lengths[i] >= 0)
 			{
-				min = array[i];
+				min = lengths[i];
 				minIndex = i;
 			}
 		}
@@ -355,16 +355,16 @@ public class DynamicTargetManager_OnlyForMcLife : MonoBehaviour
 		return minIndex;
 	}
 
-	private float[] CalculateDistance(Vector3 v1, List<TargetContainer> list)
+	private float[] CalculateDistance(Vector3 origin, List<TargetContainer> targets)
 	{
-		float[] result = new float[list.Count];
+		float[] result = new float[targets.Count];
 
-		for (int i = list.Count - 1; i >= 0; i--)
+		for (int i = targets.Count - 1; i >= 0; i--)
 		{
-			Vector3 v2 = list[i].Target.position;
+			Vector3 point = targets[i].Target.position;
 
 			// Squared distance, compared against m_SqrRemoveDistance, so no square root is needed.
-			result[i] = (v1.x - v2.x) * (v1.x - v2.x) + (v1.y - v2.y) * (v1.y - v2.y) + (v1.z - v2.z) * (v1.z - v2.z);
+			result[i] = (origin.x - point.x) * (origin.x - point.x) + (origin.y - point.y) * (origin.y - point.y) + (origin.z - point.z) * (origin.z - point.z);
 		}
 
 		return result;
