@@ -69,31 +69,31 @@ public class RePositionRotationScale : ICommand<GameObject>
         
         m_PosRotScaleData = new PosRotScale[childCount];
 
-        Transform tmpTf;
+        Transform child;
         if (m_IsLocal)
         {
             // Walks backwards so that destroying child i never shifts the indices of children
             // still to be read.
             for (int i = childCount - 1; i >= 0; --i)
             {
-                tmpTf = tf.GetChild(i);
-                m_PosRotScaleData[i].Position = tmpTf.localPosition;
-                m_PosRotScaleData[i].Rotation = tmpTf.localRotation;
-                m_PosRotScaleData[i].Scale = tmpTf.localScale;
+                child = tf.GetChild(i);
+                m_PosRotScaleData[i].Position = child.localPosition;
+                m_PosRotScaleData[i].Rotation = child.localRotation;
+                m_PosRotScaleData[i].Scale = child.localScale;
                 // DestroyImmediate is used because deferred Destroy would leave the children in
                 // place during the same editor step.
-                Object.DestroyImmediate(tmpTf.gameObject);
+                Object.DestroyImmediate(child.gameObject);
             }
         }
         else
         {
             for (int i = childCount - 1; i >= 0; --i)
             {
-                tmpTf = tf.GetChild(i);
-                m_PosRotScaleData[i].Position = tmpTf.position;
-                m_PosRotScaleData[i].Rotation = tmpTf.rotation;
-                m_PosRotScaleData[i].Scale = tmpTf.localScale;
-                Object.DestroyImmediate(tmpTf.gameObject);
+                child = tf.GetChild(i);
+                m_PosRotScaleData[i].Position = child.position;
+                m_PosRotScaleData[i].Rotation = child.rotation;
+                m_PosRotScaleData[i].Scale = child.localScale;
+                Object.DestroyImmediate(child.gameObject);
             }
         }
         
@@ -111,29 +111,29 @@ public class RePositionRotationScale : ICommand<GameObject>
             return;
         }
 
-        Transform tmpTf;
+        Transform child;
         if (m_IsLocal)
         {
             for (int i = 0; i < m_PosRotScaleData.Length; ++i)
             {
-                tmpTf = (new GameObject("pos_" + i)).transform;
+                child = (new GameObject("pos_" + i)).transform;
                 // The parent is set before the values are written, so in local mode they are taken
                 // as relative to tf.
-                tmpTf.parent = tf;
-                tmpTf.localPosition = m_PosRotScaleData[i].Position;
-                tmpTf.localRotation = m_PosRotScaleData[i].Rotation;
-                tmpTf.localScale = m_PosRotScaleData[i].Scale;
+                child.parent = tf;
+                child.localPosition = m_PosRotScaleData[i].Position;
+                child.localRotation = m_PosRotScaleData[i].Rotation;
+                child.localScale = m_PosRotScaleData[i].Scale;
             }
         }
         else
         {
             for (int i = 0; i < m_PosRotScaleData.Length; ++i)
             {
-                tmpTf = (new GameObject("pos_" + i)).transform;
-                tmpTf.parent = tf;
-                tmpTf.position = m_PosRotScaleData[i].Position;
-                tmpTf.rotation = m_PosRotScaleData[i].Rotation;
-                tmpTf.localScale = m_PosRotScaleData[i].Scale;
+                child = (new GameObject("pos_" + i)).transform;
+                child.parent = tf;
+                child.position = m_PosRotScaleData[i].Position;
+                child.rotation = m_PosRotScaleData[i].Rotation;
+                child.localScale = m_PosRotScaleData[i].Scale;
             }
         }
 
