@@ -138,9 +138,9 @@ public class CDMMission1 : PrilaVan.IMission
         if (m_ParentBarrels != null &&
             m_ParentBarrels.childCount > points)
         {
-            Transform _objToDeactivate = m_ParentBarrels.GetChild(points);
-            if (_objToDeactivate != null)
-                _objToDeactivate.gameObject.SetActive(true);
+            Transform _barrel = m_ParentBarrels.GetChild(points);
+            if (_barrel != null)
+                _barrel.gameObject.SetActive(true);
         }
 
         // Обход задания
