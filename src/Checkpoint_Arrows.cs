@@ -22,11 +22,11 @@ public class CheckPointArrow : MonoSingleton<CheckPointArrow>
     /// <summary>
     /// An out-of-range index is ignored.
     /// </summary>
-    public void SetText(int num, float dist)
+    public void SetText(int index, float dist)
     {
-        if (targets.Count > num)
+        if (targets.Count > index)
         {
-            InnerSetText(targets[num], dist);
+            InnerSetText(targets[index], dist);
         }
     }
 
@@ -186,8 +186,8 @@ public class CheckPointArrow : MonoSingleton<CheckPointArrow>
 
             // Behind the camera, projection mirrors the point, so x and y are flipped to point the
             // arrow the right way.
-            bool result = relPos.z < 0;
-            if (result)
+            bool behindCamera = relPos.z < 0;
+            if (behindCamera)
             {
                 relPos.x = -relPos.x;
                 relPos.y = -relPos.y;
@@ -195,7 +195,7 @@ public class CheckPointArrow : MonoSingleton<CheckPointArrow>
 
             // Visible targets get the arrow at their own screen point; otherwise it is pinned
             // where the ray from the centre meets the border.
-            if (!result && m_BordersRect.Contains(relPos))
+            if (!behindCamera && m_BordersRect.Contains(relPos))
             {
                 relPos += m_ScreenCenter;
                 node.SetLocation(new Vector2(relPos.x, relPos.y), Quaternion.Euler(0, 0, 180 * 1));
@@ -203,25 +203,25 @@ public class CheckPointArrow : MonoSingleton<CheckPointArrow>
             else
             {
                 Vector2 edge;
-                float tehAngle = Mathf.Atan2(relPos.y, relPos.x);
+                float angle = Mathf.Atan2(relPos.y, relPos.x);
 
-                if (tehAngle <= m_AngleToCornerUR && tehAngle >= m_AngleToCornerDR)
+                if (angle <= m_AngleToCornerUR && angle >= m_AngleToCornerDR)
                 {
                     // A 1000-pixel ray from the centre at this angle is intersected with the right
                     // edge; the branches below do top, bottom and left.
-                    edge = LineIntersection(new Vector2(m_BordersRect.xMax, m_BordersRect.yMin), new Vector2(m_BordersRect.xMax, m_BordersRect.yMax), TransUtil.V2Zero, new Vector2(1000 * Mathf.Cos(tehAngle), 1000 * Mathf.Sin(tehAngle)));
+                    edge = LineIntersection(new Vector2(m_BordersRect.xMax, m_BordersRect.yMin), new Vector2(m_BordersRect.xMax, m_BordersRect.yMax), TransUtil.V2Zero, new Vector2(1000 * Mathf.Cos(angle), 1000 * Mathf.Sin(angle)));
                 }
-                else if (tehAngle <= m_AngleToCornerUL && tehAngle > m_AngleToCornerUR)
+                else if (angle <= m_AngleToCornerUL && angle > m_AngleToCornerUR)
                 {
-                    edge = LineIntersection(new Vector2(m_BordersRect.xMin, m_BordersRect.yMax), new Vector2(m_BordersRect.xMax, m_BordersRect.yMax), TransUtil.V2Zero, new Vector2(1000 * Mathf.Cos(tehAngle), 1000 * Mathf.Sin(tehAngle)));
+                    edge = LineIntersection(new Vector2(m_BordersRect.xMin, m_BordersRect.yMax), new Vector2(m_BordersRect.xMax, m_BordersRect.yMax), TransUtil.V2Zero, new Vector2(1000 * Mathf.Cos(angle), 1000 * Mathf.Sin(angle)));
                 }
-                else if (tehAngle >= m_AngleToCornerDL && tehAngle < m_AngleToCornerDR)
+                else if (angle >= m_AngleToCornerDL && angle < m_AngleToCornerDR)
                 {
-                    edge = LineIntersection(new Vector2(m_BordersRect.xMin, m_BordersRect.yMin), new Vector2(m_BordersRect.xMax, m_BordersRect.yMin), TransUtil.V2Zero, new Vector2(1000 * Mathf.Cos(tehAngle), 1000 * Mathf.Sin(tehAngle)));
+                    edge = LineIntersection(new Vector2(m_BordersRect.xMin, m_BordersRect.yMin), new Vector2(m_BordersRect.xMax, m_BordersRect.yMin), TransUtil.V2Zero, new Vector2(1000 * Mathf.Cos(angle), 1000 * Mathf.Sin(angle)));
                 }
                 else
                 {
-                    edge = MathUtils.LineIntersection2D(new Vector2(m_BordersRect.xMin, m_BordersRect.yMin), new Vector2(m_BordersRect.xMin, m_BordersRect.yMax), TransUtil.V2Zero, new Vector2(1000 * Mathf.Cos(tehAngle), 1000 * Mathf.Sin(tehAngle)));
+                    edge = MathUtils.LineIntersection2D(new Vector2(m_BordersRect.xMin, m_BordersRect.yMin), new Vector2(m_BordersRect.xMin, m_BordersRect.yMax), TransUtil.V2Zero, new Vector2(1000 * Mathf.Cos(angle), 1000 * Mathf.Sin(angle)));
                 }
                 edge.x += m_ScreenCenter.x;
                 edge.y += m_ScreenCenter.y;
@@ -267,12 +267,12 @@ public class CombineLanes : MonoBehaviour
             Debug.Log(track.childCount);
             // Backwards because SetParent removes the child from track and shifts the remaining
             // indices.
-            for (int y = track.childCount - 1; y >= 0; y--)
+            for (int childIndex = track.childCount - 1; childIndex >= 0; childIndex--)
             {
                 Debug.Log("AA");
-                UnityEngine.Object child = track.GetChild(y).gameObject;
+                UnityEngine.Object child = track.GetChild(childIndex).gameObject;
                 child.name = child.name + "_" + track.gameObject.name;
-                track.GetChild(y).SetParent(mainLane);
+                track.GetChild(childIndex).SetParent(mainLane);
             }
         }
     }
