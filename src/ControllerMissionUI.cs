@@ -97,10 +97,10 @@ public class ControllerMissionUI : MonoBehaviour
 		}
 		for (int i = 0; i < elements.Length; i++)
 		{
-			IPanelElementUI iPanelElementUI = elements[i];
-			if (iPanelElementUI != null && iPanelElementUI.ID != id)
+			IPanelElementUI element = elements[i];
+			if (element != null && element.ID != id)
 			{
-				iPanelElementUI.Active(false);
+				element.Active(false);
 			}
 		}
 		// Restarts the 5-second hide timer every time a panel opens.
