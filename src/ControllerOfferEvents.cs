@@ -149,14 +149,14 @@ public class ControllerOfferEvents : MonoBehaviour
 	/// Hints get a timer that runs ActionHint after ShowTime seconds; the timer id doubles as the
 	/// "hint is visible" flag.
 	/// </summary>
-	private void DefaultSettingMessage(DefaultUserMessageParams prmts)
+	private void DefaultSettingMessage(DefaultUserMessageParams messageParams)
 	{
-		if (prmts.TypeMessage == TypeUserMessage.Hint)
+		if (messageParams.TypeMessage == TypeUserMessage.Hint)
 		{
-			id_ActionHint = TimerController.StaticAddTimer(((UserHintMessageControllerParams)prmts).ShowTime, ActionHint, true);
+			id_ActionHint = TimerController.StaticAddTimer(((UserHintMessageControllerParams)messageParams).ShowTime, ActionHint, true);
 		}
-		ManagerUserMessages.SetMessage(prmts);
-		Show(prmts.TypeMessage);
+		ManagerUserMessages.SetMessage(messageParams);
+		Show(messageParams.TypeMessage);
 	}
 
 	private void Show(TypeUserMessage typeMessage)
@@ -486,10 +486,10 @@ public class ControllerOfferEvents : MonoBehaviour
 			}
 			else
 			{
-				OfferInfo offerInfo2 = new OfferInfo();
-				offerInfo2.Key = key;
-				offerInfo2.Offers = offers;
-				m_OffersDict.Add(key, offerInfo2);
+				OfferInfo offerInfo = new OfferInfo();
+				offerInfo.Key = key;
+				offerInfo.Offers = offers;
+				m_OffersDict.Add(key, offerInfo);
 			}
 		}
 	}
@@ -530,9 +530,9 @@ public class ControllerOfferEvents : MonoBehaviour
 		id_ActionHint = -1;
 		if ((bool)UIUserHintMessagePanel)
 		{
-			UIUserHintMessagePanel.OnActive += delegate(int id, bool arg)
+			UIUserHintMessagePanel.OnActive += delegate(int id, bool status)
 			{
-				if (!arg)
+				if (!status)
 				{
 					// When the panel closes early, its timer is stopped so ActionHint does not
 					// later hide a newer hint.
@@ -622,16 +622,16 @@ public class ControllerOfferEvents : MonoBehaviour
 		{
 			OfferCallback(true, delegate
 			{
-				AdForReward(delegate(AdStateResult arg)
+				AdForReward(delegate(AdStateResult result)
 				{
-					if (CheckAdResult(arg))
+					if (CheckAdResult(result))
 					{
 						OnActivationHealth();
 					}
 				});
 			});
 		};
-		Action callback1 = delegate
+		Action cancelCallback = delegate
 		{
 			OfferCallback(false);
 		};
@@ -652,7 +652,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				mainSprite = MonoSingleton<SpriteData>.I.Health
 			},
 			OnAccept = callback,
-			OnCancel = callback1,
+			OnCancel = cancelCallback,
 			ShowTime = m_TimeViewHint
 		});
 		offers = offers.AddInfo(offerShowModule.Add(new UserDialogMessageParams
@@ -668,7 +668,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				acceptSprite = MonoSingleton<SpriteData>.I.AdVideoWatch
 			},
 			OnAccept = callback,
-			OnCancel = callback1
+			OnCancel = cancelCallback
 		}));
 		Register((int)typeOffer, new OfferControl[1] { offers.Build() });
 	}
@@ -690,16 +690,16 @@ public class ControllerOfferEvents : MonoBehaviour
 		{
 			OfferCallback(true, delegate
 			{
-				AdForReward(delegate(AdStateResult arg)
+				AdForReward(delegate(AdStateResult result)
 				{
-					if (CheckAdResult(arg))
+					if (CheckAdResult(result))
 					{
 						Player.Info.LifeControl.SetMaxArmor();
 					}
 				});
 			});
 		};
-		Action callback1 = delegate
+		Action cancelCallback = delegate
 		{
 			OfferCallback(false);
 		};
@@ -720,7 +720,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				mainSprite = MonoSingleton<SpriteData>.I.Armor
 			},
 			OnAccept = callback,
-			OnCancel = callback1,
+			OnCancel = cancelCallback,
 			ShowTime = m_TimeViewHint
 		});
 		offers = offers.AddInfo(offerShowModule.Add(new UserDialogMessageParams
@@ -736,7 +736,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				acceptSprite = MonoSingleton<SpriteData>.I.AdVideoWatch
 			},
 			OnAccept = callback,
-			OnCancel = callback1
+			OnCancel = cancelCallback
 		}));
 		Register((int)typeOffer, new OfferControl[1] { offers.Build() });
 	}
@@ -755,16 +755,16 @@ public class ControllerOfferEvents : MonoBehaviour
 		{
 			OfferCallback(true, delegate
 			{
-				AdForReward(delegate(AdStateResult arg)
+				AdForReward(delegate(AdStateResult result)
 				{
-					if (CheckAdResult(arg))
+					if (CheckAdResult(result))
 					{
 						OnActivationAmmo();
 					}
 				});
 			});
 		};
-		Action callback1 = delegate
+		Action cancelCallback = delegate
 		{
 			// Declining resets the remembered weapon so a stale kind is not refilled by a later
 			// combined offer.
@@ -787,7 +787,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				mainSprite = MonoSingleton<SpriteData>.I.Ammo
 			},
 			OnAccept = callback,
-			OnCancel = callback1,
+			OnCancel = cancelCallback,
 			ShowTime = m_TimeViewHint
 		});
 		offers = offers.AddInfo(offerShowModule.Add(new UserDialogMessageParams
@@ -801,7 +801,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				acceptSprite = MonoSingleton<SpriteData>.I.AdVideoWatch
 			},
 			OnAccept = callback,
-			OnCancel = callback1
+			OnCancel = cancelCallback
 		}));
 		Register((int)typeOffer, new OfferControl[1] { offers.Build() });
 	}
@@ -869,16 +869,16 @@ public class ControllerOfferEvents : MonoBehaviour
 		{
 			OfferCallback(true, delegate
 			{
-				AdForReward(delegate(AdStateResult arg)
+				AdForReward(delegate(AdStateResult result)
 				{
-					if (CheckAdResult(arg))
+					if (CheckAdResult(result))
 					{
 						ControllerMiscPolice.I.Stars = 0;
 					}
 				});
 			});
 		};
-		Action callback1 = delegate
+		Action cancelCallback = delegate
 		{
 			OfferCallback(false);
 		};
@@ -898,7 +898,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				ButtonAcceptMessage = (StaticData.RUL ? "Снять" : "Clear Crime")
 			},
 			OnAccept = callback,
-			OnCancel = callback1
+			OnCancel = cancelCallback
 		}));
 		Register(0, new OfferControl[1] { offers.Build() });
 	}
@@ -939,23 +939,23 @@ public class ControllerOfferEvents : MonoBehaviour
 
 	private void InitRepairVehicle()
 	{
-		OfferControl[] array = new OfferControl[2];
+		OfferControl[] tankOffers = new OfferControl[2];
 		TypeOffer typeOffer = TypeOffer.RepairTank;
 		ShowTypeOffer showTypeOffer = ShowTypeOffer.Ad;
 		Action callback = delegate
 		{
 			OfferCallback(true, delegate
 			{
-				AdForReward(delegate(AdStateResult arg)
+				AdForReward(delegate(AdStateResult result)
 				{
-					if (CheckAdResult(arg))
+					if (CheckAdResult(result))
 					{
 						OnActivationRepairVehicle(0.5f);
 					}
 				});
 			});
 		};
-		Action callback1 = delegate
+		Action cancelCallback = delegate
 		{
 			OfferCallback(false);
 		};
@@ -974,17 +974,17 @@ public class ControllerOfferEvents : MonoBehaviour
 				ButtonAcceptMessage = (StaticData.RUL ? "Починить(50%)" : "Repair(50%)")
 			},
 			OnAccept = callback,
-			OnCancel = callback1
+			OnCancel = cancelCallback
 		}));
-		array[0] = offers.Build();
+		tankOffers[0] = offers.Build();
 		showTypeOffer = ShowTypeOffer.Review;
-		OffersBuilder offers2 = offers.Init(typeOffer, showTypeOffer, TypeUserMessage.Offer).AddEventStrings("Танк горит", "Починка танка").AddLimited(null)
+		OffersBuilder reviewOffers = offers.Init(typeOffer, showTypeOffer, TypeUserMessage.Offer).AddEventStrings("Танк горит", "Починка танка").AddLimited(null)
 			.AddPeriod(periodRepair);
 		offerShowModule = new OfferShowModule
 		{
 			ShowMessage = DefaultSettingMessage
 		};
-		offers2.AddInfo(offerShowModule.Add(new UserOfferMessageParams
+		reviewOffers.AddInfo(offerShowModule.Add(new UserOfferMessageParams
 		{
 			UIParams = new UserOfferMessageUIParams
 			{
@@ -1010,15 +1010,15 @@ public class ControllerOfferEvents : MonoBehaviour
 				OfferCallback(false);
 			}
 		}));
-		array[1] = offers.Build();
-		Register(2, array);
-		OffersBuilder offers3 = offers.Init(TypeOffer.RepairCar, ShowTypeOffer.Ad, TypeUserMessage.Offer).AddEventStrings("Транспорт горит", "Починка транспорта").AddLimited(CheckAd)
+		tankOffers[1] = offers.Build();
+		Register(2, tankOffers);
+		OffersBuilder carOffers = offers.Init(TypeOffer.RepairCar, ShowTypeOffer.Ad, TypeUserMessage.Offer).AddEventStrings("Транспорт горит", "Починка транспорта").AddLimited(CheckAd)
 			.AddPeriod(periodRepair);
 		offerShowModule = new OfferShowModule
 		{
 			ShowMessage = DefaultSettingMessage
 		};
-		offers3.AddInfo(offerShowModule.Add(new UserOfferMessageParams
+		carOffers.AddInfo(offerShowModule.Add(new UserOfferMessageParams
 		{
 			UIParams = new UserOfferMessageUIParams
 			{
@@ -1030,19 +1030,18 @@ public class ControllerOfferEvents : MonoBehaviour
 			{
 				OfferCallback(true, delegate
 				{
-					AdForReward(delegate(AdStateResult arg)
+					AdForReward(delegate(AdStateResult result)
 					{
-						if (CheckAdResult(arg))
+						if (CheckAdResult(result))
 						{
 							OnActivationRepairVehicle(1f);
 						}
 					});
 				});
 			},
-			OnCancel = callback1
+			OnCancel = cancelCallback
 		}));
-		array = new OfferControl[1] { offers.Build() };
-		Register(1, array);
+		Register(1, new OfferControl[1] { offers.Build() });
 	}
 
 	private void OnActivationRepairVehicle(float procentRepair)
@@ -1229,13 +1228,13 @@ public class ControllerOfferEvents : MonoBehaviour
 		{
 			OfferCallback(true, delegate
 			{
-				AdForReward(delegate(AdStateResult arg)
+				AdForReward(delegate(AdStateResult result)
 				{
-					OnActiveHealthAndAmmo(CheckAdResult(arg));
+					OnActiveHealthAndAmmo(CheckAdResult(result));
 				});
 			});
 		};
-		Action callback1 = delegate
+		Action cancelCallback = delegate
 		{
 			OfferCallback(false);
 		};
@@ -1254,7 +1253,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				mainSprite = MonoSingleton<SpriteData>.I.Health
 			},
 			OnAccept = callback,
-			OnCancel = callback1,
+			OnCancel = cancelCallback,
 			ShowTime = m_TimeViewHint
 		});
 		offers = offers.AddInfo(offerShowModule.Add(new UserDialogMessageParams
@@ -1269,7 +1268,7 @@ public class ControllerOfferEvents : MonoBehaviour
 				acceptSprite = MonoSingleton<SpriteData>.I.AdVideoWatch
 			},
 			OnAccept = callback,
-			OnCancel = callback1
+			OnCancel = cancelCallback
 		}));
 		Register((int)typeOffer, new OfferControl[1] { offers.Build() });
 	}
