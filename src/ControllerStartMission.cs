@@ -120,9 +120,7 @@ public class ControllerStartMission : MonoSingleton<ControllerStartMission>
     {
         // The gold bonus window is offered only when an ad can be shown. Otherwise the mission
         // starts right away through CallConfirm.
-        bool isAvailable = CheckAvailableAds();
-
-        if (isAvailable)
+        if (CheckAvailableAds())
         {
             m_WindowType = WindowType.GoldBonusWindow;
             m_UI.ShowGold();
@@ -288,13 +286,11 @@ public class ControllerStartMission : MonoSingleton<ControllerStartMission>
 
     public MissionParameters.MissionParametersContainer[] GetMissionParameters()
     {
-        MissionParameters.MissionParametersContainer misCon;
         // Output index i matches m_StartMissionParameters[i].
         MissionParameters.MissionParametersContainer[] returnConts = new MissionParameters.MissionParametersContainer[m_StartMissionParameters.Length];
         for (int i = m_StartMissionParameters.Length - 1; i >= 0; i--)
         {
-            misCon = new MissionParameters.MissionParametersContainer(m_StartMissionParameters[i].MissionName).SetReward(GetMissionRewards(m_StartMissionParameters[i].NewReward));
-            returnConts[i] = misCon;
+            returnConts[i] = new MissionParameters.MissionParametersContainer(m_StartMissionParameters[i].MissionName).SetReward(GetMissionRewards(m_StartMissionParameters[i].NewReward));
         }
 
         return returnConts;
