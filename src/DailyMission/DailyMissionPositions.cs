@@ -148,10 +148,8 @@ namespace DailyMission
             // A negative element picks a random packet.
             if (element < 0) element = MasterScript.rand.Next(0, packs.Length);
 
-            int getElement = element;
-
             T position = (T)Activator.CreateInstance(typeof(T));
-            position.SetPacket(packs[getElement]);
+            position.SetPacket(packs[element]);
 
             return position;
         }
