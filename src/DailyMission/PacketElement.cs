@@ -46,10 +46,10 @@ namespace DailyMission
             // Returns null rather than an empty array when nothing matches.
             if (values.Count == 0) return null;
 
-            PacketElement[] array = new PacketElement[values.Count];
-            values.CopyTo(array);
+            PacketElement[] matches = new PacketElement[values.Count];
+            values.CopyTo(matches);
 
-            return array;
+            return matches;
         }
     }
 }
