@@ -33,17 +33,17 @@ namespace DailyMission
             m_Packet = packet.GetPacket();
         }
 
-        protected void PackSpawnPoints(int offset, PositionContainer c)
+        protected void PackSpawnPoints(int offset, PositionContainer cont)
         {
-            for (int i = 0; i < c.ZombieSpawnPoints.Length; i++)
+            for (int i = 0; i < cont.ZombieSpawnPoints.Length; i++)
             {
-                if (c.ZombieSpawnPoints[i] == null)
+                if (cont.ZombieSpawnPoints[i] == null)
                 {
                     Debug.LogError("Не выставлена одна из точек спауна");
                 }
                 // A missing spawn point is stored as the origin under type 0, so it still counts
                 // as a spawn.
-                m_Packet[offset + i] = new PacketElement((c.ZombieSpawnPoints[i] != null) ? c.ZombieSpawnPoints[i].position : Vector3.zero, 0);
+                m_Packet[offset + i] = new PacketElement((cont.ZombieSpawnPoints[i] != null) ? cont.ZombieSpawnPoints[i].position : Vector3.zero, 0);
             }
         }
 
@@ -113,15 +113,15 @@ namespace DailyMission
             Transform newPoint = new GameObject("GrandmaPoint" + count.ToString()).transform;
             newPoint.parent = parent;
 
-            Transform trash = new GameObject("Trash").transform;
-            trash.parent = newPoint;
-            trash.position = PacketUtilities.FindFirstElement(m_Packet, 1).Position;
-            pos.Trash = trash;
+            Transform point = new GameObject("Trash").transform;
+            point.parent = newPoint;
+            point.position = PacketUtilities.FindFirstElement(m_Packet, 1).Position;
+            pos.Trash = point;
 
-            trash = new GameObject("CarPoint").transform;
-            trash.parent = newPoint;
-            trash.position = PacketUtilities.FindFirstElement(m_Packet, 2).Position;
-            pos.CarPoint = trash;
+            point = new GameObject("CarPoint").transform;
+            point.parent = newPoint;
+            point.position = PacketUtilities.FindFirstElement(m_Packet, 2).Position;
+            pos.CarPoint = point;
 
             // A length above 2 means the packet holds at least one spawn.
             if (m_Packet.Length > 2)
@@ -166,10 +166,10 @@ namespace DailyMission
             Transform newPoint = new GameObject("MechanicPoint" + count.ToString()).transform;
             newPoint.parent = parent;
 
-            Transform trash = new GameObject("Portal").transform;
-            trash.parent = newPoint;
-            trash.position = PacketUtilities.FindFirstElement(m_Packet, 1).Position;
-            pos.Portal = trash;
+            Transform portal = new GameObject("Portal").transform;
+            portal.parent = newPoint;
+            portal.position = PacketUtilities.FindFirstElement(m_Packet, 1).Position;
+            pos.Portal = portal;
 
             if (m_Packet.Length > 1)
                 pos.ZombieSpawnPoints = UnpackSpawnPoints(newPoint);
