@@ -160,20 +160,20 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
                 sortedMissionAndTriggerPairs[i].missionPortals[j].CreateTimeWallText();
             }
                         
-            ControllerStartMission.StartMissionParameters nParameters = MonoSingleton<ControllerStartMission>.I.GetParams(sortedMissionAndTriggerPairs[i].missionName);
+            ControllerStartMission.StartMissionParameters startParameters = MonoSingleton<ControllerStartMission>.I.GetParams(sortedMissionAndTriggerPairs[i].missionName);
 
-            if (nParameters != null)
+            if (startParameters != null)
             {
                 CellParameters cellParam = new CellParameters()
                 {
-                    Cost = nParameters.Cost,
-                    Description = nParameters.GetDescription(nParameters.S_DESCRIPTION),
-                    Title = nParameters.GetDescription(nParameters.S_NAME),
-                    FullDescription = nParameters.GetDescription(nParameters.S_FULLDESCRIPTION),
-                    DIcon = nParameters.IconUnactive,
-                    Icon = nParameters.IconSprite,
+                    Cost = startParameters.Cost,
+                    Description = startParameters.GetDescription(startParameters.S_DESCRIPTION),
+                    Title = startParameters.GetDescription(startParameters.S_NAME),
+                    FullDescription = startParameters.GetDescription(startParameters.S_FULLDESCRIPTION),
+                    DIcon = startParameters.IconUnactive,
+                    Icon = startParameters.IconSprite,
                     MissionIndex = i,
-                    Screenshot = nParameters.ScreenshotSprite
+                    Screenshot = startParameters.ScreenshotSprite
                 };
 
                 // Cell states: 1 is bought and unlocked, 2 is bought but still behind the time
@@ -293,9 +293,8 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
         }
         else
         {
-            var cb = callback;
-            if (cb != null)
-                cb();
+            if (callback != null)
+                callback();
         }
     }
     #endregion
@@ -317,14 +316,13 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
         var spawner = prefab.GetComponent<WholeMissionControllerSpawner>();
         if (spawner)
         {
-            var go = Instantiate(spawner);
-            go.MissionChange += (a, b) =>
+            var missionSpawner = Instantiate(spawner);
+            missionSpawner.MissionChange += (sender, info) =>
             {
-                var state = b.State;
-                if (state != WholeState.End)
+                if (info.State != WholeState.End)
                     return;
                 else
-                    OnCompleteMission(index, b.Result);
+                    OnCompleteMission(index, info.Result);
             };
             SelfStartMission();
         }
@@ -535,12 +533,12 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
         for (int key = 0, count = sortedMissionAndTriggerPairs.Length; key < count; key++)
         {
             MissionAndTriggerPair mission = sortedMissionAndTriggerPairs[key];
-            int id = mission.GetNextPathId();
+            int nextPathId = mission.GetNextPathId();
 
-            for(int key2 = 0, count2 = mission.missionPortals.Length; key2 < count2; key2++)
+            for(int portalIndex = 0, portalCount = mission.missionPortals.Length; portalIndex < portalCount; portalIndex++)
             {
-                var missionPortal = mission.missionPortals[key2];
-                if (missionPortal.Trigger.Id < 0 || id == missionPortal.Trigger.Id)
+                var missionPortal = mission.missionPortals[portalIndex];
+                if (missionPortal.Trigger.Id < 0 || nextPathId == missionPortal.Trigger.Id)
                 {
                     bool enable = mission.IsBuyed;
                     if(missionPortal.gameObject.activeInHierarchy != enable)
@@ -678,17 +676,17 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
         if (string.IsNullOrEmpty(missionID))
             return false;
 
-        for (int key = sortedMissionAndTriggerPairs.Length, key2 = 0; key2 < key; key2++)
-            if (sortedMissionAndTriggerPairs[key2].missionName == missionID)
+        for (int count = sortedMissionAndTriggerPairs.Length, index = 0; index < count; index++)
+            if (sortedMissionAndTriggerPairs[index].missionName == missionID)
             {
                 if (isPortal)
-                    MissionTriggerEnter(key2, pathID);
+                    MissionTriggerEnter(index, pathID);
                 else
                 {
                     IsPortal = false;
                     posTemp = Player.CurrentObjectPlayerControl.position;
                     rotTemp = Player.CurrentObjectPlayerControl.rotation;
-                    StartMission(key2, pathID);
+                    StartMission(index, pathID);
                 }
 
                 return true;
@@ -706,26 +704,26 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
         if (mainLoopID == null)
             return;
         
-        int[] currentSC = null;
+        int[] categories = null;
 
         if (mainLoopID == "MainLoop03")
         {
-            currentSC = new int[] { 4 };
+            categories = new int[] { 4 };
         }
         if (mainLoopID == "MainLoop04" || mainLoopID == "MainLoop05")
         {
-            currentSC = new int[] { 4, 3 };
+            categories = new int[] { 4, 3 };
         }
 
-        if(currentSC != null)
-            StartCoroutine(SetNewWeapons(currentSC));
+        if(categories != null)
+            StartCoroutine(SetNewWeapons(categories));
     }
 
     /// <summary>
     /// Polls once per frame until the weapon shop object exists, because it may be created after
     /// this controller.
     /// </summary>
-    IEnumerator SetNewWeapons(int[] end)
+    IEnumerator SetNewWeapons(int[] categories)
     {
         ISelectionCategoryItems select = null;
         while (select == null)
@@ -736,8 +734,8 @@ public class DailyMissionController : MonoSingleton<DailyMissionController>
                 select = MonoSingleton<ControllerEnterToBuilding>.I.GetObject(ObjectType.WEAPON_SHOP) as ISelectionCategoryItems;
         }
 
-        for (int key = 0; key < end.Length; key++)
-            select.SetAvailableCategory(end[key], 1);
+        for (int key = 0; key < categories.Length; key++)
+            select.SetAvailableCategory(categories[key], 1);
     }
 
     public bool MissionIsBuyed (string missionId)
