@@ -68,9 +68,9 @@ public class DailyMissionSpawnController : MonoBehaviour
 
 		public void SomeoneWillDead(object sender, DeathArgs args)
 		{
-			LifeControl l = sender as LifeControl;
-			if (l != null)
-				l.AfterDeath -= SomeoneWillDead;
+			LifeControl lifeControl = sender as LifeControl;
+			if (lifeControl != null)
+				lifeControl.AfterDeath -= SomeoneWillDead;
 
 			// This event is invoked without a null check, so it throws if nobody has subscribed.
 			m_CurrentCount--;
@@ -99,24 +99,24 @@ public class DailyMissionSpawnController : MonoBehaviour
 
 			// Works on a copy so that positions rejected this frame are dropped only for this
 			// attempt.
-			List<Vector3> temp = m_SpawnPositions.GetRange(0, m_SpawnPositions.Count);
-			Vector3 result = TransUtil.V3Zero;
+			List<Vector3> candidates = m_SpawnPositions.GetRange(0, m_SpawnPositions.Count);
+			Vector3 position = TransUtil.V3Zero;
 			int index = 0;
 
-			while (temp.Count > 0)
+			while (candidates.Count > 0)
 			{
-				index = MasterScript.rand.Next(0, temp.Count);
-				result = temp[index];
-				if (CanUseThisPosition(result))
+				index = MasterScript.rand.Next(0, candidates.Count);
+				position = candidates[index];
+				if (CanUseThisPosition(position))
 					break;
-				temp.RemoveAt(index);
+				candidates.RemoveAt(index);
 			}
 
 			// Every position was blocked; the timer is not reset, so the next frame tries again.
-			if (temp.Count == 0)
+			if (candidates.Count == 0)
 				return;
 
-			Spawner.SetPosition(result);
+			Spawner.SetPosition(position);
 			Spawner.Spawn();
 			m_TimeForSpawn = false;
 			m_Timer.SetTimerToMax();
