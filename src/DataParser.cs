@@ -88,9 +88,9 @@ public class DataParser
             m_stringBuilder.Append(key);
             m_stringBuilder.Append(separateBetweenKey_Value);
             List<T2> list = innerDict[key];
-            foreach (T2 t_3 in list)
+            foreach (T2 value in list)
             {
-                m_stringBuilder.Append(t_3);
+                m_stringBuilder.Append(value);
                 m_stringBuilder.Append(separateBetweenListValues);
             }
             // Drops the trailing list separator; an empty list leaves "key=" alone.
@@ -131,94 +131,94 @@ public class DataParser
         {
             string[] massStr = inputString.Split(separateBetweenValues);
             T[] massT = new T[massStr.Length];
-            T t;
+            T value;
             for (int c = 0; c < massStr.Length; c++)
             {
-                t = default(T);
-                StrToTemplate(massStr[c], ref t);
-                massT[c] = t;
+                value = default(T);
+                StrToTemplate(massStr[c], ref value);
+                massT[c] = value;
             }
             return massT;
         }
         return new T[0];
     }
 
-    public static int StrToInt(string arg0, int arg1)
+    public static int StrToInt(string text, int defaultValue)
     {
         int val;
         // Parses with the current culture, so decimal text written under one culture may not read
         // back under another.
-        return int.TryParse(arg0, out val) ? val : arg1;
+        return int.TryParse(text, out val) ? val : defaultValue;
     }
 
-    public static float StrToFloat(string arg0, float arg1)
+    public static float StrToFloat(string text, float defaultValue)
     {
         float val;
-        return float.TryParse(arg0, out val) ? val : arg1;
+        return float.TryParse(text, out val) ? val : defaultValue;
     }
 
-    public static long StrToLong(string arg0, long arg1)
+    public static long StrToLong(string text, long defaultValue)
     {
         long val;
-        return long.TryParse(arg0, out val) ? val : arg1;
+        return long.TryParse(text, out val) ? val : defaultValue;
     }
 
     /// <summary>
     /// Supports only int, float, long, string, double and byte; any other T returns false and
-    /// leaves arg1 as it was.
+    /// leaves result as it was.
     /// </summary>
-    public static bool StrToTemplate<T>(string arg0, ref T arg1)
+    public static bool StrToTemplate<T>(string text, ref T result)
     {
         if (typeof(T) == typeof(int))
         {
             int val;
-            if (string.IsNullOrEmpty(arg0) == false && int.TryParse(arg0, out val))
+            if (string.IsNullOrEmpty(text) == false && int.TryParse(text, out val))
             {
-                arg1 = (T)(object)val;
+                result = (T)(object)val;
                 return true;
             }
         }
         else if (typeof(T) == typeof(float))
         {
             float val;
-            if (string.IsNullOrEmpty(arg0) == false && float.TryParse(arg0, out val))
+            if (string.IsNullOrEmpty(text) == false && float.TryParse(text, out val))
             {
-                arg1 = (T)(object)val;
+                result = (T)(object)val;
                 return true;
             }
         }
         else if (typeof(T) == typeof(long))
         {
             long val;
-            if (string.IsNullOrEmpty(arg0) == false && long.TryParse(arg0, out val))
+            if (string.IsNullOrEmpty(text) == false && long.TryParse(text, out val))
             {
-                arg1 = (T)(object)val;
+                result = (T)(object)val;
                 return true;
             }
         }
         else if (typeof(T) == typeof(string))
         {
-            if (string.IsNullOrEmpty(arg0) == false)
+            if (string.IsNullOrEmpty(text) == false)
             {
-                arg1 = (T)(object)arg0;
+                result = (T)(object)text;
                 return true;
             }
         }
         else if (typeof(T) == typeof(double))
         {
             double val;
-            if (string.IsNullOrEmpty(arg0) == false && double.TryParse(arg0, out val))
+            if (string.IsNullOrEmpty(text) == false && double.TryParse(text, out val))
             {
-                arg1 = (T)(object)val;
+                result = (T)(object)val;
                 return true;
             }
         }
         else if (typeof(T) == typeof(byte))
         {
             byte val;
-            if (string.IsNullOrEmpty(arg0) == false && byte.TryParse(arg0, out val))
+            if (string.IsNullOrEmpty(text) == false && byte.TryParse(text, out val))
             {
-                arg1 = (T)(object)val;
+                result = (T)(object)val;
                 return true;
             }
         }
@@ -255,10 +255,10 @@ public class DataParser
         Dictionary<T1, T2> outDict = new Dictionary<T1, T2>();
         if (string.IsNullOrEmpty(inputString) == false)
         {
-            string[] mass = inputString.Split(separateBetweenValues);
-            for (int i = 0; i < mass.Length; i++)
+            string[] records = inputString.Split(separateBetweenValues);
+            for (int i = 0; i < records.Length; i++)
             {
-                string[] keyValue = mass[i].Split(separateBetweenKey_Value);
+                string[] keyValue = records[i].Split(separateBetweenKey_Value);
                 if (keyValue.Length != 2)
                 {
                     EditorDebugError.AnyError(typeof(DataParser), "record(key=value) is null", false);
