@@ -107,11 +107,9 @@ public class GarageController : MonoBehaviour
 
         private void Init()
         {
-            // When no count is stored, the default is "3", which matches DefaultCountSlots.
-            string s = StaticData.GetElement(NameCount, 3.ToString());
-            LoadCount(s);
-            string str = StaticData.GetElement(NameElem, string.Empty);
-            Load(str);
+            // When no count is stored, the default is DefaultCountSlots, written as "3".
+            LoadCount(StaticData.GetElement(NameCount, DefaultCountSlots.ToString()));
+            Load(StaticData.GetElement(NameElem, string.Empty));
             // The old records are removed before the save callbacks are registered, so each name
             // is registered once and later saves go through Save.
             StaticData.RemoveRecord(NameElem);
@@ -120,15 +118,15 @@ public class GarageController : MonoBehaviour
             StaticData.AddSaveRecord(NameCount, null, () => { return countSlots.ToString(); }, false);
         }
 
-        private void LoadCount(string output)
+        private void LoadCount(string record)
         {
-            if (!int.TryParse(output, out countSlots))
+            if (!int.TryParse(record, out countSlots))
             {
-                countSlots = 3;
+                countSlots = DefaultCountSlots;
             }
             if (countSlots < 0)
             {
-                countSlots = 3;
+                countSlots = DefaultCountSlots;
             }
         }
 
@@ -175,32 +173,32 @@ public class GarageController : MonoBehaviour
         /// A malformed entry is skipped without error, but an unknown category name makes
         /// Enum.Parse throw.
         /// </summary>
-        private void SetOneElement(string str)
+        private void SetOneElement(string entry)
         {
             int type;
             string name;
             CategoryVehicle category;
             byte[] color;
-            var output = new System.Collections.Generic.List<string>(str.Split(sep));
-            if (output.Count < 4)
+            var parts = new System.Collections.Generic.List<string>(entry.Split(sep));
+            if (parts.Count < 4)
             {
                 return;
             }
-            category = (CategoryVehicle)Enum.Parse(typeof(CategoryVehicle), output[0], true);
-            name = output[1];
-            if (!int.TryParse(output[2], out type))
+            category = (CategoryVehicle)Enum.Parse(typeof(CategoryVehicle), parts[0], true);
+            name = parts[1];
+            if (!int.TryParse(parts[2], out type))
             {
                 return;
             }
-            output = new System.Collections.Generic.List<string>(output[3].Split(sep2));
-            if (output.Count < 4)
+            parts = new System.Collections.Generic.List<string>(parts[3].Split(sep2));
+            if (parts.Count < 4)
             {
                 return;
             }
             color = new byte[4];
             for (int i = 0; i < color.Length; i++)
             {
-                if (!byte.TryParse(output[i], out color[i]))
+                if (!byte.TryParse(parts[i], out color[i]))
                 {
                     return;
                 }
@@ -210,13 +208,13 @@ public class GarageController : MonoBehaviour
             SaveInfo.Add(new SaveVehicleInfo(category, name, type, SaveInfo.Count, color));
         }
 
-        private void Load(string output)
+        private void Load(string record)
         {
-            if (string.IsNullOrEmpty(output))
+            if (string.IsNullOrEmpty(record))
             {
                 return;
             }
-            var vehicles = output.Split(sep3);
+            var vehicles = record.Split(sep3);
             if (vehicles.Length == 0)
             {
                 return;
@@ -278,9 +276,9 @@ public class GarageController : MonoBehaviour
             {
                 if (SaveInfo[i].SlotID == slotID)
                 {
-                    SaveVehicleInfo ret = SaveInfo[i];
+                    SaveVehicleInfo info = SaveInfo[i];
                     SaveInfo.RemoveAt(i);
-                    return ret;
+                    return info;
                 }
             }
             return null;
@@ -292,8 +290,7 @@ public class GarageController : MonoBehaviour
             {
                 if (SaveInfo[i].SlotID == slot)
                 {
-                    SaveVehicleInfo ret = SaveInfo[i];
-                    return ret.GetColor();
+                    return SaveInfo[i].GetColor();
                 }
             }
             // When the slot is not found, this returns transparent black (all zero).
@@ -421,9 +418,8 @@ public class GarageController : MonoBehaviour
             return StatusPackInGarage.Error;
         }
         // есть ли свободный слот для транспорта
-        int count = saveElement.SaveInfo.Count;
         // The check uses ==, not >=, so a list already over the count would never report Full.
-        if (saveElement.CountSlots == count)
+        if (saveElement.CountSlots == saveElement.SaveInfo.Count)
         {
             return StatusPackInGarage.Full;
         }
@@ -532,17 +528,17 @@ public class GarageController : MonoBehaviour
             return null;
         }
         // создаем корректную и настроенную модель
-        GameObject ret = VehiclesMiscStaticData.CreateInstanceCarByID((int)info.Category, info.ID, PrefabTypeVehicle.MODEL);
+        GameObject model = VehiclesMiscStaticData.CreateInstanceCarByID((int)info.Category, info.ID, PrefabTypeVehicle.MODEL);
         // настраиваем цвет
-        if (ret != null)
+        if (model != null)
         {
-            RandomVehicleColor rc = ret.GetComponentInChildren<RandomVehicleColor>();
-            if (rc != null)
+            RandomVehicleColor vehicleColor = model.GetComponentInChildren<RandomVehicleColor>();
+            if (vehicleColor != null)
             {
-                rc.Set(true, info.GetColor());
+                vehicleColor.Set(true, info.GetColor());
             }
         }
-        return ret;
+        return model;
     }
 
     /// <summary>
@@ -551,12 +547,12 @@ public class GarageController : MonoBehaviour
     /// <param name="vehicle"></param>
     private void OnTriggerZoneEnter(GameObject vehicle)
     {
-        VehicleInfo vi = vehicle.GetComponent<VehicleInfo>();
-        if (vi == null || vi.DetailsVehicle.BlockEnterToGarage)
+        VehicleInfo vehicleInfo = vehicle.GetComponent<VehicleInfo>();
+        if (vehicleInfo == null || vehicleInfo.DetailsVehicle.BlockEnterToGarage)
         {
             return;
         }
-        OpenGarage(vi);
+        OpenGarage(vehicleInfo);
     }
 
     private void GetOutOfVehicle()
@@ -564,9 +560,9 @@ public class GarageController : MonoBehaviour
         PlayerController.I.VehicleControl.ForceGetOutOfVehicle(true);
     }
 
-    private void SeatInVehicle(VehicleInfo obj)
+    private void SeatInVehicle(VehicleInfo vehicle)
     {
-        PlayerController.I.VehicleControl.ForceSeatInVehicle(obj);
+        PlayerController.I.VehicleControl.ForceSeatInVehicle(vehicle);
     }
 
     /// <summary>
