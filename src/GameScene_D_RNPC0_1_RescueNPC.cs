@@ -51,17 +51,17 @@ public class GameScene_D_RNPC0_1_RescueNPC : IMission {
 
 	void SetTargetForZombie(GameObject zombie)
 	{
-		McLifeMover mlm=zombie.GetComponent<McLifeMover>();
-		if(mlm!=null && playerIsHere && npcLifeCon!=null && npcLifeCon.Lived)
+		McLifeMover mover=zombie.GetComponent<McLifeMover>();
+		if(mover!=null && playerIsHere && npcLifeCon!=null && npcLifeCon.Lived)
 		{	
 			// One chance in three targets the player; otherwise the zombie goes after the NPC.
 			if(Random.Range(0,3)==0)
 			{
-				mlm.SetNewTarget( Player.CurrentObjectPlayerControl,true);
+				mover.SetNewTarget( Player.CurrentObjectPlayerControl,true);
 			}
 			else
 			{
-				mlm.SetNewTarget(npcLifeCon.transform,true);
+				mover.SetNewTarget(npcLifeCon.transform,true);
 			}
 		}
 	}
@@ -69,10 +69,10 @@ public class GameScene_D_RNPC0_1_RescueNPC : IMission {
 	void AddZombie(GameObject zombieGO)
 	{
 		zombieCount++;
-		LifeControl lc=zombieGO.GetComponent<LifeControl>();
-		if(lc!=null)
+		LifeControl lifeControl=zombieGO.GetComponent<LifeControl>();
+		if(lifeControl!=null)
 		{
-			lc.BeforeDeath+=RemoveZombie;
+			lifeControl.BeforeDeath+=RemoveZombie;
 		}
 	}
 
@@ -94,15 +94,15 @@ public class GameScene_D_RNPC0_1_RescueNPC : IMission {
 	void RedirectZombie(GameObject zombieGO)
 	{
 
-		McLifeMover mlm=zombieGO.GetComponent<McLifeMover>();
-		if(mlm!=null && npcLifeCon!=null){
+		McLifeMover mover=zombieGO.GetComponent<McLifeMover>();
+		if(mover!=null && npcLifeCon!=null){
 			if(random)
 			{
 				// With AgrToNpcChance 50, about half of the spawns target the NPC; the rest keep
 				// their default target.
 				if((Random.Range(0f,100))<=AgrToNpcChance)
 				{
-					mlm.SetNewTarget(npcLifeCon.transform,true);
+					mover.SetNewTarget(npcLifeCon.transform,true);
 				}
 			}
 			else
@@ -112,7 +112,7 @@ public class GameScene_D_RNPC0_1_RescueNPC : IMission {
 				suchCounter+=1;
 				if(suchCounter>=everySuch)
 				{
-					mlm.SetNewTarget(npcLifeCon.transform,true);
+					mover.SetNewTarget(npcLifeCon.transform,true);
 					suchCounter=0;							
 				}
 			}
