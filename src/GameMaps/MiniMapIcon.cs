@@ -24,11 +24,11 @@ namespace GameMaps
         private float m_AngleToCornerDL;
         private float m_AngleToCornerDR;
         private Rect m_MapRect;
-        public void Transparency(float a)
+        public void Transparency(float alpha)
         {
-            Color c = Icon.color;
-            c.a = a;
-            Icon.color = c;
+            Color color = Icon.color;
+            color.a = alpha;
+            Icon.color = color;
         }
 
         public void Active(bool state)
@@ -44,9 +44,9 @@ namespace GameMaps
 
         public bool ActiveSelf => GO.activeSelf;
 
-        public void Init(Transform par)
+        public void Init(Transform parent)
         {
-            Trans.SetParent(par);
+            Trans.SetParent(parent);
             SetDefault();
             InitBorder();
         }
@@ -74,14 +74,14 @@ namespace GameMaps
 
             float lengthdir = dir.magnitude;
             // A zero vector uses angle 0 to avoid an undefined direction; its length is 0 anyway.
-            float a = lengthdir < 1e-05f ? 0f : Mathf.Atan2(dir.y, dir.x);
-            a += Mathf.Deg2Rad * FreeLookCam.I.camTrans.eulerAngles.y;
+            float angle = lengthdir < 1e-05f ? 0f : Mathf.Atan2(dir.y, dir.x);
+            angle += Mathf.Deg2Rad * FreeLookCam.I.camTrans.eulerAngles.y;
 
             // Wraps the angle into -180..180 so it can be compared with the corner angles.
-            a = UnityfyAngle(a * Mathf.Rad2Deg) * Mathf.Deg2Rad;
+            angle = UnityfyAngle(angle * Mathf.Rad2Deg) * Mathf.Deg2Rad;
             
-            dir.x = lengthdir * Mathf.Cos(a);
-            dir.y = lengthdir * Mathf.Sin(a);
+            dir.x = lengthdir * Mathf.Cos(angle);
+            dir.y = lengthdir * Mathf.Sin(angle);
             
             // Out-of-range icons are pinned to where the ray from the centre meets the square's
             // edge.
@@ -89,34 +89,34 @@ namespace GameMaps
             {
                 // The right edge covers -45° to 45°; the checks run top, bottom, then left for the
                 // rest.
-                if (a <= m_AngleToCornerUR && a >= m_AngleToCornerDR)
+                if (angle <= m_AngleToCornerUR && angle >= m_AngleToCornerDR)
                 {
                     dir = (Vector3)MathUtils.LineIntersection2D
                     (
                         new Vector2(m_MapRect.xMax, m_MapRect.yMin),
                         new Vector2(m_MapRect.xMax, m_MapRect.yMax),
                         TransUtil.V2Zero,
-                        new Vector2(rayLength * Mathf.Cos(a), rayLength * Mathf.Sin(a))
+                        new Vector2(rayLength * Mathf.Cos(angle), rayLength * Mathf.Sin(angle))
                     );
                 }
-                else if (a <= m_AngleToCornerUL && a > m_AngleToCornerUR)
+                else if (angle <= m_AngleToCornerUL && angle > m_AngleToCornerUR)
                 {
                     dir = (Vector3)MathUtils.LineIntersection2D
                     (
                         new Vector2(m_MapRect.xMin, m_MapRect.yMax),
                         new Vector2(m_MapRect.xMax, m_MapRect.yMax),
                         TransUtil.V2Zero,
-                        new Vector2(rayLength * Mathf.Cos(a), rayLength * Mathf.Sin(a))
+                        new Vector2(rayLength * Mathf.Cos(angle), rayLength * Mathf.Sin(angle))
                     );
                 }
-                else if(a >= m_AngleToCornerDL && a < m_AngleToCornerDR)
+                else if(angle >= m_AngleToCornerDL && angle < m_AngleToCornerDR)
                 {
                     dir = (Vector3)MathUtils.LineIntersection2D
                     (
                         new Vector2(m_MapRect.xMin, m_MapRect.yMin),
                         new Vector2(m_MapRect.xMax, m_MapRect.yMin),
                         TransUtil.V2Zero,
-                        new Vector2(rayLength * Mathf.Cos(a), rayLength * Mathf.Sin(a))
+                        new Vector2(rayLength * Mathf.Cos(angle), rayLength * Mathf.Sin(angle))
                     );
                 }
                 else
@@ -126,7 +126,7 @@ namespace GameMaps
                         new Vector2(m_MapRect.xMin, m_MapRect.yMin),
                         new Vector2(m_MapRect.xMin, m_MapRect.yMax),
                         TransUtil.V2Zero,
-                        new Vector2(rayLength * Mathf.Cos(a), rayLength * Mathf.Sin(a))
+                        new Vector2(rayLength * Mathf.Cos(angle), rayLength * Mathf.Sin(angle))
                     );
                 }
             }
