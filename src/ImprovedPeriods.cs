@@ -20,12 +20,11 @@ public class ImprovedPeriods : Periods
 	{
 		PeriodTimer period;
 
-		bool b = GetPeriodByTime(_time, out period);
+		bool found = GetPeriodByTime(_time, out period);
 
-		if (b)
+		if (found)
 		{
-			b = IsLast(period);
-			return b ? period.GetOverMessage() : period.GetMessage();
+			return IsLast(period) ? period.GetOverMessage() : period.GetMessage();
 		}
 		else
 		{
