@@ -88,11 +88,11 @@ public class MyTweenLookAt : MonoBehaviour
 
         // Euler angles come back in 0..360, so a frozen axis is forced to 0 degrees in world space
         // rather than kept at the object's current angle.
-        Vector3 temp = tempQuaternion.eulerAngles;
+        Vector3 euler = tempQuaternion.eulerAngles;
 
         // Zeroing an axis after conversion means the other two angles were computed with it
         // present, so the result can point away from the target when several axes tilt.
-        tempQuaternion = Quaternion.Euler(frzX ? 0.0f : temp.x, frzY ? 0.0f : temp.y, frzZ ? 0.0f : temp.z);
+        tempQuaternion = Quaternion.Euler(frzX ? 0.0f : euler.x, frzY ? 0.0f : euler.y, frzZ ? 0.0f : euler.z);
 
         //Set the rotation of the object to the rotation with the frozen axes
         tr.rotation = tempQuaternion;
