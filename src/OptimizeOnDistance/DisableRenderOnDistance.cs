@@ -99,11 +99,12 @@ namespace OptimizeOnDistance
         void Start()
         {
             // move backword for 10 after frame
-            int obj = objs.Length / 10;
+            int blockCount = objs.Length / 10;
 
             // Indices above remainsObjs are handled ten at a time by the unrolled loop. E.g. 25
-            // objects: obj = 2, remainsObjs = 4, so 24..5 go in two blocks of ten and 4..0 singly.
-            remainsObjs = objs.Length - 10 * obj - 1;
+            // objects: blockCount = 2, remainsObjs = 4, so 24..5 go in two blocks of ten and 4..0
+            // singly.
+            remainsObjs = objs.Length - 10 * blockCount - 1;
 
             // objs is fixed after Start; resizing it would break remainsObjs and beginIndex.
             beginIndex = objs.Length - 1;
@@ -120,8 +121,8 @@ namespace OptimizeOnDistance
         {
             get
             {
-                var tempGO = Target;
-                return tempGO == null ? Player.Info.TF.position : tempGO.position;
+                var target = Target;
+                return target == null ? Player.Info.TF.position : target.position;
             }
         }
         #region Register
