@@ -73,9 +73,9 @@ public class Periods
 			return;
 		}
 
-		int TheCountRight = timers.Length - index;
+		int periodCount = timers.Length - index;
 
-		m_Periods = new PeriodTimer[TheCountRight];
+		m_Periods = new PeriodTimer[periodCount];
 		m_Periods[0] = new PeriodTimer { From = 0, TO = timers[index] };
 
 		for (int i = index + 1; i < timers.Length; i++)
@@ -99,7 +99,7 @@ public class Periods
 	/// </summary>
 	public bool GetPeriodByTime(float time, out PeriodTimer period)
 	{
-		bool b = false;
+		bool found = false;
 		period = null;
 
 		for (int i = 0; i < m_Periods.Length; i++)
@@ -107,12 +107,12 @@ public class Periods
 			if (m_Periods[i].CheckTimeIn(time))
 			{
 				period = m_Periods[i];
-				b = true;
+				found = true;
 				break;
 			}
 		}
 
-		return b;
+		return found;
 	}
 
 	public PeriodTimer GetCurrent()
@@ -173,19 +173,19 @@ public class Periods
 	/// </summary>
 	private int GetRightValue(int index)
 	{
-		int r = index;
-		int l = m_Periods.Length;
+		int clamped = index;
+		int length = m_Periods.Length;
 
-		if (r >= l)
+		if (clamped >= length)
 		{
-			r = l - 1;
+			clamped = length - 1;
 		}
-		else if (r < 0)
+		else if (clamped < 0)
 		{
-			r = l > 0 ? 0 : -1;
+			clamped = length > 0 ? 0 : -1;
 		}
 
-		return r;
+		return clamped;
 	}
 
 	protected PeriodTimer GetRightPeriod(int index)
