@@ -128,10 +128,10 @@ namespace PrilaVan
             if (m_Destroyed) return;
             if (!m_IsInit) Init();
 
-            Vector3 vector = collision.relativeVelocity;
+            Vector3 velocity = collision.relativeVelocity;
             // Speed is the magnitude of the relative velocity. Hits at 4 m/s or less leave the
             // prop intact.
-            float speed = (float)System.Math.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z);
+            float speed = (float)System.Math.Sqrt(velocity.x * velocity.x + velocity.y * velocity.y + velocity.z * velocity.z);
             if (speed > 4f)
             {
                 m_Destroyed = true;
@@ -191,8 +191,8 @@ namespace PrilaVan
             colRB = col.attachedRigidbody;
             if (colRB)
             {
-                Vector3 vector = colRB.velocity;
-                float speed = (float)System.Math.Sqrt(vector.x * vector.x + vector.y * vector.y + vector.z * vector.z);
+                Vector3 velocity = colRB.velocity;
+                float speed = (float)System.Math.Sqrt(velocity.x * velocity.x + velocity.y * velocity.y + velocity.z * velocity.z);
                 // Unlike the collision variant, this uses only the other body's own velocity, and
                 // the broken prop takes on that velocity.
                 if (speed > 4f)
@@ -200,7 +200,7 @@ namespace PrilaVan
                     m_Destroyed = true;
                     RB = Components.GO.AddComponent<Rigidbody>();
 
-                    RB.velocity = vector;
+                    RB.velocity = velocity;
 
                     TimerController.Instance.AddTimer(4f, action, false);
 
@@ -316,17 +316,17 @@ namespace PrilaVan
             {
                 Vector3 player = Player.CurrentObjectPlayerControl.position;
                 float testSqrDist;
-                Vector3 tempVector;
+                Vector3 startPosition;
                 // Iterates backwards. Revived items are not removed from the pool, so they are
                 // rechecked on every tick.
                 for (int i = m_Pool.Count - 1; i >= 0; --i)
                 {
                     broken = m_Pool[i];
 
-                    tempVector = broken.StartPosition;
-                    testSqrDist = (player.x - tempVector.x) * (player.x - tempVector.x) +
-                        (player.y - tempVector.y) * (player.y - tempVector.y) +
-                        (player.z - tempVector.z) * (player.z - tempVector.z);
+                    startPosition = broken.StartPosition;
+                    testSqrDist = (player.x - startPosition.x) * (player.x - startPosition.x) +
+                        (player.y - startPosition.y) * (player.y - startPosition.y) +
+                        (player.z - startPosition.z) * (player.z - startPosition.z);
 
                     if (testSqrDist > sqrDist)
                     {
