@@ -110,29 +110,29 @@ public class SelectableMissionCell : MonoBehaviour {
         }
 
         m_CurrentState = state;
-        m_Icon.sprite = (state == 1 || state == 3) ? m_IconSprite : m_DIconSprite;
-        m_Description.enabled = (state == 1 || state == 2);
-        m_Coin.enabled = m_Cost.enabled = (state == 3 || state == 4);
+        m_Icon.sprite = (state == Opened || state == CanBuy) ? m_IconSprite : m_DIconSprite;
+        m_Description.enabled = (state == Opened || state == Timer);
+        m_Coin.enabled = m_Cost.enabled = (state == CanBuy || state == Closed);
         // The sprites array needs at least 5 entries. Indices 0 and 1 are the open and buy
         // buttons, 2 the inactive button, 3 and 4 the coins for buyable and locked.
-        m_Coin.sprite = (state == 3) ? m_StandartSprites[3] : m_StandartSprites[4];
+        m_Coin.sprite = (state == CanBuy) ? m_StandartSprites[3] : m_StandartSprites[4];
 
 
-        if (state == 2 || state == 4) {
+        if (state == Timer || state == Closed) {
             m_Buttons.SetTriggerSprite(0, m_StandartSprites[2]);
         }
         else {
-            m_Buttons.SetTriggerSprite(0, (state == 1) ? m_StandartSprites[0] : m_StandartSprites[1]);
+            m_Buttons.SetTriggerSprite(0, (state == Opened) ? m_StandartSprites[0] : m_StandartSprites[1]);
         }
 
-        m_ButtonTimer.enabled = (state == 2);
-        m_ButtonText.enabled = (state == 1 || state == 3);
+        m_ButtonTimer.enabled = (state == Timer);
+        m_ButtonText.enabled = (state == Opened || state == CanBuy);
 
-        m_Lock.enabled = (state == 4);
+        m_Lock.enabled = (state == Closed);
         // Only the Opened and CanBuy states accept presses.
-        m_Buttons.ActiveClickable(0, (state == 1 || state == 3));
+        m_Buttons.ActiveClickable(0, (state == Opened || state == CanBuy));
 
-        if (state == 3) {
+        if (state == CanBuy) {
             m_ButtonText.text = (StaticData.RUL) ? ("ПОДРОБЕЕ") : ("MORE INFO");
         }
         else {
@@ -140,10 +140,10 @@ public class SelectableMissionCell : MonoBehaviour {
         }
 
         Color col = m_Title.color;
-        col.a = (state == 1 || state == 3) ? (1f) : (0.5f);
+        col.a = (state == Opened || state == CanBuy) ? (1f) : (0.5f);
         m_Title.color = col;
         col = m_Description.color;
-        col.a = (state == 1) ? (1f) : (0.5f);
+        col.a = (state == Opened) ? (1f) : (0.5f);
         m_Description.color = col;
     }
 
