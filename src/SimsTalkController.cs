@@ -47,17 +47,17 @@ public class SimsTalkController : MonoSingleton<SimsTalkController>
         public AudioClip GetClip(float length, int wordsCount)
         {
             // Takes the current variant, then advances and wraps it back to 1 after Variables.
-            int var = m_Variable++;
+            int variant = m_Variable++;
             if (m_Variable > Variables)
                 m_Variable = 1;
             for (int i = Mathf.Clamp(wordsCount, 1, m_ClipsCount); i > 0; i--)
             {
                 // A clip missing at load time left its length at 0, so it always counts as fitting
                 // here.
-                if (Lengths[var - 1].Length[i - 1] <= length)
-                    return Resources.Load<AudioClip>(m_BasePath + NameInPath + m_VariablePath + var.ToString() + m_ClipName + i.ToString());
+                if (Lengths[variant - 1].Length[i - 1] <= length)
+                    return Resources.Load<AudioClip>(m_BasePath + NameInPath + m_VariablePath + variant.ToString() + m_ClipName + i.ToString());
             }
-            return Resources.Load<AudioClip>(m_BasePath + NameInPath + m_VariablePath + var.ToString() + "/AU_1"); // не влезает даже 1 слово
+            return Resources.Load<AudioClip>(m_BasePath + NameInPath + m_VariablePath + variant.ToString() + "/AU_1"); // не влезает даже 1 слово
         }
 
         /// <summary>
