@@ -573,8 +573,8 @@ public class ThirdPersonCharacter : MonoBehaviour
         /// </summary>
         private void ChangeState()
         {
-            int state = CharAnimHashes.MoveStates[(int)Info.StateMove, (int)Info.TypeMove];
-            Anim.CrossFadeInFixedTime(state, 0.25f, 0);
+            int animHash = CharAnimHashes.MoveStates[(int)Info.StateMove, (int)Info.TypeMove];
+            Anim.CrossFadeInFixedTime(animHash, 0.25f, 0);
         }
 
         /// <summary>
@@ -715,20 +715,20 @@ public class ThirdPersonCharacter : MonoBehaviour
         {
             CharacterGroundState stateGround = Info.GroundState;
 
-            CharacterFallState stateCharacter = Info.FallState;
+            CharacterFallState fallState = Info.FallState;
 
             for (int i = 0; i < InnerInput.FallState.Length; ++i)
             {
                 if (InnerInput.FallState[i] > 0)
                 {
-                    stateCharacter = (CharacterFallState)i;
+                    fallState = (CharacterFallState)i;
                     break;
                 }
             }
 
             Info.LinearMove = (TypeLinearMove)InnerInput.LinearMove;
 
-            if (stateCharacter != CharacterFallState.None)
+            if (fallState != CharacterFallState.None)
             {
                 stateGround = CharacterGroundState.Fall;
             }
@@ -789,20 +789,20 @@ public class ThirdPersonCharacter : MonoBehaviour
 
         private void CheckInput()
         {
-            CharacterFallState stateCharacter = Info.FallState;
+            CharacterFallState fallState = Info.FallState;
 
             for (int i = 0; i < InnerInput.FallState.Length; ++i)
             {
                 if (InnerInput.FallState[i] > 0)
                 {
-                    stateCharacter = (CharacterFallState)i;
+                    fallState = (CharacterFallState)i;
                     break;
                 }
             }
 
-            if (stateCharacter != Info.FallState)
+            if (fallState != Info.FallState)
             {
-                Info.FallState = stateCharacter;
+                Info.FallState = fallState;
                 ChangeState();
             }
         }
