@@ -236,17 +236,17 @@ namespace TrafficLightSpace
                         {
                             for (int j = 0; j < tli.CountPointsNormalLight; j++)
                             {
-                                TSPointReference tspointReference = tli.pointsNormalLight[j];
+                                TSPointReference pointReference = tli.pointsNormalLight[j];
                                 // Green frees the points; connector points also lose the light's
                                 // hold on their connector.
-                                if (tspointReference.isConnector == -1)
+                                if (pointReference.isConnector == -1)
                                 {
-                                    tspointReference.point2.reservationID = 0;
+                                    pointReference.point2.reservationID = 0;
                                 }
                                 else
                                 {
-                                    tspointReference.point2.reservationID = 0;
-                                    tspointReference.connector2.connectorReservedByTrafficLight = false;
+                                    pointReference.point2.reservationID = 0;
+                                    pointReference.connector2.connectorReservedByTrafficLight = false;
                                 }
                             }
                         }
@@ -254,14 +254,14 @@ namespace TrafficLightSpace
                         {
                             for (int k = 0; k < tli.CountPointsNormalLight; k++)
                             {
-                                TSPointReference tspointReference2 = tli.pointsNormalLight[k];
-                                tspointReference2.point2.reservationID = tli.trafficLightID;
-                                if (tspointReference2.isConnector != -1)
+                                TSPointReference pointReference = tli.pointsNormalLight[k];
+                                pointReference.point2.reservationID = tli.trafficLightID;
+                                if (pointReference.isConnector != -1)
                                 {
-                                    tspointReference2.connector2.connectorReservedByTrafficLight = true;
+                                    pointReference.connector2.connectorReservedByTrafficLight = true;
                                     // Clearing the reserving car hands the blocked connector point
                                     // over to the light instead of a vehicle.
-                                    tspointReference2.point2.carwhoReserved = null;
+                                    pointReference.point2.carwhoReserved = null;
                                 }
                             }
                         }
@@ -269,12 +269,12 @@ namespace TrafficLightSpace
                         {
                             for (int l = 0; l < tli.CountPointsNormalLight; l++)
                             {
-                                TSPointReference tspointReference3 = tli.pointsNormalLight[l];
-                                tspointReference3.point2.reservationID = tli.trafficLightID;
-                                if (tspointReference3.isConnector != -1)
+                                TSPointReference pointReference = tli.pointsNormalLight[l];
+                                pointReference.point2.reservationID = tli.trafficLightID;
+                                if (pointReference.isConnector != -1)
                                 {
-                                    tspointReference3.connector2.connectorReservedByTrafficLight = true;
-                                    tspointReference3.point2.carwhoReserved = null;
+                                    pointReference.connector2.connectorReservedByTrafficLight = true;
+                                    pointReference.point2.carwhoReserved = null;
                                 }
                             }
                         }
