@@ -58,15 +58,15 @@ public class UILabelWithIncrementEffect : UILabel
 		}
 		// Example: going from 0 to 2500 gives a step of 1000, then 1000, then the remainder is set
 		// directly.
-		int num = CalculateStep(target - current);
+		int newStep = CalculateStep(target - current);
 		if (target - current < 0)
 		{
-			num *= -1;
+			newStep *= -1;
 		}
 		// The step only grows while a count is running, so a new larger target speeds it up.
-		if (Mathf.Abs(num) > Mathf.Abs(step))
+		if (Mathf.Abs(newStep) > Mathf.Abs(step))
 		{
-			step = num;
+			step = newStep;
 		}
 		if (isEnd && step != 0)
 		{
