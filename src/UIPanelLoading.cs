@@ -185,13 +185,13 @@ public class UIPanelLoading : MonoBehaviour
     /// The tip index comes from the promo image; any index other than 1 or 2, including -1, gives
     /// an empty tip.
     /// </summary>
-    private string GetNewTextForLoadBar(int num)
+    private string GetNewTextForLoadBar(int imageIndex)
     {
         string text = string.Empty;
 
         if (StaticData.RUL)
         {
-            switch(num)
+            switch(imageIndex)
             {
                 case 1:
                     text = "Можешь всегда пополнить монеты в автомате, если у тебя их мало!"; break;
@@ -202,7 +202,7 @@ public class UIPanelLoading : MonoBehaviour
         }
         else
         {
-            switch (num)
+            switch (imageIndex)
             {
                 case 1:
                     text = "You can replenish coins in the ATM if you have few it!"; break;
