@@ -17,14 +17,14 @@ public class UIPanelPackage: FreeMonoBehaviourTemplate
         public bool SetElementEnabled(bool state)
         {
             // Index 0 is full colour, and index 1 is the faded look used for a count of zero.
-            var toint = state? 0: 1;
+            var colorIndex = state? 0: 1;
 
             // It returns false when the look is unchanged, so the caller only changes clickability
             // when the state flips.
-            if (CountText.color == m_TextColors[toint]) return false;
+            if (CountText.color == m_TextColors[colorIndex]) return false;
 
-            CountText.color = m_TextColors[toint];
-            IconImage.color = m_ImageColors[toint];
+            CountText.color = m_TextColors[colorIndex];
+            IconImage.color = m_ImageColors[colorIndex];
 
             return true;
         }
@@ -68,12 +68,12 @@ public class UIPanelPackage: FreeMonoBehaviourTemplate
 
         // Pulls the current counts for slots 0 (health) and 1 (armour) so the view is right right
         // after subscribing.
-        var val = 0;
-        pc.GetData(0, ref val);
-        OnChange(0, val);
+        var count = 0;
+        pc.GetData(0, ref count);
+        OnChange(0, count);
 
-        pc.GetData(1, ref val);
-        OnChange(1, val);
+        pc.GetData(1, ref count);
+        OnChange(1, count);
     }
 
     public void Active(bool state)
