@@ -197,8 +197,8 @@ public class UIShopAndHouse : IPanelElementUI
         if (indexItem >= curCat.Types.Length) return;
 
         shopModel = storeCntrl.GetShopModel(curCat.ID, curCat.Types[indexItem].ID, curCat.Types[indexItem].ADD_ID);
-        Model i = shopModel.GetModel;
-        ModelView.Set(i);
+        Model model = shopModel.GetModel;
+        ModelView.Set(model);
 
         CurrencyType currency = shopModel.GetCurrency();
         StatusModelShop status = shopModel.GetStatus(currency);
@@ -206,11 +206,11 @@ public class UIShopAndHouse : IPanelElementUI
         // A price is shown only when the item could be bought or only lacks currency. Any other
         // status shows the controller's message text instead.
         bool showPrice = status == StatusModelShop.CanBuy || status == StatusModelShop.NoCanBuyForCurrency;
-        string str = showPrice ? shopModel.GetPrice(currency).ToString() : storeCntrl.StatusMessage(status);
+        string buttonText = showPrice ? shopModel.GetPrice(currency).ToString() : storeCntrl.StatusMessage(status);
         // A GEMS item that cannot be afforded stays clickable so the purchase attempt can open the
         // gem panel. Currency 0 uses the money sprite, and every other currency uses the gems
         // sprite.
-        ButtonsStore.Set((int)currency, str, status == StatusModelShop.CanBuy || 
+        ButtonsStore.Set((int)currency, buttonText, status == StatusModelShop.CanBuy || 
             (currency == CurrencyType.GEMS && status == StatusModelShop.NoCanBuyForCurrency), showPrice, (int)currency == 0 ? MonoSingleton<SpriteData>.I.Money : MonoSingleton<SpriteData>.I.Gems); 
 	}
 
@@ -223,27 +223,27 @@ public class UIShopAndHouse : IPanelElementUI
         if (indexItem >= curCat.Types.Length) return;
 
         shopModel = storeCntrl.GetShopModel(curCat.ID, curCat.Types[indexItem].ID, curCat.Types[indexItem].ADD_ID);
-        Model i = shopModel.GetModel;
-        ItemWindowNew.SetProperties(i);
-        ItemWindowNew.ViewModl.Set(i);
+        Model model = shopModel.GetModel;
+        ItemWindowNew.SetProperties(model);
+        ItemWindowNew.ViewModl.Set(model);
         ItemWindowNew.SetPrice(shopModel.GetPrice(shopModel.GetCurrency()));
-        ItemWindowNew.SetName(i.Name);
+        ItemWindowNew.SetName(model.Name);
         // The ammo button shows one cage's worth of ammo and its ALTERMONEY price. Clothes and
         // cars have no ammo (the button is hidden); they and skins are owned once the shop says Bought.
         ShopWeapon weapon = shopModel as ShopWeapon;
         AmmoInfo ammoInfo = weapon != null ? MonoSingleton<PlayerController>.I.ControlWeapon.GetAmmoInfo(weapon.Kind) : new AmmoInfo { UnlimitAmmo = true };
         ItemWindowNew.SetAmmoInfo(ammoInfo.MaxCountAmmoInCage, shopModel.GetPrice(CurrencyType.ALTERMONEY));
-        bool _weapon = weapon != null && weapon.ADD_ID == 0 ? MonoSingleton<PlayerController>.I.PlayerTarget.Inventory.Weapons.Check(weapon.Kind) : shopModel.GetStatus(shopModel.GetCurrency()) == StatusModelShop.Bought;
+        bool owned = weapon != null && weapon.ADD_ID == 0 ? MonoSingleton<PlayerController>.I.PlayerTarget.Inventory.Weapons.Check(weapon.Kind) : shopModel.GetStatus(shopModel.GetCurrency()) == StatusModelShop.Bought;
         // A GEMS item that cannot be afforded stays clickable so the purchase attempt can open the
         // gem panel.
         StatusModelShop status = shopModel.GetStatus(shopModel.GetCurrency());
         bool canBuyWeapon = status == StatusModelShop.CanBuy || shopModel.GetCurrency() == CurrencyType.GEMS && status == StatusModelShop.NoCanBuyForCurrency;
         bool isFullAmmo = ammoInfo.IsFullAmmo;
         bool unlimited = ammoInfo.UnlimitAmmo;
-        bool ammo = shopModel.GetStatus(CurrencyType.ALTERMONEY) == StatusModelShop.CanBuy;
+        bool canBuyAmmo = shopModel.GetStatus(CurrencyType.ALTERMONEY) == StatusModelShop.CanBuy;
         // Ammo can be bought only for an owned weapon that is not full and whose ALTERMONEY status
         // is CanBuy.
-        ItemWindowNew.SetButtons(_weapon, canBuyWeapon, _weapon && !isFullAmmo && ammo, unlimited);
+        ItemWindowNew.SetButtons(owned, canBuyWeapon, owned && !isFullAmmo && canBuyAmmo, unlimited);
     }
 
     private void OnChangeMoney(int count)
@@ -288,9 +288,9 @@ public class UIShopAndHouse : IPanelElementUI
         if (indexItem >= curCat.Types.Length) return;
 
         houseModel = houseCntrl.GetHouseModel(curCat.ID, curCat.Types[indexItem].ID, curCat.Types[indexItem].ADD_ID);
-        Model i = houseModel.GetModel;
-        Items.Set(i, indexItem, curCat.Types.Length);
-        ModelView.Set(i);
+        Model model = houseModel.GetModel;
+        Items.Set(model, indexItem, curCat.Types.Length);
+        ModelView.Set(model);
 
         StatusModelHouse status = houseModel.GetStatus();
         ButtonsHouse.Set(houseCntrl.StatusMessage(status), houseModel.CanSelect(status == StatusModelHouse.CanUse));
@@ -352,7 +352,7 @@ public class UIShopAndHouse : IPanelElementUI
         else Categories.Set(CategoriesData);
 
         ItemWindowNew.ViewModl.Img.enabled = countCategories > 0;
-        bool _init = false;
+        bool categoryOpened = false;
         // The first available category is opened. With none, no item is shown and the preview
         // image stays off.
         for (int i = 0; i < CategoriesData.Categories.Length; i++)
@@ -360,11 +360,11 @@ public class UIShopAndHouse : IPanelElementUI
             if (CategoriesData.Categories[i].Available)
             {
                 SetCategory(i);
-                _init = true;
+                categoryOpened = true;
                 break;
             }
         }
-        ItemWindowNew.ViewModl.Img.enabled = _init;
+        ItemWindowNew.ViewModl.Img.enabled = categoryOpened;
     }
 
     /// <summary>
@@ -395,16 +395,16 @@ public class UIShopAndHouse : IPanelElementUI
 
         for (int i = data.Length - 1; i >= 0; i--)
         {
-            bool _notSet = false;
+            bool alreadySeen = false;
             for (int j = m_NewCategoriesData.Count - 1; j >= 0; j--)
             {
                 if (m_NewCategoriesData[j] == data[i].ID)
                 {
-                    _notSet = true;
+                    alreadySeen = true;
                     break;
                 }
             }
-            if (_notSet) continue;
+            if (alreadySeen) continue;
 
             if (data[i].Available)
             {
@@ -772,13 +772,13 @@ public class UIShopAndHouse : IPanelElementUI
             // while keeping relative order. For the availability pattern [no, yes, no, yes] the
             // result is [yes, yes, no, no].
             if (cat.Categories.Length > 1) {
-                DataCategory _tmp = null;
-                var _nullVal = false;
+                DataCategory _moved = null;
+                var _unavailableSeen = false;
                 for (var i = 0; i < cat.Categories.Length; ++i) {
                     if (!cat.Categories[i].Available) {
-                        _nullVal = true;
-                    } else if (_nullVal && cat.Categories[i].Available) {
-                        _tmp = cat.Categories[i];
+                        _unavailableSeen = true;
+                    } else if (_unavailableSeen && cat.Categories[i].Available) {
+                        _moved = cat.Categories[i];
                         var _ind = 0;
                         for (var j = i; j > 0; --j) {
                             if (!cat.Categories[j-1].Available) {
@@ -790,7 +790,7 @@ public class UIShopAndHouse : IPanelElementUI
                         }
                         // If the whole prefix is unavailable, _ind stays 0 and the entry moves to
                         // the front.
-                        cat.Categories[_ind] = _tmp;
+                        cat.Categories[_ind] = _moved;
                     }
                 }
             }
@@ -1228,9 +1228,9 @@ public class UIShopAndHouse : IPanelElementUI
 
                 public void SetTop(float _top)
                 {
-                    Vector2 _v2 = m_RTF.anchoredPosition;
-                    _v2.y = _top;
-                    m_RTF.anchoredPosition = _v2;
+                    Vector2 _pos = m_RTF.anchoredPosition;
+                    _pos.y = _top;
+                    m_RTF.anchoredPosition = _pos;
                 }
 
                 public void SetStat(Stats _stat)
@@ -1372,24 +1372,24 @@ public class UIShopAndHouse : IPanelElementUI
         {
             if (item == null) return;
 
-            GameObject tmp;
-            if (models.TryGetValue(item, out tmp))
+            GameObject modelGO;
+            if (models.TryGetValue(item, out modelGO))
             {
-                if (tmp == null)
+                if (modelGO == null)
                 {
-                    tmp = item.GetObject();
-                    models[item] = tmp;
+                    modelGO = item.GetObject();
+                    models[item] = modelGO;
                 }
             }
             else
             {
-                tmp = item.GetObject();
-                models.Add(item, tmp);
+                modelGO = item.GetObject();
+                models.Add(item, modelGO);
             }
             // Only the newest model stays active. The previous one is hidden, not destroyed.
             if (lastGO != null) lastGO.SetActive(false);
-            lastGO = tmp;
-            CameraViewModel.I.NewModeSet(tmp);
+            lastGO = modelGO;
+            CameraViewModel.I.NewModeSet(modelGO);
         }
 
         private void DeferredClear()
