@@ -160,9 +160,9 @@ public class VehiclesMiscStaticData {
         for (int i = 0; i < MiscVehiclePath.Length; i++) {
             string prefSmall = "Vehicles/" + MiscVehiclePath[i] + "/";
             // Categories with no traffic file are skipped and keep no dictionary entry.
-            TextAsset or = Resources.Load<TextAsset>(prefSmall + TrafficInfo);
-            if (or == null) continue;
-            string fullFile = or.text;
+            TextAsset trafficAsset = Resources.Load<TextAsset>(prefSmall + TrafficInfo);
+            if (trafficAsset == null) continue;
+            string fullFile = trafficAsset.text;
             // Entries are split on ';', so a trailing ';' leaves an empty entry whose ID fails to
             // convert.
             string[] allLinesInFile = fullFile.Split(';');
@@ -171,7 +171,7 @@ public class VehiclesMiscStaticData {
                 continue;
             }
 
-            var temp = new List<MiscInformationVehicle>(allLinesInFile.Length);
+            var infos = new List<MiscInformationVehicle>(allLinesInFile.Length);
             for (int j = 0; j < allLinesInFile.Length; j++) {
                 string[] parseFirst = allLinesInFile[j].Split(',');
                 if (parseFirst.Length == 0)
@@ -180,7 +180,7 @@ public class VehiclesMiscStaticData {
                 misc.ID = System.Convert.ToInt32(parseFirst[0]);
                 // Each entry is "id,flag", where 1 means the vehicle joins default traffic.
                 misc.UsedInDefaultTraffic = System.Convert.ToInt32(parseFirst[1]) == 1;
-                temp.Add(misc);
+                infos.Add(misc);
             }
 
             // A traffic file needs a colour file next to it; if the colour file is missing this
@@ -194,10 +194,10 @@ public class VehiclesMiscStaticData {
                 string[] parseFirst = allLinesInFile[j].Split('=');
                 string[] indexes = parseFirst[0].Split(',');
                 string[] colors = parseFirst[1].Split(',');
-                var c_map = new Color32[colors.Length];
+                var palette = new Color32[colors.Length];
                 for (int k = 0; k < colors.Length; k++) {
                     string[] rgb = colors[k].Split(' ');
-                    c_map[k] = new Color32(
+                    palette[k] = new Color32(
                         System.Convert.ToByte(rgb[0]),
                         System.Convert.ToByte(rgb[1]),
                         System.Convert.ToByte(rgb[2])                        
@@ -206,20 +206,20 @@ public class VehiclesMiscStaticData {
                 }
 
                 for (int k = 0; k < indexes.Length; k++)
-                    colorsMap.Add(System.Convert.ToInt32(indexes[k]), c_map);
+                    colorsMap.Add(System.Convert.ToInt32(indexes[k]), palette);
             }
 
-            for (int j = temp.Count - 1; j >= 0; j--) {
-                var t = temp[j];
-                Color32[] c;
+            for (int j = infos.Count - 1; j >= 0; j--) {
+                var info = infos[j];
+                Color32[] palette;
                 // Vehicles with no palette keep Colors null and CountColors 0.
-                if (colorsMap.TryGetValue(t.ID, out c)) {
-                    t.Colors = c;
-                    t.CountColors = c == null ? 0 : c.Length;
+                if (colorsMap.TryGetValue(info.ID, out palette)) {
+                    info.Colors = palette;
+                    info.CountColors = palette == null ? 0 : palette.Length;
                 }
             }
 
-            vehiclesMisc.Add(i, temp.ToArray());
+            vehiclesMisc.Add(i, infos.ToArray());
         }
     }
 
@@ -267,20 +267,20 @@ public class VehiclesMiscStaticData {
     }
 
     public static GameObject GetPrefabCarID(int category, int id) {
-        GameObject veh;        
+        GameObject prefab;        
         switch ((CategoryVehicle) category) {
             case CategoryVehicle.CAR:                
-                veh = StaticDataObjects.Cars.GetPrefab(id, (int) PrefabTypeVehicle.GAME);
+                prefab = StaticDataObjects.Cars.GetPrefab(id, (int) PrefabTypeVehicle.GAME);
                 break;
             case CategoryVehicle.MOTORCYCLE:
-                veh = StaticDataObjects.Moto.GetPrefab(id, (int) PrefabTypeVehicle.GAME);
+                prefab = StaticDataObjects.Moto.GetPrefab(id, (int) PrefabTypeVehicle.GAME);
                 break;
             default:
-                veh = null;
+                prefab = null;
                 break;
         }
 
-        return veh;
+        return prefab;
     }
 
 
