@@ -25,9 +25,9 @@ public sealed class WeaponFamilies : Families<WeaponsFamily, GlobalWeapon>,
     /// <returns></returns>
     public bool SetCurrentChosenSubtype(int type, int subtype) {
         // False when no family exists for the subtype or the type is not in it.
-        WeaponsFamily obj;
-        if(TryGetObject(subtype, out obj)) {
-            return obj.SetCurrentChosenType(type);
+        WeaponsFamily family;
+        if(TryGetObject(subtype, out family)) {
+            return family.SetCurrentChosenType(type);
         }
         return false;
     }
@@ -51,8 +51,8 @@ public sealed class WeaponFamilies : Families<WeaponsFamily, GlobalWeapon>,
     /// <returns></returns>
     public bool CheckCurrentChosenSubtype(int subtype) {
         // True whenever a family exists for the subtype.
-        WeaponsFamily obj;
-        return TryGetObject(subtype, out obj);
+        WeaponsFamily family;
+        return TryGetObject(subtype, out family);
     }
     /// <summary>
     /// Получить выбранное оружие для subtype.
@@ -61,9 +61,9 @@ public sealed class WeaponFamilies : Families<WeaponsFamily, GlobalWeapon>,
     /// <returns></returns>
     public GlobalWeapon GetChosenWeapon(int subtype) {
         // Null when no family exists for the subtype.
-        WeaponsFamily obj;
-        if(TryGetObject(subtype, out obj)) {
-            return obj.CurrentChosen;
+        WeaponsFamily family;
+        if(TryGetObject(subtype, out family)) {
+            return family.CurrentChosen;
         }
         return null;
     }
@@ -89,9 +89,9 @@ public sealed class WeaponFamilies : Families<WeaponsFamily, GlobalWeapon>,
     public int GetAllWeaponsInFamily(int subtype, ref GlobalWeapon[] allCurrentChoosedInFamilies) {
         // Writes from index 0 of the array.
         if(allCurrentChoosedInFamilies == null || allCurrentChoosedInFamilies.Length == 0) return 0;
-        WeaponsFamily obj;
-        if(TryGetObject(subtype, out obj)) {
-            return obj.GetAll(ref allCurrentChoosedInFamilies, 0);
+        WeaponsFamily family;
+        if(TryGetObject(subtype, out family)) {
+            return family.GetAll(ref allCurrentChoosedInFamilies, 0);
         }
         return 0;
     }
