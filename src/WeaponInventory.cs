@@ -74,8 +74,7 @@ public class WeaponInventory
 
     public bool CheckChosenInFamily(WeaponsSubTypes subtype)
     {
-        int val = (int)subtype;
-        return Weapons.CheckCurrentChosenSubtype(val);
+        return Weapons.CheckCurrentChosenSubtype((int)subtype);
     }
 
     /// <summary>
@@ -83,9 +82,9 @@ public class WeaponInventory
     /// </summary>
     public bool CheckChosenInFamily(WeaponsKinds Kind)
     {
-        int val = (int)Kind, subtype;
+        int type = (int)Kind, subtype;
 
-        if (StaticDataObjects.Weapons.SubtypeByType(val, out subtype) &&
+        if (StaticDataObjects.Weapons.SubtypeByType(type, out subtype) &&
             Weapons.CheckCurrentChosenSubtype(subtype))
         {
             return true;
@@ -131,18 +130,18 @@ public class WeaponInventory
     /// </summary>
     public bool TryAddWeapon(WeaponsKinds kind, out GlobalWeapon weapon)
     {
-        int val = (int)kind;
+        int type = (int)kind;
         int count = Weapons.Count;
-        if (Weapons.AddObjectByType(val))
+        if (Weapons.AddObjectByType(type))
         {
             // The first weapon added into an empty inventory also becomes the chosen one in its
             // family.
             if (count == 0)
             {
-                Weapons.SetCurrentChosenSubtypeByType(val);
+                Weapons.SetCurrentChosenSubtypeByType(type);
             }
 
-            weapon = Weapons.GetObjectByType(val);
+            weapon = Weapons.GetObjectByType(type);
             // Unsubscribing first keeps the handler attached once even if the same weapon object
             // is added again.
             weapon.Change -= OnChangeWeaponData;
@@ -174,8 +173,7 @@ public class WeaponInventory
     /// </summary>
     public bool TryRemoveWeapon(WeaponsKinds kind, out GlobalWeapon weapon)
     {
-        int value = (int)kind;
-        if (Weapons.RemoveObjectByType(value, out weapon))
+        if (Weapons.RemoveObjectByType((int)kind, out weapon))
         {
             weapon.Change -= OnChangeWeaponData;
 
@@ -196,19 +194,19 @@ public class WeaponInventory
     {
         if (Weapons.SetCurrentChosenSubtypeByType((int)kind))
         {
-            var currWeapon = GetWeapon(kind);
+            var chosenWeapon = GetWeapon(kind);
             if (currentWeapon != null)
             {
-                var cWeapon = Weapons.GetChosenWeapon(currentWeapon.SUBTYPE);
-                if (cWeapon != null && cWeapon.TYPE != currentWeapon.TYPE)
+                var chosenInCurrentFamily = Weapons.GetChosenWeapon(currentWeapon.SUBTYPE);
+                if (chosenInCurrentFamily != null && chosenInCurrentFamily.TYPE != currentWeapon.TYPE)
                 {
-                    SetCurrentWeapon((WeaponsKinds)cWeapon.TYPE);
+                    SetCurrentWeapon((WeaponsKinds)chosenInCurrentFamily.TYPE);
                 }
             }
 
             if (ChangeChosenWeapon != null)
             {
-                ChangeChosenWeapon(currWeapon);
+                ChangeChosenWeapon(chosenWeapon);
             }
         }
     }
@@ -219,18 +217,18 @@ public class WeaponInventory
     /// </summary>
     public void SetCurrentWeapon(WeaponsKinds kind)
     {
-        int value = (int)kind;
-        if (CurrentTypeWeapon == value)
+        int type = (int)kind;
+        if (CurrentTypeWeapon == type)
             return;
 
-        if (Weapons.SetCurrentChosenSubtypeByType(value))
+        if (Weapons.SetCurrentChosenSubtypeByType(type))
         {
             // The handler moves from the old current weapon to the new one, so
             // ChangeCurrentWeaponData follows only the weapon in hand.
             if (currentWeapon != null)
                 currentWeapon.Change -= OnChangeCurrentWeapon;
 
-            currentWeapon = Weapons.GetObjectByType(value);
+            currentWeapon = Weapons.GetObjectByType(type);
             currentWeapon.Change += OnChangeCurrentWeapon;
             if (ChangeCurrentWeapon != null)
                 ChangeCurrentWeapon();
@@ -241,8 +239,7 @@ public class WeaponInventory
     /// </summary>
     public void SetCurrentWeapon(WeaponsSubTypes subtype)
     {
-        int val = (int)subtype;
-        if (CurrentSubTypeWeapon == val)
+        if (CurrentSubTypeWeapon == (int)subtype)
             return;
 
         GlobalWeapon weapon = Weapons.GetChosenWeapon((int)subtype);
@@ -303,10 +300,10 @@ public class WeaponInventory
 
     public void SetUnlimitedAmmo(WeaponsKinds kind, bool limit = true)
     {
-        var w = Weapons.GetObjectByType((int)kind);
-        if (w != null)
+        var weapon = Weapons.GetObjectByType((int)kind);
+        if (weapon != null)
         {
-            w.SetUnlimitAmmo(limit);
+            weapon.SetUnlimitAmmo(limit);
         }
     }
 
