@@ -15,9 +15,9 @@ public sealed class WeaponsFamily : ImprovedObjectsFamily<GlobalWeapon>,
     }
     public override bool AddObject(int id) {
         // Read before adding, so the first weapon added becomes the chosen one.
-        int last = Count;
+        int countBefore = Count;
         if(base.AddObject(id)) {
-            if(last == 0) curChosenType = id;
+            if(countBefore == 0) curChosenType = id;
             return true;
         }
         return false;
@@ -44,13 +44,13 @@ public sealed class WeaponsFamily : ImprovedObjectsFamily<GlobalWeapon>,
         // Counts only objects with Available above zero. A family whose weapons all have Available
         // 0 counts as empty, so the next weapon added becomes chosen.
         get {
-            int res = 0;
+            int count = 0;
             for(int i = lastIndex - 1; i >= 0; --i) {
                 if(Objects[i].Available > 0) {
-                    ++res;
+                    ++count;
                 }
             }
-            return res;
+            return count;
         }
     }
 
