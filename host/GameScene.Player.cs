@@ -19,8 +19,7 @@ public static partial class GameScene
         player.AddComponent<ThirdPersonCharacter>();
         // The walk its AI takes to a car's door when the player gets in (Idle, the default, stands still).
         Set(player.AddComponent<ImprovedAICharacterControl>(), "m_TypeMove", TypeLinearMove.Walk);
-        // The player's armour goes up to StaticData.MaxPlayerArmor; the saved value replaces the full one at start.
-        Set(player.AddComponent<LifeControl>(), "_armor", new FloatValue { Max = StaticData.MaxPlayerArmor, Value = StaticData.MaxPlayerArmor });
+        player.AddComponent<LifeControl>();
         player.AddComponent<VisualGetInCar>();
         player.AddComponent<Player>();
         // A trigger round both fists (held out past the body, see Limbs) on the body's layer, made

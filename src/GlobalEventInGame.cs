@@ -286,7 +286,7 @@ public class PlayerController : MonoSingleton<PlayerController>
             }
             set
             {
-                lifeControl.SetMaxHealth();
+                lifeControl.SetHealth(lifeControl.CurrentHealth, -1f, value);
             }
         }
 
@@ -299,7 +299,7 @@ public class PlayerController : MonoSingleton<PlayerController>
             }
             set
             {
-                lifeControl.SetMaxArmor();
+                lifeControl.SetArmor(lifeControl.ArmorPoints.Value, -1f, value);
             }
         }
 
@@ -320,10 +320,14 @@ public class PlayerController : MonoSingleton<PlayerController>
 
         private void Set()
         {
+            // The saved values are read first: setting a maximum raises a change that writes the
+            // current values to player data.
+            float health = StaticData.PD.CurrentHealth;
+            float armor = StaticData.PD.CurrentArmor;
             MaxHealth = StaticData.MaxPlayerHealth;
             MaxArmor = StaticData.MaxPlayerArmor;
-            CurrentHealth = StaticData.PD.CurrentHealth;
-            CurrentArmor = StaticData.PD.CurrentArmor;
+            CurrentHealth = health;
+            CurrentArmor = armor;
         }
 
         private void SetEvents(bool state)
