@@ -89,17 +89,15 @@ namespace DailyMission
             MiniKostilMissionController.FailMission -= MainMissionFailed;
             MiniKostilMissionController.CompleteMission -= MainMissionComplete;
 
-            // Clears every static subscriber, including receivers that are still alive. Another
-            // sender being destroyed therefore cuts off all listeners.
-            OnAnyMissionEnded = null;
-            OnAnyMissionStarted = null;
-            OnDailyMissionEnded = null;
-            OnDailyMissionStarted = null;
-
             m_CountCreate--;
-            // The counter is reset only when the last sender is gone.
+            // The counter and the static subscribers are reset only when the last sender is gone,
+            // so an older sender destroyed after a new one keeps the new receivers' handlers.
             if (m_CountCreate <= 0)
             {
+                OnAnyMissionEnded = null;
+                OnAnyMissionStarted = null;
+                OnDailyMissionEnded = null;
+                OnDailyMissionStarted = null;
                 m_CountCreate = 0;
                 m_StartingCount = 0;
             }
