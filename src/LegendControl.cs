@@ -60,8 +60,8 @@ public class LegendControl : MonoBehaviour {
             {
                 // Moves a fixed amount per frame, then snaps onto the target once it is reached or
                 // passed.
-                currentRect.Translate(speed, 0, 0);
-                if (currentRect.anchoredPosition.x >= positions[currenPanelState].x)
+                currentRect.Translate(-speed, 0, 0);
+                if (currentRect.anchoredPosition.x <= positions[currenPanelState].x)
                 {
                     currentRect.anchoredPosition = positions[currenPanelState];
                     isMove = false;
@@ -69,8 +69,8 @@ public class LegendControl : MonoBehaviour {
             }
             else
             {
-                currentRect.Translate(-speed, 0, 0);
-                if (currentRect.anchoredPosition.x <= positions[currenPanelState].x)
+                currentRect.Translate(speed, 0, 0);
+                if (currentRect.anchoredPosition.x >= positions[currenPanelState].x)
                 {
                     currentRect.anchoredPosition = positions[currenPanelState];
                     isMove = false;
