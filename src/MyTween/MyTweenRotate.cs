@@ -128,6 +128,11 @@ namespace MyTween
         public UnityEvent OnFineshed;
 
         /// <summary>
+        /// The action given through IMyTween, executed when the tween is finished.
+        /// </summary>
+        private System.Action OnFinishedAction;
+
+        /// <summary>
         /// A unity event that is invoked when the tween is looped.
         /// </summary>
         public UnityEvent OnLoopIterationFineshed;
@@ -220,16 +225,24 @@ namespace MyTween
                                 break;
                         }
 
+                        //Disable the script
+                        this.enabled = false;
+
                         //Invoke the OnFineshed event if it exists
                         if (OnFineshed != null)
                         {
-                            // Listeners run before the disable below, so a replay started from a
-                            // listener is switched off again.
+                            // The script is disabled first, so a replay started from a listener
+                            // runs.
                             OnFineshed.Invoke();
                         }
 
-                        //Disable the script
-                        this.enabled = false;
+                        //Execute the OnFinishedAction if it exists, cleared first so that it can start a new run
+                        if (OnFinishedAction != null)
+                        {
+                            System.Action onFinish = OnFinishedAction;
+                            OnFinishedAction = null;
+                            onFinish();
+                        }
                         break;
                     // Loop restarts from the start end, so the rotation snaps back to From each
                     // iteration.
@@ -312,24 +325,24 @@ namespace MyTween
 
         /// <summary>
         /// This method plays the animation from the initial state to the final state.
-        /// It calls the PlayForwrd method without any parameters.
+        /// It calls the PlayForwrd method without any parameters and keeps OnFinish.
         /// </summary>
         /// <param name="OnFinish">The action to be executed when the animation is finished.</param>
         void IMyTween.PlayForwrd(System.Action OnFinish)
         {
-            // The callback is dropped, so callers going through IMyTween get no completion call;
-            // use OnFineshed instead.
             PlayForwrd();
+            OnFinishedAction = OnFinish;
         }
 
         /// <summary>
         /// This method plays the animation from the final state to the initial state.
-        /// It calls the PlayRewers method without any parameters.
+        /// It calls the PlayRewers method without any parameters and keeps OnFinish.
         /// </summary>
         /// <param name="OnFinish">The action to be executed when the animation is finished.</param>
         void IMyTween.PlayRewers(System.Action OnFinish)
         {
             PlayRewers();
+            OnFinishedAction = OnFinish;
         }
 
         /// <summary>
