@@ -73,12 +73,12 @@ public class MyTweenAlpha : MonoBehaviour {
                 case Styles.Once:
                     CurColor.alpha = Mathf.Lerp(From, To, Curve.Evaluate(direction ? 1.0f : 0.0f));
 
+                    // Once mode sets the final alpha and disables itself before the listeners, so
+                    // Update stops until played again, by a listener too.
+                    this.enabled = false;
+
                     if (OnFineshed != null)
                         OnFineshed.Invoke();
-
-                    // Once mode sets the final alpha and disables itself, so Update stops until
-                    // played again.
-                    this.enabled = false;
                     break;
                 case Styles.Loop:
                     factor = direction ? 0.0f : 1.0f;

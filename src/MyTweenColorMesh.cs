@@ -166,16 +166,15 @@ public class MyTweenColorMesh : MonoBehaviour
                     //Set the color of the 3D object to the final value based on the animation curve and the direction
                     CurMesh.material.color = Color.Lerp(From, To, Curve.Evaluate(direction ? 1.0f : 0.0f));
 
+                    //Disable the script
+                    this.enabled = false;
+
                     //Invoke the OnFineshed event if it exists
                     if (OnFineshed != null)
                     {
-                        // Listeners run before the disable below, so a replay started from a
-                        // listener is switched off again.
+                        // The script is disabled first, so a replay started from a listener runs.
                         OnFineshed.Invoke();
                     }
-
-                    //Disable the script
-                    this.enabled = false;
                     break;
                 // Loop jumps straight back to the start end, so From and To appear in sequence
                 // with a pop unless the curve ends where it began.

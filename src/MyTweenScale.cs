@@ -145,16 +145,15 @@ public class MyTweenScale : MonoBehaviour
                     //Set the scale of the game object/object to the final value based on the animation curve and the direction
                     CurTransform.localScale = Vector3.LerpUnclamped(From, To, Curve.Evaluate(direction ? 1.0f : 0.0f));
 
+                    //Disable the script
+                    this.enabled = false;
+
                     //Invoke the OnFineshed event if it exists
                     if (OnFineshed != null)
                     {
-                        // Listeners run before the disable below, so a replay started from a
-                        // listener is switched off again.
+                        // The script is disabled first, so a replay started from a listener runs.
                         OnFineshed.Invoke();
                     }
-
-                    //Disable the script
-                    this.enabled = false;
                     break;
                 // Loop restarts from the start end, so the scale snaps back each iteration.
                 case Styles.Loop:

@@ -124,17 +124,16 @@ namespace MyTween
                         //Set the color of the UI element to the final value based on the direction
                         CurColor.color = colorOverTime.Evaluate(direction ? 1.0f : 0.0f);
 
+                        //Disable the script
+                        this.enabled = false;
+
                         //Invoke the OnFineshed event if it exists
                         if (OnFineshed != null)
                         {
-                            // Listeners run before the component disables itself, so a listener
-                            // that calls PlayForwrd or PlayRewers is overridden by the next line
-                            // and the tween stays disabled.
+                            // The component is disabled first, so a listener that calls
+                            // PlayForwrd or PlayRewers starts the tween again.
                             OnFineshed.Invoke();
                         }
-
-                        //Disable the script
-                        this.enabled = false;
                         break;
                     // Loop jumps straight back to the start end, so the gradient must match at
                     // both ends or the colour visibly pops each iteration.
