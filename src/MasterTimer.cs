@@ -130,15 +130,15 @@ public class MasterTimer
     }
 
     /* ------------------------ STATIC ---------------------------*/
-    public static float DateTimeToFloat(DateTime time)
+    public static double DateTimeToFloat(DateTime time)
     {
         return 
             time.Second + 
-            (time.Minute * 60f) + 
-            (time.Hour * 3600f) +
-            (time.Day * 86400f) +
-            (time.Month * 2592000f) +
-            (time.Year * 31104000f);
+            (time.Minute * 60d) + 
+            (time.Hour * 3600d) +
+            (time.Day * 86400d) +
+            (time.Month * 2592000d) +
+            (time.Year * 31104000d);
     }
 
     /// <summary>
