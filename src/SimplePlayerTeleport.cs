@@ -8,10 +8,8 @@ public class SimplePlayerTeleport : MonoBehaviour
     
     private void Start()
     {
-        // At Start this passes withoutVehicle as the withVeh argument, so a true value keeps the
-        // vehicle.
         if (needStartTeleport)
-            Teleport(tpDestination, withoutVehicle);
+            Teleport(tpDestination, !withoutVehicle);
     }
 
     public void TeleportHere(bool withVeh = false)
