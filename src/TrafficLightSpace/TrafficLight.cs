@@ -196,6 +196,7 @@ namespace TrafficLightSpace
 				lightTime = time
 			});
 			info.lights = list.ToArray();
+			info.CountLights = info.lights.Length;
 		}
 	}
 
