@@ -805,12 +805,11 @@ public class UIShopAndHouse : IPanelElementUI
                 ListTB[i].SetNew(cat.Categories[i].New);
             }
             // The scroll reset, frame highlight and initial callback only run when Content's
-            // parent has a ScrollRect. Without one, no category is preselected.
+            // parent has a ScrollRect and there is a category. Else no category is preselected.
             var _sr = Content.parent.GetComponent<ScrollRect>();
-            if (_sr == null) return;
+            if (_sr == null || ListTB.Count == 0) return;
             _sr.normalizedPosition = new Vector2(0, 1);
-            // After sorting, ListTB[0] is the first available category if any exists. This fails
-            // when there are no categories, since ListTB is then empty.
+            // After sorting, ListTB[0] is the first available category if any exists.
             SetCategoryFrame(ListTB[0].ID);
             // callback is OnClickAtShopCategory. Calling it here marks the category seen and fills
             // the weapon list on every refresh.
