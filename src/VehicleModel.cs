@@ -42,7 +42,7 @@ public class VehicleModel : Model {
 
 
 	/// <summary>
-	/// StructID stays null for other categories, and the following reads then throw.
+	/// StructID stays null for other categories, which then keep their values.
 	/// </summary>
 	public override void Init() {
 		CategoryVehicle cv = (CategoryVehicle)Category;
@@ -55,6 +55,8 @@ public class VehicleModel : Model {
 				StructID = StaticDataObjects.Moto.GetInfo(Type);
 				break;
 		}
+		if (StructID == null)
+			return;
 		ID = StructID.ID;
 		Name = StructID.Name;
 		Type = StructID.Type;
